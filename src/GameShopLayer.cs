@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using LitJson;
+
+public class GameShopLayer : MonoBehaviour {
+
+	private SMSceneManager mSceneManager;
+
+	// Use this for initialization
+	void Start () {
+		mSceneManager = GameEnvironment.Instance.SceneManager;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public void BackToHome(){
+		mSceneManager.LoadScreen (SceneName.SceneNameWithType (SceneType.SceneType_Home));
+	}
+}

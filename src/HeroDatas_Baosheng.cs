@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class HeroDatas_Baosheng : HeroDatas
+{
+    /// <summary>
+    /// 表现力(KV)
+    /// </summary>
+    /// <returns>The performance.</returns>
+    protected override int InitPerformance()
+    {
+        // 10 is used when no saved performance value exists for this key.
+        int initValue = 10;
+        string key = GetPerformaceKey();
+        int result = PlayerPrefs.GetInt(key, initValue);
+        return result;
+    }
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using System.Collections;
+
+public class ModelFactory : MonoBehaviour
+{
+    string bundleName;
+    GameObject model;
+    // Use this for initialization
+
+    void Awake()
+    {
+
+    }
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    /// <summary>
+    /// Maps the character to an asset name, then loads it from the bundle named by bundleName. The
+    /// result is in model only after the last yield.
+    /// </summary>
+    IEnumerator LoadModel(CharacterType id)
+    {
+
+        string name = string.Empty;
+        switch (id)
+        {
+            case CharacterType.Chara_deng:
+                name = "Akari";
+                break;
+            case CharacterType.Chara_zun:
+                name = "Hosho";
+                break;
+            case CharacterType.Chara_hairen:
+                name = "Kaito";
+                break;
+            case CharacterType.Chara_yunyin:
+                name = "Koki";
+                break;
+            case CharacterType.Chara_guanggui:
+                name = "Mikoto";
+                break;
+            case CharacterType.Chara_baosheng:
+                name = "Shion";
+                break;
+        }
+
+        // The path is persistentDataPath, then the DRARITECRescrouse folder, then bundleName.
+        AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DRARITECRescrouse/" + bundleName);
+        yield return creatRequest;
+
+        AssetBundle Models = creatRequest.assetBundle;
+        yield return Models;
+
+        AssetBundleRequest request = Models.LoadAssetAsync(name, typeof(GameObject));
+        yield return request;
+
+        model = request.asset as GameObject;
+    }
+
+    /// <summary>
+    /// Returns the component of the model set by the last completed LoadModel.
+    /// </summary>
+    public ModelController ShowNewModel(CharacterType id)
+    {
+
+        return model.GetComponent<ModelController>();
+    }
+}

@@ -1,0 +1,90 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+using DRARITECFramework;
+
+/// <summary>
+/// Announces an ability level-up: a title with the new level, the skill icon, and the hero picture
+/// loaded from persistent storage.
+/// </summary>
+public class PowerUpLayer : MonoBehaviour {
+
+    public Text title;
+
+    public SkillIcon skillIcon;
+
+    public Image HeroPic;
+    public AudioSource audioSource;
+    AudioClip okclip;
+    // Use this for initialization
+
+    void Start () {
+        audioSource.volume = AudioSourceController.Instance.totalVolume;
+        okclip = BgmController.Instance.GetDefaultBgmByName("se20_Button Tap");
+    }
+
+    // Update is called once per frame
+    void Update () {
+
+    }
+        
+    public void SetLayer(HttpTrainModel model,AbilityType type)
+    {
+        string atype = string.Empty;
+        int levelType=0;
+        int expType = 0;
+        switch (type) {
+            case AbilityType.Ability_Performance:
+                atype = DRARITECGameConfig.performance;
+                levelType = model.MtPerformanceLevel;
+                expType = model.MtPerformanceExp;
+                break;
+            case AbilityType.Ability_Stamina:
+                atype = DRARITECGameConfig.stamina;
+                levelType = model.MtStaminaLevel;
+                expType = model.MtStaminaExp;
+                break;
+            // Any ability type other than performance or stamina is treated as skill.
+            default:
+                atype = DRARITECGameConfig.skill;
+                levelType = model.MtSkillLevel;
+                expType = model.MtSkillExp;
+                break;
+        }
+
+        // Rich text: the level is drawn larger and coloured between the configured prefix and
+        // suffix.
+        title.text = atype + DRARITECGameConfig.zhuci + "<size=45><color=#ece58bff> " + levelType + " </color></size>" + DRARITECGameConfig.powerLevelup;
+        this.skillIcon.SetSkillIcon(expType,levelType,type);
+        StartCoroutine(LoadHero(model.MtId));
+    }
+
+    IEnumerator LoadHero(int heroID)
+    {
+        // Picture files are numbered from one, so hero id 0 loads heroPic1.png.
+        string url = "File:///" + Application.persistentDataPath + "/DRARITECRescrouse/heroPic" + (heroID + 1).ToString() + ".png";
+        Debug.Log(url);
+
+        WWW www = new WWW(url);
+        yield return www;
+
+        // On a load error the picture is left unchanged and the error is only logged.
+        if (www.error != null)
+        {
+            Debug.Log(www.error.ToString());
+        }
+        else
+        {
+            Sprite spriteImage = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            // A white colour shows the loaded sprite without tint.
+            HeroPic.color = Color.white;
+            HeroPic.sprite = spriteImage;
+        }
+    }
+
+    public void btnConfirm()
+    {
+        audioSource.PlayOneShot(okclip);
+        this.gameObject.SetActive(false);
+    }
+}
