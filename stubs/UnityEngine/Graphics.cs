@@ -1,0 +1,114 @@
+// Stand-in for Unity's graphics: Texture/Texture2D (size read from a PNG or JPEG header), Sprite, Material,
+// Renderer/SpriteRenderer, Font and Screen. Nothing is drawn.
+using System;
+
+namespace UnityEngine
+{
+	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+	public partial class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+
+	public partial class Texture2D : Texture
+	{
+		public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+		public Texture2D() { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
+
+		// Takes the size from a PNG (IHDR) or JPEG (SOF) header; false, and the size left as it was, for other bytes.
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null) return false;
+			if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
+			{
+				width = BigEndian(data, 16);
+				height = BigEndian(data, 20);
+				return true;
+			}
+			if (data.Length >= 4 && data[0] == 0xFF && data[1] == 0xD8)
+			{
+				int pos = 2;
+				while (pos + 9 < data.Length)
+				{
+					if (data[pos] != 0xFF) { pos++; continue; }
+					byte marker = data[pos + 1];
+					if (marker == 0xFF) { pos++; continue; }
+					int len = (data[pos + 2] << 8) | data[pos + 3];
+					if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+					{
+						height = (data[pos + 5] << 8) | data[pos + 6];
+						width = (data[pos + 7] << 8) | data[pos + 8];
+						return true;
+					}
+					pos += 2 + len;
+				}
+			}
+			return false;
+		}
+
+		static int BigEndian(byte[] d, int i) => (d[i] << 24) | (d[i + 1] << 16) | (d[i + 2] << 8) | d[i + 3];
+
+		// No screen is drawn, so a read of the screen leaves the texture's (blank) pixels as they are.
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
+	}
+
+	public partial class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(rect.width * pivot.x, rect.height * pivot.y) };
+		}
+	}
+
+	public partial class Material : Object
+	{
+		public Vector2 mainTextureOffset { get; set; }
+	}
+
+	public partial class Renderer : Behaviour
+	{
+		public int sortingOrder { get; set; }
+		public Material material { get; set; }
+	}
+
+	public partial class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	public partial struct CharacterInfo
+	{
+		public int index;
+		public int size;
+		public FontStyle style;
+		public int advance;
+	}
+
+	// A font with no glyph images: every character is known, half the font size wide (a full size for wide characters).
+	public partial class Font : Object
+	{
+		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
+		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
+		{
+			info = new CharacterInfo { index = ch, size = size, advance = ch < 0x2E80 ? (size + 1) / 2 : size };
+			return true;
+		}
+	}
+
+	// The device's screen; the host may set its size (default 1080x1920, portrait).
+	public static partial class Screen
+	{
+		public static int width { get; set; } = 1080;
+		public static int height { get; set; } = 1920;
+	}
+}
