@@ -8,7 +8,7 @@ public class AbstractDownloadController
 
     protected void StartDownload(String url, int version)
     {
-        _www = new WWW("https://download.alicdn.com/wangwang/AliIM2016_taobao(8.60.01C).exe?spm=a1z10.3-b-s.0.0.RNDC5b&file=AliIM2016_taobao(8.60.01C).exe");
+        _www = new WWW(url);
     }
 
     /// <summary>

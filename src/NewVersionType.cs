@@ -1,0 +1,6 @@
+public enum NewVersionType {
+	NoUpdate,
+	UpdateFromAppStore,
+	UpdateFromGooglePlay,
+	UpdateInGame
+}
