@@ -1,4 +1,4 @@
-// Stand-in for Unity's graphics: Texture/Texture2D (size read from a PNG or JPEG header), Sprite, Material,
+// Stand-in for Unity's graphics: Texture/Texture2D (size read from a PNG or JPEG header), Sprite, Bounds, Material,
 // Renderer/SpriteRenderer, Font and Screen. Nothing is drawn.
 using System;
 
@@ -63,10 +63,22 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
+		public float pixelsPerUnit { get; private set; } = 100f;
+		// The sprite's extent in world units (its pixel size over pixels per unit), centred on its pivot.
+		public Bounds bounds => new Bounds(new Vector3(rect.width / 2 - pivot.x, rect.height / 2 - pivot.y) / pixelsPerUnit,
+			new Vector3(rect.width, rect.height, 0) / pixelsPerUnit);
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(rect.width * pivot.x, rect.height * pivot.y) };
 		}
+	}
+
+	public partial struct Bounds
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; }
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+		public Vector3 extents => size / 2;
 	}
 
 	public partial class Material : Object
