@@ -10,7 +10,7 @@
 //   - Fail with `throw new ApiError("message", "code")`: sent as {"status":false,"data":{"msg":...,"code":...}}.
 //   - State lives in `State["<file>"]`, one node per data/state/<file>.json, loaded at start (Server.Reset reloads it).
 //     Change it in place: the next request sees the change. Add your own data/state/<area>.json files for new state.
-//   - Helpers here: Member(f) (the member of f["memberId"]), CharactersOf(memberId), Url("path") (absolute URL of a
+//   - Helpers here: Member(f) (the member of f["memberId"]), CharactersOf(memberId), Cell(csv, row, col), Url("path") (absolute URL of a
 //     static file under data/files), NowMs(), Copy(node).
 //   - Static files: put them under data/files/<path> (served at serverRoot + path); zero-length or "blank W H" .png
 //     and "blank SECONDS" .wav files are served as generated blank PNG / silent WAV. Files under data/zip/ go into
@@ -80,10 +80,19 @@ namespace GameServer
 			catch (TargetInvocationException e) when (e.InnerException is ApiError)
 			{
 				ApiError err = (ApiError)e.InnerException;
-				reply["status"] = false;
-				reply["data"] = new JsonObject { ["msg"] = err.Message, ["code"] = err.Code };
+				return Error(err.Message, err.Code);
 			}
-			return reply.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+			return ToJson(reply);
+		}
+
+		public string Error(string msg, string code)
+		{
+			return ToJson(new JsonObject { ["status"] = false, ["data"] = new JsonObject { ["msg"] = msg, ["code"] = code } });
+		}
+
+		static string ToJson(JsonNode n)
+		{
+			return n.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 
 		// ---- helpers for every area ----
@@ -111,6 +120,16 @@ namespace GameServer
 
 		/// <summary>Absolute URL of a static file of data/files (or of the zip) on this server.</summary>
 		public string Url(string path) { return BaseUrl + path; }
+
+		/// <summary>A cell of a config table (data/files/configFiles/NAME), by 1-based row and column as the client reads it;
+		/// "" past the data.</summary>
+		public string Cell(string csvName, int row, int col)
+		{
+			string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(server.DataDir, "files", "configFiles", csvName));
+			if (row < 1 || row > lines.Length) return "";
+			string[] cells = lines[row - 1].Split(',');
+			return col < 1 || col > cells.Length ? "" : cells[col - 1];
+		}
 
 		public static long NowMs() { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
 

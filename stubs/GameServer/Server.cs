@@ -27,6 +27,7 @@ namespace GameServer
 		Thread thread;
 		readonly object gate = new object();
 		readonly List<Request> requests = new List<Request>();
+		readonly Dictionary<string, string> failures = new Dictionary<string, string>();
 		byte[] zip;
 
 		public int Port { get; private set; }
@@ -64,8 +65,15 @@ namespace GameServer
 					State[Path.GetFileNameWithoutExtension(f)] = JsonNode.Parse(File.ReadAllText(f));
 				zip = Blank.BuildZip(Path.Combine(DataDir, "zip"));
 				requests.Clear();
+				failures.Clear();
 				Api = new Api(this);
 			}
+		}
+
+		/// <summary>For tests: the next request to that API gets an error reply with this message.</summary>
+		public void FailNext(string name, string msg)
+		{
+			lock (gate) failures[name] = msg;
 		}
 
 		public void Stop()
@@ -110,7 +118,13 @@ namespace GameServer
 				requests.Add(new Request { Url = path, Name = name, Form = form });
 				Console.WriteLine("GameServer: " + path + (form.Count > 0 ? " " + string.Join("&", form.Keys) : ""));
 				string baseUrl = "http://" + ctx.Request.Url.Authority + "/";
-				if (Api.Has(name))
+				string failure;
+				if (failures.TryGetValue(name, out failure))
+				{
+					failures.Remove(name);
+					body = Encoding.UTF8.GetBytes(Api.Error(failure, "10000"));
+				}
+				else if (Api.Has(name))
 					body = Encoding.UTF8.GetBytes(Api.Call(name, form, baseUrl));
 				else if (path == ZipName)
 				{
