@@ -131,11 +131,12 @@ namespace HedgehogTeam.EasyTouch
 				float startAt = Time.time;
 				float longAt = startAt + instance.longTapTime;
 				float endAt = startAt + Math.Max(hold, instance.longTapTime);
+				// After an engine reset the finger held in the old world is gone with it.
+				if (ticks.Renew())
+					pending.Clear();
 				AddPending(longAt, EvtType.On_LongTapStart);
 				AddPending(endAt, EvtType.On_LongTapEnd);
 				AddPending(endAt, EvtType.On_TouchUp);
-				Engine.Ticked -= RaisePending;
-				Engine.Ticked += RaisePending;
 				Raise(EvtType.On_TouchStart);
 				break;
 			default:
@@ -146,7 +147,7 @@ namespace HedgehogTeam.EasyTouch
 
 		// Gestures of a long tap still to come, by the clock time they are due, in order.
 		static readonly List<KeyValuePair<float, EvtType>> pending = new List<KeyValuePair<float, EvtType>>();
-		static float lastTime;
+		static readonly EngineTicks ticks = new EngineTicks(RaisePending);
 
 		static void AddPending(float at, EvtType type)
 		{
@@ -156,10 +157,6 @@ namespace HedgehogTeam.EasyTouch
 
 		static void RaisePending()
 		{
-			// The clock ran backwards: the engine was reset and the held finger is gone with it.
-			if (Time.time < lastTime)
-				pending.Clear();
-			lastTime = Time.time;
 			while (pending.Count > 0 && pending[0].Key <= Time.time)
 			{
 				EvtType type = pending[0].Value;

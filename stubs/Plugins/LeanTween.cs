@@ -7,6 +7,40 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// A stand-in's hold on Engine.Ticked. Engine.Reset drops every subscriber and restarts the
+/// clock, so Renew() subscribes again and tells whether a reset came since the last tick: frames
+/// went by without a tick, or the frame count went backwards. (Shared with EasyTouch.cs.)
+/// </summary>
+internal sealed class EngineTicks
+{
+	readonly Action tick;
+	bool on;
+	int lastFrame;
+
+	internal EngineTicks(Action tick_)
+	{
+		tick = tick_;
+	}
+
+	internal bool Renew()
+	{
+		bool reset = on && (Time.frameCount < lastFrame || Time.frameCount > lastFrame + 1);
+		Engine.Ticked -= Run;
+		Engine.Ticked += Run;
+		if (!on || reset)
+			lastFrame = Time.frameCount;
+		on = true;
+		return reset;
+	}
+
+	void Run()
+	{
+		lastFrame = Time.frameCount;
+		tick();
+	}
+}
+
 public enum LeanTweenType
 {
 	linear,
@@ -81,13 +115,13 @@ public static class LeanTween
 {
 	static readonly List<LTDescr> tweens = new List<LTDescr>();
 	static int lastId;
-	static float lastTime;
+	static readonly EngineTicks ticks = new EngineTicks(Tick);
 
 	static LTDescr Add(GameObject target, float time)
 	{
-		// Re-subscribing is harmless and survives an Engine.Reset that drops subscribers.
-		Engine.Ticked -= Tick;
-		Engine.Ticked += Tick;
+		// After an engine reset the old tweens are gone with the world they ran in.
+		if (ticks.Renew())
+			tweens.Clear();
 		LTDescr d = new LTDescr();
 		d.uniqueId = ++lastId;
 		d.target = target;
@@ -171,10 +205,6 @@ public static class LeanTween
 
 	static void Tick()
 	{
-		// The clock ran backwards: the engine was reset, so the old tweens are gone with it.
-		if (Time.time < lastTime)
-			tweens.Clear();
-		lastTime = Time.time;
 		foreach (LTDescr d in tweens.ToArray())
 		{
 			if (!tweens.Contains(d))
