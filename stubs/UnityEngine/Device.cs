@@ -37,6 +37,8 @@ namespace UnityEngine
 			this.className = className;
 			Console.WriteLine("AndroidJavaObject: new " + className + "(" + string.Join(", ", args) + ")");
 		}
+		// An object that a Java field holds (nothing is made on the Java side).
+		internal AndroidJavaObject(string className, bool held) { this.className = className; }
 		public void Dispose() { }
 		public override string ToString() => className;
 
@@ -53,11 +55,11 @@ namespace UnityEngine
 
 	public partial class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className) { }
+		public AndroidJavaClass(string className) : base(className, true) { Console.WriteLine("AndroidJavaClass: " + className); }
 		public T GetStatic<T>(string fieldName)
 		{
 			Console.WriteLine("AndroidJava: " + className + "." + fieldName);
-			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName, true);
 			return default;
 		}
 		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(className, methodName, args);

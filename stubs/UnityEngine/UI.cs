@@ -123,7 +123,8 @@ namespace UnityEngine.UI
 			{
 				if (_template == null)
 				{
-					var t = transform.Find("Template");
+					Transform t = null;
+					foreach (Transform c in transform) if (c.name == "Template" && c is RectTransform) t = c;
 					if (t == null)
 					{
 						var go = new GameObject("Template", typeof(RectTransform));
