@@ -76,7 +76,8 @@ namespace GameServer
 			return LoggedIn(member, f);
 		}
 
-		/// <summary>The member's status as the home screen reads it.</summary>
+		/// <summary>The member's status as the home screen reads it: the member object of data/state/members.json as it
+		/// stands (other areas keep its fields, e.g. cp, points, notReadMsgCount, current).</summary>
 		public JsonNode GetMemberInfo(Form f)
 		{
 			return MemberData(Member(f));

@@ -5,7 +5,8 @@
 //       namespace GameServer { public partial class Api {
 //           public JsonNode GetSomething(Form f) { JsonObject m = Member(f); ... return data; }
 //       } }
-//   - The method name is the URL's last path segment (HttpHandle's getter returns serverRoot + "api/" + that name).
+//   - Exactly that signature (public, returns JsonNode, one Form) makes an endpoint. The method name is the URL's
+//     last path segment (HttpHandle's getter returns serverRoot + "api/" + that name).
 //   - Return the "data" part; it is sent as {"status":true,"data":...} (LitJson shows true as "True").
 //   - Fail with `throw new ApiError("message", "code")`: sent as {"status":false,"data":{"msg":...,"code":...}}.
 //   - State lives in `State["<file>"]`, one node per data/state/<file>.json, loaded at start (Server.Reset reloads it).
@@ -56,7 +57,7 @@ namespace GameServer
 			foreach (MethodInfo m in typeof(Api).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
 				ParameterInfo[] p = m.GetParameters();
-				if (p.Length == 1 && p[0].ParameterType == typeof(Form) && typeof(JsonNode).IsAssignableFrom(m.ReturnType))
+				if (p.Length == 1 && p[0].ParameterType == typeof(Form) && m.ReturnType == typeof(JsonNode))
 					methods[m.Name] = m;
 			}
 		}
