@@ -1,0 +1,91 @@
+// The host: loads GameTopScene, runs frames on the engine stand-in's clock and reads commands on
+// standard input, one a line: wait SECONDS | call Type.Method [args] | gesture KIND | focus | texts | scene
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Scenes.RegisterAll();
+		Engine.LoadSceneNow("GameTopScene");
+		Engine.Frame();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			try { Console.WriteLine(Run(line)); }
+			catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+		}
+		return 0;
+	}
+
+	public static string Run(string line)
+	{
+		var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		switch (parts[0])
+		{
+			case "wait":
+				Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+				return "time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture);
+			case "call":
+				return Call(parts[1], parts.Skip(2).ToArray());
+			case "gesture":
+				var easyTouch = Engine.FindType("EasyTouch");
+				easyTouch.GetMethod("RaiseByName").Invoke(null, new object[] { string.Join(" ", parts.Skip(1)) });
+				return "gesture " + parts[1];
+			case "focus":
+				Engine.RaiseFocus(false);
+				Engine.RaiseFocus(true);
+				return "focus";
+			case "texts":
+				return Texts();
+			case "scene":
+				return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+		}
+		return "unknown command";
+	}
+
+	/// <summary>What a button wired in the scene does: a method of the first active component of that type.</summary>
+	public static string Call(string target, string[] args)
+	{
+		int dot = target.LastIndexOf('.');
+		var type = Engine.FindType(target.Substring(0, dot)) ?? throw new Exception("no type " + target.Substring(0, dot));
+		var name = target.Substring(dot + 1);
+		var comp = Engine.ActiveComponents<Component>().FirstOrDefault(c => type.IsInstanceOfType(c))
+			?? throw new Exception("no active " + type.Name);
+		MethodInfo m = null;
+		for (var t = comp.GetType(); t != null && m == null; t = t.BaseType)
+			m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+		if (m == null) throw new Exception("no method " + target + " with " + args.Length + " arguments");
+		var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+		var result = m.Invoke(comp, values);
+		if (result is System.Collections.IEnumerator e && comp is MonoBehaviour mb) mb.StartCoroutine(e);
+		return "called " + target;
+	}
+
+	static object Convert(string s, Type t)
+	{
+		if (t.IsEnum) return Enum.Parse(t, s);
+		if (typeof(Component).IsAssignableFrom(t))
+			return Engine.ActiveComponents<Component>().FirstOrDefault(c => t.IsInstanceOfType(c) && (c.name == s || s == "first"));
+		return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>Every active Text with its object's path.</summary>
+	public static string Texts()
+	{
+		var textType = Engine.FindType("UnityEngine.UI.Text");
+		var prop = textType.GetProperty("text");
+		var lines = Engine.ActiveComponents<Component>().Where(c => textType.IsInstanceOfType(c))
+			.Select(c => Engine.PathOf(c.gameObject) + ": " + prop.GetValue(c))
+			.Where(l => !l.EndsWith(": "));
+		return string.Join("\n", lines);
+	}
+}

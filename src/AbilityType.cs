@@ -1,0 +1,6 @@
+public enum AbilityType
+{
+	Ability_Performance,
+	Ability_Skill,
+	Ability_Stamina
+}

@@ -1,0 +1,6 @@
+public enum AnimStat
+{
+	Default,
+	Start,
+	Replay
+}

@@ -1,0 +1,8 @@
+public enum ItemType
+{
+	S,
+	M,
+	L,
+	LL,
+	Z
+}

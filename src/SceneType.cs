@@ -1,0 +1,26 @@
+public enum SceneType
+{
+	SceneType_Top,
+	SceneType_Home,
+	SceneType_ChooseMusic,
+	SceneType_ChoosePlayer,
+	SceneType_ChooseStory,
+	SceneType_Detail,
+	SceneType_Result,
+	SceneType_Setting,
+	SceneType_Shop,
+	SceneType_Story,
+	SceneType_YuCheng,
+	SceneType_Play,
+	SceneType_Rank,
+	SceneType_YinJiMa,
+	SceneType_TopInfo,
+	SceneType_Login,
+	SceneType_Loading,
+	SceneType_StoryMainScene,
+	SceneType_Option,
+	SceneType_Info,
+	SceneType_NiuDan,
+	SceneType_ItemScene,
+	SceneType_DownLoadScene
+}
