@@ -38,6 +38,7 @@ public enum SMActionAfterGroup
 public class SMSceneConfiguration
 {
 	public string name;
+	public bool active = true;
 	public SMActionAfterGroup actionAfterGroup;
 	public string firstScreen;
 	public string firstScreenAfterGroup;
@@ -52,6 +53,8 @@ public class SMSceneConfiguration
 		JsonData data = JsonMapper.ToObject(json);
 		var config = new SMSceneConfiguration();
 		config.name = Text(data, "name") ?? fileName;
+		if (data.ContainsKey("active"))
+			config.active = (bool)data["active"];
 		string action = Text(data, "actionAfterGroup");
 		if (!string.IsNullOrEmpty(action))
 			config.actionAfterGroup = (SMActionAfterGroup)Enum.Parse(typeof(SMActionAfterGroup), action);
@@ -87,12 +90,6 @@ public class SMSceneConfiguration
 			names[i] = (string)list[i];
 		return names;
 	}
-
-	internal static bool IsActive(string json)
-	{
-		JsonData data = JsonMapper.ToObject(json);
-		return !data.ContainsKey("active") || (bool)data["active"];
-	}
 }
 
 public static class SMSceneConfigurationLoader
@@ -106,8 +103,9 @@ public static class SMSceneConfigurationLoader
 		foreach (var asset in Resources.LoadAll(folder ?? string.Empty, typeof(TextAsset)))
 		{
 			var text = (TextAsset)asset;
-			if (SMSceneConfiguration.IsActive(text.text))
-				return SMSceneConfiguration.Parse(text.name, text.text);
+			var configuration = SMSceneConfiguration.Parse(text.name, text.text);
+			if (configuration.active)
+				return configuration;
 		}
 		return null;
 	}
