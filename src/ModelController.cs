@@ -62,4 +62,8 @@ public class ModelController : MonoBehaviour
         }
     }
 
+    public void TakingOff(float time, float score) {
+        motionController.GetComponent<ModelMotionController>().ChangeMotion(score);
+    }
+
 }

@@ -36,6 +36,12 @@ namespace UnityEngine
 			return this;
 		}
 		public SceneSpec Array(string field, int size) { Objects[Objects.Count - 1].ArraySizes[field] = size; return this; }
+		/// <summary>Field name → path of the scene object that a GameObject (or component) field of that name is wired to.</summary>
+		public Dictionary<string, string> Links = new Dictionary<string, string>();
+		public SceneSpec Link(string field, string path) { Links[field] = path; return this; }
+		/// <summary>Field name → the value the scene gives that field (null: left unassigned, not filled).</summary>
+		public Dictionary<string, object> Values = new Dictionary<string, object>();
+		public SceneSpec Set(string field, object value) { Values[field] = value; return this; }
 	}
 
 	public static partial class Engine
@@ -477,7 +483,11 @@ namespace UnityEngine
 				foreach (var kv in os.ArraySizes) sizes[kv.Key] = kv.Value;
 			}
 			var filled = new HashSet<Component>();
+			s_Links = spec.Links;
+			s_Values = spec.Values;
 			foreach (var c in made.ToList()) Fill(c, made, sizes, 0, filled);
+			s_Links = new Dictionary<string, string>();
+			s_Values = new Dictionary<string, object>();
 			foreach (var c in made.Concat(s_Blanks).ToList())
 				if (!c.m_Destroyed && c.gameObject.activeInHierarchy) Awaken(c);
 			s_Blanks.Clear();
@@ -513,6 +523,22 @@ namespace UnityEngine
 
 		// Blank objects made for the fields of the scene's components.
 		static readonly List<Component> s_Blanks = new List<Component>();
+		static Dictionary<string, string> s_Links = new Dictionary<string, string>();
+		static Dictionary<string, object> s_Values = new Dictionary<string, object>();
+
+		// A component that a blank object grows (a blank prefab's part) comes wired like a scene's: its
+		// null fields are filled with blanks before it wakes.
+		internal static Component Grow(GameObject go, Type type)
+		{
+			var c = AddComponent(go, type, false);
+			int before = s_Blanks.Count;
+			if (!(c is Transform)) Fill(c, new List<Component>(), new Dictionary<string, int>(), 0, new HashSet<Component>());
+			var made = s_Blanks.Skip(before).ToList();
+			s_Blanks.RemoveRange(before, made.Count);
+			if (go.activeInHierarchy && !go.m_IsAsset) Awaken(c);
+			foreach (var b in made) if (!b.m_Destroyed && b.gameObject.activeInHierarchy) Awaken(b);
+			return c;
+		}
 		const int MaxFillDepth = 3;
 
 		static bool Serialized(FieldInfo f)
@@ -531,6 +557,7 @@ namespace UnityEngine
 				{
 					if (!Serialized(f)) continue;
 					var ft = f.FieldType;
+					if (s_Values.TryGetValue(f.Name, out var value)) { f.SetValue(c, value); continue; }
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 					{
 						var arr = (Array)f.GetValue(c);
@@ -542,6 +569,11 @@ namespace UnityEngine
 						for (int i = 0; i < arr.Length; i++)
 							if (arr.GetValue(i) == null || (Object)arr.GetValue(i) == null)
 								arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, scene, sizes, depth, filled, false), i);
+					}
+					else if (typeof(Object).IsAssignableFrom(ft) && s_Links.TryGetValue(f.Name, out var path) && f.GetValue(c) as Object == null)
+					{
+						var target = LiveObjects().FirstOrDefault(g => PathOf(g) == path) ?? throw new InvalidOperationException("scene link " + f.Name + ": no object " + path);
+						f.SetValue(c, ft == typeof(GameObject) ? (object)target : target.GetComponent(ft));
 					}
 					else if (typeof(Object).IsAssignableFrom(ft))
 					{

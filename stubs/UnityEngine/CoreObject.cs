@@ -133,7 +133,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			var c = FindComponent(type);
-			if (c == null && IsBlank && !m_Destroyed && Engine.CanGrow(type)) c = Engine.AddComponent(this, Engine.Concrete(type), true);
+			if (c == null && IsBlank && !m_Destroyed && Engine.CanGrow(type)) c = Engine.Grow(this, Engine.Concrete(type));
 			return c;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
