@@ -1,0 +1,7 @@
+public enum GameStatus
+{
+	playing,
+	NotStart,
+	Pause,
+	Over
+}

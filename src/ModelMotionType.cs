@@ -1,0 +1,8 @@
+public enum ModelMotionType
+{
+	ikari,
+	kime,
+	kokoto,
+	komari,
+	magao
+}

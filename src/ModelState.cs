@@ -1,0 +1,6 @@
+public enum ModelState
+{
+	ModelStay,
+	ModelExit,
+	ModelAppear
+}

@@ -1,0 +1,90 @@
+using System;
+
+/// <summary>
+/// The song and level chosen for the next live, shared by the scenes.
+/// </summary>
+public class MusicSelectorController
+{
+	private static MusicSelectorController _instance;
+
+	private int musicId;
+	private MusicLevel level;
+
+	public MusicModel CurrentMusicModel;
+
+	public static MusicSelectorController Instance {
+		get {
+			if (_instance == null) {
+				_instance = new MusicSelectorController();
+			}
+			return _instance;
+		}
+	}
+
+	public void SetMusicID(int id)
+	{
+		musicId = id;
+	}
+
+	public int GetMusicId()
+	{
+		return musicId;
+	}
+
+	/// <summary>
+	/// 0 Easy (Normal_level), 1 Normal (Middle_level), 2 Hard (Upper_level), 3 Special (Super_level).
+	/// </summary>
+	public void SetLevel(int _level)
+	{
+		level = (MusicLevel)_level;
+	}
+
+	public MusicLevel getLevel()
+	{
+		return level;
+	}
+
+	/// <summary>
+	/// The song's target score at the chosen level: the song's points hold one target per level,
+	/// comma separated, Easy first (a single value serves every level); 0 with no song.
+	/// </summary>
+	public float getTargetScore()
+	{
+		if (CurrentMusicModel == null || string.IsNullOrEmpty(CurrentMusicModel.Points)) {
+			return 0;
+		}
+		string[] targets = CurrentMusicModel.Points.Split(',');
+		return float.Parse(targets[Math.Min((int)level, targets.Length - 1)].Trim());
+	}
+
+	/// <summary>
+	/// The score one of the three companions on stage aims at: a third of the song's target.
+	/// </summary>
+	public int getModelTargetScore()
+	{
+		return (int)(getTargetScore() / 3);
+	}
+
+	/// <summary>
+	/// True when the score beats the best score of the song at the chosen level.
+	/// </summary>
+	public bool IsHighScore(float score)
+	{
+		int best;
+		switch (level) {
+		case MusicLevel.Normal_level:
+			best = CurrentMusicModel.BestScoreEasy;
+			break;
+		case MusicLevel.Middle_level:
+			best = CurrentMusicModel.BestScoreNormal;
+			break;
+		case MusicLevel.Upper_level:
+			best = CurrentMusicModel.BestScoreHard;
+			break;
+		default:
+			best = CurrentMusicModel.BestScoreSpecial;
+			break;
+		}
+		return score > best;
+	}
+}

@@ -1,0 +1,7 @@
+public enum TouchState
+{
+	TouchStart,
+	Swipe,
+	LongTapStart,
+	TouchEnd
+}

@@ -1,0 +1,10 @@
+public enum UserGestureType
+{
+	Tap,
+	Long,
+	SwipUp,
+	SwipDown,
+	SwipLeft,
+	SwipRight,
+	NoSwip
+}
