@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,9 +16,16 @@ public static class Harness
 	public static void Start(string scene = null)
 	{
 		Engine.Reset();
+		Engine.ResourcesRoot = Path.Combine(RepoRoot(), "Resources");
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "gametest", Guid.NewGuid().ToString("N"));
 		Scenes.RegisterAll();
 		if (scene != null) Load(scene);
+	}
+
+	/// <summary>The checkout this file sits in, found from its source path.</summary>
+	public static string RepoRoot([CallerFilePath] string file = "")
+	{
+		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 	}
 
 	public static void Load(string scene)
