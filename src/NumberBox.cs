@@ -32,7 +32,7 @@ public class NumberBox : MonoBehaviour {
 	}
 
 	private void setCurrent(int value){
-		current = Mathf.Min(Mathf.Max(value, min), max);
+		current = max < min ? max : Mathf.Clamp(value, min, max);
 		inputField.text = current.ToString();
 	}
 
