@@ -53,7 +53,6 @@ public class GameHomeLayer : MonoBehaviour
 		hp = Camera.main.gameObject.GetComponent<HttpHandle> ();
 		ReFocuse ();
 		
-		StartCoroutine(UpdateMusicSelector());
 	}
 	
 	void OnApplicationFocus(bool focus){
@@ -69,6 +68,7 @@ public class GameHomeLayer : MonoBehaviour
 	/// </summary>
 	private void ReFocuse(){
 		StopAllCoroutines ();
+		StartCoroutine(UpdateMusicSelector());
 
 		dic = new Dictionary<string,string> ();
 		Player player = PlayerController.Instance.getPlayer ();

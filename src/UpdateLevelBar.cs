@@ -52,7 +52,7 @@ public class UpdateLevelBar : MonoBehaviour {
     {
         // Refreshes the countdown on regaining focus, because the coroutine's one-second ticks do
         // not advance while the app is in the background.
-        if (SceneManager.GetActiveScene().name != "GameHomeScene"&& focus)
+        if (SceneManager.GetActiveScene().name != "GameHomeScene" && SceneManager.GetActiveScene().name != "GameResultScene" && focus)
         {
             updateBonus();
         }

@@ -1,0 +1,6 @@
+public enum TextStatus {
+	Normal,
+	Inputing,
+	FormatError,
+	Repeated
+}

@@ -1,0 +1,146 @@
+// Stands in for the game's server: the home screen's endpoints (training exp and its use on the training character,
+// the character info, lifting the bonus lockout with gems, the top 3 of the last song's ranking).
+// Rules and numbers in data/state/home.json; the ranking entries in data/state/rankings.json.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class Api
+	{
+		JsonObject Home { get { return State["home"].AsObject(); } }
+
+		/// <summary>{exp, remainTime}: the member's training exp, one point per secondsPerTrainExp since it was last
+		/// used (trainExpDt; a member who never used it counts from createDt), up to trainExpMax; remainTime is the
+		/// seconds until the next point.</summary>
+		public JsonNode GetTrainExp(Form f)
+		{
+			JsonObject m = Member(f);
+			long remain;
+			int exp = TrainExpNow(m, out remain);
+			return new JsonObject { ["exp"] = exp, ["remainTime"] = remain };
+		}
+
+		int TrainExpNow(JsonObject m, out long remainTime)
+		{
+			int max = (int)Home["trainExpMax"];
+			long step = (long)Home["secondsPerTrainExp"];
+			long since = m["trainExpDt"] != null ? (long)m["trainExpDt"] : (long)m["createDt"];
+			long seconds = Math.Max(0, (NowMs() - since) / 1000);
+			long exp = (int)m["trainExp"] + seconds / step;
+			remainTime = step - seconds % step;
+			return (int)Math.Min(max, exp);
+		}
+
+		/// <summary>Spends exp (memberId, characterId, exp) of the member's training exp on that character. The
+		/// character takes it up to its next level's threshold (HeroLevel.csv row 2) at most; the member's exp grows by
+		/// what the character took and its level follows the sum of its heroes' levels (MemberLevel.csv row 2, never
+		/// down), each level gained paying home.json's levelUpBonus. {memberData, isMemberLevelUp, remainTime}.</summary>
+		public JsonNode GetUseExp(Form f)
+		{
+			JsonObject m = Member(f);
+			int use = f.Int("exp");
+			long remain;
+			int have = TrainExpNow(m, out remain);
+			if (use < 1 || use > have) throw new ApiError("not enough training exp", "30001");
+			JsonObject ch = Character((int)m["memberId"], f.Int("characterId"));
+			int total = (int)ch["totalExp"];
+			int level = (int)ch["level"];
+			string next = Cell("HeroLevel.csv", 2, level + 2);
+			int taken = next == "" ? use : Math.Min(use, Math.Max(0, int.Parse(next) - total));
+			ch["totalExp"] = total + taken;
+			ch["exp"] = (int)ch["exp"] + taken;
+			for (string t = Cell("HeroLevel.csv", 2, level + 2); t != "" && total + taken >= int.Parse(t); t = Cell("HeroLevel.csv", 2, level + 2))
+				level++;
+			ch["level"] = level;
+			m["trainExp"] = have - use;
+			m["trainExpDt"] = NowMs() - ((long)Home["secondsPerTrainExp"] - remain) * 1000;
+			m["exp"] = (int)m["exp"] + taken;
+			int heroLevels = 0;
+			foreach (JsonObject c in CharactersOf((int)m["memberId"])) heroLevels += (int)c["level"];
+			int memberLevel = 0;
+			for (int i = 2; Cell("MemberLevel.csv", 2, i) != "" && heroLevels >= int.Parse(Cell("MemberLevel.csv", 2, i)); i++)
+				memberLevel++;
+			int up = Math.Max(0, memberLevel - (int)m["level"]);
+			if (up > 0)
+			{
+				m["level"] = memberLevel;
+				m["cp"] = (int)m["cp"] + up * (int)Home["levelUpBonus"]["cp"];
+				m["points"] = (int)m["points"] + up * (int)Home["levelUpBonus"]["points"];
+			}
+			return new JsonObject { ["memberData"] = MemberData(m), ["isMemberLevelUp"] = up > 0 ? 1 : 0, ["remainTime"] = remain };
+		}
+
+		/// <summary>The member's character (memberId, characterId) as it stands: level, totalExp, exp, abilities.</summary>
+		public JsonNode GetMemberCharacterInfo(Form f)
+		{
+			return Copy(Character((int)Member(f)["memberId"], f.Int("characterId")));
+		}
+
+		JsonObject Character(int memberId, int characterId)
+		{
+			foreach (JsonObject c in CharactersOf(memberId))
+				if ((int)c["characterData"]["characterId"] == characterId) return c;
+			throw new ApiError("character not found", "10005");
+		}
+
+		/// <summary>Lifts the member's bonus lockout (noBonusTime, seconds left) for one gem per started
+		/// secondsPerUnlockGem: free gems go first, then paid ones (paidPoints, the paid part of points). The bonus
+		/// plays are full again. The member's data with usePaidPoints.</summary>
+		public JsonNode CancelNoBonus(Form f)
+		{
+			JsonObject m = Member(f);
+			long left = (long)m["noBonusTime"];
+			if (left <= 0) throw new ApiError("no lockout", "30002");
+			long per = (long)Home["secondsPerUnlockGem"];
+			int cost = (int)((left + per - 1) / per);
+			int points = (int)m["points"];
+			int paid = m["paidPoints"] != null ? (int)m["paidPoints"] : 0;
+			if (points < cost) throw new ApiError("not enough DTI jewels", "30003");
+			int usePaid = Math.Max(0, cost - (points - paid));
+			m["points"] = points - cost;
+			m["paidPoints"] = paid - usePaid;
+			m["noBonusTime"] = 0;
+			m["bonusTimes"] = (int)Home["bonusTimesMax"];
+			JsonObject data = MemberData(m);
+			data["usePaidPoints"] = usePaid;
+			return data;
+		}
+
+		/// <summary>The ranking of a song and difficulty (musicId, level 1-4, size, memberId): {} when nobody has a
+		/// score; else mmrDatas, the best `size` entries ({memberData{memberId, memberName}, score, rank}), and
+		/// mmrData, the member's own entry or null.</summary>
+		public JsonNode GetMusicRankingList(Form f)
+		{
+			int music = f.Int("musicId"), level = f.Int("level"), size = f.Int("size", 10), me = f.Int("memberId");
+			List<JsonObject> list = new List<JsonObject>();
+			foreach (JsonNode e in State["rankings"].AsArray())
+				if ((int)e["musicId"] == music && (int)e["level"] == level) list.Add(e.AsObject());
+			if (list.Count == 0) return new JsonObject();
+			list.Sort((a, b) => ((int)b["score"]).CompareTo((int)a["score"]));
+			JsonArray top = new JsonArray();
+			JsonNode mine = null;
+			for (int i = 0; i < list.Count; i++)
+			{
+				JsonObject entry = RankEntry(list[i], i + 1);
+				if ((int)list[i]["memberId"] == me) mine = Copy(entry);
+				if (i < size) top.Add(entry);
+			}
+			return new JsonObject { ["mmrDatas"] = top, ["mmrData"] = mine };
+		}
+
+		JsonObject RankEntry(JsonObject e, int rank)
+		{
+			string name = (string)e["memberName"];
+			foreach (JsonNode m in Members)
+				if ((int)m["memberId"] == (int)e["memberId"]) name = (string)m["memberName"];
+			return new JsonObject
+			{
+				["memberData"] = new JsonObject { ["memberId"] = (int)e["memberId"], ["memberName"] = name },
+				["score"] = (int)e["score"],
+				["rank"] = rank
+			};
+		}
+	}
+}
