@@ -36,10 +36,8 @@ public class ClickMusicItem : MonoBehaviour {
         if (this.gameObject.name != "Template")
         {
             audiosource = GameObject.FindGameObjectWithTag("GlobalBtnAudio").GetComponent<AudioSource>();
-            // The sixth character of the object's name indexes musicModels, so names need at least
-            // six characters, only indices 0–9 are reachable, and a non-digit there makes
-            // int.Parse throw.
-            string index = this.gameObject.name.Substring(5, 1);
+            // The object's name, "Item <index>: <song>", gives the index into musicModels.
+            string index = this.gameObject.name.Substring(5, this.gameObject.name.IndexOf(':') - 5);
             musicModel = rankController.musicModels[int.Parse(index)];
             StartCoroutine(LoadPic("123"));
             Debug.Log(index);

@@ -39,9 +39,9 @@ public class DownloadController : MonoBehaviour
 		// With no selected song nothing is fetched and the screen stays as it is.
 		if (MusicSelectorController.Instance.CurrentMusicModel != null) {
 			string path;
-			// Levels below Normal use the easy audio, stored as easymusic<id>.mp3; all other
-			// levels use the full track, full<id>.mp3.
-			if (MusicSelectorController.Instance.getLevel() < DifLevel.Normal) {
+			// Easy and Normal use the easy audio, stored as easymusic<id>.mp3; Hard and Special
+			// use the full track, full<id>.mp3.
+			if (MusicSelectorController.Instance.getLevel() < DifLevel.Hard) {
 				// PlayerPrefs holds the URL of the copy last saved for this song. The file is
 				// fetched only when that URL differs from the model's, so a new URL from the
 				// server forces a fresh download.

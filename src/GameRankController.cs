@@ -91,8 +91,8 @@ public class GameRankController : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Ranking reloads every time the app regains focus. Until a song model has been chosen, music
-	/// id "1" is used.
+	/// Ranking reloads every time the app regains focus. Until a song model has been chosen, the
+	/// last song is used.
 	/// </summary>
 	void OnApplicationFocus(bool focus){
 		if (focus) {
@@ -101,7 +101,7 @@ public class GameRankController : MonoBehaviour
 	}
 	void ReFocus(){
 		if (changeMusicModel == null) {
-			ChangeMusic ("1");
+			ChangeMusicId (PlayerPrefs.GetInt("lastMusic",1).ToString());
 		} else {
 			ChangeMusic (changeMusicModel);
 		}
@@ -122,7 +122,7 @@ public class GameRankController : MonoBehaviour
 		hp.HTTPPost (hp.GetMusicRankingList (), dic, Loaded);
 		popController.SetLoadingStatus ();
 	}
-	void ChangeMusic(string id){
+	void ChangeMusicId(string id){
 		dic ["musicId"] = id;
 		hp.HTTPPost (hp.GetMusicRankingList (), dic, Loaded);
 		popController.SetLoadingStatus ();

@@ -141,9 +141,10 @@ public class LoadHeroAndModel : MonoBehaviour {
 		if( !ModelSelectController.Instance.loadDefaultModel)
 		{
 			// -1 means no companion has ever been saved. In that case character 2 is requested as
-			// the single default companion, and modelCount is not set on this path.
+			// the single default companion.
 			if(PlayerPrefs.GetInt("currentModelId1", -1) == -1)
 			{
+				modelCount = 1;
 				dict = new Dictionary<string, string>();
 				Player player = PlayerController.Instance.getPlayer();
 				dict.Add("memberId", player.MemberId.ToString());

@@ -73,7 +73,7 @@ public class MusicDecide : MonoBehaviour {
 	}
 
 	public void DownFullMusic(){
-
+		msc.DownFullMusic ();
 	}
 	
 	IEnumerator LoadMusic(){

@@ -55,8 +55,6 @@ public class MusicSelecterController : MonoBehaviour
                     currentfullModel = _musicModels[i];
                     musicDifficulty = newItem.transform.GetChild(2).GetComponent<MusicDifficulty>();
                     decideBtn = newItem.transform.Find("DecideButton").gameObject;
-                    // The two defaults differ: 1 here, 0 in LoadMusicModel. With no saved value,
-                    // song 1 counts as last played here but is not marked in the list.
                     if (PlayerPrefs.GetInt("lastMusic", 1) == _musicModels[i].MusicId)
                     {
                         int lastlevel = PlayerPrefs.GetInt("lastMusicLevel", 0);
@@ -186,9 +184,7 @@ public class MusicSelecterController : MonoBehaviour
             {
                 File.WriteAllBytes(Application.persistentDataPath + "/easymusic" + musicModel.MusicId + ".mp3", www.bytes);
                 yield return 1;
-                // The cache check compares against MusicEasyPath, but MusicPath is stored here, so
-                // the two match only when both URLs are equal.
-                PlayerPrefs.SetString("easymusic" + musicModel.MusicId, musicModel.MusicPath);
+                PlayerPrefs.SetString("easymusic" + musicModel.MusicId, musicModel.MusicEasyPath);
             }
             else
             {
@@ -343,6 +339,9 @@ public class MusicSelecterController : MonoBehaviour
     }
     public void DownFullMusic()
     {
+        downProImage = downBtn.transform.Find("DownLoadImage").GetComponent<Image>();
+        downProText = downBtn.transform.Find("DownLoadImage/progress").GetComponent<Text>();
+        StartCoroutine(loadfullMusicFroms3());
     }
     public void SetMusic()
     {
@@ -429,7 +428,7 @@ public class MusicSelecterController : MonoBehaviour
                     rt.localScale = new Vector3(1, 1, 1);
                     musicItem.GetComponent<ClickMusic>().MusicModel = _musicModels[i];
                     musicItem.GetComponent<ClickMusic>().setBtnSprite();
-                    if (PlayerPrefs.GetInt("lastMusic", 0) == _musicModels[i].MusicId)
+                    if (PlayerPrefs.GetInt("lastMusic", 1) == _musicModels[i].MusicId)
                     {
                         musics[i].Find("selected").gameObject.SetActive(true);
                     }

@@ -15,6 +15,8 @@ namespace UnityEngine
 		public string Name;
 		public string Tag = "Untagged";
 		public bool Active = true;
+		/// <summary>A prefab of the scene: not in the scene itself; a GameObject field named as its root gets it.</summary>
+		public bool Prefab;
 		public string[] Components = new string[0];
 		/// <summary>Field name → how many blank elements an array field of the scene's components gets.</summary>
 		public Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
@@ -33,6 +35,13 @@ namespace UnityEngine
 		public SceneSpec Inactive(string name, params string[] components)
 		{
 			Objects.Add(new SceneObjectSpec { Name = name, Active = false, Components = components });
+			return this;
+		}
+		/// <summary>A prefab (or, by an "a/b" path, a part of one) that the scene's components instantiate: the GameObject
+		/// fields named as its root get it; its components' fields are wired within it.</summary>
+		public SceneSpec Prefab(string name, params string[] components)
+		{
+			Objects.Add(new SceneObjectSpec { Name = name, Prefab = true, Components = components });
 			return this;
 		}
 		public SceneSpec Array(string field, int size) { Objects[Objects.Count - 1].ArraySizes[field] = size; return this; }
@@ -462,6 +471,7 @@ namespace UnityEngine
 			RunDestroys(true);
 			s_Destroys.Clear();
 			s_ActiveScene = name;
+			s_Prefabs.Clear();
 			s_SceneIndex = s_Scenes.Keys.ToList().IndexOf(name);
 			Time.SceneLoaded();
 			var made = new List<Component>();
@@ -469,7 +479,7 @@ namespace UnityEngine
 			foreach (var os in spec.Objects)
 			{
 				var types = os.Components.Select(n => FindType(n) ?? throw new InvalidOperationException("scene " + name + ": no type " + n)).ToList();
-				var go = MakePath(os.Name, types.Any(NeedsRectTransform));
+				var go = os.Prefab ? MakePrefabPath(os.Name, types.Any(NeedsRectTransform)) : MakePath(os.Name, types.Any(NeedsRectTransform));
 				go.tag = os.Tag;
 				go.IsBlank = true;
 				go.m_ActiveSelf = os.Active;
@@ -477,9 +487,11 @@ namespace UnityEngine
 				foreach (var kv in os.ArraySizes) sizes[kv.Key] = kv.Value;
 			}
 			var filled = new HashSet<Component>();
-			foreach (var c in made.ToList()) Fill(c, made, sizes, 0, filled);
+			// A prefab's fields take its own components first, then the scene's; the scene's never take a prefab's.
+			var inScene = made.Where(s => !s.transform.root.gameObject.m_IsAsset).ToList();
+			foreach (var c in made.ToList()) Fill(c, c.transform.root.gameObject.m_IsAsset ? made.Where(s => s.transform.root == c.transform.root).Concat(inScene).ToList() : inScene, sizes, 0, filled);
 			foreach (var c in made.Concat(s_Blanks).ToList())
-				if (!c.m_Destroyed && c.gameObject.activeInHierarchy) Awaken(c);
+				if (!c.m_Destroyed && c.gameObject.activeInHierarchy && !c.transform.root.gameObject.m_IsAsset) Awaken(c);
 			s_Blanks.Clear();
 			SceneManagement.SceneManager.RaiseLoaded(name);
 		}
@@ -500,6 +512,26 @@ namespace UnityEngine
 					if (parent != null) go.transform.SetParent(parent, false);
 				}
 				parent = go.transform;
+			}
+			return go;
+		}
+
+		// The prefabs of the loaded scene, by root name.
+		static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
+
+		static GameObject MakePrefabPath(string path, bool rect)
+		{
+			var parts = path.Split('/');
+			if (!s_Prefabs.TryGetValue(parts[0], out var go)) s_Prefabs[parts[0]] = go = new GameObject(parts[0], rect, true) { IsBlank = true };
+			for (int i = 1; i < parts.Length; i++)
+			{
+				var next = go.transform.m_Children.FirstOrDefault(t => t.name == parts[i] && i < parts.Length - 1)?.gameObject;
+				if (next == null)
+				{
+					next = new GameObject(parts[i], rect || go.transform is RectTransform, true) { IsBlank = true };
+					next.transform.SetParent(go.transform, false);
+				}
+				go = next;
 			}
 			return go;
 		}
@@ -552,6 +584,12 @@ namespace UnityEngine
 			}
 		}
 
+		static GameObject PlaceBlank(GameObject go, Component owner, bool inPrefab)
+		{
+			if (inPrefab) go.transform.SetParent(owner.transform, false);
+			return go;
+		}
+
 		static Object Blank(Type type, string name, Component owner, List<Component> scene, Dictionary<string, int> sizes, int depth, HashSet<Component> filled, bool useScene)
 		{
 			if (useScene && typeof(Component).IsAssignableFrom(type))
@@ -559,14 +597,16 @@ namespace UnityEngine
 				var own = scene.FirstOrDefault(s => s != owner && type.IsInstanceOfType(s) && !(s is Transform));
 				if (own != null) return own;
 			}
-			if (type == typeof(GameObject)) return new GameObject(name, true) { IsBlank = true };
+			// A prefab's blanks are parts of it, so that each copy gets its own.
+			bool inPrefab = owner.transform.root.gameObject.m_IsAsset;
+			if (type == typeof(GameObject)) return s_Prefabs.TryGetValue(name, out var prefab) ? prefab : PlaceBlank(new GameObject(name, true, inPrefab) { IsBlank = true }, owner, inPrefab);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				var ct = Concrete(type);
 				if (ct == null) return null;
-				var go = new GameObject(name, NeedsRectTransform(ct) || type == typeof(Transform)) { IsBlank = true };
+				var go = PlaceBlank(new GameObject(name, NeedsRectTransform(ct) || type == typeof(Transform), inPrefab) { IsBlank = true }, owner, inPrefab);
 				var comp = AddComponent(go, ct, false);
-				s_Blanks.Add(comp);
+				if (!inPrefab) s_Blanks.Add(comp);
 				if (!(comp is Transform)) Fill(comp, scene, sizes, depth + 1, filled);
 				return comp;
 			}

@@ -138,6 +138,38 @@ namespace UnityEngine.UI
 			}
 			set => _template = value;
 		}
+
+		// The open list: a copy of the template with one copy of its item (the Toggle in it) per option, named
+		// "Item <index>: <text>" as Unity names them.
+		GameObject _list;
+		public void Show()
+		{
+			if (_list != null) return;
+			_list = (GameObject)Instantiate(template.gameObject, transform, false);
+			_list.name = "Dropdown List";
+			_list.SetActive(true);
+			var items = _list.GetComponentsInChildren<Toggle>(true);
+			if (items.Length == 0) return;
+			var item = items[0];
+			for (int i = 0; i < options.Count; i++)
+			{
+				var copy = (GameObject)Instantiate(item.gameObject, item.transform.parent, false);
+				copy.name = "Item " + i + ": " + options[i].text;
+				copy.GetComponent<Toggle>().isOn = i == value;
+				copy.SetActive(true);
+			}
+			item.gameObject.SetActive(false);
+		}
+		public void Hide()
+		{
+			if (_list != null) Destroy(_list);
+			_list = null;
+		}
+	}
+
+	public partial class Toggle : Selectable
+	{
+		public bool isOn { get; set; }
 	}
 
 	public partial class BaseMeshEffect : UIBehaviour { }
