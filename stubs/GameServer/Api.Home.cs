@@ -1,8 +1,7 @@
 // Stands in for the game's server: the home screen's endpoints (training exp and its use on the training character,
-// the character info, lifting the bonus lockout with gems, the top 3 of the last song's ranking).
-// Rules and numbers in data/state/home.json; the ranking entries in data/state/rankings.json.
+// the character info, lifting the bonus lockout with gems; the top 3 of the last song comes from Api.Music's
+// GetMusicRankingList). Rules and numbers in data/state/home.json.
 using System;
-using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -106,41 +105,6 @@ namespace GameServer
 			JsonObject data = MemberData(m);
 			data["usePaidPoints"] = usePaid;
 			return data;
-		}
-
-		/// <summary>The ranking of a song and difficulty (musicId, level 1-4, size, memberId): {} when nobody has a
-		/// score; else mmrDatas, the best `size` entries ({memberData{memberId, memberName}, score, rank}), and
-		/// mmrData, the member's own entry or null.</summary>
-		public JsonNode GetMusicRankingList(Form f)
-		{
-			int music = f.Int("musicId"), level = f.Int("level"), size = f.Int("size", 10), me = f.Int("memberId");
-			List<JsonObject> list = new List<JsonObject>();
-			foreach (JsonNode e in State["rankings"].AsArray())
-				if ((int)e["musicId"] == music && (int)e["level"] == level) list.Add(e.AsObject());
-			if (list.Count == 0) return new JsonObject();
-			list.Sort((a, b) => ((int)b["score"]).CompareTo((int)a["score"]));
-			JsonArray top = new JsonArray();
-			JsonNode mine = null;
-			for (int i = 0; i < list.Count; i++)
-			{
-				JsonObject entry = RankEntry(list[i], i + 1);
-				if ((int)list[i]["memberId"] == me) mine = Copy(entry);
-				if (i < size) top.Add(entry);
-			}
-			return new JsonObject { ["mmrDatas"] = top, ["mmrData"] = mine };
-		}
-
-		JsonObject RankEntry(JsonObject e, int rank)
-		{
-			string name = (string)e["memberName"];
-			foreach (JsonNode m in Members)
-				if ((int)m["memberId"] == (int)e["memberId"]) name = (string)m["memberName"];
-			return new JsonObject
-			{
-				["memberData"] = new JsonObject { ["memberId"] = (int)e["memberId"], ["memberName"] = name },
-				["score"] = (int)e["score"],
-				["rank"] = rank
-			};
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stands in for the game's server: the options screen's rename (GetMemberEdit). A name that another player holds
-// (another member, or a player of the ranking entries) is refused with code 20001. The legal pages the options
-// screen opens (credit.html, pp.html, lygy.html) are static files under data/files.
+// (another member, or another player of the ranking scores, data/state/scores.json) is refused with code 20001.
+// The legal pages the options screen opens (credit.html, pp.html, lygy.html) are static files under data/files.
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -16,7 +16,7 @@ namespace GameServer
 			int id = (int)m["memberId"];
 			foreach (JsonNode o in Members)
 				if ((int)o["memberId"] != id && (string)o["memberName"] == name) throw new ApiError("name taken", "20001");
-			foreach (JsonNode e in State["rankings"].AsArray())
+			foreach (JsonNode e in State["scores"].AsArray())
 				if ((int)e["memberId"] != id && (string)e["memberName"] == name) throw new ApiError("name taken", "20001");
 			m["memberName"] = name;
 			return MemberData(m);
