@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// The song and level chosen for the next live, shared by the scenes.
 /// </summary>
@@ -45,16 +43,28 @@ public class MusicSelectorController
 	}
 
 	/// <summary>
-	/// The song's target score at the chosen level: the song's points hold one target per level,
-	/// comma separated, Easy first (a single value serves every level); 0 with no song.
+	/// The song's target score at the chosen level: column 5 of the song's row in that level's
+	/// play-result table (tables 6 to 9); 0 when the song is not listed.
 	/// </summary>
 	public float getTargetScore()
 	{
-		if (CurrentMusicModel == null || string.IsNullOrEmpty(CurrentMusicModel.Points)) {
-			return 0;
+		CSVType type;
+		switch (level) {
+		case MusicLevel.Normal_level:
+			type = CSVType.CSV_Play_result_normal;
+			break;
+		case MusicLevel.Middle_level:
+			type = CSVType.CSV_Play_result_intermediate;
+			break;
+		case MusicLevel.Upper_level:
+			type = CSVType.CSV_Play_result_high;
+			break;
+		default:
+			type = CSVType.CSV_Play_result_super;
+			break;
 		}
-		string[] targets = CurrentMusicModel.Points.Split(',');
-		return float.Parse(targets[Math.Min((int)level, targets.Length - 1)].Trim());
+		string target = CSVController.Instance.GetDataByRowAndCol((int)type, CSVController.Instance.GetRowId(musicId, type), 5);
+		return target == string.Empty ? 0 : float.Parse(target);
 	}
 
 	/// <summary>
