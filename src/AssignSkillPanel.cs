@@ -120,7 +120,7 @@ public class AssignSkillPanel : MonoBehaviour {
         // Reset the preview to zero first, so increaseValue animates from the stored value up to
         // the default amount.
         skillBar.updateValue(0);
-        skillBar.increaseValue(exp);
+        skillBar.increaseValue(box.getCurrent());
     }
     public void cancel()
     {

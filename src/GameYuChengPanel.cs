@@ -182,6 +182,7 @@ public class GameYuChengPanel:MonoBehaviour
 								int count = _httpHeroModels.Length;
 								//set content width
 								content.sizeDelta = new Vector2 (263 * count + 13, 0);
+								if (heroImageGB != null) foreach (GameObject old in heroImageGB) Destroy (old);
 								heroImageGB = new ArrayList ();
 
 								//set Scroll rect

@@ -118,7 +118,7 @@ public class ItemSceneController : MonoBehaviour {
 		audioSource.PlayOneShot(BgmController.Instance.GetDefaultBgmByName("se21_Cancel"));
 	}
 	void Confirm(object sender, EventArgs e){
-		audioSource.PlayOneShot(BgmController.Instance.GetDefaultBgmByName("se21_Cancel"));
+		audioSource.PlayOneShot(BgmController.Instance.GetDefaultBgmByName("se20_Button Tap"));
 	}
 	
 	

@@ -20,6 +20,9 @@ namespace UnityEngine
 		public string[] Components = new string[0];
 		/// <summary>Field name → how many blank elements an array field of the scene's components gets.</summary>
 		public Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
+		/// <summary>Field name → the value the scene gives a field (a number, a string; an enum by its name; null: a
+		/// reference the scene leaves unassigned, which the filler then leaves null).</summary>
+		public Dictionary<string, object> Values = new Dictionary<string, object>();
 	}
 
 	public class SceneSpec
@@ -45,6 +48,7 @@ namespace UnityEngine
 			return this;
 		}
 		public SceneSpec Array(string field, int size) { Objects[Objects.Count - 1].ArraySizes[field] = size; return this; }
+		public SceneSpec Value(string field, object value) { Objects[Objects.Count - 1].Values[field] = value; return this; }
 	}
 
 	public static partial class Engine
@@ -483,7 +487,7 @@ namespace UnityEngine
 				go.tag = os.Tag;
 				go.IsBlank = true;
 				go.m_ActiveSelf = os.Active;
-				foreach (var t in types) made.Add(AddComponent(go, t, false));
+				foreach (var t in types) made.Add(SetValues(AddComponent(go, t, false), os.Values));
 				foreach (var kv in os.ArraySizes) sizes[kv.Key] = kv.Value;
 			}
 			var filled = new HashSet<Component>();
@@ -493,7 +497,24 @@ namespace UnityEngine
 			foreach (var c in made.Concat(s_Blanks).ToList())
 				if (!c.m_Destroyed && c.gameObject.activeInHierarchy && !c.transform.root.gameObject.m_IsAsset) Awaken(c);
 			s_Blanks.Clear();
+			s_Given.Clear();
 			SceneManagement.SceneManager.RaiseLoaded(name);
+		}
+
+		static readonly HashSet<(Component, string)> s_Given = new HashSet<(Component, string)>();
+
+		static Component SetValues(Component c, Dictionary<string, object> values)
+		{
+			foreach (var kv in values)
+				for (var t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				{
+					var f = t.GetField(kv.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+					if (f == null) continue;
+					f.SetValue(c, f.FieldType.IsEnum && kv.Value is string e ? Enum.Parse(f.FieldType, e) : Convert.ChangeType(kv.Value, f.FieldType));
+					s_Given.Add((c, f.Name));
+					break;
+				}
+			return c;
 		}
 
 		static GameObject MakePath(string path, bool rect)
@@ -561,7 +582,7 @@ namespace UnityEngine
 				if (t.Assembly == typeof(Engine).Assembly) break;
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!Serialized(f)) continue;
+					if (!Serialized(f) || s_Given.Contains((c, f.Name))) continue;
 					var ft = f.FieldType;
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 					{
