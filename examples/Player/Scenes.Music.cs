@@ -10,7 +10,7 @@ public static partial class Scenes
 			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen"))
-			.Add("Canvas/Scroll/Content", null, Present("MusicSelecterController"))
+			.Add("Canvas/Scroll/Content", null, Present("MusicSelecterController")).Value("musicDifficulty", null)
 			.Add("Canvas/BigImage", "bigimage", Present("BigImageController"))
 			.Add("Canvas/RhythmPanel", null, Present("RhythmPanel"))
 			.Add("Canvas/PopUp", null, Present("PopUpController"))

@@ -1,0 +1,113 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MusicTests
+{
+	static GameServer.Server Open()
+	{
+		GameServer.Server server = ServerFixture.Reset();
+		Harness.Start();
+		PlayerController.Instance.getPlayer().MemberId = 1;
+		PlayerController.Instance.getPlayer().Name = "Player";
+		Harness.Load("GameChooseMusicScene");
+		Harness.Wait(0.5f);
+		return server;
+	}
+
+	static string Saved(string file) { return Path.Combine(Application.persistentDataPath, file); }
+
+	static string Url(GameServer.Server server, string path) { return server.Root + path; }
+
+	[Fact]
+	public void SongListShowsEverySongAndOpensTheTappedOne()
+	{
+		Open();
+		ClickMusic[] rows = Engine.ActiveComponents<ClickMusic>().ToArray();
+		Assert.Equal(new[] { "Starlight Step", "Blue Horizon", "Morning Bell" }, rows.Select(r => r.transform.Find("musicName").GetComponent<Text>().text));
+		Assert.True(File.Exists(Saved("musicPic3.png")));
+		Assert.True(rows[0].transform.Find("selected").gameObject.activeSelf);
+
+		rows[1].SelectMusic();
+		Harness.Wait(0.1f);
+		MusicDecide panel = Harness.Find<MusicDecide>();
+		Assert.Equal(" Blue Horizon ", panel.textEffect.effectText1.text);
+		Assert.Equal("[ROCK]", panel.musicType.text);
+		Assert.Equal(DRARITECGameConfig.musicNotPlayed, panel.playedText.text);
+		Assert.Equal(new Vector2(1000, -280), rows[1].GetComponent<RectTransform>().anchoredPosition);
+
+		Harness.Call("MusicSelecterController.SetMusic");
+		Assert.False(rows[0].transform.Find("selected").gameObject.activeSelf);
+		Assert.True(rows[1].transform.Find("selected").gameObject.activeSelf);
+
+		Harness.Call("MusicSelecterController.BackToHome");
+		Harness.Wait(0.2f);
+		Assert.Equal("GameHomeScene", Harness.ActiveScene);
+	}
+
+	[Fact]
+	public void DifficultyShowsItsScoresAndKeepsTheLevelWhileDownloading()
+	{
+		GameServer.Server server = Open();
+		Harness.Call("MusicSelecterController.set_SelectId", "0");
+		Harness.Wait(0.1f);
+		MusicDecide panel = Harness.Find<MusicDecide>();
+		Assert.Equal("52000", panel.lastScore.text);
+		Harness.Call("MusicDifficulty.SelectDifficult", "1");
+		Assert.Equal(new[] { "40000", DRARITECGameConfig.preScore, "40000" }, new[] { panel.lastScore.text, panel.playedText.text, panel.bestScore.text });
+		Assert.Equal(new[] { panel.fullStar, panel.emptyStar, panel.emptyStar }, panel.starImage.Select(i => i.sprite));
+		Harness.Call("MusicDifficulty.SelectDifficult", "2");
+		Assert.Equal(new[] { "", DRARITECGameConfig.musicNotPlayed, "0" }, new[] { panel.lastScore.text, panel.playedText.text, panel.bestScore.text });
+
+		// The list's own download: the level chosen before it starts is kept until it ends.
+		Harness.Call("MusicDifficulty.DownloadingSelectDifficult", "1");
+		Harness.Call("MusicDecide.DownFullMusic");
+		Harness.Call("MusicDifficulty.DownloadingSelectDifficult", "3");
+		Assert.True(Harness.Find<MusicSelecterController>().isDownLoading);
+		Assert.Equal(DRARITECGameConfig.musicNotPlayed, panel.playedText.text);
+		Assert.True(MusicSelectorController.Instance.getLevel() == Difficulty.Normal);
+		Harness.Wait(0.5f);
+		Assert.False(Harness.Find<MusicSelecterController>().isDownLoading);
+		Assert.True(File.Exists(Saved("easymusic1.mp3")) && File.Exists(Saved("fullNormal1.json")));
+		Assert.Equal(Url(server, "music/1/easy.wav"), PlayerPrefs.GetString("easymusic1"));
+		Assert.Equal(Url(server, "music/1/normal.json"), PlayerPrefs.GetString("normalconfig1"));
+	}
+
+	[Fact]
+	public void BigPictureIsDownloadedOnceThenReadFromDisk()
+	{
+		Open();
+		Harness.Call("MusicSelecterController.set_SelectId", "2");
+		Harness.Wait(0.1f);
+		BigImageController big = Harness.Find<BigImageController>();
+		Harness.Call("MusicDecide.WatchBigImage");
+		Harness.Wait(0.3f);
+		Assert.Equal(1024f, big.bigImage.sprite.rect.width);
+		Assert.True(File.Exists(Saved("musicBigPic3.png")));
+		Assert.False(big.LoadingGb.activeSelf);
+		Harness.Call("BigImageController.StopWatchImage");
+		Assert.False(big.GetComponent<Image>().enabled);
+		Harness.Call("MusicDecide.WatchBigImage");
+		Harness.Wait(0.3f);
+		Assert.Equal(1, ServerFixture.Count("detail.png"));
+		Assert.Equal(Color.white, big.bigImage.color);
+	}
+
+	[Fact]
+	public void RhythmSpeedPanelShowsHalfTheStoredSpeed()
+	{
+		Open();
+		RhythmPanel panel = Harness.Find<RhythmPanel>();
+		Harness.Call("RhythmPanel.OpenRhythmSpeed");
+		Assert.Equal("3", panel.speedText.text);
+		Assert.Equal(0.5f, panel.slider.value);
+		panel.slider.value = 1f;
+		Harness.Call("RhythmPanel.changeRhythmSpeed");
+		Assert.Equal("5", panel.speedText.text);
+		Assert.Equal(10f, Persistent.GameSetting.GetRhythmSpeed());
+		Harness.Call("RhythmPanel.CloseRhythmPanel");
+		Assert.False(panel.backImage.enabled);
+	}
+}
