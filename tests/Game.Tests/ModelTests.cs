@@ -3,18 +3,23 @@ using Xunit;
 
 public class ModelTests
 {
-	static void LoadTables(params string[] names)
+	// The config tables as the loading scene hands them to CSVController, and the skill JSON.
+	static void LoadTables()
 	{
-		foreach (string name in names) {
-			string path = Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data", "files", "configFiles", name);
-			CSVController.Instance.convertTextToArray(File.ReadAllText(path), name);
+		foreach (string path in Directory.GetFiles(ConfigFiles, "*.csv")) {
+			CSVController.Instance.convertTextToArray(File.ReadAllText(path), Path.GetFileName(path));
 		}
+		JsonController.Instance.convertTextToJson(File.ReadAllText(Path.Combine(ConfigFiles, "skill.json")), "skill.json");
+	}
+
+	static string ConfigFiles {
+		get { return Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data", "files", "configFiles"); }
 	}
 
 	[Fact]
 	public void TargetAndHighScoreFollowTheChosenSongAndLevel()
 	{
-		LoadTables("PlayResultNormal.csv", "PlayResultHigh.csv");
+		LoadTables();
 		MusicSelectorController selector = MusicSelectorController.Instance;
 		selector.SetMusicID(2);
 		selector.SetLevel(2);
@@ -30,4 +35,32 @@ public class ModelTests
 		Assert.True(selector.IsHighScore(1));
 	}
 
+	[Theory]
+	[InlineData(0f, 0)]
+	[InlineData(4.9f, 0)]
+	[InlineData(5f, 1)]
+	[InlineData(499f, 9)]
+	[InlineData(5000f, 10)]
+	public void IntimacyLevelCountsTheThresholdsReached(float point, int level)
+	{
+		LoadTables();
+		Assert.Equal(level, HeroSelectorController.Instance.getIntimacyLevel(point));
+	}
+
+	[Fact]
+	public void SetHeroMakesAFreshHeroWithTheServersLevels()
+	{
+		LoadTables();
+		HeroSelectorController selector = HeroSelectorController.Instance;
+		selector.heroModel = new HttpHeroModel(2, "Kaito", 5, 100, 10, "skill", "des", 3, 4, 2, 0f, 0f, 0f);
+		selector.SetHero(2);
+		AbstractHero hero = selector.GetHero();
+		Assert.Equal(CharacterType.Chara_hairen, selector.getHeroType());
+		Assert.IsType<Hero_Hairen>(hero);
+		Assert.Equal(5, hero.heroStrategy.getLevel());
+		Assert.Equal(int.Parse(CSVController.Instance.GetDataByRowAndCol(13, 4, 3)), hero.heroStrategy.getStamina());
+		selector.setHeroByType(CharacterType.Chara_zun);
+		Assert.IsType<Hero_Zun>(selector.GetHero());
+		Assert.Equal(0, selector.GetHero().heroStrategy.getLevel());
+	}
 }
