@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BootTests
+{
+	static GameServer.Server Boot(Action<GameServer.Server> setUp = null)
+	{
+		var server = ServerFixture.Reset();
+		setUp?.Invoke(server);
+		Harness.Start("GameLoadingScene");
+		Harness.Wait(3f);
+		return server;
+	}
+
+	static void TapToStart()
+	{
+		Harness.Call("GameLoadingSceneModel.TapToStart");
+		Harness.Wait(1f);
+	}
+
+	[Fact]
+	public void FreshBootFetchesEverythingLogsInAndOpensHome()
+	{
+		var server = Boot();
+		Assert.True(Harness.Find<GameLoadingSceneModel>().tapToStart.activeSelf);
+		Assert.Equal(1, ServerFixture.Count("DRARITECRescrouseAndroid.zip"));
+		Assert.Equal(28, server.Requests.Count(r => r.Url.StartsWith("configFiles/")));
+		Assert.True(File.Exists(Application.persistentDataPath + "/AudioBgm/defaultbgm"));
+		Assert.NotNull(BgmController.Instance.GetDefaultBgmByName("se20_Button Tap"));
+		Assert.Equal("5", CSVController.Instance.GetDataByRowAndCol(4, 23, 2));
+		TapToStart();
+		Assert.Equal("GameHomeScene", Harness.ActiveScene);
+		Assert.Equal(PlayerPrefs.GetString("DeviceId"), server.Requests.Last(r => r.Name == "Login").Form["deviceId"]);
+		Assert.Equal(1, PlayerController.Instance.getPlayer().MemberId);
+		Assert.Equal("Player", PlayerController.Instance.getPlayer().Name);
+	}
+
+	[Fact]
+	public void SecondBootFetchesNothingThatIsCurrent()
+	{
+		var server = Boot();
+		server.Reset();
+		Harness.Load("GameLoadingScene");
+		Harness.Wait(3f);
+		Assert.Equal(1, ServerFixture.Count("GetCsvList"));
+		Assert.Equal(0, ServerFixture.Count("DRARITECRescrouseAndroid.zip"));
+		Assert.DoesNotContain(server.Requests, r => r.Url.StartsWith("configFiles/"));
+		Assert.True(Harness.Find<GameLoadingSceneModel>().tapToStart.activeSelf);
+	}
+
+	[Fact]
+	public void UnknownDeviceRegistersANewMember()
+	{
+		var server = Boot(s => s.State["members"][0]["deviceId"] = "another device");
+		TapToStart();
+		Assert.Equal("GameHomeScene", Harness.ActiveScene);
+		Assert.Equal(2, ServerFixture.Count("Login") + ServerFixture.Count("Register"));
+		Assert.Equal(2, PlayerController.Instance.getPlayer().MemberId);
+		Assert.Equal(DTIGameConfig.defaultName, PlayerController.Instance.getPlayer().Name);
+	}
+
+	[Fact]
+	public void NewerServerVersionStopsAtTheUpdateMessage()
+	{
+		Boot(s => s.State["version"]["Android"] = "2.0");
+		Assert.Equal(DTIGameConfig.forceToUpdate, Harness.Find<NormalPopMessageController>().messageText.text);
+		Assert.Equal(0, ServerFixture.Count("GetMaintenenceInfo"));
+		Assert.Equal(0, ServerFixture.Count("GetCsvList"));
+	}
+
+	[Fact]
+	public void MaintenanceNowStopsAtTheNotice()
+	{
+		long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+		Boot(s =>
+		{
+			s.State["maintenance"]["isMaintenance"] = 1;
+			s.State["maintenance"]["startDt"] = now - 3600000;
+			s.State["maintenance"]["stopDt"] = now + 3600000;
+		});
+		var notice = Harness.Find<GameLoadingSceneModel>().maintencePanel.GetComponent<LoadMaintenceInfo>();
+		Assert.Equal("メンテナンス中です", notice.contentText.text);
+		Assert.True(notice.bg.enabled);
+		Assert.Equal(0, ServerFixture.Count("DRARITECRescrouseAndroid.zip"));
+		Assert.Equal(0, ServerFixture.Count("GetCsvList"));
+	}
+
+	[Fact]
+	public void ErrorReplyShowsThePopupAndRetryPostsAgain()
+	{
+		Boot(s => s.FailNext("GetGameVersion", "server busy"));
+		var popUp = Harness.Find<PopUpController>();
+		Assert.Equal("server busy", popUp.messageText.text);
+		Assert.True(popUp.ErrorMessage.activeSelf);
+		Harness.Call("PopUpController.Retry");
+		Harness.Wait(3f);
+		Assert.Equal(2, ServerFixture.Count("GetGameVersion"));
+		Assert.True(Harness.Find<GameLoadingSceneModel>().tapToStart.activeSelf);
+	}
+}
