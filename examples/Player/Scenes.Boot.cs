@@ -1,6 +1,6 @@
 // The host's part of the boot scenes: GameLoadingScene (version and maintenance check, resource zip, config files,
-// login) and the home scene it opens. Components whose types are not in the build yet are left out, so the scene
-// loads while the files come in one by one.
+// login) and the home scene it opens. Home components whose types are not in the build yet are left out, so the
+// home scene loads while its files come in.
 using System.Linq;
 using UnityEngine;
 
@@ -14,21 +14,21 @@ public static partial class Scenes
 	static void RegisterBoot()
 	{
 		Engine.RegisterScene(new SceneSpec("GameLoadingScene")
-			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameLoadingSceneModel", "GameLoadingZIP", "testZip", "AudioSource"))
-			.Add("Canvas/LoginLayer", null, Present("GameLoginLayer"))
-			.Add("Canvas/MaintencePanel", null, Present("Animator", "LoadMaintenceInfo"))
-			.Add("Canvas/PopUp", null, Present("PopUpController"))
-			.Add("Canvas/NormalPopMessage", null, Present("NormalPopMessageController"))
-			.Add("Canvas/InterNetPanel", null, Present("InterNetPanelControl"))
+			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "GameLoadingSceneModel", "GameLoadingZIP", "testZip", "AudioSource")
+			.Add("Canvas/LoginLayer", null, "GameLoginLayer")
+			.Add("Canvas/MaintencePanel", null, "Animator", "LoadMaintenceInfo")
+			.Add("Canvas/PopUp", null, "PopUpController")
+			.Add("Canvas/NormalPopMessage", null, "NormalPopMessageController")
+			.Add("Canvas/InterNetPanel", null, "InterNetPanelControl")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6"));
 		Engine.RegisterScene(new SceneSpec("GameHomeScene")
-			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle", "AudioSource"))
+			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle", "AudioSource")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameHomeLayer", "AudioSource"))
-			.Add("Canvas/PopUp", null, Present("PopUpController"))
-			.Add("Canvas/NormalPopMessage", null, Present("NormalPopMessageController"))
+			.Add("Canvas/PopUp", null, "PopUpController")
+			.Add("Canvas/NormalPopMessage", null, "NormalPopMessageController")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6"));
 	}
 }
