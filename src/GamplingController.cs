@@ -181,7 +181,7 @@ public class GamplingController : MonoBehaviour {
 				{
 					//显示
 					freeGiftGB.SetActive(true);
-					StopAllCoroutines();
+					if(leftTime > 0) leftTime = player.LevelUpTime; else
 					StartCoroutine(LevelUpTime(player.LevelUpTime,freeGiftGB.GetComponentInChildren<Text>()));
 					
 				}
@@ -1100,10 +1100,10 @@ public class GamplingController : MonoBehaviour {
 			return (int)Gashapon.AAAAA;
 		}
 
-		//有4个数一样的
+		//4个不同 即一对
 		if(js.Count == 4)
 		{
-			return (int)Gashapon.AAAAD;
+			return (int)Gashapon.AABCD;
 
 
 		}
@@ -1113,7 +1113,7 @@ public class GamplingController : MonoBehaviour {
 		{
 			if(js.ContainsValue(1))
 			{
-				return (int)Gashapon.AABBD;
+				return (int)Gashapon.AAAAD;
 
 			}else
 			{
@@ -1130,7 +1130,7 @@ public class GamplingController : MonoBehaviour {
 				return (int)Gashapon.AAABD;
 			}else
 			{
-				return (int)Gashapon.AABCD;
+				return (int)Gashapon.AABBD;
 			}
 		}
 
@@ -1215,10 +1215,10 @@ public class GamplingController : MonoBehaviour {
 				return (int)Gashapon.AAAAA;
 			}
 
-			//有4个数一样的
+			//4个不同 即一对
 			if(js.Count == 4)
 			{
-				return (int)Gashapon.AAAAD;
+				return (int)Gashapon.AABCD;
 
 
 			}
@@ -1228,7 +1228,7 @@ public class GamplingController : MonoBehaviour {
 			{
 				if(js.ContainsValue(1))
 				{
-					return (int)Gashapon.AABBD;
+					return (int)Gashapon.AAAAD;
 
 				}else
 				{
@@ -1245,7 +1245,7 @@ public class GamplingController : MonoBehaviour {
 					return (int)Gashapon.AAABD;
 				}else
 				{
-					return (int)Gashapon.AABCD;
+					return (int)Gashapon.AABBD;
 				}
 			}
 
@@ -1282,7 +1282,7 @@ public class GamplingController : MonoBehaviour {
 
 	NiuDanSturct XiPai()
 	{
-		int pro = UnityEngine.Random.Range(0,100);
+		int pro = UnityEngine.Random.Range(0,(int)probability[probability.Count-1]);
 		NiuDanSturct NDS;
 		NDS = new NiuDanSturct();
 		//这个逻辑不是很容易看明白貌似还行
@@ -1309,7 +1309,7 @@ public class GamplingController : MonoBehaviour {
 		{
 			//CSV到的是小数点后两位数的string
 			string prize = CSVController.Instance.GetDataByRowAndCol(18,i,2);
-			int pr = (int)(double.Parse(prize) * 100);
+			int pr = (int)Math.Round(double.Parse(prize) * 100);
 			probability.Add(pr);
 			HeroNameAR.Add(CSVController.Instance.GetDataByRowAndCol(18,i,1));
 		}

@@ -35,7 +35,7 @@ public class ShopController : MonoBehaviour
 						iapbutton.productId = CSVController.Instance.GetDataByRowAndCol (31, cLevel, 5).Trim ();
 						iapbutton.onPurchaseComplete.AddListener (BuyThreeTimes);
 						(iapbutton.transform.GetChild (0)).GetComponent<Text> ().text = "￥" + CSVController.Instance.GetDataByRowAndCol (31, cLevel, 4).Trim ();
-						duboTitle.text = "シャッフルガチャ" + CSVController.Instance.GetDataByRowAndCol (31, cLevel, 2).Trim () + "回+" + CSVController.Instance.GetDataByRowAndCol (31, PlayerController.Instance.getPlayer ().getLevel (), 4) + "CP";
+						duboTitle.text = "シャッフルガチャ" + CSVController.Instance.GetDataByRowAndCol (31, cLevel, 2).Trim () + "回+" + CSVController.Instance.GetDataByRowAndCol (31, PlayerController.Instance.getPlayer ().getLevel (), 3) + "CP";
 				}
 	
 		}
@@ -131,7 +131,7 @@ public class ShopController : MonoBehaviour
 					itemRect.anchoredPosition3D = new Vector3(0,height-i*sizeHeight,0);
 					itemRect.localScale = new Vector3(1,1,1);
 					
-					shopItemInstance.GetComponent<Image>().sprite = herobgSprite[storeHeroModel[i].HeroId-3];
+					shopItemInstance.GetComponent<Image>().sprite = herobgSprite[storeHeroModel[i].HeroId-1];
 					shopItemInstance.GetComponent<Image>().color=Color.white;
 					shopItemInstance.GetComponent<ShopHeroItem>().StoreHeroModel = storeHeroModel[i];
 					if(storeHeroModel[i].IsHad==1)

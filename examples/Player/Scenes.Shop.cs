@@ -1,0 +1,46 @@
+// The host's part of the shop scenes: the shop (GameShopScene: the hero shop list with its item prefabs and the draw-pack
+// purchase button, the in-app tab's six gem packs, the legal pages' web view) and the capsule draw (GameDuBoScene: five
+// capsules, the reward box with its card prefab, the draw's tutorial panel).
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterShop()
+	{
+		SceneSpec shop = new SceneSpec("GameShopScene")
+			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "ShopPanelController", "UseWithCodeSceneManager"))
+			.Add("Canvas/Header", null, Present("UpdateLevelBar"))
+			.Add("Canvas/HeroPanel/Scroll/Content", null, Present("ShopController")).Array("herobgSprite", 6)
+			.Add("Canvas/HeroPanel/FreeGift/Title", null)
+			.Add("Canvas/HeroPanel/FreeGift/BuyButton", null, "UnityEngine.Purchasing.IAPButton")
+			.Inactive("Canvas/InnerShopPanel");
+		for (int i = 1; i <= 6; i++) shop.Add("Canvas/InnerShopPanel/" + i, null, Present("InnerLoadCsv", "UnityEngine.Purchasing.IAPButton"));
+		Engine.RegisterScene(shop
+			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
+			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))
+			.Add("EventSystem", null, "EventSystem", "SuitForS6")
+			.Prefab("shopHeroItem", Present("UnityEngine.UI.Image", "UnityEngine.UI.Button", "ShopHeroItem"))
+			.Prefab("shopHeroItemFull", Present("ShopHeroItemFull"))
+			.Link("HeroPanel", "Canvas/HeroPanel")
+			.Link("innerShopPanel", "Canvas/InnerShopPanel")
+			.Link("freeGiftColum", "Canvas/HeroPanel/FreeGift")
+			.Link("iapbutton", "Canvas/HeroPanel/FreeGift/BuyButton"));
+		Engine.RegisterScene(new SceneSpec("GameDuBoScene")
+			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GamplingController"))
+				.Array("niudanCol", 5).Array("niudanHeroPicture", 6).Array("resultSprites", 7).Array("lockNumbers", 5)
+			.Add("Canvas/Header", null, Present("UpdateLevelBar"))
+			.Add("Canvas/BuyThreeButton", null, "UnityEngine.Purchasing.IAPButton")
+			.Add("Canvas/ItemController", null, Present("ItemController")).Value("sceneType", "SceneType_NiuDan").Value("yuchengPanel", null).Value("itemSceneController", null).Value("chooseModelPanel", null)
+			.Add("Canvas/DuboTurial", null, Present("DuboTurialController"))
+			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
+			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))
+			.Add("EventSystem", null, "EventSystem", "SuitForS6")
+			.Prefab("cardPrefab", Present("Card")));
+	}
+}

@@ -1,0 +1,11 @@
+public enum Gashapon
+{
+	None,
+	AAAAA,
+	AAAAD,
+	AAABB,
+	AAABD,
+	AABBD,
+	AABCD,
+	ABCDE
+}

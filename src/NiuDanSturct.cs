@@ -1,0 +1,5 @@
+public struct NiuDanSturct
+{
+	public int id;
+	public string name;
+}
