@@ -1,0 +1,45 @@
+// The host's part of the hero and item scenes: the choose screen (GameChoosePlayerScene: the hero and companion tabs,
+// the detail panel, the item and ability panels, their card prefabs), the older training layer that picks the hero and
+// companions from dropdowns (GameYuChengScene, which home's goToYucheng opens) and the item list (GameItemScene).
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterHero()
+	{
+		Engine.RegisterScene(new SceneSpec("GameChoosePlayerScene")
+			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle", "AudioSource"))
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen"))
+			.Add("Canvas/Header", null, Present("UpdateLevelBar"))
+			.Add("Canvas/ChoosePlayer", "HeroTag", Present("HttpHandle", "GameChooseHeroController", "GameChooseModelController", "ShiftPage", "AudioSource")).Array("modelCloum", 3)
+			.Add("Canvas/DetailPanel", null, Present("DetailPanel", "Animator"))
+			.Add("Canvas/UseItemPanel", null, Present("UseItemPanel", "Animator"))
+			.Add("Canvas/AssignSkillPanel", null, Present("AssignSkillPanel"))
+			.Add("Canvas/AbilityController", null, Present("AbilityController")).Value("scene", "SceneType_ChoosePlayer").Value("yuchengPanel", null)
+			.Add("Canvas/ItemController", null, Present("ItemController")).Value("sceneType", "SceneType_ChoosePlayer").Value("yuchengPanel", null).Value("itemSceneController", null)
+			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))
+			.Add("EventSystem", null, "EventSystem", "SuitForS6")
+			.Prefab("HeroImage", Present("HttpPlayerChoose", "Button"))
+			.Prefab("ModelImage", Present("HttpModelChoose", "Button")));
+		Engine.RegisterScene(new SceneSpec("GameYuChengScene")
+			.Add("Main Camera", "MainCamera", "Camera")
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameChoosePlayerLayer"))
+			.Add("EventSystem", null, "EventSystem", "SuitForS6"));
+		Engine.RegisterScene(new SceneSpec("GameItemScene")
+			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle", "AudioSource"))
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameItemSceneController"))
+			.Add("Canvas/Header", null, Present("UpdateLevelBar"))
+			.Add("Canvas/Scroll/Content", null, Present("ItemSceneController"))
+			.Add("Canvas/ItemController", null, Present("ItemController")).Value("sceneType", "SceneType_ItemScene").Value("yuchengPanel", null).Value("chooseModelPanel", null)
+			.Add("Canvas/UseItemPanel", null, Present("UseItemPanel", "Animator"))
+			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
+			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))
+			.Add("EventSystem", null, "EventSystem", "SuitForS6")
+			.Prefab("card", Present("Card")));
+	}
+}
