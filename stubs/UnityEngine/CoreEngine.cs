@@ -49,6 +49,9 @@ namespace UnityEngine
 		}
 		public SceneSpec Array(string field, int size) { Objects[Objects.Count - 1].ArraySizes[field] = size; return this; }
 		public SceneSpec Value(string field, object value) { Objects[Objects.Count - 1].Values[field] = value; return this; }
+		/// <summary>Field name → path of the scene object that a GameObject (or component) field of that name is wired to.</summary>
+		public Dictionary<string, string> Links = new Dictionary<string, string>();
+		public SceneSpec Link(string field, string path) { Links[field] = path; return this; }
 	}
 
 	public static partial class Engine
@@ -493,7 +496,9 @@ namespace UnityEngine
 			var filled = new HashSet<Component>();
 			// A prefab's fields take its own components first, then the scene's; the scene's never take a prefab's.
 			var inScene = made.Where(s => !s.transform.root.gameObject.m_IsAsset).ToList();
+			s_Links = spec.Links;
 			foreach (var c in made.ToList()) Fill(c, c.transform.root.gameObject.m_IsAsset ? made.Where(s => s.transform.root == c.transform.root).Concat(inScene).ToList() : inScene, sizes, 0, filled);
+			s_Links = new Dictionary<string, string>();
 			foreach (var c in made.Concat(s_Blanks).ToList())
 				if (!c.m_Destroyed && c.gameObject.activeInHierarchy && !c.transform.root.gameObject.m_IsAsset) Awaken(c);
 			s_Blanks.Clear();
@@ -566,6 +571,21 @@ namespace UnityEngine
 
 		// Blank objects made for the fields of the scene's components.
 		static readonly List<Component> s_Blanks = new List<Component>();
+		static Dictionary<string, string> s_Links = new Dictionary<string, string>();
+
+		// A component that a blank object grows (a blank prefab's part) comes wired like a scene's: its
+		// null fields are filled with blanks before it wakes.
+		internal static Component Grow(GameObject go, Type type)
+		{
+			var c = AddComponent(go, type, false);
+			int before = s_Blanks.Count;
+			if (!(c is Transform)) Fill(c, new List<Component>(), new Dictionary<string, int>(), 0, new HashSet<Component>());
+			var made = s_Blanks.Skip(before).ToList();
+			s_Blanks.RemoveRange(before, made.Count);
+			if (go.activeInHierarchy && !go.m_IsAsset) Awaken(c);
+			foreach (var b in made) if (!b.m_Destroyed && b.gameObject.activeInHierarchy) Awaken(b);
+			return c;
+		}
 		const int MaxFillDepth = 3;
 
 		static bool Serialized(FieldInfo f)
@@ -595,6 +615,11 @@ namespace UnityEngine
 						for (int i = 0; i < arr.Length; i++)
 							if (arr.GetValue(i) == null || (Object)arr.GetValue(i) == null)
 								arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, scene, sizes, depth, filled, false), i);
+					}
+					else if (typeof(Object).IsAssignableFrom(ft) && s_Links.TryGetValue(f.Name, out var path) && f.GetValue(c) as Object == null)
+					{
+						var target = LiveObjects().FirstOrDefault(g => PathOf(g) == path) ?? throw new InvalidOperationException("scene link " + f.Name + ": no object " + path);
+						f.SetValue(c, ft == typeof(GameObject) ? (object)target : target.GetComponent(ft));
 					}
 					else if (typeof(Object).IsAssignableFrom(ft))
 					{
