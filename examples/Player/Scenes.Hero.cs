@@ -5,13 +5,27 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+	static SceneSpec With(this SceneSpec spec, System.Func<SceneSpec, SceneSpec> part) { return part(spec); }
+
+	// The header's level bar: its bonus panel holds the count label (child 1) and the ten bonus marks (child 2).
+	static SceneSpec LevelBar(SceneSpec spec)
+	{
+		spec.Add("Canvas/Header", null, Present("UpdateLevelBar"))
+			.Part("Canvas/Header/LimitPanel")
+			.Part("Canvas/Header/LimitPanel/Title")
+			.Part("Canvas/Header/LimitPanel/Count", "UnityEngine.UI.Text")
+			.Link("limitPanel", "Canvas/Header/LimitPanel");
+		for (int i = 0; i < 10; i++) spec.Part("Canvas/Header/LimitPanel/Marks/Mark" + i, "UnityEngine.UI.Image");
+		return spec;
+	}
+
 	static void RegisterHero()
 	{
 		Engine.RegisterScene(new SceneSpec("GameChoosePlayerScene")
 			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle", "AudioSource"))
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen"))
-			.Add("Canvas/Header", null, Present("UpdateLevelBar"))
+			.With(LevelBar)
 			.Add("Canvas/ChoosePlayer", "HeroTag", Present("HttpHandle", "GameChooseHeroController", "GameChooseModelController", "ShiftPage", "AudioSource")).Array("modelCloum", 3)
 			.Add("Canvas/DetailPanel", null, Present("DetailPanel", "Animator"))
 			.Add("Canvas/UseItemPanel", null, Present("UseItemPanel", "Animator"))
@@ -32,7 +46,7 @@ public static partial class Scenes
 			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle", "AudioSource"))
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameItemSceneController"))
-			.Add("Canvas/Header", null, Present("UpdateLevelBar"))
+			.With(LevelBar)
 			.Add("Canvas/Scroll/Content", null, Present("ItemSceneController"))
 			.Add("Canvas/ItemController", null, Present("ItemController")).Value("sceneType", "SceneType_ItemScene").Value("yuchengPanel", null).Value("chooseModelPanel", null)
 			.Add("Canvas/UseItemPanel", null, Present("UseItemPanel", "Animator"))

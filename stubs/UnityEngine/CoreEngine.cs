@@ -17,6 +17,8 @@ namespace UnityEngine
 		public bool Active = true;
 		/// <summary>A prefab of the scene: not in the scene itself; a GameObject field named as its root gets it.</summary>
 		public bool Prefab;
+		/// <summary>A part that the code reaches only by its path or as a child: its components wire no fields.</summary>
+		public bool Unwired;
 		public string[] Components = new string[0];
 		/// <summary>Field name → how many blank elements an array field of the scene's components gets.</summary>
 		public Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
@@ -47,6 +49,11 @@ namespace UnityEngine
 			Objects.Add(new SceneObjectSpec { Name = name, Prefab = true, Components = components });
 			return this;
 		}
+		public SceneSpec Part(string name, params string[] components)
+		{
+			Objects.Add(new SceneObjectSpec { Name = name, Unwired = true, Components = components });
+			return this;
+		}
 		public SceneSpec Array(string field, int size) { Objects[Objects.Count - 1].ArraySizes[field] = size; return this; }
 		public SceneSpec Value(string field, object value) { Objects[Objects.Count - 1].Values[field] = value; return this; }
 		/// <summary>Field name → path of the scene object that a GameObject (or component) field of that name is wired to.</summary>
@@ -73,7 +80,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			s_Objects.Clear(); s_Destroys.Clear(); s_Invokes.Clear(); s_Routines.Clear();
-			s_PendingScene = null; s_ActiveScene = ""; Ticked = null; s_Started.Clear(); s_Blanks.Clear();
+			s_PendingScene = null; s_ActiveScene = ""; Ticked = null; s_Started.Clear(); s_Blanks.Clear(); s_SceneMade.Clear();
 			Time.Reset();
 			PlayerPrefs.Reload();
 		}
@@ -482,6 +489,7 @@ namespace UnityEngine
 			s_SceneIndex = s_Scenes.Keys.ToList().IndexOf(name);
 			Time.SceneLoaded();
 			var made = new List<Component>();
+			var unwired = new HashSet<Component>();
 			var sizes = new Dictionary<string, int>();
 			foreach (var os in spec.Objects)
 			{
@@ -491,11 +499,13 @@ namespace UnityEngine
 				go.IsBlank = true;
 				go.m_ActiveSelf = os.Active;
 				foreach (var t in types) made.Add(SetValues(AddComponent(go, t, false), os.Values));
+				if (os.Unwired) unwired.UnionWith(go.m_Components);
 				foreach (var kv in os.ArraySizes) sizes[kv.Key] = kv.Value;
 			}
 			var filled = new HashSet<Component>();
 			// A prefab's fields take its own components first, then the scene's; the scene's never take a prefab's.
-			var inScene = made.Where(s => !s.transform.root.gameObject.m_IsAsset).ToList();
+			var inScene = made.Where(s => !s.transform.root.gameObject.m_IsAsset && !unwired.Contains(s)).ToList();
+			s_SceneMade = inScene;
 			s_Links = spec.Links;
 			foreach (var c in made.ToList()) Fill(c, c.transform.root.gameObject.m_IsAsset ? made.Where(s => s.transform.root == c.transform.root).Concat(inScene).ToList() : inScene, sizes, 0, filled);
 			s_Links = new Dictionary<string, string>();
@@ -573,13 +583,16 @@ namespace UnityEngine
 		static readonly List<Component> s_Blanks = new List<Component>();
 		static Dictionary<string, string> s_Links = new Dictionary<string, string>();
 
+		// The scene's own components as the table made them: what a grown component's fields take first.
+		static List<Component> s_SceneMade = new List<Component>();
+
 		// A component that a blank object grows (a blank prefab's part) comes wired like a scene's: its
-		// null fields are filled with blanks before it wakes.
+		// null fields take the scene's components of their types, else blanks, before it wakes.
 		internal static Component Grow(GameObject go, Type type)
 		{
 			var c = AddComponent(go, type, false);
 			int before = s_Blanks.Count;
-			if (!(c is Transform)) Fill(c, new List<Component>(), new Dictionary<string, int>(), 0, new HashSet<Component>());
+			if (!(c is Transform)) Fill(c, s_SceneMade.Where(s => !s.m_Destroyed).ToList(), new Dictionary<string, int>(), 0, new HashSet<Component>());
 			var made = s_Blanks.Skip(before).ToList();
 			s_Blanks.RemoveRange(before, made.Count);
 			if (go.activeInHierarchy && !go.m_IsAsset) Awaken(c);
