@@ -43,7 +43,7 @@ public class GameInfoController : MonoBehaviour {
 			selectId = value;
 			_anim.SetTrigger("open");
 			loadGiftInfo.GiftInfoModel=clickedInfoModel;
-			scrollContent.localPosition=new Vector3(scrollContent.localPosition.x,-scrollContent.localPosition.y,0);
+			scrollContent.localPosition=new Vector3(scrollContent.localPosition.x,0,0);
 			scrollContent.offsetMax=new Vector2(0,scrollContent.offsetMax.y);
 			scrollContent.offsetMin=new Vector2(0,scrollContent.offsetMin.y);
 		}
@@ -306,7 +306,7 @@ public class GameInfoController : MonoBehaviour {
 							}
 						}else if(msgDatas[i].ToJson().Contains("item")){
 							Debug.Log(msgDatas[i].ToJson());
-							if(msgDatas[i].ToString().Contains("pictureUrl")){
+							if(msgDatas[i].ToJson().Contains("pictureUrl")){
 								giftInfoModels[i]=new GiftInfoModel(
 									int.Parse(msgDatas[i]["messageData"]["messageId"].ToString()),
 									int.Parse(msgDatas[i]["memberData"]["memberId"].ToString()),

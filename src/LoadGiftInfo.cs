@@ -142,6 +142,7 @@ public class LoadGiftInfo : MonoBehaviour {
 						if(int.Parse(amounts[j])!=0 && count<=2)
 						{
 							// unit[1] must exist, so a part without ':' throws here.
+							item.transform.GetChild(1).GetChild(count).gameObject.SetActive(true);
 							item.transform.GetChild(1).GetChild(count).GetComponent<Card>().SetItem((CharacterType)(int.Parse(unit[0])-1),(ItemType)j,int.Parse(amounts[j]));
 							item.transform.GetChild(1).GetChild(count).GetComponent<Card>().CloseTrigger();
 
@@ -150,8 +151,7 @@ public class LoadGiftInfo : MonoBehaviour {
 
 					}
 				}
-				// Unused slots are hidden; they are not re-enabled here, so a later message with
-				// more items relies on them being active.
+				// Unused slots are hidden; each filled slot is shown again above.
 				if(count==2)
 				{
 				

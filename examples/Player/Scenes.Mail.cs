@@ -1,0 +1,43 @@
+// The host's part of the mailbox and story scenes: GameInfoScene (message list with its row prefab, the open message,
+// the gift rows and the two tabs, the header bar), GameStoryMainScene (a button per character and the episode panel)
+// and GameStoryScene (the episode player with its own voice, sound-effect and BGM sources).
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterMail()
+	{
+		Engine.RegisterScene(new SceneSpec("GameInfoScene")
+			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GiftInfoLayerController"))
+			.Add("Canvas/Header", null, Present("UpdateLevelBar", "AudioSource"))
+			.Add("Canvas/InfoTab", null, Present("InfoButtonController"))
+			.Add("Canvas/GiftTab", null, Present("GiftButtonController"))
+			.Add("Canvas/InfoView/Content", null, Present("GameInfoController"))
+			.Add("Canvas/GiftView/Content", null, Present("GameGiftController"))
+			.Add("Canvas/GiftInfo", null, Present("Animator", "LoadGiftInfo"))
+			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))
+			.Add("EventSystem", null, "EventSystem", "SuitForS6")
+			.Prefab("InfoItem", Present("ClickInfo"))
+			.Prefab("GiftItem", Present("ClickGift")));
+		Engine.RegisterScene(new SceneSpec("GameStoryMainScene")
+			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "Animator", "GameStoryMainLayer")).Array("stroyBtn", 6)
+			.Add("Canvas/StoryPanl", null, Present("StoryPanl")).Array("heroSprites", 6).Array("nameSprites", 6).Array("storyBtn", 4).Array("storyText", 4)
+			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("EventSystem", null, "EventSystem", "SuitForS6"));
+		Engine.RegisterScene(new SceneSpec("GameStoryScene")
+			.Add("Main Camera", "MainCamera", "Camera")
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "StorySceneController"))
+			.Array("fullSprite", 6).Array("halfSprite", 6).Array("conSprite", 2)
+			.Link("audioSource", "Canvas/Voice").Link("SeaudioSource", "Canvas/Se").Link("bgmAudioSource", "Canvas/Bgm")
+			.Add("Canvas/Voice", null, "AudioSource")
+			.Add("Canvas/Se", null, "AudioSource")
+			.Add("Canvas/Bgm", null, "AudioSource")
+			.Add("EventSystem", null, "EventSystem", "SuitForS6"));
+	}
+}
