@@ -20,6 +20,9 @@ namespace UnityEngine
 		public string[] Components = new string[0];
 		/// <summary>Field name → how many blank elements an array field of the scene's components gets.</summary>
 		public Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
+		/// <summary>Field name → the value the scene gives a field (a number, a string; an enum by its name; null: a
+		/// reference the scene leaves unassigned, which the filler then leaves null).</summary>
+		public Dictionary<string, object> Values = new Dictionary<string, object>();
 	}
 
 	public class SceneSpec
@@ -45,6 +48,10 @@ namespace UnityEngine
 			return this;
 		}
 		public SceneSpec Array(string field, int size) { Objects[Objects.Count - 1].ArraySizes[field] = size; return this; }
+		public SceneSpec Value(string field, object value) { Objects[Objects.Count - 1].Values[field] = value; return this; }
+		/// <summary>Field name → path of the scene object that a GameObject (or component) field of that name is wired to.</summary>
+		public Dictionary<string, string> Links = new Dictionary<string, string>();
+		public SceneSpec Link(string field, string path) { Links[field] = path; return this; }
 	}
 
 	public static partial class Engine
@@ -483,17 +490,36 @@ namespace UnityEngine
 				go.tag = os.Tag;
 				go.IsBlank = true;
 				go.m_ActiveSelf = os.Active;
-				foreach (var t in types) made.Add(AddComponent(go, t, false));
+				foreach (var t in types) made.Add(SetValues(AddComponent(go, t, false), os.Values));
 				foreach (var kv in os.ArraySizes) sizes[kv.Key] = kv.Value;
 			}
 			var filled = new HashSet<Component>();
 			// A prefab's fields take its own components first, then the scene's; the scene's never take a prefab's.
 			var inScene = made.Where(s => !s.transform.root.gameObject.m_IsAsset).ToList();
+			s_Links = spec.Links;
 			foreach (var c in made.ToList()) Fill(c, c.transform.root.gameObject.m_IsAsset ? made.Where(s => s.transform.root == c.transform.root).Concat(inScene).ToList() : inScene, sizes, 0, filled);
+			s_Links = new Dictionary<string, string>();
 			foreach (var c in made.Concat(s_Blanks).ToList())
 				if (!c.m_Destroyed && c.gameObject.activeInHierarchy && !c.transform.root.gameObject.m_IsAsset) Awaken(c);
 			s_Blanks.Clear();
+			s_Given.Clear();
 			SceneManagement.SceneManager.RaiseLoaded(name);
+		}
+
+		static readonly HashSet<(Component, string)> s_Given = new HashSet<(Component, string)>();
+
+		static Component SetValues(Component c, Dictionary<string, object> values)
+		{
+			foreach (var kv in values)
+				for (var t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				{
+					var f = t.GetField(kv.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+					if (f == null) continue;
+					f.SetValue(c, f.FieldType.IsEnum && kv.Value is string e ? Enum.Parse(f.FieldType, e) : Convert.ChangeType(kv.Value, f.FieldType));
+					s_Given.Add((c, f.Name));
+					break;
+				}
+			return c;
 		}
 
 		static GameObject MakePath(string path, bool rect)
@@ -545,6 +571,21 @@ namespace UnityEngine
 
 		// Blank objects made for the fields of the scene's components.
 		static readonly List<Component> s_Blanks = new List<Component>();
+		static Dictionary<string, string> s_Links = new Dictionary<string, string>();
+
+		// A component that a blank object grows (a blank prefab's part) comes wired like a scene's: its
+		// null fields are filled with blanks before it wakes.
+		internal static Component Grow(GameObject go, Type type)
+		{
+			var c = AddComponent(go, type, false);
+			int before = s_Blanks.Count;
+			if (!(c is Transform)) Fill(c, new List<Component>(), new Dictionary<string, int>(), 0, new HashSet<Component>());
+			var made = s_Blanks.Skip(before).ToList();
+			s_Blanks.RemoveRange(before, made.Count);
+			if (go.activeInHierarchy && !go.m_IsAsset) Awaken(c);
+			foreach (var b in made) if (!b.m_Destroyed && b.gameObject.activeInHierarchy) Awaken(b);
+			return c;
+		}
 		const int MaxFillDepth = 3;
 
 		static bool Serialized(FieldInfo f)
@@ -561,7 +602,7 @@ namespace UnityEngine
 				if (t.Assembly == typeof(Engine).Assembly) break;
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!Serialized(f)) continue;
+					if (!Serialized(f) || s_Given.Contains((c, f.Name))) continue;
 					var ft = f.FieldType;
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
 					{
@@ -574,6 +615,11 @@ namespace UnityEngine
 						for (int i = 0; i < arr.Length; i++)
 							if (arr.GetValue(i) == null || (Object)arr.GetValue(i) == null)
 								arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, scene, sizes, depth, filled, false), i);
+					}
+					else if (typeof(Object).IsAssignableFrom(ft) && s_Links.TryGetValue(f.Name, out var path) && f.GetValue(c) as Object == null)
+					{
+						var target = LiveObjects().FirstOrDefault(g => PathOf(g) == path) ?? throw new InvalidOperationException("scene link " + f.Name + ": no object " + path);
+						f.SetValue(c, ft == typeof(GameObject) ? (object)target : target.GetComponent(ft));
 					}
 					else if (typeof(Object).IsAssignableFrom(ft))
 					{
