@@ -281,6 +281,7 @@ public class StorySceneController : MonoBehaviour
 	}
 
 	bool tocomplete;
+	Coroutine textVideo;
 	/// <summary>
 	/// Taps are ignored while music is loading. If the star is hidden the line is still typing, so
 	/// a tap sets tocomplete and TextVideo finishes the line without delays. Otherwise the next row
@@ -320,13 +321,13 @@ public class StorySceneController : MonoBehaviour
 			SpeakerNameText.text = speakerStr[nowPage];
 		} 
 		if (storyTextStr[nowPage] != string.Empty) {
-			// Stops the previous line's typing before the new line starts. This also stops any
-			// other coroutine of this component still running.
-			StopAllCoroutines ();
+			// Stops the previous line's typing before the new line starts; a BGM that is still
+			// loading goes on.
+			if (textVideo != null) StopCoroutine (textVideo);
 			storyText.text=string.Empty;
 			// str carries two closing brackets because the typewriter never shows the last
 			// character. For "abc", the string "「abc」」" ends as "「abc」".
-			StartCoroutine (
+			textVideo = StartCoroutine (
 				TextVideo (
 					"「" + storyTextStr [nowPage] + "」」", storyText, effectStr [nowPage]
 				)
@@ -371,7 +372,6 @@ public class StorySceneController : MonoBehaviour
 			if (bgmStr [nowPage] == "BGM off") {
 				bgmAudioSource.Stop ();
 			}else{
-				StopCoroutine("loadBgm");
 				StartCoroutine(loadBgm(bgmStr[nowPage]));
 			}
 		}
@@ -393,7 +393,8 @@ public class StorySceneController : MonoBehaviour
 	/// clip plays.
 	/// </summary>
 	IEnumerator loadBgm(string str){
-
+		// A BGM that is still loading finishes first, since the bundle can be open only once.
+		while (loadBgming) yield return null;
 		if (asb != null) {
 			DestroyImmediate (storyAc, true);
 			asb.Unload (true);

@@ -1,5 +1,5 @@
 // The host's part of the mailbox and story scenes: GameInfoScene (message list with its row prefab, the open message,
-// the gift rows and the two tabs, the header bar), GameStoryMainScene (a button per character and the episode panel)
+// the gift rows and the two tabs, the header bar), GameStoryMainScene (a button per character, its unread badge hidden until the list says so, and the episode panel)
 // and GameStoryScene (the episode player with its own voice, sound-effect and BGM sources).
 using UnityEngine;
 
@@ -26,6 +26,12 @@ public static partial class Scenes
 			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "Animator", "GameStoryMainLayer")).Array("stroyBtn", 6)
+			.Add("Canvas/Hero1", null, "Button").Inactive("Canvas/Hero1/New").Link("stroyBtn0", "Canvas/Hero1")
+			.Add("Canvas/Hero2", null, "Button").Inactive("Canvas/Hero2/New").Link("stroyBtn1", "Canvas/Hero2")
+			.Add("Canvas/Hero3", null, "Button").Inactive("Canvas/Hero3/New").Link("stroyBtn2", "Canvas/Hero3")
+			.Add("Canvas/Hero4", null, "Button").Inactive("Canvas/Hero4/New").Link("stroyBtn3", "Canvas/Hero4")
+			.Add("Canvas/Hero5", null, "Button").Inactive("Canvas/Hero5/New").Link("stroyBtn4", "Canvas/Hero5")
+			.Add("Canvas/Hero6", null, "Button").Inactive("Canvas/Hero6/New").Link("stroyBtn5", "Canvas/Hero6")
 			.Add("Canvas/StoryPanl", null, Present("StoryPanl")).Array("heroSprites", 6).Array("nameSprites", 6).Array("storyBtn", 4).Array("storyText", 4)
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
 			.Add("EventSystem", null, "EventSystem", "SuitForS6"));

@@ -49,7 +49,7 @@ namespace UnityEngine
 		}
 		public SceneSpec Array(string field, int size) { Objects[Objects.Count - 1].ArraySizes[field] = size; return this; }
 		public SceneSpec Value(string field, object value) { Objects[Objects.Count - 1].Values[field] = value; return this; }
-		/// <summary>Field name → path of the scene object that a GameObject (or component) field of that name is wired to.</summary>
+		/// <summary>Field name (or an array field's name + index) → path of the scene object that a GameObject (or component) field of that name is wired to.</summary>
 		public Dictionary<string, string> Links = new Dictionary<string, string>();
 		public SceneSpec Link(string field, string path) { Links[field] = path; return this; }
 	}
@@ -614,7 +614,7 @@ namespace UnityEngine
 						}
 						for (int i = 0; i < arr.Length; i++)
 							if (arr.GetValue(i) == null || (Object)arr.GetValue(i) == null)
-								arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, scene, sizes, depth, filled, false), i);
+								arr.SetValue(s_Links.TryGetValue(f.Name + i, out var ep) ? Linked(ft.GetElementType(), f.Name + i, ep) : Blank(ft.GetElementType(), f.Name + i, c, scene, sizes, depth, filled, false), i);
 					}
 					else if (typeof(Object).IsAssignableFrom(ft) && s_Links.TryGetValue(f.Name, out var path) && f.GetValue(c) as Object == null)
 					{
@@ -628,6 +628,13 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		// The scene object a linked field (or array element, by "field" + index) is wired to.
+		static object Linked(Type ft, string field, string path)
+		{
+			var target = LiveObjects().FirstOrDefault(g => PathOf(g) == path) ?? throw new InvalidOperationException("scene link " + field + ": no object " + path);
+			return ft == typeof(GameObject) ? (object)target : target.GetComponent(ft);
 		}
 
 		static GameObject PlaceBlank(GameObject go, Component owner, bool inPrefab)
