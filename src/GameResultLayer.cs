@@ -67,6 +67,7 @@ public class GameResultLayer : MonoBehaviour
         mSceneManager = GameEnvironment.Instance.SceneManager;
         float targetScore = MusicSelectorController.Instance.getTargetScore();
         HeroStrategys strategy = HeroSelectorController.Instance.GetHero().heroStrategy;
+        strategy.SetResultLevel(Mathf.Min(4, (int)(strategy.GetScore() * 4 / targetScore)));
         resultLevel = strategy.GetResultLevel();
         // resultLevel indexes both rank sprite arrays, so each array needs five entries, for
         // levels 0 to 4.
@@ -131,7 +132,7 @@ public class GameResultLayer : MonoBehaviour
 
     /// <summary>
     /// Shows levels and experience from cached values only. When the bonus is limited, it shows
-    /// zero gain and the models' CurrentEXP instead of TotalExp.
+    /// zero gain.
     /// </summary>
     private void showResult()
     {
@@ -209,22 +210,22 @@ public class GameResultLayer : MonoBehaviour
                     model1.gameObject.SetActive(true);
                     model2.gameObject.SetActive(true);
                     model3.gameObject.SetActive(true);
-                    model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].CurrentEXP, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
-                    model2.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[1], ModelSelectController.Instance.Mtmodel[1].CurrentEXP, ModelSelectController.Instance.Mtmodel[1].HeroLevel);
-                    model3.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[2], ModelSelectController.Instance.Mtmodel[2].CurrentEXP, ModelSelectController.Instance.Mtmodel[2].HeroLevel);
+                    model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].TotalExp, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
+                    model2.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[1], ModelSelectController.Instance.Mtmodel[1].TotalExp, ModelSelectController.Instance.Mtmodel[1].HeroLevel);
+                    model3.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[2], ModelSelectController.Instance.Mtmodel[2].TotalExp, ModelSelectController.Instance.Mtmodel[2].HeroLevel);
                     break;
                 case 2:
                     model1.gameObject.SetActive(true);
                     model2.gameObject.SetActive(true);
                     model3.gameObject.SetActive(false);
-                    model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].CurrentEXP, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
-                    model2.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[1], ModelSelectController.Instance.Mtmodel[1].CurrentEXP, ModelSelectController.Instance.Mtmodel[1].HeroLevel);
+                    model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].TotalExp, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
+                    model2.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[1], ModelSelectController.Instance.Mtmodel[1].TotalExp, ModelSelectController.Instance.Mtmodel[1].HeroLevel);
                     break;
                 default:
                     model1.gameObject.SetActive(true);
                     model2.gameObject.SetActive(false);
                     model3.gameObject.SetActive(false);
-                    model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].CurrentEXP, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
+                    model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].TotalExp, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
                     break;
             }
         }
@@ -791,22 +792,22 @@ public class GameResultLayer : MonoBehaviour
                             model1.gameObject.SetActive(true);
                             model2.gameObject.SetActive(true);
                             model3.gameObject.SetActive(true);
-                            model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].CurrentEXP, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
-                            model2.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[1], ModelSelectController.Instance.Mtmodel[1].CurrentEXP, ModelSelectController.Instance.Mtmodel[1].HeroLevel);
-                            model3.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[2], ModelSelectController.Instance.Mtmodel[2].CurrentEXP, ModelSelectController.Instance.Mtmodel[2].HeroLevel);
+                            model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].TotalExp, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
+                            model2.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[1], ModelSelectController.Instance.Mtmodel[1].TotalExp, ModelSelectController.Instance.Mtmodel[1].HeroLevel);
+                            model3.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[2], ModelSelectController.Instance.Mtmodel[2].TotalExp, ModelSelectController.Instance.Mtmodel[2].HeroLevel);
                             break;
                         case 2:
                             model1.gameObject.SetActive(true);
                             model2.gameObject.SetActive(true);
                             model3.gameObject.SetActive(false);
-                            model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].CurrentEXP, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
-                            model2.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[1], ModelSelectController.Instance.Mtmodel[1].CurrentEXP, ModelSelectController.Instance.Mtmodel[1].HeroLevel);
+                            model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].TotalExp, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
+                            model2.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[1], ModelSelectController.Instance.Mtmodel[1].TotalExp, ModelSelectController.Instance.Mtmodel[1].HeroLevel);
                             break;
                         default:
                             model1.gameObject.SetActive(true);
                             model2.gameObject.SetActive(false);
                             model3.gameObject.SetActive(false);
-                            model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].CurrentEXP, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
+                            model1.setModelExpAndLevelLimited(ModelSelectController.Instance.Mtmodel[0], ModelSelectController.Instance.Mtmodel[0].TotalExp, ModelSelectController.Instance.Mtmodel[0].HeroLevel);
                             break;
                     }
 
@@ -859,7 +860,8 @@ public class GameResultLayer : MonoBehaviour
                         int.Parse(datum[i]["staminaLevel"].ToString()),
                         float.Parse(datum[i]["skillExp"].ToString()),
                         float.Parse(datum[i]["performanceExp"].ToString()),
-                        float.Parse(datum[i]["staminaExp"].ToString())
+                        float.Parse(datum[i]["staminaExp"].ToString()),
+                        int.Parse(datum[i]["scount"].ToString()), int.Parse(datum[i]["mcount"].ToString()), int.Parse(datum[i]["lcount"].ToString()), int.Parse(datum[i]["llCount"].ToString()), int.Parse(datum[i]["zcount"].ToString())
                         );
 
                     if (_httpHeroModels[i].HeroID == HeroSelectorController.Instance.heroModel.HeroID)

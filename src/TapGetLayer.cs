@@ -148,8 +148,8 @@ public class TapGetLayer : MonoBehaviour {
     }
     public void tapCallback(){
         audiosource.PlayOneShot(BgmController.Instance.GetDefaultBgmByName("se20_Button Tap"));
-        // Taps after the last one only play the sound.
-        if (tapCount<=0){
+        // Taps after the last one, or once the combo is used up, only play the sound.
+        if (tapCount<=0 || maxComboCount<=0){
             return;
         }
         magicBarAnim.SetTrigger("shake");
