@@ -389,9 +389,9 @@ public class GamePlayController : MonoBehaviour
 
         skillText.text = getSkillGauge().ToString();
 
-        // Loads the skill animation once, when the gauge reaches 1000. downLoadSkill keeps it from
+        // Loads the skill animation once, when the gauge is full. downLoadSkill keeps it from
         // loading again on every later increment.
-        if (getSkillGauge() >= 1000 && !downLoadSkill)
+        if (getSkillGauge() >= getSkillMax() && !downLoadSkill)
         {
             StartCoroutine(DownLoadSkillAnimation(HeroSelectorController.Instance.getHeroType()));
             downLoadSkill = true;

@@ -194,6 +194,7 @@ public class GamePlaySceneModel : MonoBehaviour
 	public void CountOver()
 	{
 		_gameController.Play();
+		_gameController.gameObject.GetComponent<HeroSkillController> ().ReStartSkill ();
 		CoutLayer.SetActive(true);
 	}
 

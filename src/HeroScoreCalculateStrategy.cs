@@ -133,9 +133,7 @@ public class HeroScoreCalculateStrategy
         }
         Debug.Log("sztest:skilling x:" + this.skillScore);
         noComboScore += score_tmp;
-        // Raised without a null check, so at least one handler must be subscribed before the first
-        // scoring hit.
-        addScorehandle(this, null);
+        if (addScorehandle != null) addScorehandle(this, null);
         // Only the most recently added model collects this hit's points.
         if (modelScores.Count > 0)
         {

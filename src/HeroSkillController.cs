@@ -107,8 +107,8 @@ public class HeroSkillController : MonoBehaviour
 				gamePlayController.skillLaunched = true;
 				gamePlayController.characterType = CharacterType.Chara_deng;
 				gamePlayController.targetLevel = deng;
-				// Only this skill also overrides targetLevel; callBack sets it back to 16 for
-				// every skill.
+				// Only this skill also overrides targetLevel; callBack sets it back to the hero's
+				// judging level.
 				skillLaunched = dengTime;
 				StartCoroutine (skillTime (dengTime));
 		}
@@ -167,7 +167,7 @@ public class HeroSkillController : MonoBehaviour
 				gamePlayController.skillLaunched = false;
 
 				gamePlayController.skillTextAnimator.SetTrigger ("close");
-				gamePlayController.targetLevel = 16;
+				gamePlayController.targetLevel = (float)gamePlayController.getHeroPerformance ();
 				strageModel.getHeroSkillStrategy ().SkillLaunched = false;
 		}
 

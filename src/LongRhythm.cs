@@ -184,13 +184,13 @@ public class LongRhythm : AbstractRhythm
     IEnumerator EndLeftMove()
     {
         Vector3 vel = Vector3.zero;
-        while (this.transform.localPosition.x != endPosition)
+        while (end.transform.localPosition.x != endPosition)
         {
             endMoveTime += Time.deltaTime;
             end.GetComponent<Transform>().localPosition = Vector3.SmoothDamp(end.GetComponent<Transform>().localPosition, new Vector3(endPosition, 0, 0), ref vel, 0.1f);
             yield return 1;
         }
-        istrans = false;
+        endIsTrans = false;
     }
 
 	/**

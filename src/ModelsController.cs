@@ -369,7 +369,7 @@ public class ModelsController : MonoBehaviour
         // Clearing isload lets the next ready asset appear after the following exit.
         isload = false;
 
-        modelState = ModelState.ModelAppear;
+        modelState = ModelState.ModelStay;
     }
 
     /// <summary>

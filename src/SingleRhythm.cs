@@ -11,13 +11,21 @@ public class SingleRhythm : AbstractRhythm
 
 	protected RhythmEvaluate evaluate;
 
+	private RhythmEvaluate shown;
+
 	void Update()
 	{
 		if (rhythm != null && null != gameController)
 		{
 			float timeDeviation = rhythm.time - gameController.GetAudioTime();
 			UpdateTransform(timeDeviation);
-			UpdateEvaluate(timeDeviation, gameController.GetEvaluate(rhythm));
+			RhythmEvaluate evaluation = gameController.GetEvaluate(rhythm);
+			if (evaluation != shown)
+			{
+				shown = evaluation;
+				Debug.Log("rhythm " + rhythm.time + " " + rhythm.type + ": " + evaluation + ", combo " + gameController.GetCombo() + ", score " + gameController.GetScore());
+			}
+			UpdateEvaluate(timeDeviation, evaluation);
 		}
 	}
 

@@ -498,7 +498,6 @@ namespace UnityEngine
 			var inScene = made.Where(s => !s.transform.root.gameObject.m_IsAsset).ToList();
 			s_Links = spec.Links;
 			foreach (var c in made.ToList()) Fill(c, c.transform.root.gameObject.m_IsAsset ? made.Where(s => s.transform.root == c.transform.root).Concat(inScene).ToList() : inScene, sizes, 0, filled);
-			s_Links = new Dictionary<string, string>();
 			foreach (var c in made.Concat(s_Blanks).ToList())
 				if (!c.m_Destroyed && c.gameObject.activeInHierarchy && !c.transform.root.gameObject.m_IsAsset) Awaken(c);
 			s_Blanks.Clear();
@@ -574,12 +573,13 @@ namespace UnityEngine
 		static Dictionary<string, string> s_Links = new Dictionary<string, string>();
 
 		// A component that a blank object grows (a blank prefab's part) comes wired like a scene's: its
-		// null fields are filled with blanks before it wakes.
+		// null fields get the scene's components (and the scene's links), else blanks, before it wakes.
 		internal static Component Grow(GameObject go, Type type)
 		{
 			var c = AddComponent(go, type, false);
 			int before = s_Blanks.Count;
-			if (!(c is Transform)) Fill(c, new List<Component>(), new Dictionary<string, int>(), 0, new HashSet<Component>());
+			var scene = LiveObjects().Where(g => !g.m_IsAsset && g.transform.root.gameObject.m_IsAsset == false).SelectMany(g => g.m_Components).Where(x => !x.m_Destroyed && x != c).ToList();
+			if (!(c is Transform)) Fill(c, scene, new Dictionary<string, int>(), 0, new HashSet<Component>());
 			var made = s_Blanks.Skip(before).ToList();
 			s_Blanks.RemoveRange(before, made.Count);
 			if (go.activeInHierarchy && !go.m_IsAsset) Awaken(c);

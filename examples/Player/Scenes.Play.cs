@@ -1,0 +1,30 @@
+// The host's part of the play scene (GamePlayScene): the game controller with its factory, audio and skill parts, the
+// scene model (countdown, pause, quit, game over), the rail and its note prefabs, touch input, the companions on stage
+// (their appearance and face-change times as the scene sets them) and the max-combo counter.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterPlay()
+	{
+		Engine.RegisterScene(new SceneSpec("GamePlayScene")
+			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("GamePlay", null, Present("AudioSource", "GamePlayController", "GamePlayControllerFactory", "HeroSkillController", "GamePlayAudioModel", "MusicProcessBar"))
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GamePlaySceneModel"))
+			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
+			.Add("Canvas/MaxCombo", null, Present("MaxComboModel"))
+			.Add("Rail", null, Present("RhythmRailController"))
+			.Add("Rail/Factory", null, Present("RhythmFactory"))
+			.Add("Input", null, Present("EasyTouch", "IOModel", "EvaluationController"))
+			.Add("Models", null, Present("ModelsController", "ModelAppearanceInfo")).Array("maskImage", 3).Array("heroImage", 3)
+				.Value("model", null).Value("nextModel", null)
+				.Value("appearanceTimes", new List<float> { 12f, 24f }).Value("motionTimes", new List<float> { 4f, 8f, 16f, 20f })
+			.Add("EventSystem", null, "EventSystem", "SuitForS6")
+			.Link("GamePlayControllerObject", "GamePlay").Link("sceneModelGameObject", "Canvas")
+			.Prefab("shortTapRhythm", Present("SpriteRenderer", "Animator", "ShortRhythm"))
+			.Prefab("directionRhythm", Present("SpriteRenderer", "DirectionRhythm"))
+			.Prefab("longTapRhythm", Present("LongRhythm")));
+	}
+}
