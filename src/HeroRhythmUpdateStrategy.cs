@@ -29,9 +29,7 @@ using UnityEngine;
                 float UpdateTimeRangeMax = audioTime + this._Rhythmleading ;
                 float UpdateTimeRangeMin = this._LastUpdateTimeRangeMax;
 
-                // Both bounds are strict, so a note timed exactly on a range edge is never
-                // returned.
-                var rhythmsToAdd = rhythms.Where(Rhythm => Rhythm.time > UpdateTimeRangeMin && Rhythm.time < UpdateTimeRangeMax);
+                var rhythmsToAdd = rhythms.Where(Rhythm => Rhythm.time >= UpdateTimeRangeMin && Rhythm.time < UpdateTimeRangeMax);
                 var result = rhythmsToAdd.ToList();
 
                 this._LastUpdateTime = audioTime;
