@@ -1,6 +1,7 @@
 // The host's part of the play scene (GamePlayScene): the game controller with its factory, audio and skill parts, the
 // scene model (countdown, pause, quit, game over), the rail and its note prefabs, touch input, the companions on stage
-// (their appearance and face-change times as the scene sets them) and the max-combo counter.
+// (their appearance and face-change times as the scene sets them), the max-combo counter and the stamina bottle
+// prefab (its collider on the "bottle" tag and layer).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,6 +26,8 @@ public static partial class Scenes
 			.Link("GamePlayControllerObject", "GamePlay").Link("sceneModelGameObject", "Canvas")
 			.Prefab("shortTapRhythm", Present("SpriteRenderer", "Animator", "ShortRhythm"))
 			.Prefab("directionRhythm", Present("SpriteRenderer", "DirectionRhythm"))
-			.Prefab("longTapRhythm", Present("LongRhythm")));
+			.Prefab("longTapRhythm", Present("LongRhythm"))
+			.Prefab("StaminaBottle", Present("StaminaBottle"))
+			.Prefab("StaminaBottle/bottle", "Collider").Tagged("bottle", "bottle"));
 	}
 }

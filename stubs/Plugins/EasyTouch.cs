@@ -16,7 +16,7 @@
 //   longtap [SECONDS]    On_TouchStart now; On_LongTapStart once longTapTime has passed on the
 //                        clock; On_LongTapEnd then On_TouchUp when the hold (default 0.5 s) ends.
 // Any other word is refused with a message. For a hold of exact length the host may also send
-// touchstart, wait, touchup.
+// touchstart, wait, touchup. A KIND may end with "at X Y": the finger is there (Input.mousePosition).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -100,6 +100,10 @@ namespace HedgehogTeam.EasyTouch
 		{
 			string[] words = (kind ?? "").Trim().ToLowerInvariant().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			string word = words.Length > 0 ? words[0] : "";
+			int at = Array.IndexOf(words, "at");
+			if (at >= 0 && at + 2 < words.Length && float.TryParse(words[at + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+				&& float.TryParse(words[at + 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+				Input.mousePosition = new Vector3(x, y, 0);
 			switch (word)
 			{
 			case "touchstart":

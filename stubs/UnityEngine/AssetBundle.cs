@@ -1,7 +1,8 @@
 // Stand-in for Unity's AssetBundle. A bundle is a file on disk; when it is text, each line names one asset
 // (an asset path such as "assets/bgm/title.wav"; the extension gives the asset's type: .wav/.mp3/.ogg an
 // AudioClip, .png/.jpg a Texture2D, .txt/.json/.csv/.bytes a TextAsset, .mat a Material, anything else a
-// GameObject). Every asset is a blank placeholder of its name, as Engine.LoadAsset makes them.
+// GameObject). Every asset is a blank placeholder of its name, as Engine.LoadAsset makes them. A GameObject's line may
+// go on with a component and its field values (name=value), as the prefab holds them: "Kaito ModelController modelId=Chara_hairen".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,7 @@ namespace UnityEngine
 		static readonly HashSet<string> loaded = new HashSet<string>();
 		string path;
 		string[] entries;
+		readonly Dictionary<string, string[]> parts = new Dictionary<string, string[]>();
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
 		// A bundle file is loaded once at a time, as in Unity: loading it again before Unload gives null.
@@ -26,7 +28,10 @@ namespace UnityEngine
 			var bytes = File.ReadAllBytes(full);
 			string[] lines = Array.IndexOf(bytes, (byte)0) >= 0 ? new string[0]
 				: Encoding.UTF8.GetString(bytes).Split('\n').Select(l => l.Trim().TrimStart('\uFEFF')).Where(l => l.Length > 0).ToArray();
-			return new AssetBundle { name = Path.GetFileName(full), path = full, entries = lines };
+			var bundle = new AssetBundle { name = Path.GetFileName(full), path = full };
+			bundle.entries = lines.Select(l => l.Contains('=') ? l.Split(' ')[0] : l).ToArray();
+			foreach (var l in lines.Where(l => l.Contains('='))) { var w = l.Split(' ', StringSplitOptions.RemoveEmptyEntries); bundle.parts[w[0]] = w.Skip(1).ToArray(); }
+			return bundle;
 		}
 
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path)
@@ -47,7 +52,18 @@ namespace UnityEngine
 			if (type == null || type == typeof(Object)) type = TypeOf(entry);
 			string key = Path.GetFileNameWithoutExtension(entry).ToLowerInvariant() + "|" + type.FullName;
 			if (!assets.TryGetValue(key, out var asset) || asset == null)
+			{
 				assets[key] = asset = Engine.LoadAsset(type, Path.GetFileNameWithoutExtension(entry), null);
+				if (asset is GameObject go && parts.TryGetValue(entry, out var w) && Engine.FindType(w[0]) is Type ct)
+				{
+					var c = go.GetComponent(ct);
+					foreach (var kv in w.Skip(1).Select(x => x.Split('=')))
+					{
+						var f = ct.GetField(kv[0]);
+						if (f != null) f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+					}
+				}
+			}
 			return asset;
 		}
 

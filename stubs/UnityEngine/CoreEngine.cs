@@ -14,6 +14,7 @@ namespace UnityEngine
 	{
 		public string Name;
 		public string Tag = "Untagged";
+		public int Layer;
 		public bool Active = true;
 		/// <summary>A prefab of the scene: not in the scene itself; a GameObject field named as its root gets it.</summary>
 		public bool Prefab;
@@ -52,6 +53,8 @@ namespace UnityEngine
 		/// <summary>Field name (or an array field's name + index) → path of the scene object that a GameObject (or component) field of that name is wired to.</summary>
 		public Dictionary<string, string> Links = new Dictionary<string, string>();
 		public SceneSpec Link(string field, string path) { Links[field] = path; return this; }
+		/// <summary>The tag and layer (by name) of the last object added.</summary>
+		public SceneSpec Tagged(string tag, string layer) { Objects[Objects.Count - 1].Tag = tag; Objects[Objects.Count - 1].Layer = LayerMask.NameToLayer(layer); return this; }
 	}
 
 	public static partial class Engine
@@ -488,6 +491,7 @@ namespace UnityEngine
 				var types = os.Components.Select(n => FindType(n) ?? throw new InvalidOperationException("scene " + name + ": no type " + n)).ToList();
 				var go = os.Prefab ? MakePrefabPath(os.Name, types.Any(NeedsRectTransform)) : MakePath(os.Name, types.Any(NeedsRectTransform));
 				go.tag = os.Tag;
+				go.layer = os.Layer;
 				go.IsBlank = true;
 				go.m_ActiveSelf = os.Active;
 				foreach (var t in types) made.Add(SetValues(AddComponent(go, t, false), os.Values));

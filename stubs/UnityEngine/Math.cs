@@ -193,8 +193,9 @@ namespace UnityEngine
 	public partial struct LayerMask
 	{
 		public int value;
-		// Layer numbers by name; the stand-in's objects all sit on layer 0 unless code sets one.
-		public static int NameToLayer(string name) => name == "Default" ? 0 : -1;
+		// Layer numbers by name: Unity's Default and the project's own layers (the play scene's "bottle"); the
+		// stand-in's objects sit on layer 0 unless code or the scene table sets one.
+		public static int NameToLayer(string name) => name == "Default" ? 0 : name == "bottle" ? 8 : -1;
 		public static int GetMask(params string[] names)
 		{
 			int m = 0;
