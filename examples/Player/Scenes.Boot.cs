@@ -29,6 +29,6 @@ public static partial class Scenes
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameHomeLayer", "AudioSource"))
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
 			.Add("Canvas/NormalPopMessage", null, Present("NormalPopMessageController"))
-			.Add("EventSystem", null, "EventSystem", "SuitForS6"));
+			.Add("EventSystem", null, "EventSystem", "SuitForS6").HomeParts());
 	}
 }

@@ -12,6 +12,7 @@ public static partial class Scenes
 			.Add("GlobalAudio", "GlobalAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameOptionController", "UseWithCodeSceneManager"))
 			.Add("Canvas/Header", null, Present("UpdateLevelBar", "AudioSource"))
+			.LimitPanel("Canvas/Header/limitPanel")
 			.Add("Canvas/VolumPanel", null, "VolumPanlController", "Animator")
 			.Add("Canvas/PopUp", null, "PopUpController")
 			.Add("Canvas/NormalPopMessage", "normalpopmessage", "NormalPopMessageController")

@@ -17,6 +17,8 @@ namespace UnityEngine
 		public bool Active = true;
 		/// <summary>A prefab of the scene: not in the scene itself; a GameObject field named as its root gets it.</summary>
 		public bool Prefab;
+		/// <summary>A part of the scene that no field takes by its type (e.g. one of many slots the code reaches by index).</summary>
+		public bool Part;
 		public string[] Components = new string[0];
 		/// <summary>Field name → how many blank elements an array field of the scene's components gets.</summary>
 		public Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
@@ -42,6 +44,11 @@ namespace UnityEngine
 		public SceneSpec Prefab(string name, params string[] components)
 		{
 			Objects.Add(new SceneObjectSpec { Name = name, Prefab = true, Components = components });
+			return this;
+		}
+		public SceneSpec Part(string name, params string[] components)
+		{
+			Objects.Add(new SceneObjectSpec { Name = name, Part = true, Components = components });
 			return this;
 		}
 		public SceneSpec Array(string field, int size) { Objects[Objects.Count - 1].ArraySizes[field] = size; return this; }
@@ -472,10 +479,12 @@ namespace UnityEngine
 			s_Destroys.Clear();
 			s_ActiveScene = name;
 			s_Prefabs.Clear();
+			s_Named.Clear();
 			s_SceneIndex = s_Scenes.Keys.ToList().IndexOf(name);
 			Time.SceneLoaded();
 			var made = new List<Component>();
 			var sizes = new Dictionary<string, int>();
+			var parts = new HashSet<Component>();
 			foreach (var os in spec.Objects)
 			{
 				var types = os.Components.Select(n => FindType(n) ?? throw new InvalidOperationException("scene " + name + ": no type " + n)).ToList();
@@ -485,10 +494,11 @@ namespace UnityEngine
 				go.m_ActiveSelf = os.Active;
 				foreach (var t in types) made.Add(AddComponent(go, t, false));
 				foreach (var kv in os.ArraySizes) sizes[kv.Key] = kv.Value;
+				if (os.Part) parts.UnionWith(go.GetComponents<Component>());
 			}
 			var filled = new HashSet<Component>();
 			// A prefab's fields take its own components first, then the scene's; the scene's never take a prefab's.
-			var inScene = made.Where(s => !s.transform.root.gameObject.m_IsAsset).ToList();
+			var inScene = made.Where(s => !s.transform.root.gameObject.m_IsAsset && !parts.Contains(s)).ToList();
 			foreach (var c in made.ToList()) Fill(c, c.transform.root.gameObject.m_IsAsset ? made.Where(s => s.transform.root == c.transform.root).Concat(inScene).ToList() : inScene, sizes, 0, filled);
 			foreach (var c in made.Concat(s_Blanks).ToList())
 				if (!c.m_Destroyed && c.gameObject.activeInHierarchy && !c.transform.root.gameObject.m_IsAsset) Awaken(c);
@@ -510,11 +520,15 @@ namespace UnityEngine
 				{
 					go = new GameObject(parts[i], rect || (parent is RectTransform)) { IsBlank = true };
 					if (parent != null) go.transform.SetParent(parent, false);
+					if (!s_Named.ContainsKey(parts[i])) s_Named[parts[i]] = go;
 				}
 				parent = go.transform;
 			}
 			return go;
 		}
+
+		// The objects of the loaded scene's table, by name (the first of a name): a GameObject field named as one gets it.
+		static readonly Dictionary<string, GameObject> s_Named = new Dictionary<string, GameObject>();
 
 		// The prefabs of the loaded scene, by root name.
 		static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
@@ -599,6 +613,7 @@ namespace UnityEngine
 			}
 			// A prefab's blanks are parts of it, so that each copy gets its own.
 			bool inPrefab = owner.transform.root.gameObject.m_IsAsset;
+			if (type == typeof(GameObject) && !inPrefab && s_Named.TryGetValue(name, out var named)) return named;
 			if (type == typeof(GameObject)) return s_Prefabs.TryGetValue(name, out var prefab) ? prefab : PlaceBlank(new GameObject(name, true, inPrefab) { IsBlank = true }, owner, inPrefab);
 			if (typeof(Component).IsAssignableFrom(type))
 			{
