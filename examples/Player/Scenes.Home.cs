@@ -13,10 +13,10 @@ public static partial class Scenes
 			.Add("Canvas/YuchengPanel", null, Present("GameYuChengPanel", "Animator"))
 			.Add("Canvas/FounctionLayer", null, Present("FounctionLayer", "Animator"))
 			.LimitPanel("Canvas/limitPanel")
-			.Inactive("Canvas/levelUpLayer", Present("GameLevelUpLayer"))
+			.Inactive("Canvas/levelUpLayer", Present("GameLevelUpLayer")).Link("levelUpLayer", "Canvas/levelUpLayer")
 			.Add("GuideCanvas", null, Present("GuideCanvasController"))
 			.Add("Canvas/Picture", null, Present("ImageController", "Animator"))
-			.Inactive("Canvas/Picture/finishImage");
+			.Inactive("Canvas/Picture/finishImage").Link("finishImage", "Canvas/Picture/finishImage").Link("images", "Canvas/Picture/images");
 		for (int h = -2; h <= 2; h++)
 			for (int w = -2; w <= 2; w++) s.Add("Canvas/Picture/images/" + h + "," + w, null, Present("CubeAnima"));
 		return s;
@@ -25,7 +25,7 @@ public static partial class Scenes
 	/// <summary>The bonus count the header and the home layer fill: child 1 the "n/10" label, child 2 ten slots.</summary>
 	static SceneSpec LimitPanel(this SceneSpec s, string path)
 	{
-		s.Add(path + "/icon", null).Add(path + "/count", null);
+		s.Add(path + "/icon", null).Add(path + "/count", null).Link("limitPanel", path);
 		for (int i = 0; i < 10; i++) s.Part(path + "/slots/" + i, "Image");
 		return s;
 	}
