@@ -26,7 +26,7 @@ public static partial class Scenes
 	static SceneSpec LimitPanel(this SceneSpec s, string path)
 	{
 		s.Add(path + "/icon", null).Add(path + "/count", null).Link("limitPanel", path);
-		for (int i = 0; i < 10; i++) s.Part(path + "/slots/" + i, "Image");
+		for (int i = 0; i < 10; i++) s.Part(path + "/slots/" + i, "UnityEngine.UI.Image");
 		return s;
 	}
 }

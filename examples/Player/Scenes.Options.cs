@@ -1,5 +1,6 @@
-// The host's part of the options scene (SceneType_Option): rename, volumes, support mail and the legal pages in the
-// web view, with the header bar; "GlobalAudio" is the BGM source the volume slider previews.
+// The host's part of the options scene (SceneType_Option): rename (the name field: `call InputField.set_text NAME`
+// types into it), volumes, support mail and the legal pages in the web view, with the header bar; "GlobalAudio" is the
+// BGM source the volume slider previews.
 using UnityEngine;
 
 public static partial class Scenes
@@ -13,6 +14,8 @@ public static partial class Scenes
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameOptionController", "UseWithCodeSceneManager"))
 			.Add("Canvas/Header", null, Present("UpdateLevelBar", "AudioSource"))
 			.LimitPanel("Canvas/Header/limitPanel")
+			.Add("Canvas/ChangeNamePanel/NameInput", null, "UnityEngine.UI.InputField")
+			.Add("Canvas/ChangeNamePanel/NameInput/Text", null).Link("changeNameText", "Canvas/ChangeNamePanel/NameInput/Text")
 			.Add("Canvas/VolumPanel", null, "VolumPanlController", "Animator")
 			.Add("Canvas/PopUp", null, "PopUpController")
 			.Add("Canvas/NormalPopMessage", "normalpopmessage", "NormalPopMessageController")

@@ -10,6 +10,9 @@ namespace GameServer
 	{
 		JsonObject Home { get { return State["home"].AsObject(); } }
 
+		/// <summary>A number of the state, whether it came from a file or was set in memory as an int or a long.</summary>
+		static long Long(JsonNode n) { return long.Parse(n.ToJsonString()); }
+
 		/// <summary>{exp, remainTime}: the member's training exp, one point per secondsPerTrainExp since it was last
 		/// used (trainExpDt; a member who never used it counts from createDt), up to trainExpMax; remainTime is the
 		/// seconds until the next point.</summary>
@@ -25,7 +28,7 @@ namespace GameServer
 		{
 			int max = (int)Home["trainExpMax"];
 			long step = (long)Home["secondsPerTrainExp"];
-			long since = m["trainExpDt"] != null ? (long)m["trainExpDt"] : (long)m["createDt"];
+			long since = Long(m["trainExpDt"] ?? m["createDt"]);
 			long seconds = Math.Max(0, (NowMs() - since) / 1000);
 			long exp = (int)m["trainExp"] + seconds / step;
 			remainTime = step - seconds % step;
@@ -90,7 +93,7 @@ namespace GameServer
 		public JsonNode CancelNoBonus(Form f)
 		{
 			JsonObject m = Member(f);
-			long left = (long)m["noBonusTime"];
+			long left = Long(m["noBonusTime"]);
 			if (left <= 0) throw new ApiError("no lockout", "30002");
 			long per = (long)Home["secondsPerUnlockGem"];
 			int cost = (int)((left + per - 1) / per);

@@ -99,7 +99,19 @@ namespace UnityEngine.UI
 	public partial class InputField : Selectable
 	{
 		string _text = "";
-		public string text { get => _text; set => _text = value ?? ""; }
+		public Text textComponent;
+		// As typing does: the text shows in the field's Text (textComponent, else the first Text in its children).
+		public string text
+		{
+			get => _text;
+			set
+			{
+				_text = value ?? "";
+				Text[] inside = GetComponentsInChildren<Text>();
+				Text shown = textComponent != null ? textComponent : inside.Length > 0 ? inside[0] : null;
+				if (shown != null) shown.text = _text;
+			}
+		}
 	}
 
 	public partial class Dropdown : Selectable
