@@ -173,6 +173,8 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Floor(float f) => (float)Math.Floor(f);
+		public static int Min(int a, int b) => Math.Min(a, b);
+		public static float Min(float a, float b) => Math.Min(a, b);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float SmoothStep(float from, float to, float t)
 		{
