@@ -14,6 +14,7 @@ namespace UnityEngine
 	{
 		public string Name;
 		public string Tag = "Untagged";
+		public int Layer;
 		public bool Active = true;
 		/// <summary>A prefab of the scene: not in the scene itself; a GameObject field named as its root gets it.</summary>
 		public bool Prefab;
@@ -59,6 +60,8 @@ namespace UnityEngine
 		/// <summary>Field name (or an array field's name + index) → path of the scene object that a GameObject (or component) field of that name is wired to.</summary>
 		public Dictionary<string, string> Links = new Dictionary<string, string>();
 		public SceneSpec Link(string field, string path) { Links[field] = path; return this; }
+		/// <summary>The tag and layer (by name) of the last object added.</summary>
+		public SceneSpec Tagged(string tag, string layer) { Objects[Objects.Count - 1].Tag = tag; Objects[Objects.Count - 1].Layer = LayerMask.NameToLayer(layer); return this; }
 	}
 
 	public static partial class Engine
@@ -496,6 +499,7 @@ namespace UnityEngine
 				var types = os.Components.Select(n => FindType(n) ?? throw new InvalidOperationException("scene " + name + ": no type " + n)).ToList();
 				var go = os.Prefab ? MakePrefabPath(os.Name, types.Any(NeedsRectTransform)) : MakePath(os.Name, types.Any(NeedsRectTransform));
 				go.tag = os.Tag;
+				go.layer = os.Layer;
 				go.IsBlank = true;
 				go.m_ActiveSelf = os.Active;
 				foreach (var t in types) made.Add(SetValues(AddComponent(go, t, false), os.Values));
@@ -508,7 +512,6 @@ namespace UnityEngine
 			s_SceneMade = inScene;
 			s_Links = spec.Links;
 			foreach (var c in made.ToList()) Fill(c, c.transform.root.gameObject.m_IsAsset ? made.Where(s => s.transform.root == c.transform.root).Concat(inScene).ToList() : inScene, sizes, 0, filled);
-			s_Links = new Dictionary<string, string>();
 			foreach (var c in made.Concat(s_Blanks).ToList())
 				if (!c.m_Destroyed && c.gameObject.activeInHierarchy && !c.transform.root.gameObject.m_IsAsset) Awaken(c);
 			s_Blanks.Clear();
