@@ -1,0 +1,152 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class DrawTests
+{
+	// Random seeds whose five capsules (table 18's odds) are: 18 Akari,Akari,Kaito,Kaito,Mikoto; 2 Koki,Kaito,Akari,
+	// Hosho,Akari; 10 Hosho,Koki,Koki,Koki,Koki.
+	static GameServer.Server Open(System.Action<JsonObject> member = null)
+	{
+		return ShopTests.Open("GameDuBoScene", member);
+	}
+
+	static string[] Capsules(GamplingController g) { return g.niudanCol.Select(n => n._niudan.getName()).ToArray(); }
+
+	static void Draw(int seed)
+	{
+		UnityEngine.Random.InitState(seed);
+		Harness.Call("GamplingController.CPBtn");
+		Harness.Wait(4.5f);
+	}
+
+	static string LastItemUpdate()
+	{
+		return ServerFixture.Server.Requests.Last(r => r.Name == "ItemUpdate").Form["characterItem"];
+	}
+
+	[Fact]
+	public void DrawPaysGemsAndGradesTheFiveCapsules()
+	{
+		GameServer.Server server = Open();
+		GamplingController g = Harness.Find<GamplingController>();
+		Assert.Equal(1, ServerFixture.Count("GetMemberInfo"));
+		Assert.Equal("10", g.costText.text);
+		Draw(18);
+		Assert.Equal("10", server.Requests.Single(r => r.Name == "CostDiamond").Form["count"]);
+		Assert.Equal(new[] { "Akari", "Akari", "Kaito", "Kaito", "Mikoto" }, Capsules(g));
+		Assert.Equal(g.niudanHeroPicture[2], g.niudanCol[2].img.sprite);
+		Assert.Equal(Gashapon.AABBD, g.GameResult);
+		Assert.Equal(40, PlayerController.Instance.getPlayer().getBaoshi());
+		Assert.Equal(40, (int)server.State["members"][0]["points"]);
+		Assert.True(g.shouquButton.activeSelf);
+		Assert.Equal(g.resultSprites[4], g.shouquImage.transform.GetChild(1).GetComponent<UnityEngine.UI.Image>().sprite);
+	}
+
+	[Fact]
+	public void LockedHeroStaysAndEachRedrawCostsMore()
+	{
+		GameServer.Server server = Open();
+		GamplingController g = Harness.Find<GamplingController>();
+		Draw(18);
+		Harness.Call("GamplingController.SetName", "niudanCol2");
+		Assert.True(g.niudanCol[2].Isloacked && g.niudanCol[3].Isloacked && !g.niudanCol[0].Isloacked);
+		Assert.Equal("5", g.costText.text);
+		Draw(2);
+		Draw(10);
+		Assert.Equal(new[] { "10", "5", "10" }, server.Requests.Where(r => r.Name == "CostDiamond").Select(r => r.Form["count"]));
+		Assert.Equal(2, g.choupaiCount);
+		Assert.Equal(new[] { "Kaito", "Kaito" }, new[] { g.niudanCol[2]._niudan.getName(), g.niudanCol[3]._niudan.getName() });
+		Assert.Equal(25, PlayerController.Instance.getPlayer().getBaoshi());
+	}
+
+	[Fact]
+	public void CollectingPostsTheGradesItemsPerHero()
+	{
+		GameServer.Server server = Open();
+		GamplingController g = Harness.Find<GamplingController>();
+		Draw(18);
+		Harness.Call("GamplingController.popUpReceivebox");
+		Assert.Equal(2, Engine.ActiveComponents<Card>().Count());
+		Harness.Call("GamplingController.setResBTN");
+		Harness.Wait(0.5f);
+		Assert.Equal("1:0,2,0,0,0|2:0,0,0,0,0|3:0,2,0,0,0|4:0,0,0,0,0|5:0,0,0,0,0|6:0,0,0,0,0", LastItemUpdate());
+		Assert.Equal(4, (int)server.State["characters"][0]["mcount"]);
+		Assert.Equal(0, Engine.ActiveComponents<Card>().Count());
+		GamplingController.preScene = SceneType.SceneType_Shop;
+		Harness.Call("GamplingController.BackToShop");
+		Harness.Wait(0.5f);
+		Assert.Equal("GameShopScene", Harness.ActiveScene);
+	}
+
+	[Fact]
+	public void OnePairAndFourOfAKindPayTheirItems()
+	{
+		Open();
+		Draw(2);
+		Assert.Equal(Gashapon.AABCD, Harness.Find<GamplingController>().GameResult);
+		Harness.Call("GamplingController.popUpReceivebox");
+		Harness.Call("GamplingController.setResBTN");
+		Harness.Wait(0.5f);
+		Assert.StartsWith("1:0,1,0,0,0|", LastItemUpdate());
+		Draw(10);
+		Assert.Equal(Gashapon.AAAAD, Harness.Find<GamplingController>().GameResult);
+		Harness.Call("GamplingController.popUpReceivebox");
+		Harness.Call("GamplingController.setResBTN");
+		Harness.Wait(0.5f);
+		Assert.Contains("|5:0,0,0,1,0|", LastItemUpdate());
+	}
+
+	[Fact]
+	public void FreeDrawsGoFirstAndTooFewGemsOnlyWarn()
+	{
+		GameServer.Server server = Open(m => m["gachaTimes"] = 1);
+		GamplingController g = Harness.Find<GamplingController>();
+		Assert.Equal("無料 1", g.costText.text);
+		Draw(2);
+		Assert.Equal(1, ServerFixture.Count("UseGachaTimes"));
+		Assert.Equal(0, ServerFixture.Count("CostDiamond"));
+		Assert.Equal(0, PlayerController.Instance.getPlayer().GachaTimes);
+		Assert.Equal("無料", g.costText.text);
+		Harness.Call("GamplingController.popUpReceivebox");
+		Harness.Call("GamplingController.setResBTN");
+		Assert.Equal("10", g.costText.text);
+
+		PlayerController.Instance.getPlayer().setBaoshi(5);
+		Draw(2);
+		Assert.Equal(0, ServerFixture.Count("CostDiamond"));
+		Assert.Equal("DTIジュエルが不足しています\nショップで購入してください", g.normalPopMessageController.messageText.text);
+	}
+
+	[Fact]
+	public void FreeDrawPackStaysUnpaidUntilTheStoreReportsIt()
+	{
+		GameServer.Server server = Open(m => m["levelUpTime"] = 36000);
+		GamplingController g = Harness.Find<GamplingController>();
+		Assert.True(g.freeGiftGB.activeSelf);
+		Harness.Call("GamplingController.BuyThreeBtn");
+		g.iapbutton.PurchaseProduct();
+		Harness.Wait(0.5f);
+		Assert.Equal(0, ServerFixture.Count("BuyGachaTimes"));
+		Assert.Equal(0, (int)server.State["members"][0]["gachaTimes"]);
+
+		g.iapbutton.onPurchaseComplete.Invoke(new Product());
+		Harness.Wait(0.5f);
+		Assert.Equal(3, (int)server.State["members"][0]["gachaTimes"]);
+		Assert.Equal("無料 3", g.costText.text);
+		Assert.False(g.freeGiftGB.activeSelf);
+	}
+
+	[Fact]
+	public void TutorialPanelOpensAndCloses()
+	{
+		Open();
+		DuboTurialController t = Harness.Find<DuboTurialController>();
+		Harness.Call("DuboTurialController.openPanel");
+		Assert.True(t.image.enabled);
+		Harness.Call("DuboTurialController.closePanel");
+		Assert.False(t.image.enabled);
+	}
+}
