@@ -16,7 +16,7 @@ public static partial class Scenes
 			.Add("Canvas/HeroPanel/FreeGift/Title", null)
 			.Add("Canvas/HeroPanel/FreeGift/BuyButton", null, "UnityEngine.Purchasing.IAPButton")
 			.Inactive("Canvas/InnerShopPanel");
-		for (int i = 1; i <= 6; i++) shop.Add("Canvas/InnerShopPanel/" + i, null, Present("InnerLoadCsv", "UnityEngine.Purchasing.IAPButton"));
+		for (int i = 1; i <= 6; i++) shop.Add("Canvas/InnerShopPanel/" + i, null, Present("InnerLoadCsv", "UnityEngine.Purchasing.IAPButton")).Value("productId", "gems_pack" + i);
 		Engine.RegisterScene(shop
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
 			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
