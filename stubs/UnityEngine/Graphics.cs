@@ -94,7 +94,19 @@ namespace UnityEngine
 
 	public partial class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
+		Sprite _sprite;
+		bool spriteSet;
+		// A blank object's renderer (a scene's or prefab's part) shows a blank sprite one unit square, as its art.
+		public Sprite sprite
+		{
+			get
+			{
+				if (!spriteSet && gameObject != null && gameObject.IsBlank)
+					sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+				return _sprite;
+			}
+			set { _sprite = value; spriteSet = true; }
+		}
 		public Color color { get; set; } = Color.white;
 	}
 
