@@ -1,6 +1,7 @@
-// The host's part of the mailbox and story scenes: GameInfoScene (message list with its row prefab, the open message,
-// the gift rows and the two tabs, the header bar), GameStoryMainScene (a button per character, its unread badge hidden until the list says so, and the episode panel)
-// and GameStoryScene (the episode player with its own voice, sound-effect and BGM sources).
+// The host's part of the mailbox and story scenes: GameInfoScene (message list with its row prefab, the open message
+// with its three reward cards (no item panel here), the gift rows and the two tabs, the header bar), GameStoryMainScene
+// (a button per character, its unread badge hidden until the list says so, and the episode panel) and GameStoryScene
+// (the episode player with its own voice, sound-effect and BGM sources).
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,12 +12,16 @@ public static partial class Scenes
 			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GiftInfoLayerController"))
-			.Add("Canvas/Header", null, Present("UpdateLevelBar", "AudioSource"))
+			.With(LevelBar)
 			.Add("Canvas/InfoTab", null, Present("InfoButtonController"))
 			.Add("Canvas/GiftTab", null, Present("GiftButtonController"))
 			.Add("Canvas/InfoView/Content", null, Present("GameInfoController"))
 			.Add("Canvas/GiftView/Content", null, Present("GameGiftController"))
 			.Add("Canvas/GiftInfo", null, Present("Animator", "LoadGiftInfo"))
+			.Part("Canvas/GiftInfo/Item/Title").Link("item", "Canvas/GiftInfo/Item")
+			.Add("Canvas/GiftInfo/Item/Cards/Card0", null, "Card").Value("useItemPanel", null)
+			.Add("Canvas/GiftInfo/Item/Cards/Card1", null, "Card").Value("useItemPanel", null)
+			.Add("Canvas/GiftInfo/Item/Cards/Card2", null, "Card").Value("useItemPanel", null)
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
 			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))
 			.Add("EventSystem", null, "EventSystem", "SuitForS6")
