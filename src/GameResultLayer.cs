@@ -67,7 +67,7 @@ public class GameResultLayer : MonoBehaviour
         mSceneManager = GameEnvironment.Instance.SceneManager;
         float targetScore = MusicSelectorController.Instance.getTargetScore();
         HeroStrategys strategy = HeroSelectorController.Instance.GetHero().heroStrategy;
-        strategy.SetResultLevel(Mathf.Min(4, (int)(strategy.GetScore() * 4 / targetScore)));
+        strategy.SetResultLevel(Mathf.Clamp((int)(strategy.GetScore() * 4 / targetScore), 0, 4));
         resultLevel = strategy.GetResultLevel();
         // resultLevel indexes both rank sprite arrays, so each array needs five entries, for
         // levels 0 to 4.

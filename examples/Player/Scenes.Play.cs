@@ -1,7 +1,8 @@
 // The host's part of the play scene (GamePlayScene): the game controller with its factory, audio and skill parts, the
 // scene model (countdown, pause, quit, game over), the rail and its note prefabs, touch input, the companions on stage
 // (their appearance and face-change times as the scene sets them), the max-combo counter and the stamina bottle
-// prefab (its collider on the "bottle" tag and layer).
+// prefab (its collider on the "bottle" tag and layer); after the song, the max-combo reward (TapGetLayer, the moving
+// combo, the item card prefab).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,6 +17,11 @@ public static partial class Scenes
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
 			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
 			.Add("Canvas/MaxCombo", null, Present("MaxComboModel"))
+			.Add("Canvas/TapLayer", null, Present("TapGetLayer"))
+			.Add("Canvas/TapLayer/MoveMaxCombo", null, Present("MoveMaxCombo"))
+			.Add("Canvas/TapLayer/ItemController", null, Present("ItemController"))
+				.Value("itemSceneController", null).Value("yuchengPanel", null).Value("chooseModelPanel", null).Value("updateLevelBar", null)
+			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Rail", null, Present("RhythmRailController"))
 			.Add("Rail/Factory", null, Present("RhythmFactory"))
 			.Add("Input", null, Present("EasyTouch", "IOModel", "EvaluationController"))
@@ -24,6 +30,8 @@ public static partial class Scenes
 				.Value("appearanceTimes", new List<float> { 12f, 24f }).Value("motionTimes", new List<float> { 4f, 8f, 16f, 20f })
 			.Add("EventSystem", null, "EventSystem", "SuitForS6")
 			.Link("GamePlayControllerObject", "GamePlay").Link("sceneModelGameObject", "Canvas")
+			.Link("TapLayer", "Canvas/TapLayer").Link("gamePlayController", "GamePlay")
+			.Prefab("card", Present("Card"))
 			.Prefab("shortTapRhythm", Present("SpriteRenderer", "Animator", "ShortRhythm"))
 			.Prefab("directionRhythm", Present("SpriteRenderer", "DirectionRhythm"))
 			.Prefab("longTapRhythm", Present("LongRhythm"))

@@ -11,7 +11,7 @@ public static partial class Scenes
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameResultLayer"))
 				.Array("heroSprite", 6).Array("starImage", 3).Array("levelSprite", 5).Array("tuoyiLevelSprite", 5)
-			.Add("Canvas/Header", null, Present("UpdateLevelBar"))
+			.Add("Canvas/Header", null, Present("UpdateLevelBar")).LimitPanel("Canvas/Header/limitPanel")
 			.Inactive("Canvas/LevelUpLayer", Present("GameLevelUpLayer"))
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
 			.Add("EventSystem", null, "EventSystem", "SuitForS6")

@@ -1,0 +1,140 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ResultTests
+{
+	/// <summary>What boot, home and song select leave: the tables and the unpacked zip, the member, Akari as hero with
+	/// Mikoto as companion (as the server holds them), song 1 on Easy (target 400) with the chart and audio on disk.</summary>
+	static GameServer.Server Setup(string notes = "", int bonusTimes = 10)
+	{
+		GameServer.Server server = ServerFixture.Reset();
+		server.State["members"][0]["bonusTimes"] = bonusTimes;
+		Harness.Start();
+		string root = Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data");
+		foreach (string csv in Directory.GetFiles(Path.Combine(root, "files", "configFiles"), "*.csv"))
+			CSVController.Instance.convertTextToArray(File.ReadAllText(csv), Path.GetFileName(csv));
+		JsonController.Instance.convertTextToJson(File.ReadAllText(Path.Combine(root, "files", "configFiles", "skill.json")), "skill.json");
+		string dir = Application.persistentDataPath;
+		foreach (string file in Directory.GetFiles(Path.Combine(root, "zip"), "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dir, Path.GetRelativePath(Path.Combine(root, "zip"), file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.WriteAllBytes(to, GameServer.Blank.ReadFile(file));
+		}
+		File.WriteAllText(Path.Combine(dir, "fullEasy1.json"), "{\"rhythms\":[" + notes + "]}");
+		File.WriteAllBytes(Path.Combine(dir, "easymusic1.mp3"), GameServer.Blank.Wav(8));
+		Player p = PlayerController.Instance.getPlayer();
+		p.MemberId = 1;
+		p.BonusTimes = bonusTimes;
+		p.setLevel(3);
+		p.setCp(1000);
+		p.setBaoshi(50);
+		MusicSelectorController.Instance.SetMusicID(1);
+		MusicSelectorController.Instance.SetLevel(0);
+		MusicSelectorController.Instance.CurrentMusicModel = new MusicModel(1, "Starlight Step", "");
+		HeroSelectorController.Instance.heroSkillmodel.Clear();
+		for (int i = 0; i < 6; i++) HeroSelectorController.Instance.heroSkillmodel.Add(new HeroSkillModel(i + 1, "", "skill", "", "1"));
+		HeroSelectorController.Instance.heroModel = Character(server, 1);
+		HeroSelectorController.Instance.SetHero(0);
+		ModelSelectController models = ModelSelectController.Instance;
+		models.Mtmodel = new[] { Character(server, 2), null, null };
+		models.refreshModel();
+		models.init();
+		return server;
+	}
+
+	static HttpHeroModel Character(GameServer.Server server, int id)
+	{
+		JsonNode c = server.State["characters"].AsArray().First(x => (int)x["characterData"]["characterId"] == id);
+		return new HttpHeroModel(id - 1, (string)c["characterData"]["characterName"], (int)c["level"], (int)c["totalExp"], (int)c["exp"], "", "", 1, 1, 1, 0, 0, 0);
+	}
+
+	static string Tap(float time) { return "{\"time\":" + time + ",\"type\":0,\"hide\":false,\"lenth\":0}"; }
+
+	/// <summary>Plays GamePlayScene, tapping each note on its time, until the song ends and the reward opens.</summary>
+	static void Play(int taps)
+	{
+		Harness.Load("GamePlayScene");
+		GamePlayController game = Harness.Find<GamePlayController>();
+		for (int i = 0; i < taps; i++)
+		{
+			for (int f = 0; f < 3000 && !(game.gameStatus == GameStatus.playing && game.GetAudioTime() >= 1.02f + i * 0.5f); f++) Engine.Frame();
+			HedgehogTeam.EasyTouch.EasyTouch.RaiseByName("tap");
+		}
+		for (int f = 0; f < 3000 && game.gameStatus != GameStatus.Over; f++) Engine.Frame();
+	}
+
+	static string Text(string path) { return GameObject.Find("Canvas").transform.Find(path)?.GetComponent<Text>()?.text; }
+
+	static JsonNode Char(GameServer.Server server, int id) { return server.State["characters"].AsArray().First(x => (int)x["characterData"]["characterId"] == id); }
+
+	static int Items(JsonNode c) { return new[] { "scount", "mcount", "lcount", "llCount", "zcount" }.Sum(k => (int)c[k]); }
+
+	[Fact]
+	public void MaxComboIsTappedDownIntoItemsThenTheResultOpens()
+	{
+		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 10).Select(i => Tap(1 + i * 0.5f))));
+		int before = Enumerable.Range(1, 6).Sum(i => Items(Char(server, i)));
+		Play(10);
+		TapGetLayer tap = Harness.Find<TapGetLayer>();
+		Assert.Equal("10", tap.moveCombo.text.text);
+		Harness.Wait(1.1f);
+		Assert.True(tap.tapButton.gameObject.activeSelf);
+		// Combo 10 on Easy: TapGetEasy's column 3 (combo 10..29) gives 1 item; 10 takes 3 taps.
+		for (int i = 0; i < 3; i++) { Harness.Call("TapGetLayer.tapCallback"); Harness.Wait(0.6f); }
+		Assert.Equal("0", tap.moveCombo.text.text);
+		Assert.Equal(1, ServerFixture.Count("ItemUpdate"));
+		string posted = server.Requests.Single(r => r.Name == "ItemUpdate").Form["characterItem"];
+		Assert.Equal(1, posted.Split('|').Sum(part => part.Split(':')[1].Split(',').Sum(int.Parse)));
+		Assert.Single(tap.horizontalLayout.transform.Cast<Transform>());
+		Assert.Equal(before + 1, Enumerable.Range(1, 6).Sum(i => Items(Char(server, i))));
+		Harness.Call("TapGetLayer.tapCallback");
+		Harness.Wait(1.5f);
+		Assert.Equal(1, ServerFixture.Count("ItemUpdate"));
+		Assert.Equal("GameResultScene", Harness.ActiveScene);
+	}
+
+	[Fact]
+	public void ResultShowsScoreRankStarsAndTheGainsTheServerGave()
+	{
+		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 4).Select(i => Tap(1 + i * 0.5f))));
+		Play(4);
+		HeroStrategys strategy = HeroSelectorController.Instance.GetHero().heroStrategy;
+		float score = strategy.GetScore();
+		Harness.Wait(0.1f);
+		// Combo 4 gives no item: straight to the result.
+		Assert.Equal("GameResultScene", Harness.ActiveScene);
+		Harness.Wait(1f);
+		GameResultLayer result = Harness.Find<GameResultLayer>();
+		int rank = Mathf.Clamp((int)(score * 4 / 400), 0, 4);
+		Assert.Equal(rank, strategy.GetResultLevel());
+		Assert.Equal("=" + (int)score, result.score.text);
+		var form = server.Requests.Single(r => r.Name == "GetGameResult").Form;
+		int stars = int.Parse(form["starCount"]);
+		Assert.Equal(stars, result.starImage.Count(i => i.enabled));
+		// Exp: clear (30) or fail (10) by the target, +10 for a new best, times StarBonus.csv's rate for the stars.
+		float rate = new[] { 1f, 1.1f, 1.2f, 1.5f }[stars];
+		int heroExp = (int)System.Math.Ceiling(((score >= 400 ? 30 : 10) + 10) * rate - 0.001);
+		Assert.Equal(new[] { "1", "1", "1", "1", heroExp.ToString(), "2", "0", "0", "0" },
+			new[] { form["memberId"], form["musicId"], form["musicLevel"], form["heroCharacterId"], form["heroExp"], form["model1CharacterId"], form["model2CharacterId"], form["model3CharacterId"], form["isQuit"] });
+		Assert.Equal(heroExp.ToString(), result.exp.text);
+		int modelExp = (int)System.Math.Ceiling(10 * rate - 0.001);
+		Assert.Equal(modelExp.ToString(), result.modelExpText.text);
+		Assert.Equal(150 + heroExp, (int)Char(server, 1)["totalExp"]);
+		Assert.Equal(50 + modelExp, (int)Char(server, 2)["totalExp"]);
+		Assert.Equal("Lv." + (int)Char(server, 1)["level"], result.currentLv.text);
+		Assert.Equal("Lv." + (int)Char(server, 2)["level"], result.model1.levelText.text);
+		Assert.Equal(9, PlayerController.Instance.getPlayer().BonusTimes);
+		// Then the characters and intimacy are fetched again: Akari and Mikoto were at 25 points, one play adds 1.
+		Assert.Equal(1, ServerFixture.Count("GetMemberCharacter"));
+		Assert.Equal(HeroSelectorController.Instance.getIntimacyLevel(26).ToString(), result.model1.intimacyText.text);
+		Assert.Equal(new[] { "俺…クズ石だったのか", "トレーニングしないと", "これが絆の脱衣", "たまらないって…こういう気持ち？", "これが神の領域…！！ゴットランドリー！" }[rank], result.SpeakText.text);
+		Harness.Call("GameResultLayer.PlayAgain");
+		Harness.Wait(0.5f);
+		Assert.Equal("GamePlayScene", Harness.ActiveScene);
+	}
+}
