@@ -8,9 +8,9 @@ public class DrawTests
 {
 	// Random seeds whose five capsules (table 18's odds) are: 18 Akari,Akari,Kaito,Kaito,Mikoto; 2 Koki,Kaito,Akari,
 	// Hosho,Akari; 10 Hosho,Koki,Koki,Koki,Koki.
-	static GameServer.Server Open(System.Action<JsonObject> member = null)
+	static GameServer.Server Open(System.Action<JsonObject> member = null, System.Action beforeLoad = null)
 	{
-		return ShopTests.Open("GameDuBoScene", member);
+		return ShopTests.Open("GameDuBoScene", member, beforeLoad);
 	}
 
 	static string[] Capsules(GamplingController g) { return g.niudanCol.Select(n => n._niudan.getName()).ToArray(); }
@@ -41,7 +41,7 @@ public class DrawTests
 		Assert.Equal(Gashapon.AABBD, g.GameResult);
 		Assert.Equal(40, PlayerController.Instance.getPlayer().getBaoshi());
 		Assert.Equal(40, (int)server.State["members"][0]["points"]);
-		Assert.True(g.shouquButton.activeSelf);
+		Assert.Equal("無料", g.costText.text);
 		Assert.Equal(g.resultSprites[4], g.shouquImage.transform.GetChild(1).GetComponent<UnityEngine.UI.Image>().sprite);
 	}
 
@@ -137,6 +137,29 @@ public class DrawTests
 		Assert.Equal(3, (int)server.State["members"][0]["gachaTimes"]);
 		Assert.Equal("無料 3", g.costText.text);
 		Assert.False(g.freeGiftGB.activeSelf);
+	}
+
+	[Fact]
+	public void OddsSummingBelowOneStillDrawAHero()
+	{
+		Open(null, () => CSVController.Instance.convertTextToArray("name,probability\nAkari,0.29\nMikoto,0.29\nKaito,0.29", "Gacha.csv"));
+		Draw(10);
+		Assert.All(Capsules(Harness.Find<GamplingController>()), n => Assert.Contains(n, new[] { "Akari", "Mikoto", "Kaito" }));
+		Assert.NotEqual(Gashapon.None, Harness.Find<GamplingController>().GameResult);
+	}
+
+	[Fact]
+	public void FocusDuringADrawKeepsTheDrawAndTheOfferCountdown()
+	{
+		Open(m => m["levelUpTime"] = 36000);
+		GamplingController g = Harness.Find<GamplingController>();
+		Harness.Call("GamplingController.CPBtn");
+		Harness.Wait(1);
+		Engine.RaiseFocus(true);
+		Harness.Wait(4);
+		Assert.Equal(2, ServerFixture.Count("GetMemberInfo"));
+		Assert.Equal("無料", g.costText.text);
+		Assert.Contains("あと09:59で終了", g.freeGiftGB.GetComponentInChildren<UnityEngine.UI.Text>().text);
 	}
 
 	[Fact]
