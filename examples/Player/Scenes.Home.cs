@@ -13,7 +13,7 @@ public static partial class Scenes
 			.Add("Canvas/YuchengPanel", null, Present("GameYuChengPanel", "Animator"))
 			.Add("Canvas/FounctionLayer", null, Present("FounctionLayer", "Animator"))
 			.LimitPanel("Canvas/limitPanel")
-			.Inactive("Canvas/levelUpLayer", Present("GameLevelUpLayer")).Link("levelUpLayer", "Canvas/levelUpLayer")
+			.Inactive("Canvas/levelUpLayer", Present("GameLevelUpLayer")).Value("sceneType", "SceneType_Home").Link("levelUpLayer", "Canvas/levelUpLayer")
 			.Add("GuideCanvas", null, Present("GuideCanvasController"))
 			.Add("Canvas/Picture", null, Present("ImageController", "Animator"))
 			.Inactive("Canvas/Picture/finishImage").Link("finishImage", "Canvas/Picture/finishImage").Link("images", "Canvas/Picture/images");

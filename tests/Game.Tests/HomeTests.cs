@@ -181,6 +181,17 @@ public class HomeTests
 		Assert.Null(GameObject.Find("settingBtn"));
 	}
 
+	[Fact(Skip = Waits)]
+	public void FocusWhileTheSongLoadsStillShowsIt()
+	{
+		Boot();
+		PlayerPrefs.SetString("lastMusicName", "Focus Song");
+		Engine.LoadSceneNow("GameHomeScene");
+		Engine.RaiseFocus(true);
+		Harness.Wait(0.5f);
+		Assert.Contains("effectText1:  Focus Song ", Harness.Texts());
+	}
+
 	/// <summary>An empty scene for a destination whose own scene is not in the table.</summary>
 	static void Placeholder(string scene)
 	{
