@@ -173,6 +173,8 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Floor(float f) => (float)Math.Floor(f);
+		public static int Min(int a, int b) => Math.Min(a, b);
+		public static float Min(float a, float b) => Math.Min(a, b);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float SmoothStep(float from, float to, float t)
 		{
@@ -194,8 +196,9 @@ namespace UnityEngine
 	public partial struct LayerMask
 	{
 		public int value;
-		// Layer numbers by name; the stand-in's objects all sit on layer 0 unless code sets one.
-		public static int NameToLayer(string name) => name == "Default" ? 0 : -1;
+		// Layer numbers by name: Unity's Default and the project's own layers (the play scene's "bottle"); the
+		// stand-in's objects sit on layer 0 unless code or the scene table sets one.
+		public static int NameToLayer(string name) => name == "Default" ? 0 : name == "bottle" ? 8 : -1;
 		public static int GetMask(params string[] names)
 		{
 			int m = 0;
