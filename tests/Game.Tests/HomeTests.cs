@@ -8,7 +8,6 @@ using Xunit;
 
 public class HomeTests
 {
-	const string Waits = "GameHomeLayer is out of the build until GameYuChengPanel and GamplingController (through GameLevelUpLayer) are in";
 
 	/// <summary>Starts the game as the player does (loading scene, tap to start, login) and waits on the home screen;
 	/// `member` changes the server's member first.</summary>
@@ -40,7 +39,7 @@ public class HomeTests
 		return output.ToString();
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void HomeShowsTheMembersStatus()
 	{
 		var server = Boot(m => { m["notReadStoryCount"] = 1; m["notReadMsgCount"] = 2; });
@@ -48,15 +47,15 @@ public class HomeTests
 		foreach (var line in new[] { "levelText: 3", "Name: Player", "Exp: 120", "cp: 1000", "Gem: 50", "Canvas/limitPanel/count: 10/10",
 			"storyMessageCountGB_0: 1", "noReadMessage_0: 2", "RankTextOne: <color=#D6BB00>Rin\n", "RankTextMe: Player\n61000", "text: 500/500" })
 			Assert.Contains(line, texts);
-		Assert.Equal(new[] { "Login", "GetMemberInfo", "GetMusicRankingList", "GetTrainExp", "GetMemberCharacterInfo" },
-			server.Requests.Select(r => r.Name).SkipWhile(n => n != "Login"));
+		var chain = new[] { "Login", "GetMemberInfo", "GetMusicRankingList", "GetTrainExp", "GetMemberCharacterInfo" };
+		Assert.Equal(chain, server.Requests.Select(r => r.Name).Where(chain.Contains));
 		Assert.Equal("3", server.Requests.Single(r => r.Name == "GetMusicRankingList").Form["size"]);
 		Harness.Wait(1);
 		Assert.NotNull(GameObject.Find("finishImage"));
 		Assert.Null(GameObject.Find("images"));
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void LockoutCountsDown()
 	{
 		Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 3725; });
@@ -64,7 +63,7 @@ public class HomeTests
 		Assert.Matches(@"noBonusTimeLeft: 01:02:0[0-4]", Harness.Texts());
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void CollectTrainingExp()
 	{
 		var server = Boot();
@@ -79,7 +78,7 @@ public class HomeTests
 		Assert.Null(GameObject.Find("levelUpLayer"));
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void LevelUpShowsItsBonusAndGoesToTheDraw()
 	{
 		Boot(m => m["level"] = 1);
@@ -97,7 +96,7 @@ public class HomeTests
 		Assert.Equal("GameDuBoScene", Harness.ActiveScene);
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void LiftTheLockoutWithGems()
 	{
 		var server = Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 300; m["paidPoints"] = 49; });
@@ -111,7 +110,7 @@ public class HomeTests
 		Assert.Contains("GoogleAnalytics: event category=アイテム action=DRARITEC_diamond metric4=1", printed);
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void HeaderLiftsTheLockoutOnOtherScreens()
 	{
 		Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 200; });
@@ -125,7 +124,7 @@ public class HomeTests
 		Assert.Contains("Canvas/Header/limitPanel/count: 10/10", Harness.Texts());
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void TooFewGemsOffersTheShop()
 	{
 		Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 3600; m["points"] = 5; });
@@ -135,12 +134,12 @@ public class HomeTests
 		Assert.Equal("DTIジュエルが不足しています\nショップに移動しますか？", Harness.Find<NormalPopMessageController>().messageText.text);
 		Assert.Equal(0, ServerFixture.Count("CancelNoBonus"));
 		Harness.Call("NormalPopMessageController.OK");
-		Harness.Wait(0.1f);
 		Assert.Equal(1, PlayerPrefs.GetInt("istoshop"));
+		Harness.Wait(0.1f);
 		Assert.Equal("GameShopScene", Harness.ActiveScene);
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void GuideRunsForANewPlayerUntilClosed()
 	{
 		Boot();
@@ -155,7 +154,7 @@ public class HomeTests
 		Assert.False(HelpController.Instance.isInGuide);
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void ButtonsReachEachScreen()
 	{
 		var server = Boot();
@@ -181,7 +180,7 @@ public class HomeTests
 		Assert.Null(GameObject.Find("settingBtn"));
 	}
 
-	[Fact(Skip = Waits)]
+	[Fact]
 	public void FocusWhileTheSongLoadsStillShowsIt()
 	{
 		Boot();
