@@ -29,6 +29,7 @@ public class GameChoosePlayerLayer : MonoBehaviour {
 		// at this point.
 		HeroSelectorController.Instance.SetHero (0);
 		ModelSelectController.Instance.init ();
+		while (ModelSelectController.Instance.Models.Count < 3) ModelSelectController.Instance.Models.Add (CharacterType.Chara_deng);
 		ModelSelectController.Instance.SetModelForIndex (0, 0);
 		ModelSelectController.Instance.SetModelForIndex (0, 1);
 		ModelSelectController.Instance.SetModelForIndex (0, 2);
