@@ -184,7 +184,8 @@ namespace UnityEngine
 
 	public static partial class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		static System.Random rng = new System.Random();
+		public static void InitState(int seed) => rng = new System.Random(seed);
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 		public static float value => (float)rng.NextDouble();
@@ -193,8 +194,9 @@ namespace UnityEngine
 	public partial struct LayerMask
 	{
 		public int value;
-		// Layer numbers by name; the stand-in's objects all sit on layer 0 unless code sets one.
-		public static int NameToLayer(string name) => name == "Default" ? 0 : -1;
+		// Layer numbers by name: Unity's Default and the project's own layers (the play scene's "bottle"); the
+		// stand-in's objects sit on layer 0 unless code or the scene table sets one.
+		public static int NameToLayer(string name) => name == "Default" ? 0 : name == "bottle" ? 8 : -1;
 		public static int GetMask(params string[] names)
 		{
 			int m = 0;
