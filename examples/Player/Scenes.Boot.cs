@@ -29,6 +29,6 @@ public static partial class Scenes
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameHomeLayer", "AudioSource"))
 			.Add("Canvas/PopUp", null, "PopUpController")
 			.Add("Canvas/NormalPopMessage", null, "NormalPopMessageController")
-			.Add("EventSystem", null, "EventSystem", "SuitForS6").HomeParts());
+			.Add("EventSystem", null, "EventSystem", "SuitForS6").HomeParts().TrainingParts());
 	}
 }

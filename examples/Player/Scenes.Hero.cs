@@ -1,4 +1,4 @@
-// The host's part of the hero and item scenes: the choose screen (GameChoosePlayerScene: the hero and companion tabs,
+// The host's part of the hero and item scenes: the training panel's parts in the home scene, the choose screen (GameChoosePlayerScene: the hero and companion tabs,
 // the detail panel, the item and ability panels, their card prefabs), the older training layer that picks the hero and
 // companions from dropdowns (GameYuChengScene, which home's goToYucheng opens) and the item list (GameItemScene).
 using UnityEngine;
@@ -19,6 +19,18 @@ public static partial class Scenes
 		return spec;
 	}
 
+	// The training panel's parts in the home scene (the panel itself is home's "Canvas/YuchengPanel", tagged YuchengTag
+	// for its cards): the item and ability panels, their controllers, the power-up layer and the card prefab.
+	static SceneSpec TrainingParts(this SceneSpec s)
+	{
+		return s.Add("Canvas/YuchengPanel/UseItemPanel", null, Present("UseItemPanel", "Animator")).Link("useItemPanel", "Canvas/YuchengPanel/UseItemPanel")
+			.Add("Canvas/YuchengPanel/AssignSkillPanel", null, Present("AssignSkillPanel")).Value("detailPanel", null)
+			.Add("Canvas/YuchengPanel/AbilityController", null, Present("AbilityController")).Value("scene", "SceneType_Home").Value("gameChooseModelController", null)
+			.Add("Canvas/YuchengPanel/ItemController", null, Present("ItemController")).Value("sceneType", "SceneType_Home").Value("itemSceneController", null).Value("chooseModelPanel", null)
+			.Inactive("Canvas/PowerUpLayer", Present("PowerUpLayer")).Link("powerUpLayer", "Canvas/PowerUpLayer")
+			.Prefab("YuchengHeroImage", Present("HttpYuchengPlayerChoose", "Button"));
+	}
+
 	static void RegisterHero()
 	{
 		Engine.RegisterScene(new SceneSpec("GameChoosePlayerScene")
@@ -28,8 +40,10 @@ public static partial class Scenes
 			.With(LevelBar)
 			.Add("Canvas/ChoosePlayer", "HeroTag", Present("HttpHandle", "GameChooseHeroController", "GameChooseModelController", "ShiftPage", "AudioSource")).Array("modelCloum", 3)
 			.Add("Canvas/DetailPanel", null, Present("DetailPanel", "Animator"))
-			.Add("Canvas/UseItemPanel", null, Present("UseItemPanel", "Animator"))
+			.Add("Canvas/UseItemPanel", null, Present("UseItemPanel", "Animator")).Link("useItemPanel", "Canvas/UseItemPanel")
 			.Add("Canvas/AssignSkillPanel", null, Present("AssignSkillPanel"))
+			.Inactive("Canvas/PowerUpLayer", Present("PowerUpLayer")).Link("powerUpLayer", "Canvas/PowerUpLayer")
+			.Inactive("Canvas/LevelUpLayer", Present("GameLevelUpLayer")).Value("sceneType", "SceneType_ChoosePlayer").Link("levelUpLayer", "Canvas/LevelUpLayer")
 			.Add("Canvas/AbilityController", null, Present("AbilityController")).Value("scene", "SceneType_ChoosePlayer").Value("yuchengPanel", null)
 			.Add("Canvas/ItemController", null, Present("ItemController")).Value("sceneType", "SceneType_ChoosePlayer").Value("yuchengPanel", null).Value("itemSceneController", null)
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
@@ -50,6 +64,7 @@ public static partial class Scenes
 			.Add("Canvas/Scroll/Content", null, Present("ItemSceneController"))
 			.Add("Canvas/ItemController", null, Present("ItemController")).Value("sceneType", "SceneType_ItemScene").Value("yuchengPanel", null).Value("chooseModelPanel", null)
 			.Add("Canvas/UseItemPanel", null, Present("UseItemPanel", "Animator"))
+			.Inactive("Canvas/LevelUpLayer", Present("GameLevelUpLayer")).Value("sceneType", "SceneType_ItemScene").Link("levelUpLayer", "Canvas/LevelUpLayer")
 			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
 			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))

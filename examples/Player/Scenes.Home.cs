@@ -10,7 +10,7 @@ public static partial class Scenes
 		s.Add("Canvas/Header", null, Present("UpdateLevelBar", "AudioSource"))
 			.Add("Canvas/MusicName", null, Present("TextEffect")).Array("musicStar", 4)
 			.Add("Canvas/YuchengBar", null, Present("YuchengBar"))
-			.Add("Canvas/YuchengPanel", null, Present("GameYuChengPanel", "Animator"))
+			.Add("Canvas/YuchengPanel", "YuchengTag", Present("GameYuChengPanel", "Animator"))
 			.Add("Canvas/FounctionLayer", null, Present("FounctionLayer", "Animator"))
 			.LimitPanel("Canvas/limitPanel")
 			.Inactive("Canvas/levelUpLayer", Present("GameLevelUpLayer")).Link("levelUpLayer", "Canvas/levelUpLayer")

@@ -52,12 +52,16 @@ namespace GameServer
 			return Copy(ch);
 		}
 
-		/// <summary>Makes characterId the member's training character: {trainCharacter: the character}.</summary>
+		/// <summary>Makes characterId the member's training character: {trainCharacter: {characterId, characterName, level,
+		/// totalExp, exp}}.</summary>
 		public JsonNode GetUpdateTrainCharacter(Form f)
 		{
 			JsonObject ch = HeroCharacter(f);
-			Member(f)["trainCharacterId"] = (int)ch["characterData"]["characterId"];
-			return new JsonObject { ["trainCharacter"] = Copy(ch) };
+			int id = (int)ch["characterData"]["characterId"];
+			Member(f)["trainCharacterId"] = id;
+			return new JsonObject { ["trainCharacter"] = new JsonObject {
+				["characterId"] = id, ["characterName"] = (string)ch["characterData"]["characterName"],
+				["level"] = (int)ch["level"], ["totalExp"] = (int)ch["totalExp"], ["exp"] = (int)ch["exp"] } };
 		}
 
 		/// <summary>The intimacy points between two characters of a member (in either order; 0 when none).</summary>

@@ -1,0 +1,160 @@
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+public class HeroTests
+{
+	/// <summary>The state boot and home leave: config tables and skills loaded, member 1 logged in, no hero or
+	/// companions picked yet. Then the scene is loaded and its first requests are answered.</summary>
+	public static GameServer.Server Open(string scene, System.Action<GameServer.Server> prepare = null)
+	{
+		GameServer.Server server = ServerFixture.Reset();
+		if (prepare != null) prepare(server);
+		Harness.Start();
+		string config = Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data", "files", "configFiles");
+		foreach (string path in Directory.GetFiles(config, "*.csv"))
+			CSVController.Instance.convertTextToArray(File.ReadAllText(path), Path.GetFileName(path));
+		string skills = File.ReadAllText(Path.Combine(config, "skill.json"));
+		JsonController.Instance.convertTextToJson(skills, "skill.json");
+		ArrayList skillModels = HeroSelectorController.Instance.heroSkillmodel;
+		skillModels.Clear();
+		JsonData jd = JsonMapper.ToObject(skills);
+		for (int i = 0; i < jd.Count; i++)
+			skillModels.Add(new HeroSkillModel(int.Parse(jd[i]["ID"].ToString()), jd[i]["character"].ToString(), jd[i]["skill_name"].ToString(), jd[i]["skill_des"].ToString(), jd[i]["parameter"].ToString()));
+		HeroSelectorController.Instance.heroModel = null;
+		HeroSelectorController.Instance.currentheroModel = null;
+		ModelSelectController.Instance.CurrentMtmodel = new HttpHeroModel[3];
+		Player player = PlayerController.Instance.getPlayer();
+		JsonNode member = server.State["members"][0];
+		player.MemberId = 1;
+		player.TrainCharacterId = (int)member["trainCharacterId"];
+		player.setLevel((int)member["level"]);
+		player.Exp = (int)member["exp"];
+		player.setCp((int)member["cp"]);
+		player.setBaoshi((int)member["points"]);
+		Harness.Load(scene);
+		Harness.Wait(0.5f);
+		return server;
+	}
+
+	[Fact]
+	public void ChooseTheLeadHero()
+	{
+		Open("GameChoosePlayerScene");
+		GameChooseHeroController hero = Harness.Find<GameChooseHeroController>();
+		Assert.Equal(2, ServerFixture.Count("GetMemberCharacter"));
+		HttpPlayerChoose[] cards = Engine.ActiveComponents<HttpPlayerChoose>().ToArray();
+		Assert.Equal(6, cards.Length);
+		Assert.Equal("Akari", hero.HeroName.text);
+		Assert.Equal("Lv.2", hero.HeroLevel.text);
+		cards[2].HitHero();
+		Harness.Wait(0.1f);
+		Assert.Equal("Kaito", hero.HeroName.text);
+		Assert.Equal("『Wave』", hero.HeroSkillName.text);
+		hero.showDetails();
+		Assert.Equal("Combo holds for 5 seconds", Harness.Find<DetailPanel>().HeroSkillContext.text);
+		hero.CancleTOHome();
+		Harness.Wait(0.1f);
+		Assert.Equal("GameHomeScene", Harness.ActiveScene);
+		Assert.False(PlayerPrefs.HasKey("currentHeroId"));
+		Assert.Equal(0, HeroSelectorController.Instance.heroModel.HeroID);
+
+		Harness.Load("GameChoosePlayerScene");
+		Harness.Wait(0.5f);
+		hero = Harness.Find<GameChooseHeroController>();
+		Engine.ActiveComponents<HttpPlayerChoose>().ElementAt(2).HitHero();
+		hero.DecideHero();
+		hero.SubmitToHome();
+		Harness.Wait(0.1f);
+		Assert.Equal("GameHomeScene", Harness.ActiveScene);
+		Assert.Equal(3, PlayerPrefs.GetInt("currentHeroId"));
+		Assert.Equal(CharacterType.Chara_hairen, HeroSelectorController.Instance.getHeroType());
+	}
+
+	[Fact]
+	public void ChooseThreeCompanions()
+	{
+		GameServer.Server server = Open("GameChoosePlayerScene");
+		GameChooseModelController models = Harness.Find<GameChooseModelController>();
+		Assert.Equal("Mikoto", models.modelCloum[0].ModelName.text);
+		Assert.False(models.modelCloum[2].GetComponent<UnityEngine.UI.Button>().interactable);
+		HttpModelChoose[] cards = Engine.ActiveComponents<HttpModelChoose>().ToArray();
+		Assert.False(cards[1].GetComponent<UnityEngine.UI.Button>().interactable);
+		models.CurrentmodelCloum = models.modelCloum[1];
+		cards[2].HitModel();
+		models.CurrentmodelCloum = models.modelCloum[2];
+		cards[3].HitModel();
+		models.DecideBtn();
+		Assert.Equal(new[] { 2, 3, 4 }, new[] { 1, 2, 3 }.Select(i => PlayerPrefs.GetInt("currentModelId" + i)));
+		models.refreshModelQMD();
+		Harness.Wait(0.5f);
+		Assert.Equal(6, ServerFixture.Count("GetGameIntimacyValue"));
+		// Akari and Mikoto have 25 points (level 2 of Intimacy.csv), Akari and Kaito 5 (level 1).
+		Assert.Equal("2", models.modelCloum[0].Qinmidu.text);
+		Assert.Equal("1", models.modelCloum[1].Qinmidu.text);
+		models.retryChooseModel();
+		Assert.Null(models.modelCloum[1].HttpMtModel);
+		Assert.True(cards[2].GetComponent<UnityEngine.UI.Button>().interactable);
+	}
+
+	static JsonNode Character(GameServer.Server server, int id)
+	{
+		return server.State["characters"].AsArray().First(c => (int)c["memberId"] == 1 && (int)c["characterData"]["characterId"] == id);
+	}
+
+	[Fact]
+	public void SpendExperienceOnPerformance()
+	{
+		GameServer.Server server = Open("GameChoosePlayerScene");
+		GameChooseHeroController hero = Harness.Find<GameChooseHeroController>();
+		hero.performanceLayer.performanceClick();
+		AssignSkillPanel panel = Harness.Find<AssignSkillPanel>();
+		// Akari has 150 exp; 100 takes performance to level 2.
+		Assert.Equal(100, panel.box.getCurrent());
+		panel.confirm();
+		Harness.Wait(0.5f);
+		GameServer.Request train = server.Requests.Single(r => r.Name == "GetMemberTrain");
+		Assert.Equal("100", train.Form["performanceExp"]);
+		Assert.Equal("2", train.Form["performanceLevel"]);
+		Assert.Equal(50, (int)Character(server, 1)["exp"]);
+		Assert.Contains(" 2 ", Harness.Find<PowerUpLayer>().title.text);
+		Assert.Equal(3, ServerFixture.Count("GetMemberCharacter"));
+		Assert.Equal("Lv.2", hero.performanceLayer.performanceLevel.text);
+		Assert.Equal("50", hero.performanceLayer.currentExp.text);
+	}
+
+	[Fact]
+	public void NothingToSpendPastTheLastLevelSendsNothing()
+	{
+		Open("GameChoosePlayerScene", server => { Character(server, 1)["performanceLevel"] = 30; Character(server, 1)["performanceExp"] = 2900; });
+		Harness.Find<GameChooseHeroController>().performanceLayer.performanceClick();
+		AssignSkillPanel panel = Harness.Find<AssignSkillPanel>();
+		Harness.Wait(0.3f);
+		Assert.Equal(0, panel.box.getCurrent());
+		Assert.Equal("+0", panel.skillBar.addExpText.text);
+		panel.confirm();
+		Harness.Wait(0.3f);
+		Assert.Equal(0, ServerFixture.Count("GetMemberTrain"));
+	}
+
+	[Fact]
+	public void OldTrainingLayerEditsExpAndGoesToTheSongs()
+	{
+		Open("GameYuChengScene");
+		GameChoosePlayerLayer layer = Harness.Find<GameChoosePlayerLayer>();
+		layer.dropdownPower.AddOptions(new System.Collections.Generic.List<string> { "Akari", "Mikoto", "Kaito", "Shion", "Koki", "Hosho" });
+		layer.dropdownPower.value = 1;
+		layer.onPowerValueChanged();
+		Assert.Equal(CharacterType.Chara_zun, HeroSelectorController.Instance.getHeroType());
+		layer.performanceLevelupExp.text = "250";
+		layer.editPerformanceEnd();
+		Assert.Equal("3", layer.performanceLv.text);
+		layer.Choose();
+		Harness.Wait(0.1f);
+		Assert.Equal("GameChooseMusicScene", Harness.ActiveScene);
+	}
+}
