@@ -26,7 +26,7 @@ public static partial class Scenes
 		Engine.RegisterScene(new SceneSpec("GameHomeScene")
 			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle", "AudioSource")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameHomeLayer", "AudioSource"))
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameHomeLayer", "AudioSource", "LoadHeroAndModel"))
 			.Add("Canvas/PopUp", null, "PopUpController")
 			.Add("Canvas/NormalPopMessage", null, "NormalPopMessageController")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6").HomeParts());

@@ -21,6 +21,13 @@ public class MusicTests
 
 	static string Url(GameServer.Server server, string path) { return server.Root + path; }
 
+	/// <summary>Runs frames until that scene is the active one (at most 3 s); the scene then active.</summary>
+	static string WaitFor(string scene)
+	{
+		for (int i = 0; i < 30 && Harness.ActiveScene != scene; i++) Harness.Wait(0.1f);
+		return Harness.ActiveScene;
+	}
+
 	[Fact]
 	public void SongListShowsEverySongAndOpensTheTappedOne()
 	{
@@ -73,6 +80,46 @@ public class MusicTests
 		Assert.True(File.Exists(Saved("easymusic1.mp3")) && File.Exists(Saved("fullNormal1.json")));
 		Assert.Equal(Url(server, "music/1/easy.wav"), PlayerPrefs.GetString("easymusic1"));
 		Assert.Equal(Url(server, "music/1/normal.json"), PlayerPrefs.GetString("normalconfig1"));
+	}
+
+	[Fact]
+	public void DecidedSongIsDownloadedOnceThenPlayedFromDisk()
+	{
+		GameServer.Server server = HomeTests.Boot();
+		Harness.Call("GameHomeLayer.chooseMusic");
+		Harness.Wait(0.5f);
+		Harness.Call("MusicSelecterController.set_SelectId", "1");
+		Harness.Wait(0.1f);
+		Harness.Call("MusicDifficulty.SelectDifficult", "1");
+		Harness.Call("MusicDecide.decide");
+		Assert.Equal(new[] { 2, 1, 3 }, new[] { PlayerPrefs.GetInt("lastMusic"), PlayerPrefs.GetInt("lastMusicLevel"), PlayerPrefs.GetInt("lastMusicBonusId") });
+		Assert.Equal("Blue Horizon", PlayerPrefs.GetString("lastMusicName"));
+		Assert.Equal(1.2f, PlayerPrefs.GetFloat("lastMusicBouns"));
+
+		Harness.Call("MusicSelecterController.BackToHome");
+		Harness.Wait(1f);
+		Harness.Call("LoadHeroAndModel.loadBegin");
+		Assert.Equal("GameDownloadScene", WaitFor("GameDownloadScene"));
+		Assert.Equal("GamePlayScene", WaitFor("GamePlayScene"));
+		GameServer.Request info = server.Requests.Last(r => r.Name == "GetMusicInfo");
+		Assert.Equal("2", info.Form["musicId"]);
+		Assert.Equal(1, ServerFixture.Count("GetAllIntimacyValue"));
+		// Normal plays the easy track.
+		Assert.True(File.Exists(Saved("easymusic2.mp3")) && File.Exists(Saved("fullNormal2.json")));
+		Assert.Equal(Url(server, "music/2/easy.wav"), PlayerPrefs.GetString("easymusic2"));
+		Assert.Equal(Url(server, "music/2/normal.json"), PlayerPrefs.GetString("normalconfig2"));
+
+		// The second start finds both on disk and opens the live at once.
+		Harness.Load("GameHomeScene");
+		Harness.Wait(1f);
+		string next = null;
+		System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> loaded = (scene, mode) => next = next ?? scene.name;
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += loaded;
+		Harness.Call("LoadHeroAndModel.loadBegin");
+		WaitFor("GamePlayScene");
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= loaded;
+		Assert.Equal("GamePlayScene", next);
+		Assert.Equal(1, ServerFixture.Count("easy.wav"));
 	}
 
 	[Fact]
