@@ -94,6 +94,7 @@ public class HomeTests
 		Harness.Call("GameLevelUpLayer.GotoNiuDan");
 		Harness.Wait(0.1f);
 		Assert.Equal("GameDuBoScene", Harness.ActiveScene);
+		Assert.Equal(SceneType.SceneType_Home, GamplingController.preScene);
 	}
 
 	[Fact]
