@@ -31,6 +31,7 @@ public static partial class Scenes
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "HttpHandle", "GameRankController")).Array("difImage", 4).Array("heroImageSprite", 6)
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("Canvas/Ranking/Viewport/Content", null).Link("rankContent", "Canvas/Ranking/Viewport/Content").Link("scoreViewContent", "Canvas/Ranking/Viewport/Content")
 			.Add("Canvas/Dropdown", null, "Dropdown")
 			.Inactive("Canvas/Dropdown/Template")
 			.Add("Canvas/Dropdown/Template/Viewport/Content/Item", null, Present("Toggle", "ClickMusicItem"))
