@@ -148,13 +148,15 @@ public class TapGetLayer : MonoBehaviour {
     }
     public void tapCallback(){
         audiosource.PlayOneShot(BgmController.Instance.GetDefaultBgmByName("se20_Button Tap"));
-        // Taps after the last one, or once the combo is used up, only play the sound.
-        if (tapCount<=0 || maxComboCount<=0){
+        // Taps after the last one only play the sound.
+        if (tapCount<=0){
             return;
         }
         magicBarAnim.SetTrigger("shake");
         tapCount--;
         maxComboCount = maxComboCount - step;
+        // A combo used up (a combo of 0 at once) makes this tap the last one.
+        if (maxComboCount < 0.1f) tapCount = 0;
         star.Play();
         // Counts down from the value before this tap to the new one over 0.5 s.
         StartCoroutine(DecreaseMaxCombo(maxComboCount + step, maxComboCount, 0.5f));

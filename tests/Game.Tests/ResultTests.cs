@@ -131,10 +131,74 @@ public class ResultTests
 		Assert.Equal(9, PlayerController.Instance.getPlayer().BonusTimes);
 		// Then the characters and intimacy are fetched again: Akari and Mikoto were at 25 points, one play adds 1.
 		Assert.Equal(1, ServerFixture.Count("GetMemberCharacter"));
+		Assert.Equal((int)Char(server, 1)["scount"], HeroSelectorController.Instance.heroModel.Scount);
 		Assert.Equal(HeroSelectorController.Instance.getIntimacyLevel(26).ToString(), result.model1.intimacyText.text);
 		Assert.Equal(new[] { "俺…クズ石だったのか", "トレーニングしないと", "これが絆の脱衣", "たまらないって…こういう気持ち？", "これが神の領域…！！ゴットランドリー！" }[rank], result.SpeakText.text);
 		Harness.Call("GameResultLayer.PlayAgain");
 		Harness.Wait(0.5f);
 		Assert.Equal("GamePlayScene", Harness.ActiveScene);
+	}
+
+	[Fact]
+	public void MissingTheTargetWithoutANewBestGivesTheFailExp()
+	{
+		GameServer.Server server = Setup(string.Join(",", Tap(1), Tap(1.5f)));
+		MusicSelectorController.Instance.CurrentMusicModel.BestScoreEasy = 100000;
+		Play(2);
+		Harness.Wait(1f);
+		Assert.True(HeroSelectorController.Instance.GetHero().heroStrategy.GetScore() < 400);
+		Assert.Equal(10f, HeroSelectorController.Instance.GetHero().heroStrategy.getGainExp());
+		var form = server.Requests.Single(r => r.Name == "GetGameResult").Form;
+		float rate = new[] { 1f, 1.1f, 1.2f, 1.5f }[int.Parse(form["starCount"])];
+		Assert.Equal(((int)System.Math.Ceiling(10 * rate - 0.001)).ToString(), form["heroExp"]);
+	}
+
+	[Fact]
+	public void ComboZeroWithItemsToGiveDrawsThemOnce()
+	{
+		GameServer.Server server = Setup();
+		CSVController.Instance.convertTextToArray("combo,0,10\ncount,2,3\nS,100%,100%\nM,0%,0%\nL,0%,0%\nLL,0%,0%\nZ,0%,0%", "TapGetEasy.csv");
+		Play(0);
+		Harness.Wait(1.1f);
+		for (int i = 0; i < 3; i++) { Harness.Call("TapGetLayer.tapCallback"); Harness.Wait(0.6f); }
+		Assert.Equal(1, ServerFixture.Count("ItemUpdate"));
+		string posted = server.Requests.Single(r => r.Name == "ItemUpdate").Form["characterItem"];
+		Assert.Equal(2, posted.Split('|').Sum(part => int.Parse(part.Split(':')[1].Split(',')[0])));
+		Harness.Wait(1f);
+		Assert.Equal("GameResultScene", Harness.ActiveScene);
+	}
+
+	[Fact]
+	public void WithNoBonusPlaysLeftThePlayGivesNothing()
+	{
+		GameServer.Server server = Setup(bonusTimes: 0);
+		ModelSelectController.Instance.Mtmodel[0].CurrentEXP = 0;
+		GameResultLayer.sendRequest = true;
+		Harness.Load("GameResultScene");
+		Harness.Wait(1f);
+		GameResultLayer result = Harness.Find<GameResultLayer>();
+		Assert.Equal(new[] { "0(報酬制限)", "0(報酬制限)", "Lv.2" }, new[] { result.exp.text, result.modelExpText.text, result.currentLv.text });
+		Assert.Equal(150, (int)Char(server, 1)["totalExp"]);
+		Assert.Equal(HeroLvHelper.getLvPercent(50, 1), result.model1.levelSlider.value);
+		Assert.Equal(0, (int)server.State["members"][0]["bonusTimes"]);
+		Harness.Call("GameResultLayer.BackToHome");
+		Harness.Wait(0.5f);
+		Assert.Equal("GameHomeScene", Harness.ActiveScene);
+	}
+
+	[Fact]
+	public void AMemberLevelUpShowsItsBonus()
+	{
+		GameServer.Server server = Setup();
+		server.State["members"][0]["level"] = 1;
+		PlayerController.Instance.getPlayer().setLevel(1);
+		GameResultLayer.sendRequest = true;
+		Harness.Load("GameResultScene");
+		Harness.Wait(1f);
+		GameLevelUpLayer levelUp = Harness.Find<GameLevelUpLayer>();
+		Assert.Contains("<size=65>2</size>", levelUp.title.text);
+		Assert.Equal(new[] { "100", "5" }, new[] { levelUp.cpText.text, levelUp.baoshiText.text });
+		Harness.Call("GameLevelUpLayer.btnConfirm");
+		Assert.Null(Harness.Find<GameLevelUpLayer>());
 	}
 }
