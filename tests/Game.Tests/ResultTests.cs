@@ -7,7 +7,7 @@ using Xunit;
 
 public class ResultTests
 {
-	/// <summary>What boot, home and song select leave: the tables and the unpacked zip, the member, Akari as hero with
+	/// <summary>What boot, home (its guide done) and song select leave: the tables and the unpacked zip, the member, Akari as hero with
 	/// Mikoto as companion (as the server holds them), song 1 on Easy (target 400) with the chart and audio on disk.</summary>
 	static GameServer.Server Setup(string notes = "", int bonusTimes = 10)
 	{
@@ -27,6 +27,7 @@ public class ResultTests
 		}
 		File.WriteAllText(Path.Combine(dir, "fullEasy1.json"), "{\"rhythms\":[" + notes + "]}");
 		File.WriteAllBytes(Path.Combine(dir, "easymusic1.mp3"), GameServer.Blank.Wav(8));
+		PlayerPrefs.SetInt("guided", 1);
 		Player p = PlayerController.Instance.getPlayer();
 		p.MemberId = 1;
 		p.BonusTimes = bonusTimes;
@@ -181,6 +182,10 @@ public class ResultTests
 		Assert.Equal(150, (int)Char(server, 1)["totalExp"]);
 		Assert.Equal(HeroLvHelper.getLvPercent(50, 1), result.model1.levelSlider.value);
 		Assert.Equal(0, (int)server.State["members"][0]["bonusTimes"]);
+		Harness.Call("GameResultLayer.OpenMessage");
+		Assert.True(result.messageImage.enabled);
+		Harness.Call("GameResultLayer.CloseMessage");
+		Assert.False(result.messageImage.enabled);
 		Harness.Call("GameResultLayer.BackToHome");
 		Harness.Wait(0.5f);
 		Assert.Equal("GameHomeScene", Harness.ActiveScene);
