@@ -62,6 +62,7 @@ public class PlayTests
 	[Fact]
 	public void NotesAreJudgedByTheTouchesAndScored()
 	{
+		ServerFixture.Reset();
 		// Hero level 0 (no level points), judging level 1 (windows 0.132 / 0.225 / 0.457 / 0.55 s); each hit after the
 		// first of a combo adds 1; a hold is judged when pressed and again by its held length when released.
 		GamePlayController game = Start(string.Join(",", Note(2, UserGestureType.Tap), Note(3, UserGestureType.Tap), Note(4, UserGestureType.SwipLeft), Note(5, UserGestureType.Tap), Note(6, UserGestureType.Tap), Note(8, UserGestureType.Long, 1)), 1, 0, 2);
@@ -84,6 +85,10 @@ public class PlayTests
 		// Excellent 100, Good 50 + 1, Excellent 100 + 2, Miss, Bad 10 (combo reset), hold pressed 100, released 100 + 1.
 		Assert.Equal(464f, game.GetScore());
 		Assert.Equal("3", Harness.Find<MaxComboModel>().GetComponent<UnityEngine.UI.Text>().text);
+		// The song's end moves on to the reward (none for a max combo under 10) and the result.
+		PlayTo(game, 29.9f);
+		Harness.Wait(1.5f);
+		Assert.Equal("GameResultScene", Harness.ActiveScene);
 	}
 
 	[Fact]
