@@ -33,6 +33,7 @@ public class PlayTests
 			models.Mtmodel[i] = i < companions.Length ? new HttpHeroModel(companions[i], "companion", 1, 0, 0, "", "", 0, 0, 0, 0, 0, 0) : null;
 		models.refreshModel();
 		models.init();
+		HelpController.Instance.isInGuide = false;
 		Harness.Load("GamePlayScene");
 		return Harness.Find<GamePlayController>();
 	}
