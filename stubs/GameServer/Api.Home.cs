@@ -30,7 +30,7 @@ namespace GameServer
 			long step = (long)Home["secondsPerTrainExp"];
 			long since = Long(m["trainExpDt"] ?? m["createDt"]);
 			long seconds = Math.Max(0, (NowMs() - since) / 1000);
-			long exp = (int)m["trainExp"] + seconds / step;
+			long exp = (int)Long(m["trainExp"]) + seconds / step;
 			remainTime = step - seconds % step;
 			return (int)Math.Min(max, exp);
 		}
@@ -46,30 +46,30 @@ namespace GameServer
 			long remain;
 			int have = TrainExpNow(m, out remain);
 			if (use < 1 || use > have) throw new ApiError("not enough training exp", "30001");
-			JsonObject ch = Character((int)m["memberId"], f.Int("characterId"));
-			int total = (int)ch["totalExp"];
-			int level = (int)ch["level"];
+			JsonObject ch = Character((int)Long(m["memberId"]), f.Int("characterId"));
+			int total = (int)Long(ch["totalExp"]);
+			int level = (int)Long(ch["level"]);
 			string next = Cell("HeroLevel.csv", 2, level + 2);
 			int taken = next == "" ? use : Math.Min(use, Math.Max(0, int.Parse(next) - total));
 			ch["totalExp"] = total + taken;
-			ch["exp"] = (int)ch["exp"] + taken;
+			ch["exp"] = (int)Long(ch["exp"]) + taken;
 			for (string t = Cell("HeroLevel.csv", 2, level + 2); t != "" && total + taken >= int.Parse(t); t = Cell("HeroLevel.csv", 2, level + 2))
 				level++;
 			ch["level"] = level;
 			m["trainExp"] = have - use;
 			m["trainExpDt"] = NowMs() - ((long)Home["secondsPerTrainExp"] - remain) * 1000;
-			m["exp"] = (int)m["exp"] + taken;
+			m["exp"] = (int)Long(m["exp"]) + taken;
 			int heroLevels = 0;
-			foreach (JsonObject c in CharactersOf((int)m["memberId"])) heroLevels += (int)c["level"];
+			foreach (JsonObject c in CharactersOf((int)Long(m["memberId"]))) heroLevels += (int)Long(c["level"]);
 			int memberLevel = 0;
 			for (int i = 2; Cell("MemberLevel.csv", 2, i) != "" && heroLevels >= int.Parse(Cell("MemberLevel.csv", 2, i)); i++)
 				memberLevel++;
-			int up = Math.Max(0, memberLevel - (int)m["level"]);
+			int up = Math.Max(0, memberLevel - (int)Long(m["level"]));
 			if (up > 0)
 			{
 				m["level"] = memberLevel;
-				m["cp"] = (int)m["cp"] + up * (int)Home["levelUpBonus"]["cp"];
-				m["points"] = (int)m["points"] + up * (int)Home["levelUpBonus"]["points"];
+				m["cp"] = (int)Long(m["cp"]) + up * (int)Home["levelUpBonus"]["cp"];
+				m["points"] = (int)Long(m["points"]) + up * (int)Home["levelUpBonus"]["points"];
 			}
 			return new JsonObject { ["memberData"] = MemberData(m), ["isMemberLevelUp"] = up > 0 ? 1 : 0, ["remainTime"] = remain };
 		}
@@ -83,7 +83,7 @@ namespace GameServer
 		JsonObject Character(int memberId, int characterId)
 		{
 			foreach (JsonObject c in CharactersOf(memberId))
-				if ((int)c["characterData"]["characterId"] == characterId) return c;
+				if ((int)Long(c["characterData"]["characterId"]) == characterId) return c;
 			throw new ApiError("character not found", "10005");
 		}
 
@@ -97,8 +97,8 @@ namespace GameServer
 			if (left <= 0) throw new ApiError("no lockout", "30002");
 			long per = (long)Home["secondsPerUnlockGem"];
 			int cost = (int)((left + per - 1) / per);
-			int points = (int)m["points"];
-			int paid = m["paidPoints"] != null ? (int)m["paidPoints"] : 0;
+			int points = (int)Long(m["points"]);
+			int paid = m["paidPoints"] != null ? (int)Long(m["paidPoints"]) : 0;
 			if (points < cost) throw new ApiError("not enough DTI jewels", "30003");
 			int usePaid = Math.Max(0, cost - (points - paid));
 			m["points"] = points - cost;
