@@ -6,8 +6,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class HomeTests
+public class HomeTests : IDisposable
 {
+	/// <summary>A new player's home starts the guide; it is left off for the tests that come after.</summary>
+	public void Dispose()
+	{
+		HelpController.Instance.isInGuide = false;
+		HelpController.Instance.isduihua = false;
+		HelpController.Instance.HelpNum = 0;
+	}
+
 
 	/// <summary>Starts the game as the player does (loading scene, tap to start, login) and waits on the home screen;
 	/// `member` changes the server's member first.</summary>

@@ -5,8 +5,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class OptionsTests
+public class OptionsTests : IDisposable
 {
+	public void Dispose() { new HomeTests().Dispose(); }
+
 	static GameServer.Server Options()
 	{
 		var server = HomeTests.Boot();
