@@ -21,11 +21,16 @@ public class MusicTests
 
 	static string Url(GameServer.Server server, string path) { return server.Root + path; }
 
-	/// <summary>Runs frames until that scene is the active one (at most 3 s); the scene then active.</summary>
-	static string WaitFor(string scene)
+	/// <summary>The scenes loaded while the act's effect runs out (at most 3 s, until GamePlayScene has loaded).</summary>
+	static string[] ScenesLoadedBy(System.Action act)
 	{
-		for (int i = 0; i < 30 && Harness.ActiveScene != scene; i++) Harness.Wait(0.1f);
-		return Harness.ActiveScene;
+		var names = new System.Collections.Generic.List<string>();
+		System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> loaded = (scene, mode) => names.Add(scene.name);
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += loaded;
+		act();
+		for (int i = 0; i < 180 && !names.Contains("GamePlayScene"); i++) Engine.Frame();
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= loaded;
+		return names.ToArray();
 	}
 
 	[Fact]
@@ -98,9 +103,7 @@ public class MusicTests
 
 		Harness.Call("MusicSelecterController.BackToHome");
 		Harness.Wait(1f);
-		Harness.Call("LoadHeroAndModel.loadBegin");
-		Assert.Equal("GameDownloadScene", WaitFor("GameDownloadScene"));
-		Assert.Equal("GamePlayScene", WaitFor("GamePlayScene"));
+		Assert.Equal(new[] { "GameDownloadScene", "GamePlayScene" }, ScenesLoadedBy(() => Harness.Call("LoadHeroAndModel.loadBegin")));
 		GameServer.Request info = server.Requests.Last(r => r.Name == "GetMusicInfo");
 		Assert.Equal("2", info.Form["musicId"]);
 		Assert.Equal(1, ServerFixture.Count("GetAllIntimacyValue"));
@@ -112,13 +115,7 @@ public class MusicTests
 		// The second start finds both on disk and opens the live at once.
 		Harness.Load("GameHomeScene");
 		Harness.Wait(1f);
-		string next = null;
-		System.Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> loaded = (scene, mode) => next = next ?? scene.name;
-		UnityEngine.SceneManagement.SceneManager.sceneLoaded += loaded;
-		Harness.Call("LoadHeroAndModel.loadBegin");
-		WaitFor("GamePlayScene");
-		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= loaded;
-		Assert.Equal("GamePlayScene", next);
+		Assert.Equal(new[] { "GamePlayScene" }, ScenesLoadedBy(() => Harness.Call("LoadHeroAndModel.loadBegin")));
 		Assert.Equal(1, ServerFixture.Count("easy.wav"));
 	}
 
