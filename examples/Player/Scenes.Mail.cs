@@ -1,7 +1,7 @@
 // The host's part of the mailbox and story scenes: GameInfoScene (message list with its row prefab, the open message
 // with its three reward cards (no item panel here), the gift rows and the two tabs, the header bar), GameStoryMainScene
 // (a button per character, its unread badge hidden until the list says so, and the episode panel) and GameStoryScene
-// (the episode player with its own voice, sound-effect and BGM sources).
+// (the episode player with its own voice, sound-effect and BGM sources, and the layer whose button goes home).
 using UnityEngine;
 
 public static partial class Scenes
@@ -43,7 +43,7 @@ public static partial class Scenes
 		Engine.RegisterScene(new SceneSpec("GameStoryScene")
 			.Add("Main Camera", "MainCamera", "Camera")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "StorySceneController"))
+			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameStoryLayer", "StorySceneController"))
 			.Array("fullSprite", 6).Array("halfSprite", 6).Array("conSprite", 2)
 			.Link("audioSource", "Canvas/Voice").Link("SeaudioSource", "Canvas/Se").Link("bgmAudioSource", "Canvas/Bgm")
 			.Add("Canvas/Voice", null, "AudioSource")
