@@ -137,9 +137,9 @@ public class DetailPanel : MonoBehaviour {
         HeroLevel.text ="Lv."+ model.HeroLevel.ToString();
         EXPslider.value = HeroLvHelper.getLvPercent(model.TotalExp, model.HeroLevel);
         HeroSkillName.text = "『" + model.SkillName + "』";
-        // Replaces every "X" in the skill text with the value from table 19, at row HeroID + 1 and
-        // column SkillLevel + 2. The table layout must match this offset.
-        HeroSkillContext.text = model.SkillContext.Replace("X", CSVController.Instance.GetDataByRowAndCol(19, model.HeroID + 1, model.SkillLevel + 2));
+        // Replaces every "X" in the skill text with the value from table 19, at row HeroID + 2 (after
+        // the header row) and column SkillLevel + 2.
+        HeroSkillContext.text = model.SkillContext.Replace("X", CSVController.Instance.GetDataByRowAndCol(19, model.HeroID + 2, model.SkillLevel + 2));
 
         // The hero ID is cast straight to CharacterType, so the enum values must line up with the
         // server's hero IDs.

@@ -51,12 +51,12 @@ public class HeroTests
 		Assert.Equal(6, cards.Length);
 		Assert.Equal("Akari", hero.HeroName.text);
 		Assert.Equal("Lv.2", hero.HeroLevel.text);
+		hero.showDetails();
+		Assert.Equal("Judging is easier for 5 seconds", Harness.Find<DetailPanel>().HeroSkillContext.text);
 		cards[2].HitHero();
 		Harness.Wait(0.1f);
 		Assert.Equal("Kaito", hero.HeroName.text);
 		Assert.Equal("『Wave』", hero.HeroSkillName.text);
-		hero.showDetails();
-		Assert.Equal("Combo holds for 5 seconds", Harness.Find<DetailPanel>().HeroSkillContext.text);
 		hero.CancleTOHome();
 		Harness.Wait(0.1f);
 		Assert.Equal("GameHomeScene", Harness.ActiveScene);
