@@ -118,16 +118,19 @@ namespace UnityEngine
 				t = types.FirstOrDefault(x => x.Name == name || x.FullName == name);
 				if (t != null) break;
 			}
-			if (t != null) s_Types[name] = t;
+			s_Types[name] = t;
 			return t;
 		}
 
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static MethodInfo FindMethod(Type type, string name, int args)
 		{
-			for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+			if (s_Methods.TryGetValue((type, name, args), out var found)) return found;
+			for (var t = type; t != null && t != typeof(object) && found == null; t = t.BaseType)
 				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters().Length == args && !m.IsGenericMethodDefinition) return m;
-			return null;
+					if (m.Name == name && m.GetParameters().Length == args && !m.IsGenericMethodDefinition) { found = m; break; }
+			s_Methods[(type, name, args)] = found;
+			return found;
 		}
 
 		internal static object Call(Component c, string method, params object[] args)
