@@ -6,9 +6,10 @@ using Xunit;
 
 public class MusicTests
 {
-	static GameServer.Server Open()
+	static GameServer.Server Open(string failListWith = null)
 	{
 		GameServer.Server server = ServerFixture.Reset();
+		if (failListWith != null) server.FailNext("GetMusicList", failListWith);
 		Harness.Start();
 		PlayerController.Instance.getPlayer().MemberId = 1;
 		PlayerController.Instance.getPlayer().Name = "Player";
@@ -57,6 +58,18 @@ public class MusicTests
 		Harness.Call("MusicSelecterController.BackToHome");
 		Harness.Wait(0.2f);
 		Assert.Equal("GameHomeScene", Harness.ActiveScene);
+	}
+
+	[Fact]
+	public void FailedSongListShowsTheMessageAndRetryAsksAgain()
+	{
+		Open("busy");
+		Assert.Equal("busy", Harness.Find<PopUpController>().messageText.text);
+		Assert.Empty(Engine.ActiveComponents<ClickMusic>());
+		Harness.Call("PopUpController.Retry");
+		Harness.Wait(0.5f);
+		Assert.Equal(2, ServerFixture.Count("GetMusicList"));
+		Assert.Equal(3, Engine.ActiveComponents<ClickMusic>().Count());
 	}
 
 	[Fact]
