@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,10 +17,26 @@ public static class Harness
 	public static void Start(string scene = null)
 	{
 		Engine.Reset();
+		ResetStatics();
 		Engine.ResourcesRoot = Path.Combine(RepoRoot(), "Resources");
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "gametest", Guid.NewGuid().ToString("N"));
 		Scenes.RegisterAll();
 		if (scene != null) Load(scene);
+	}
+
+	/// <summary>
+	/// Each test starts as a new run of the game does: the game's singletons and the statics that
+	/// scenes hand on to each other go back to their defaults (HttpHandle keeps its roots and versions).
+	/// </summary>
+	static void ResetStatics()
+	{
+		foreach (var type in typeof(GameTopLayer).Assembly.GetTypes())
+		{
+			if (type == typeof(HttpHandle) || type == typeof(HeroLevelStrategy) || type.IsGenericTypeDefinition) continue;
+			foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<"))
+					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		}
 	}
 
 	/// <summary>The checkout this file sits in, found from its source path.</summary>
