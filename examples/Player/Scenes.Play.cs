@@ -13,6 +13,7 @@ public static partial class Scenes
 		Engine.RegisterScene(new SceneSpec("GamePlayScene")
 			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
 			.Add("GamePlay", null, Present("AudioSource", "GamePlayController", "GamePlayControllerFactory", "HeroSkillController", "GamePlayAudioModel", "MusicProcessBar"))
+				.Value("gameStatus", "NotStart")
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GamePlaySceneModel"))
 			.Add("Canvas/PopUp", null, Present("PopUpController"))
 			.Add("Canvas/PopMessage", null, Present("PopMessageController"))

@@ -196,8 +196,8 @@ public class PlayTests
 	[Fact]
 	public void TouchesCostStaminaAnEmptyGaugeDropsThemAndABottleRefills()
 	{
-		// Level 0 stamina: 100 (Stamina table); a bottle at the 19th one-second count (Intimacy table, companion intimacy 1;
-		// the first count runs as the scene wakes), so 18 s into the song; it gives 20 (Parameter table).
+		// Level 0 stamina: 100 (Stamina table); a bottle after 19 s of play (Intimacy table, companion intimacy 1); it gives
+		// 20 (Parameter table).
 		GamePlayController game = Start(Note(5, UserGestureType.Tap) + "," + Note(25, UserGestureType.Tap), 1, 0, 2);
 		PlayTo(game, 0.5f);
 		for (int i = 0; i < 100; i++)
@@ -211,9 +211,9 @@ public class PlayTests
 		Touch("tap");
 		PlayTo(game, 6f);
 		Assert.Equal(RhythmEvaluate.Miss, Judged()[0]);
-		PlayTo(game, 17.5f);
-		Assert.Null(Harness.Find<StaminaBottle>());
 		PlayTo(game, 18.5f);
+		Assert.Null(Harness.Find<StaminaBottle>());
+		PlayTo(game, 19.5f);
 		Transform bottle = Harness.Find<StaminaBottle>().transform;
 		Touch("touchstart at " + bottle.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + bottle.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Harness.Wait(0.1f);
