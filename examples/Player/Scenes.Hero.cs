@@ -1,6 +1,7 @@
-// The host's part of the hero and item scenes: the training panel's parts in the home scene, the choose screen (GameChoosePlayerScene: the hero and companion tabs,
-// the detail panel, the item and ability panels, their card prefabs), the older training layer that picks the hero and
-// companions from dropdowns (GameYuChengScene, which home's goToYucheng opens) and the item list (GameItemScene).
+// The host's part of the hero and item scenes: the training panel's parts in the home scene; the choose screen
+// (GameChoosePlayerScene: the hero and companion tabs, the detail panel, the item and ability panels, the header, the
+// card prefabs); the older training layer that picks the hero and companions from dropdowns (GameYuChengScene, which
+// home's goToYucheng opens); the item list (GameItemScene).
 using UnityEngine;
 
 public static partial class Scenes
@@ -39,6 +40,9 @@ public static partial class Scenes
 			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen"))
 			.With(LevelBar)
 			.Add("Canvas/ChoosePlayer", "HeroTag", Present("HttpHandle", "GameChooseHeroController", "GameChooseModelController", "ShiftPage", "AudioSource")).Array("modelCloum", 3)
+			.Part("Canvas/ChoosePlayer/ModelNames/0", "UnityEngine.UI.Text", "GetModelName")
+			.Part("Canvas/ChoosePlayer/ModelNames/1", "UnityEngine.UI.Text", "GetModelName")
+			.Part("Canvas/ChoosePlayer/ModelNames/2", "UnityEngine.UI.Text", "GetModelName")
 			.Add("Canvas/DetailPanel", null, Present("DetailPanel", "Animator"))
 			.Add("Canvas/UseItemPanel", null, Present("UseItemPanel", "Animator")).Link("useItemPanel", "Canvas/UseItemPanel")
 			.Add("Canvas/AssignSkillPanel", null, Present("AssignSkillPanel"))

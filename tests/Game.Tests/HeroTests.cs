@@ -8,13 +8,15 @@ using Xunit;
 
 public class HeroTests
 {
-	/// <summary>The state boot and home leave: config tables and skills loaded, member 1 logged in, no hero or
-	/// companions picked yet. Then the scene is loaded and its first requests are answered.</summary>
+	/// <summary>The state boot and home leave: config tables and skills loaded, member 1 logged in, the guide seen, no
+	/// hero or companions picked yet. Then the scene is loaded and its first requests are answered.</summary>
 	public static GameServer.Server Open(string scene, System.Action<GameServer.Server> prepare = null)
 	{
 		GameServer.Server server = ServerFixture.Reset();
 		if (prepare != null) prepare(server);
 		Harness.Start();
+		PlayerPrefs.SetInt("guided", 1);
+		HelpController.Instance.isInGuide = false;
 		string config = Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data", "files", "configFiles");
 		foreach (string path in Directory.GetFiles(config, "*.csv"))
 			CSVController.Instance.convertTextToArray(File.ReadAllText(path), Path.GetFileName(path));
