@@ -38,9 +38,6 @@ public class PerformanceLayer : MonoBehaviour {
 	}
 
 	private void openAssign(AbilityType type){
-		if (model == null) {
-			return;
-		}
 		assignSkillPanel.setInitial(type, model);
 		assignSkillPanel.panel.SetTrigger("open");
 	}
