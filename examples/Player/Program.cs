@@ -51,14 +51,18 @@ public static class Program
 		return "unknown command";
 	}
 
-	/// <summary>What a button wired in the scene does: a method of the first active component of that type.</summary>
+	/// <summary>
+	/// What a button wired in the scene does: a method of the first active component of that type, or of the one
+	/// on the object of that name with Type#objectName.Method.
+	/// </summary>
 	public static string Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
-		var type = Engine.FindType(target.Substring(0, dot)) ?? throw new Exception("no type " + target.Substring(0, dot));
+		var typeName = target.Substring(0, dot).Split('#');
+		var type = Engine.FindType(typeName[0]) ?? throw new Exception("no type " + typeName[0]);
 		var name = target.Substring(dot + 1);
-		var comp = Engine.ActiveComponents<Component>().FirstOrDefault(c => type.IsInstanceOfType(c))
-			?? throw new Exception("no active " + type.Name);
+		var comp = Engine.ActiveComponents<Component>().FirstOrDefault(c => type.IsInstanceOfType(c) && (typeName.Length == 1 || c.name == typeName[1]))
+			?? throw new Exception("no active " + target.Substring(0, dot));
 		MethodInfo m = null;
 		for (var t = comp.GetType(); t != null && m == null; t = t.BaseType)
 			m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)

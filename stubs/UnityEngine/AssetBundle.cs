@@ -19,6 +19,8 @@ namespace UnityEngine
 		readonly Dictionary<string, string[]> parts = new Dictionary<string, string[]>();
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
+		public static void UnloadAllAssetBundles(bool unloadAllObjects) { loaded.Clear(); }
+
 		// A bundle file is loaded once at a time, as in Unity: loading it again before Unload gives null.
 		public static AssetBundle LoadFromFile(string path)
 		{

@@ -86,6 +86,7 @@ namespace UnityEngine
 			s_PendingScene = null; s_ActiveScene = ""; Ticked = null; s_Started.Clear(); s_Blanks.Clear(); s_SceneMade.Clear();
 			Time.Reset();
 			PlayerPrefs.Reload();
+			AssetBundle.UnloadAllAssetBundles(true);
 		}
 
 		public static void RegisterScene(SceneSpec spec) { s_Scenes[spec.Name] = spec; }
