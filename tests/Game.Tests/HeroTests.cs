@@ -8,13 +8,15 @@ using Xunit;
 
 public class HeroTests
 {
-	/// <summary>The state boot and home leave: config tables and skills loaded, member 1 logged in, no hero or
-	/// companions picked yet. Then the scene is loaded and its first requests are answered.</summary>
+	/// <summary>The state boot and home leave: config tables and skills loaded, member 1 logged in, the guide seen, no
+	/// hero or companions picked yet. Then the scene is loaded and its first requests are answered.</summary>
 	public static GameServer.Server Open(string scene, System.Action<GameServer.Server> prepare = null)
 	{
 		GameServer.Server server = ServerFixture.Reset();
 		if (prepare != null) prepare(server);
 		Harness.Start();
+		PlayerPrefs.SetInt("guided", 1);
+		HelpController.Instance.isInGuide = false;
 		string config = Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data", "files", "configFiles");
 		foreach (string path in Directory.GetFiles(config, "*.csv"))
 			CSVController.Instance.convertTextToArray(File.ReadAllText(path), Path.GetFileName(path));
@@ -51,12 +53,12 @@ public class HeroTests
 		Assert.Equal(6, cards.Length);
 		Assert.Equal("Akari", hero.HeroName.text);
 		Assert.Equal("Lv.2", hero.HeroLevel.text);
+		hero.showDetails();
+		Assert.Equal("Judging is easier for 5 seconds", Harness.Find<DetailPanel>().HeroSkillContext.text);
 		cards[2].HitHero();
 		Harness.Wait(0.1f);
 		Assert.Equal("Kaito", hero.HeroName.text);
 		Assert.Equal("『Wave』", hero.HeroSkillName.text);
-		hero.showDetails();
-		Assert.Equal("Combo holds for 5 seconds", Harness.Find<DetailPanel>().HeroSkillContext.text);
 		hero.CancleTOHome();
 		Harness.Wait(0.1f);
 		Assert.Equal("GameHomeScene", Harness.ActiveScene);

@@ -33,6 +33,7 @@ public class PlayTests
 			models.Mtmodel[i] = i < companions.Length ? new HttpHeroModel(companions[i], "companion", 1, 0, 0, "", "", 0, 0, 0, 0, 0, 0) : null;
 		models.refreshModel();
 		models.init();
+		HelpController.Instance.isInGuide = false;
 		Harness.Load("GamePlayScene");
 		return Harness.Find<GamePlayController>();
 	}
@@ -62,6 +63,7 @@ public class PlayTests
 	[Fact]
 	public void NotesAreJudgedByTheTouchesAndScored()
 	{
+		ServerFixture.Reset();
 		// Hero level 0 (no level points), judging level 1 (windows 0.132 / 0.225 / 0.457 / 0.55 s); each hit after the
 		// first of a combo adds 1; a hold is judged when pressed and again by its held length when released.
 		GamePlayController game = Start(string.Join(",", Note(2, UserGestureType.Tap), Note(3, UserGestureType.Tap), Note(4, UserGestureType.SwipLeft), Note(5, UserGestureType.Tap), Note(6, UserGestureType.Tap), Note(8, UserGestureType.Long, 1)), 1, 0, 2);
@@ -84,6 +86,10 @@ public class PlayTests
 		// Excellent 100, Good 50 + 1, Excellent 100 + 2, Miss, Bad 10 (combo reset), hold pressed 100, released 100 + 1.
 		Assert.Equal(464f, game.GetScore());
 		Assert.Equal("3", Harness.Find<MaxComboModel>().GetComponent<UnityEngine.UI.Text>().text);
+		// The song's end moves on to the reward (none for a max combo under 10) and the result.
+		PlayTo(game, 29.9f);
+		Harness.Wait(1.5f);
+		Assert.Equal("GameResultScene", Harness.ActiveScene);
 	}
 
 	[Fact]
@@ -190,8 +196,8 @@ public class PlayTests
 	[Fact]
 	public void TouchesCostStaminaAnEmptyGaugeDropsThemAndABottleRefills()
 	{
-		// Level 0 stamina: 100 (Stamina table); a bottle at the 19th one-second count (Intimacy table, companion intimacy 1;
-		// the first count runs as the scene wakes), so 18 s into the song; it gives 20 (Parameter table).
+		// Level 0 stamina: 100 (Stamina table); a bottle after 19 s of play (Intimacy table, companion intimacy 1); it gives
+		// 20 (Parameter table).
 		GamePlayController game = Start(Note(5, UserGestureType.Tap) + "," + Note(25, UserGestureType.Tap), 1, 0, 2);
 		PlayTo(game, 0.5f);
 		for (int i = 0; i < 100; i++)
@@ -205,9 +211,9 @@ public class PlayTests
 		Touch("tap");
 		PlayTo(game, 6f);
 		Assert.Equal(RhythmEvaluate.Miss, Judged()[0]);
-		PlayTo(game, 17.5f);
-		Assert.Null(Harness.Find<StaminaBottle>());
 		PlayTo(game, 18.5f);
+		Assert.Null(Harness.Find<StaminaBottle>());
+		PlayTo(game, 19.5f);
 		Transform bottle = Harness.Find<StaminaBottle>().transform;
 		Touch("touchstart at " + bottle.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + bottle.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		Harness.Wait(0.1f);
