@@ -45,6 +45,23 @@ public static class Harness
 		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 	}
 
+	/// <summary>What boot leaves: the config tables and skill JSON loaded, the resource zip unpacked; gives persistentDataPath.</summary>
+	public static string Booted()
+	{
+		string root = Path.Combine(RepoRoot(), "stubs", "GameServer", "data");
+		foreach (string csv in Directory.GetFiles(Path.Combine(root, "files", "configFiles"), "*.csv"))
+			CSVController.Instance.convertTextToArray(File.ReadAllText(csv), Path.GetFileName(csv));
+		JsonController.Instance.convertTextToJson(File.ReadAllText(Path.Combine(root, "files", "configFiles", "skill.json")), "skill.json");
+		string dir = Application.persistentDataPath;
+		foreach (string file in Directory.GetFiles(Path.Combine(root, "zip"), "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dir, Path.GetRelativePath(Path.Combine(root, "zip"), file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.WriteAllBytes(to, GameServer.Blank.ReadFile(file));
+		}
+		return dir;
+	}
+
 	public static void Load(string scene)
 	{
 		Engine.LoadSceneNow(scene);

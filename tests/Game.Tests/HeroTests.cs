@@ -17,11 +17,8 @@ public class HeroTests
 		Harness.Start();
 		PlayerPrefs.SetInt("guided", 1);
 		HelpController.Instance.isInGuide = false;
-		string config = Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data", "files", "configFiles");
-		foreach (string path in Directory.GetFiles(config, "*.csv"))
-			CSVController.Instance.convertTextToArray(File.ReadAllText(path), Path.GetFileName(path));
-		string skills = File.ReadAllText(Path.Combine(config, "skill.json"));
-		JsonController.Instance.convertTextToJson(skills, "skill.json");
+		Harness.Booted();
+		string skills = File.ReadAllText(Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data", "files", "configFiles", "skill.json"));
 		ArrayList skillModels = HeroSelectorController.Instance.heroSkillmodel;
 		skillModels.Clear();
 		JsonData jd = JsonMapper.ToObject(skills);

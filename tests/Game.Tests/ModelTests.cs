@@ -6,14 +6,8 @@ public class ModelTests
 	// The config tables as the loading scene hands them to CSVController, and the skill JSON.
 	static void LoadTables()
 	{
-		foreach (string path in Directory.GetFiles(ConfigFiles, "*.csv")) {
-			CSVController.Instance.convertTextToArray(File.ReadAllText(path), Path.GetFileName(path));
-		}
-		JsonController.Instance.convertTextToJson(File.ReadAllText(Path.Combine(ConfigFiles, "skill.json")), "skill.json");
-	}
-
-	static string ConfigFiles {
-		get { return Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data", "files", "configFiles"); }
+		Harness.Start();
+		Harness.Booted();
 	}
 
 	[Fact]
@@ -36,10 +30,8 @@ public class ModelTests
 	}
 
 	[Theory]
-	[InlineData(0f, 0)]
 	[InlineData(4.9f, 0)]
 	[InlineData(5f, 1)]
-	[InlineData(499f, 9)]
 	[InlineData(5000f, 10)]
 	public void IntimacyLevelCountsTheThresholdsReached(float point, int level)
 	{

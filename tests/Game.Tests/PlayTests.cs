@@ -10,17 +10,7 @@ public class PlayTests
 	static GamePlayController Start(string rhythms, int heroId = 1, int heroLevel = 0, params int[] companions)
 	{
 		Harness.Start();
-		string root = Path.Combine(Harness.RepoRoot(), "stubs", "GameServer", "data");
-		foreach (string csv in Directory.GetFiles(Path.Combine(root, "files", "configFiles"), "*.csv"))
-			CSVController.Instance.convertTextToArray(File.ReadAllText(csv), Path.GetFileName(csv));
-		JsonController.Instance.convertTextToJson(File.ReadAllText(Path.Combine(root, "files", "configFiles", "skill.json")), "skill.json");
-		string dir = Application.persistentDataPath;
-		foreach (string file in Directory.GetFiles(Path.Combine(root, "zip"), "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(dir, Path.GetRelativePath(Path.Combine(root, "zip"), file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.WriteAllBytes(to, GameServer.Blank.ReadFile(file));
-		}
+		string dir = Harness.Booted();
 		File.WriteAllText(Path.Combine(dir, "fullEasy1.json"), "{\"rhythms\":[" + rhythms + "]}");
 		File.WriteAllBytes(Path.Combine(dir, "easymusic1.mp3"), GameServer.Blank.Wav(30));
 		MusicSelectorController.Instance.SetMusicID(1);

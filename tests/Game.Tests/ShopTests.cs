@@ -23,11 +23,7 @@ public class ShopTests
 		p.setBaoshi((int)m["points"]);
 		p.GachaTimes = (int)m["gachaTimes"];
 		p.IsRecharge = 0;
-		foreach (string csv in Directory.GetFiles(Path.Combine(server.DataDir, "files", "configFiles"), "*.csv"))
-			CSVController.Instance.convertTextToArray(File.ReadAllText(csv), Path.GetFileName(csv));
-		Directory.CreateDirectory(Application.persistentDataPath + "/AudioBgm");
-		foreach (string bgm in new[] { "shopscenebgm", "dubobgm" })
-			File.Copy(Path.Combine(server.DataDir, "zip", "AudioBgm", bgm), Application.persistentDataPath + "/AudioBgm/" + bgm);
+		Harness.Booted();
 		if (beforeLoad != null) beforeLoad();
 		Harness.Load(scene);
 		Harness.Wait(0.5f);
