@@ -140,6 +140,14 @@ namespace GameServer
 			int count, type;
 			JsonObject ch = TakeItems(f, out count, out type);
 			int exp = int.Parse(Cell("ItemExp.csv", type + 1, 2)) * count;
+			AddExp(m, ch, exp);
+			bool up = HeroMemberLevelUp(m);
+			return new JsonObject { ["memberData"] = MemberData(m), ["isMemberLevelUp"] = up ? 1 : 0 };
+		}
+
+		/// <summary>Adds exp to a character (exp, totalExp, its level following HeroLevel.csv) and to its member's exp.</summary>
+		void AddExp(JsonObject m, JsonObject ch, int exp)
+		{
 			ch["exp"] = (int)ch["exp"] + exp;
 			ch["totalExp"] = (int)ch["totalExp"] + exp;
 			int level = (int)ch["level"];
@@ -147,8 +155,6 @@ namespace GameServer
 				level++;
 			ch["level"] = level;
 			m["exp"] = (int)m["exp"] + exp;
-			bool up = HeroMemberLevelUp(m);
-			return new JsonObject { ["memberData"] = MemberData(m), ["isMemberLevelUp"] = up ? 1 : 0 };
 		}
 
 		/// <summary>Raises the member's level to what the sum of its characters' levels reaches; each level gained

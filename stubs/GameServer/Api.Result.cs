@@ -53,14 +53,8 @@ namespace GameServer
 			foreach (JsonObject c in CharactersOf((int)m["memberId"]))
 				if ((int)c["characterData"]["characterId"] == characterId) ch = c;
 			if (ch == null) throw new ApiError("character not found", "10005");
-			ch["exp"] = (int)ch["exp"] + exp;
-			ch["totalExp"] = (int)ch["totalExp"] + exp;
-			int level = (int)ch["level"];
-			for (string t = Cell("HeroLevel.csv", 2, level + 2); t != "" && (int)ch["totalExp"] >= int.Parse(t); t = Cell("HeroLevel.csv", 2, level + 2))
-				level++;
-			ch["level"] = level;
-			m["exp"] = (int)m["exp"] + exp;
-			return new JsonObject { ["level"] = level, ["totalExp"] = (int)ch["totalExp"] };
+			AddExp(m, ch, exp);
+			return new JsonObject { ["level"] = (int)ch["level"], ["totalExp"] = (int)ch["totalExp"] };
 		}
 
 		void AddIntimacy(int memberId, int a, int b, int add)
