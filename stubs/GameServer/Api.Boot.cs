@@ -80,7 +80,10 @@ namespace GameServer
 		/// stands (other areas keep its fields, e.g. cp, points, notReadMsgCount, current).</summary>
 		public JsonNode GetMemberInfo(Form f)
 		{
-			return MemberData(Member(f));
+			JsonObject m = Member(f);
+			CountUnread(m);
+			CountUnreadStories(m);
+			return MemberData(m);
 		}
 
 		JsonNode LoggedIn(JsonObject member, Form f)

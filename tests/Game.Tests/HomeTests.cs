@@ -50,10 +50,10 @@ public class HomeTests : IDisposable
 	[Fact]
 	public void HomeShowsTheMembersStatus()
 	{
-		var server = Boot(m => { m["notReadStoryCount"] = 1; m["notReadMsgCount"] = 2; });
+		var server = Boot();
 		var texts = Harness.Texts();
 		foreach (var line in new[] { "levelText: 3", "Name: Player", "Exp: 120", "cp: 1000", "Gem: 50", "Canvas/limitPanel/count: 10/10",
-			"storyMessageCountGB_0: 1", "noReadMessage_0: 2", "RankTextOne: <color=#D6BB00>Rin\n", "RankTextMe: Player\n61000", "text: 500/500" })
+			"storyMessageCountGB_0: 5", "noReadMessage_0: 2", "RankTextOne: <color=#D6BB00>Rin\n", "RankTextMe: Player\n61000", "text: 500/500" })
 			Assert.Contains(line, texts);
 		var chain = new[] { "Login", "GetMemberInfo", "GetMusicRankingList", "GetTrainExp", "GetMemberCharacterInfo" };
 		Assert.Equal(chain, server.Requests.Select(r => r.Name).Where(chain.Contains));
