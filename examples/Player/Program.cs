@@ -25,6 +25,9 @@ public static class Program
 		return 0;
 	}
 
+	/// <summary>The store's purchase-complete handlers: no button reaches them, only a completed (paid) purchase.</summary>
+	static readonly string[] PurchaseCompletions = { "ShopController.BuyThreeTimes", "GamplingController.BuyThreeTimes", "ShopPanelController.BoutghtPoints" };
+
 	public static string Run(string line)
 	{
 		var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -34,6 +37,7 @@ public static class Program
 				Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
 				return "time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture);
 			case "call":
+				if (PurchaseCompletions.Contains(System.Text.RegularExpressions.Regex.Replace(parts[1], "#[^.]*", ""))) return "refused: a purchase completes only when the store pays, and the billing stand-in never does";
 				return Call(parts[1], parts.Skip(2).ToArray());
 			case "gesture":
 				var easyTouch = Engine.FindType("EasyTouch");
