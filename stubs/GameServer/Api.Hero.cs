@@ -22,9 +22,14 @@ namespace GameServer
 
 		JsonObject HeroCharacter(Form f)
 		{
-			int id = f.Int("characterId");
-			foreach (JsonObject c in CharactersOf((int)Member(f)["memberId"]))
-				if ((int)c["characterData"]["characterId"] == id) return c;
+			return CharacterOf((int)Member(f)["memberId"], f.Int("characterId"));
+		}
+
+		/// <summary>The member's character of that characterId (code 10005 when the member lacks it).</summary>
+		JsonObject CharacterOf(int memberId, int characterId)
+		{
+			foreach (JsonObject c in CharactersOf(memberId))
+				if ((int)c["characterData"]["characterId"] == characterId) return c;
 			throw new ApiError("character not found", "10005");
 		}
 
@@ -194,8 +199,14 @@ namespace GameServer
 		/// characters. The item list as it now stands.</summary>
 		public JsonNode ItemUpdate(Form f)
 		{
-			int memberId = (int)Member(f)["memberId"];
-			foreach (string part in f.Str("characterItem").Split('|'))
+			AddItems((int)Member(f)["memberId"], f.Str("characterItem"));
+			return GetItemList(f);
+		}
+
+		/// <summary>Adds items "1:s,m,l,ll,z|2:…" (by characterId; negative counts add nothing) to the member's characters.</summary>
+		void AddItems(int memberId, string items)
+		{
+			foreach (string part in items.Split('|'))
 			{
 				string[] idAndCounts = part.Split(':');
 				string[] counts = idAndCounts[1].Split(',');
@@ -204,7 +215,6 @@ namespace GameServer
 						for (int i = 0; i < ItemKeys.Length && i < counts.Length; i++)
 							c[ItemKeys[i]] = (int)c[ItemKeys[i]] + Math.Max(0, int.Parse(counts[i]));
 			}
-			return GetItemList(f);
 		}
 	}
 }

@@ -9,8 +9,6 @@ namespace GameServer
 {
 	public partial class Api
 	{
-		static readonly string[] MailItemKeys = { "scount", "mcount", "lcount", "llCount", "zcount" };
-
 		/// <summary>[{messageData{messageId,title,content,pictureUrl?,type,genre,createDt,item?,cp,points}, memberData{memberId},
 		/// isRead, isReceived}]: the member's messages, newest first. A pictureUrl names a file of data/files.</summary>
 		public JsonNode GetMessageList(Form f)
@@ -55,16 +53,7 @@ namespace GameServer
 			member["cp"] = (int)member["cp"] + (int)d["cp"];
 			member["points"] = (int)member["points"] + (int)d["points"];
 			string item = (string)d["item"];
-			if (!string.IsNullOrEmpty(item))
-				foreach (string part in item.Split('|'))
-				{
-					string[] idAndCounts = part.Split(':');
-					string[] counts = idAndCounts[1].Split(',');
-					foreach (JsonObject c in CharactersOf((int)member["memberId"]))
-						if ((int)c["characterData"]["characterId"] == int.Parse(idAndCounts[0]))
-							for (int i = 0; i < MailItemKeys.Length && i < counts.Length; i++)
-								c[MailItemKeys[i]] = (int)c[MailItemKeys[i]] + int.Parse(counts[i]);
-				}
+			if (!string.IsNullOrEmpty(item)) AddItems((int)member["memberId"], item);
 			e["isReceived"] = 1;
 			return new JsonObject { ["cp"] = (int)member["cp"], ["points"] = (int)member["points"] };
 		}

@@ -49,10 +49,7 @@ namespace GameServer
 		/// {level, totalExp} of the character.</summary>
 		JsonObject GainExp(JsonObject m, int characterId, int exp)
 		{
-			JsonObject ch = null;
-			foreach (JsonObject c in CharactersOf((int)m["memberId"]))
-				if ((int)c["characterData"]["characterId"] == characterId) ch = c;
-			if (ch == null) throw new ApiError("character not found", "10005");
+			JsonObject ch = CharacterOf((int)m["memberId"], characterId);
 			AddExp(m, ch, exp);
 			return new JsonObject { ["level"] = (int)ch["level"], ["totalExp"] = (int)ch["totalExp"] };
 		}
