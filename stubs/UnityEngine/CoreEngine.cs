@@ -76,7 +76,6 @@ namespace UnityEngine
 		static string s_PendingScene;
 		internal static string s_ActiveScene = "";
 		internal static int s_SceneIndex;
-		static bool s_InFrame;
 
 		class Invocation { public MonoBehaviour Owner; public string Method; public float At; public float Repeat; }
 
@@ -95,7 +94,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { s_Objects.Add(go); }
 		internal static List<GameObject> LiveObjects() { return s_Objects.Where(o => !o.m_Destroyed).ToList(); }
-		public static IEnumerable<GameObject> AllObjects() { return LiveObjects(); }
 
 		public static IEnumerable<T> ActiveComponents<T>()
 		{
@@ -439,23 +437,27 @@ namespace UnityEngine
 		// ---- the frame ----
 		public static void Frame()
 		{
-			s_InFrame = true;
-			try
-			{
-				if (s_PendingScene != null) { var n = s_PendingScene; s_PendingScene = null; LoadSceneNow(n); }
-				Time.Advance(FrameStep);
-				RunStarts();
-				foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) if (mb.m_Awoken && !mb.m_Destroyed && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
-				foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) if (s_Started.Contains(mb) && mb.isActiveAndEnabled) Call(mb, "Update");
-				RunInvokes();
-				Ticked?.Invoke();
-				RunRoutines(false);
-				foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) if (s_Started.Contains(mb) && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
-				RunRoutines(true);
-				RunDestroys(false);
-			}
-			finally { s_InFrame = false; }
-			if (s_PendingScene != null) { var n = s_PendingScene; s_PendingScene = null; LoadSceneNow(n); }
+			LoadPending();
+			Time.Advance(FrameStep);
+			RunStarts();
+			foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) if (mb.m_Awoken && !mb.m_Destroyed && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
+			foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) if (s_Started.Contains(mb) && mb.isActiveAndEnabled) Call(mb, "Update");
+			RunInvokes();
+			Ticked?.Invoke();
+			RunRoutines(false);
+			foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) if (s_Started.Contains(mb) && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
+			RunRoutines(true);
+			RunDestroys(false);
+			LoadPending();
+		}
+
+		/// <summary>A scene asked for during the frame loads at its end; one asked for between frames, at the next start.</summary>
+		static void LoadPending()
+		{
+			if (s_PendingScene == null) return;
+			var name = s_PendingScene;
+			s_PendingScene = null;
+			LoadSceneNow(name);
 		}
 
 		static void RunStarts()
@@ -475,8 +477,6 @@ namespace UnityEngine
 		}
 
 		public static void RaiseFocus(bool focus) { foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) Call(mb, "OnApplicationFocus", focus); }
-		public static void RaisePause(bool pause) { foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) Call(mb, "OnApplicationPause", pause); }
-		public static void RaiseQuit() { foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) Call(mb, "OnApplicationQuit"); }
 
 		// ---- scenes ----
 		internal static void RequestLoad(string name) { s_PendingScene = name; }
@@ -697,9 +697,7 @@ namespace UnityEngine
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
 			if (srcGo == null)
 			{
-				var m = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-				var copy = (Object)m.Invoke(original, null);
-				copy.NewId();
+				var copy = original.CloneShallow();
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -731,9 +729,8 @@ namespace UnityEngine
 			foreach (var c in src.m_Components)
 			{
 				if (c is Transform || c.m_Destroyed) continue;
-				var copy = c.CloneShallow();
+				var copy = (Component)c.CloneShallow();
 				copy.m_GameObject = go; copy.m_Awoken = false; copy.m_Destroyed = false;
-				copy.NewId();
 				go.m_Components.Add(copy);
 				map[c] = copy;
 			}

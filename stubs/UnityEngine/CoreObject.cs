@@ -13,6 +13,7 @@ namespace UnityEngine
 		static int s_NextId;
 		int m_Id = ++s_NextId;
 		internal void NewId() { m_Id = ++s_NextId; }
+		internal Object CloneShallow() { var copy = (Object)MemberwiseClone(); copy.NewId(); return copy; }
 		internal bool m_Destroyed;
 		public string name { get; set; }
 		public HideFlags hideFlags { get; set; }
@@ -240,7 +241,6 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessageUpwards(methodName, value, options); }
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, value, options); }
 
-		internal Component CloneShallow() { return (Component)MemberwiseClone(); }
 	}
 
 	public partial class Behaviour : Component
