@@ -661,6 +661,7 @@ public class GameResultLayer : MonoBehaviour
                 // Detaches the retry handler here so a later retry button does not resend a result
                 // the server already accepted.
                 popupController.retry -= new EventHandler(RetryresultCallback);
+                MusicSelectorController.Instance.RecordScore(HeroSelectorController.Instance.GetHero().heroStrategy.GetScore());
                 // The old values are captured before the server's memberData overwrites them, so
                 // the level-up popup can show how much was gained.
                 int oldCp = player.getCp();

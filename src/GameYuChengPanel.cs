@@ -410,6 +410,8 @@ public class GameYuChengPanel:MonoBehaviour
 								// The training character is taken from the server's reply, not
 								// from the local selection.
 								player.TrainCharacterId=int.Parse(data["trainCharacter"]["characterId"].ToString());
+								player.TrainCharacterExp=int.Parse(data["trainCharacter"]["totalExp"].ToString());
+								player.TrainCharacterLv=int.Parse(data["trainCharacter"]["level"].ToString());
 							    yuchengBar.UpdateYuchengPic(player.TrainCharacterId);
 								popUpController.CloseStatus();
 						} else {

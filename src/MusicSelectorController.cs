@@ -97,4 +97,27 @@ public class MusicSelectorController
 		}
 		return score > best;
 	}
+
+	/// <summary>
+	/// Keeps a score the server took as the song's best at the chosen level when it beats the best,
+	/// so a replay without a new song fetch compares with it.
+	/// </summary>
+	public void RecordScore(float score)
+	{
+		if (CurrentMusicModel == null || !IsHighScore(score)) return;
+		switch (level) {
+		case MusicLevel.Normal_level:
+			CurrentMusicModel.BestScoreEasy = (int)score;
+			break;
+		case MusicLevel.Middle_level:
+			CurrentMusicModel.BestScoreNormal = (int)score;
+			break;
+		case MusicLevel.Upper_level:
+			CurrentMusicModel.BestScoreHard = (int)score;
+			break;
+		default:
+			CurrentMusicModel.BestScoreSpecial = (int)score;
+			break;
+		}
+	}
 }

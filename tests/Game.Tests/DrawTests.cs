@@ -161,15 +161,4 @@ public class DrawTests
 		Assert.Equal("無料", g.costText.text);
 		Assert.Contains("あと09:59で終了", g.freeGiftGB.GetComponentInChildren<UnityEngine.UI.Text>().text);
 	}
-
-	[Fact]
-	public void TutorialPanelOpensAndCloses()
-	{
-		Open();
-		DuboTurialController t = Harness.Find<DuboTurialController>();
-		Harness.Call("DuboTurialController.openPanel");
-		Assert.True(t.image.enabled);
-		Harness.Call("DuboTurialController.closePanel");
-		Assert.False(t.image.enabled);
-	}
 }

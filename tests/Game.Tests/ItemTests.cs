@@ -42,6 +42,10 @@ public class ItemTests
 		Assert.Equal("Kaito", panel.introductionLayer.heroName.text);
 		panel.closePanel();
 		Assert.False(panel.bgPanel.enabled);
+		// The exp hint is what Kaito (level 1, 50 exp, 100 to level 2) can take, not Akari's.
+		Harness.Call("GameHomeLayer.ObtainExp");
+		Harness.Wait(1.5f);
+		Assert.Contains("obtainExpHint: +50EXP", Harness.Texts());
 	}
 
 	[Fact]

@@ -47,9 +47,9 @@ public class ResultTests
 	static string Tap(float time) { return "{\"time\":" + time + ",\"type\":0,\"hide\":false,\"lenth\":0}"; }
 
 	/// <summary>Plays GamePlayScene, tapping each note on its time, until the song ends and the reward opens.</summary>
-	static void Play(int taps)
+	static void Play(int taps, bool load = true)
 	{
-		Harness.Load("GamePlayScene");
+		if (load) Harness.Load("GamePlayScene");
 		GamePlayController game = Harness.Find<GamePlayController>();
 		for (int i = 0; i < taps; i++)
 		{
@@ -92,31 +92,26 @@ public class ResultTests
 	[Fact]
 	public void ResultShowsScoreRankStarsAndTheGainsTheServerGave()
 	{
-		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 4).Select(i => Tap(1 + i * 0.5f))));
-		Play(4);
+		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 3).Select(i => Tap(1 + i * 0.5f))));
+		Play(3);
 		HeroStrategys strategy = HeroSelectorController.Instance.GetHero().heroStrategy;
-		float score = strategy.GetScore();
 		Harness.Wait(0.1f);
-		// Combo 4 gives no item: straight to the result.
+		// Combo 3 gives no item: straight to the result.
 		Assert.Equal("GameResultScene", Harness.ActiveScene);
 		Harness.Wait(1f);
 		GameResultLayer result = Harness.Find<GameResultLayer>();
-		int rank = Mathf.Clamp((int)(score * 4 / 400), 0, 4);
-		Assert.Equal(rank, strategy.GetResultLevel());
-		Assert.Equal("=" + (int)score, result.score.text);
+		// 381 of the target 400 is past three quarters: rank 3, whose star is the only one.
+		Assert.Equal("=381", result.score.text);
+		Assert.Equal(3, strategy.GetResultLevel());
+		Assert.Single(result.starImage, i => i.enabled);
 		var form = server.Requests.Single(r => r.Name == "GetGameResult").Form;
-		int stars = int.Parse(form["starCount"]);
-		Assert.Equal(stars, result.starImage.Count(i => i.enabled));
-		// Exp: clear (30) or fail (10) by the target, +10 for a new best, times StarBonus.csv's rate for the stars.
-		float rate = new[] { 1f, 1.1f, 1.2f, 1.5f }[stars];
-		int heroExp = (int)System.Math.Ceiling(((score >= 400 ? 30 : 10) + 10) * rate - 0.001);
-		Assert.Equal(new[] { "1", "1", "1", "1", heroExp.ToString(), "2", "0", "0", "0" },
-			new[] { form["memberId"], form["musicId"], form["musicLevel"], form["heroCharacterId"], form["heroExp"], form["model1CharacterId"], form["model2CharacterId"], form["model3CharacterId"], form["isQuit"] });
-		Assert.Equal(heroExp.ToString(), result.exp.text);
-		int modelExp = (int)System.Math.Ceiling(10 * rate - 0.001);
-		Assert.Equal(modelExp.ToString(), result.modelExpText.text);
-		Assert.Equal(150 + heroExp, (int)Char(server, 1)["totalExp"]);
-		Assert.Equal(50 + modelExp, (int)Char(server, 2)["totalExp"]);
+		// Exp: fail (10) by the target, +10 for a new best, times StarBonus.csv's 1.1 for one star.
+		Assert.Equal(new[] { "1", "1", "1", "1", "22", "1", "2", "0", "0", "0" },
+			new[] { form["memberId"], form["musicId"], form["musicLevel"], form["heroCharacterId"], form["heroExp"], form["starCount"], form["model1CharacterId"], form["model2CharacterId"], form["model3CharacterId"], form["isQuit"] });
+		Assert.Equal("22", result.exp.text);
+		Assert.Equal("11", result.modelExpText.text);
+		Assert.Equal(150 + 22, (int)Char(server, 1)["totalExp"]);
+		Assert.Equal(50 + 11, (int)Char(server, 2)["totalExp"]);
 		Assert.Equal("Lv." + (int)Char(server, 1)["level"], result.currentLv.text);
 		Assert.Equal("Lv." + (int)Char(server, 2)["level"], result.model1.levelText.text);
 		Assert.Equal(9, PlayerController.Instance.getPlayer().BonusTimes);
@@ -124,10 +119,22 @@ public class ResultTests
 		Assert.Equal(1, ServerFixture.Count("GetMemberCharacter"));
 		Assert.Equal((int)Char(server, 1)["scount"], HeroSelectorController.Instance.heroModel.Scount);
 		Assert.Equal(HeroSelectorController.Instance.getIntimacyLevel(26).ToString(), result.model1.intimacyText.text);
-		Assert.Equal(new[] { "俺…クズ石だったのか", "トレーニングしないと", "これが絆の脱衣", "たまらないって…こういう気持ち？", "これが神の領域…！！ゴットランドリー！" }[rank], result.SpeakText.text);
+		Assert.Equal("たまらないって…こういう気持ち？", result.SpeakText.text);
+	}
+
+	[Fact]
+	public void PlayAgainBelowTheBestJustMadeGivesNoBestBonus()
+	{
+		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 3).Select(i => Tap(1 + i * 0.5f))));
+		Play(3);
+		Harness.Wait(1.1f);
 		Harness.Call("GameResultLayer.PlayAgain");
 		Harness.Wait(0.5f);
 		Assert.Equal("GamePlayScene", Harness.ActiveScene);
+		Play(2, false);
+		Harness.Wait(1.1f);
+		// 381 became the best; the replay's lower score fails the target without the +10: 10 times 1.0 for no star.
+		Assert.Equal(new[] { "22", "10" }, server.Requests.Where(r => r.Name == "GetGameResult").Select(r => r.Form["heroExp"]));
 	}
 
 	[Fact]
