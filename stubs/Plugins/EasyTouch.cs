@@ -5,14 +5,15 @@
 // named by EasyTouch.receiverMethod (the gameplay scene wires every event to
 // IOModel.OnGestrue(Gesture)) on every active component that has it.
 //
-// RaiseByName(kind) maps a KIND word to the gestures a finger would produce, in this order:
+// RaiseByName(kind) maps a KIND word to the gestures a finger would produce, in this order; a finger
+// is down for at least a frame, so "|" runs one frame of the engine's loop:
 //   touchstart           On_TouchStart
 //   touchup              On_TouchUp
-//   tap                  On_TouchStart, On_TouchUp, On_SimpleTap            (all at once)
-//   doubletap            On_TouchStart, On_TouchUp, On_DoubleTap            (all at once)
+//   tap                  On_TouchStart | On_TouchUp, On_SimpleTap
+//   doubletap            On_TouchStart | On_TouchUp, On_DoubleTap
 //   swipeleft|swiperight|swipeup|swipedown
-//                        On_TouchStart, On_Swipe, On_SwipeEnd, On_TouchUp   (all at once,
-//                        swipe = Left/Right/Up/Down)
+//                        On_TouchStart | On_Swipe, On_SwipeEnd, On_TouchUp
+//                        (swipe = Left/Right/Up/Down)
 //   longtap [SECONDS]    On_TouchStart now; On_LongTapStart once longTapTime has passed on the
 //                        clock; On_LongTapEnd then On_TouchUp when the hold (default 0.5 s) ends.
 // Any other word is refused with a message. For a hold of exact length the host may also send
@@ -115,6 +116,7 @@ namespace HedgehogTeam.EasyTouch
 			case "tap":
 			case "doubletap":
 				Raise(EvtType.On_TouchStart);
+				Engine.Frame();
 				Raise(EvtType.On_TouchUp);
 				Raise(word == "tap" ? EvtType.On_SimpleTap : EvtType.On_DoubleTap);
 				break;
@@ -124,6 +126,7 @@ namespace HedgehogTeam.EasyTouch
 			case "swipedown":
 				SwipeDirection dir = word == "swipeleft" ? SwipeDirection.Left : word == "swiperight" ? SwipeDirection.Right : word == "swipeup" ? SwipeDirection.Up : SwipeDirection.Down;
 				Raise(EvtType.On_TouchStart);
+				Engine.Frame();
 				Raise(EvtType.On_Swipe, dir);
 				Raise(EvtType.On_SwipeEnd, dir);
 				Raise(EvtType.On_TouchUp);

@@ -184,11 +184,10 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void TouchesCostStaminaAnEmptyGaugeDropsThemAndABottleRefills()
+	public void TouchesCostStaminaAndAnEmptyGaugeDropsThem()
 	{
-		// Level 0 stamina: 100 (Stamina table); a bottle after 19 s of play (Intimacy table, companion intimacy 1); it gives
-		// 20 (Parameter table).
-		GamePlayController game = Start(Note(5, UserGestureType.Tap) + "," + Note(25, UserGestureType.Tap), 1, 0, 2);
+		// Level 0 stamina: 100 (Stamina table).
+		GamePlayController game = Start(Note(5, UserGestureType.Tap), 1, 0, 2);
 		PlayTo(game, 0.5f);
 		for (int i = 0; i < 100; i++)
 		{
@@ -201,18 +200,27 @@ public class PlayTests
 		Touch("tap");
 		PlayTo(game, 6f);
 		Assert.Equal(RhythmEvaluate.Miss, Judged()[0]);
+	}
+
+	[Fact]
+	public void ATappedBottleAddsItsTwentyOnce()
+	{
+		// A bottle after 19 s of play (Intimacy table, companion intimacy 1) gives 20 (Parameter table). The tap's touch
+		// start takes the bottle; its touch up, a frame later, hits nothing and is the one gesture swallowed after it.
+		GamePlayController game = Start(Note(25, UserGestureType.Tap), 1, 0, 2);
+		PlayTo(game, 0.5f);
+		for (int i = 0; i < 30; i++)
+			Touch("touchstart");
 		PlayTo(game, 18.5f);
 		Assert.Null(Harness.Find<StaminaBottle>());
 		PlayTo(game, 19.5f);
 		Transform bottle = Harness.Find<StaminaBottle>().transform;
-		Touch("touchstart at " + bottle.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + bottle.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		Harness.Wait(0.1f);
-		Touch("touchup at 0 0");
-		Assert.Equal(20, game.getStamina());
+		Touch("tap at " + bottle.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + bottle.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Assert.Equal(90, game.getStamina());
 		Assert.Null(Harness.Find<StaminaBottle>());
 		PlayTo(game, 25.02f);
-		Touch("tap");
-		Assert.Equal(RhythmEvaluate.Excellent, Judged()[1]);
-		Assert.Equal("19", game.staminaText.text);
+		Touch("tap at 0 0");
+		Assert.Equal(RhythmEvaluate.Excellent, Judged()[0]);
+		Assert.Equal("89", game.staminaText.text);
 	}
 }
