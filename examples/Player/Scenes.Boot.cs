@@ -1,16 +1,9 @@
 // The host's part of the boot scenes: GameLoadingScene (version and maintenance check, resource zip, config files,
-// login) and the home scene it opens. Home components whose types are not in the build yet are left out, so the
-// home scene loads while its files come in.
-using System.Linq;
+// login) and the home scene it opens.
 using UnityEngine;
 
 public static partial class Scenes
 {
-	static string[] Present(params string[] types)
-	{
-		return types.Where(t => Engine.FindType(t) != null).ToArray();
-	}
-
 	static void RegisterBoot()
 	{
 		Engine.RegisterScene(new SceneSpec("GameLoadingScene")
@@ -26,7 +19,7 @@ public static partial class Scenes
 		Engine.RegisterScene(new SceneSpec("GameHomeScene")
 			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle", "AudioSource")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameHomeLayer", "AudioSource", "LoadHeroAndModel"))
+			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "GameHomeLayer", "AudioSource", "LoadHeroAndModel")
 			.Add("Canvas/PopUp", null, "PopUpController")
 			.Add("Canvas/NormalPopMessage", null, "NormalPopMessageController")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6").HomeParts().TrainingParts());

@@ -7,18 +7,18 @@ public static partial class Scenes
 {
 	static SceneSpec HomeParts(this SceneSpec s)
 	{
-		s.Add("Canvas/Header", null, Present("UpdateLevelBar", "AudioSource"))
-			.Add("Canvas/MusicName", null, Present("TextEffect")).Array("musicStar", 4)
-			.Add("Canvas/YuchengBar", null, Present("YuchengBar"))
-			.Add("Canvas/YuchengPanel", "YuchengTag", Present("GameYuChengPanel", "Animator"))
-			.Add("Canvas/FounctionLayer", null, Present("FounctionLayer", "Animator"))
+		s.Add("Canvas/Header", null, "UpdateLevelBar", "AudioSource")
+			.Add("Canvas/MusicName", null, "TextEffect").Array("musicStar", 4)
+			.Add("Canvas/YuchengBar", null, "YuchengBar")
+			.Add("Canvas/YuchengPanel", "YuchengTag", "GameYuChengPanel", "Animator")
+			.Add("Canvas/FounctionLayer", null, "FounctionLayer", "Animator")
 			.LimitPanel("Canvas/limitPanel")
-			.Inactive("Canvas/levelUpLayer", Present("GameLevelUpLayer")).Value("sceneType", "SceneType_Home").Link("levelUpLayer", "Canvas/levelUpLayer")
-			.Add("GuideCanvas", null, Present("GuideCanvasController"))
-			.Add("Canvas/Picture", null, Present("ImageController", "Animator"))
+			.Inactive("Canvas/levelUpLayer", "GameLevelUpLayer").Value("sceneType", "SceneType_Home").Link("levelUpLayer", "Canvas/levelUpLayer")
+			.Add("GuideCanvas", null, "GuideCanvasController")
+			.Add("Canvas/Picture", null, "ImageController", "Animator")
 			.Inactive("Canvas/Picture/finishImage").Link("finishImage", "Canvas/Picture/finishImage").Link("images", "Canvas/Picture/images");
 		for (int h = -2; h <= 2; h++)
-			for (int w = -2; w <= 2; w++) s.Add("Canvas/Picture/images/" + h + "," + w, null, Present("CubeAnima"));
+			for (int w = -2; w <= 2; w++) s.Add("Canvas/Picture/images/" + h + "," + w, null, "CubeAnima");
 		return s;
 	}
 

@@ -7,13 +7,13 @@ public static partial class Scenes
 	static void RegisterResult()
 	{
 		Engine.RegisterScene(new SceneSpec("GameResultScene")
-			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GameResultLayer"))
+			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "GameResultLayer")
 				.Array("heroSprite", 6).Array("starImage", 3).Array("levelSprite", 5).Array("tuoyiLevelSprite", 5)
-			.Add("Canvas/Header", null, Present("UpdateLevelBar")).LimitPanel("Canvas/Header/limitPanel")
-			.Inactive("Canvas/LevelUpLayer", Present("GameLevelUpLayer"))
-			.Add("Canvas/PopUp", null, Present("PopUpController"))
+			.Add("Canvas/Header", null, "UpdateLevelBar").LimitPanel("Canvas/Header/limitPanel")
+			.Inactive("Canvas/LevelUpLayer", "GameLevelUpLayer")
+			.Add("Canvas/PopUp", null, "PopUpController")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6")
 			.Link("levelUpLayer", "Canvas/LevelUpLayer"));
 	}

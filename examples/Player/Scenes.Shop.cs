@@ -8,39 +8,39 @@ public static partial class Scenes
 	static void RegisterShop()
 	{
 		SceneSpec shop = new SceneSpec("GameShopScene")
-			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "ShopPanelController", "UseWithCodeSceneManager"))
+			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "ShopPanelController", "UseWithCodeSceneManager")
 			.With(LevelBar)
-			.Add("Canvas/HeroPanel/Scroll/Content", null, Present("ShopController")).Array("herobgSprite", 6)
+			.Add("Canvas/HeroPanel/Scroll/Content", null, "ShopController").Array("herobgSprite", 6)
 			.Add("Canvas/HeroPanel/FreeGift/Title", null)
 			.Add("Canvas/HeroPanel/FreeGift/BuyButton", null, "UnityEngine.Purchasing.IAPButton")
 			.Inactive("Canvas/InnerShopPanel");
-		for (int i = 1; i <= 6; i++) shop.Add("Canvas/InnerShopPanel/" + i, null, Present("InnerLoadCsv", "UnityEngine.Purchasing.IAPButton")).Value("productId", "gems_pack" + i);
+		for (int i = 1; i <= 6; i++) shop.Add("Canvas/InnerShopPanel/" + i, null, "InnerLoadCsv", "UnityEngine.Purchasing.IAPButton").Value("productId", "gems_pack" + i);
 		Engine.RegisterScene(shop
-			.Add("Canvas/PopUp", null, Present("PopUpController"))
-			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
-			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))
+			.Add("Canvas/PopUp", null, "PopUpController")
+			.Add("Canvas/PopMessage", null, "PopMessageController")
+			.Add("Canvas/NormalPopMessage", "normalpopmessage", "NormalPopMessageController")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6")
-			.Prefab("shopHeroItem", Present("UnityEngine.UI.Image", "UnityEngine.UI.Button", "ShopHeroItem"))
-			.Prefab("shopHeroItemFull", Present("ShopHeroItemFull"))
+			.Prefab("shopHeroItem", "UnityEngine.UI.Image", "UnityEngine.UI.Button", "ShopHeroItem")
+			.Prefab("shopHeroItemFull", "ShopHeroItemFull")
 			.Link("HeroPanel", "Canvas/HeroPanel")
 			.Link("innerShopPanel", "Canvas/InnerShopPanel")
 			.Link("freeGiftColum", "Canvas/HeroPanel/FreeGift")
 			.Link("iapbutton", "Canvas/HeroPanel/FreeGift/BuyButton"));
 		Engine.RegisterScene(new SceneSpec("GameDuBoScene")
-			.Add("Main Camera", "MainCamera", Present("Camera", "HttpHandle"))
+			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, Present("CanvasScaler", "SuitForScreen", "GamplingController"))
+			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "GamplingController")
 				.Array("niudanCol", 5).Array("niudanHeroPicture", 6).Array("resultSprites", 7).Array("lockNumbers", 5)
 			.With(LevelBar)
 			.Add("Canvas/BuyThreeButton", null, "UnityEngine.Purchasing.IAPButton")
-			.Add("Canvas/ItemController", null, Present("ItemController")).Value("sceneType", "SceneType_NiuDan").Value("yuchengPanel", null).Value("itemSceneController", null).Value("chooseModelPanel", null)
-			.Add("Canvas/DuboTurial", null, Present("DuboTurialController"))
-			.Add("Canvas/PopUp", null, Present("PopUpController"))
-			.Add("Canvas/PopMessage", null, Present("PopMessageController"))
-			.Add("Canvas/NormalPopMessage", "normalpopmessage", Present("NormalPopMessageController"))
+			.Add("Canvas/ItemController", null, "ItemController").Value("sceneType", "SceneType_NiuDan").Value("yuchengPanel", null).Value("itemSceneController", null).Value("chooseModelPanel", null)
+			.Add("Canvas/DuboTurial", null, "DuboTurialController")
+			.Add("Canvas/PopUp", null, "PopUpController")
+			.Add("Canvas/PopMessage", null, "PopMessageController")
+			.Add("Canvas/NormalPopMessage", "normalpopmessage", "NormalPopMessageController")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6")
-			.Prefab("cardPrefab", Present("Card")));
+			.Prefab("cardPrefab", "Card"));
 	}
 }
