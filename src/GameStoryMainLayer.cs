@@ -98,7 +98,6 @@ public class GameStoryMainLayer : MonoBehaviour {
 	}
 
 	public void ClickBtn(int id){
-		if (storyLockModel == null) return;
 		backImage.enabled = true;
 		audiosource.PlayOneShot (okclip);
 		anima.SetTrigger("open");

@@ -100,11 +100,6 @@ public class HeroTests
 		Assert.True(cards[2].GetComponent<UnityEngine.UI.Button>().interactable);
 	}
 
-	static JsonNode Character(GameServer.Server server, int id)
-	{
-		return server.State["characters"].AsArray().First(c => (int)c["memberId"] == 1 && (int)c["characterData"]["characterId"] == id);
-	}
-
 	[Fact]
 	public void SpendExperienceOnPerformance()
 	{
@@ -119,7 +114,7 @@ public class HeroTests
 		GameServer.Request train = server.Requests.Single(r => r.Name == "GetMemberTrain");
 		Assert.Equal("100", train.Form["performanceExp"]);
 		Assert.Equal("2", train.Form["performanceLevel"]);
-		Assert.Equal(50, (int)Character(server, 1)["exp"]);
+		Assert.Equal(50, (int)ServerFixture.Character(server, 1)["exp"]);
 		Assert.Contains(" 2 ", Harness.Find<PowerUpLayer>().title.text);
 		Assert.Equal(3, ServerFixture.Count("GetMemberCharacter"));
 		Assert.Equal("Lv.2", hero.performanceLayer.performanceLevel.text);
@@ -129,7 +124,7 @@ public class HeroTests
 	[Fact]
 	public void NothingToSpendPastTheLastLevelSendsNothing()
 	{
-		Open("GameChoosePlayerScene", server => { Character(server, 1)["performanceLevel"] = 30; Character(server, 1)["performanceExp"] = 2900; });
+		Open("GameChoosePlayerScene", server => { ServerFixture.Character(server, 1)["performanceLevel"] = 30; ServerFixture.Character(server, 1)["performanceExp"] = 2900; });
 		Harness.Find<GameChooseHeroController>().performanceLayer.performanceClick();
 		AssignSkillPanel panel = Harness.Find<AssignSkillPanel>();
 		Harness.Wait(0.3f);

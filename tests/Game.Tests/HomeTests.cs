@@ -172,7 +172,6 @@ public class HomeTests : IDisposable
 			("GoToOptions", "GameOptions"), ("GoToInfo", "GameInfoScene"), ("GoToShop", "GameShopScene") };
 		foreach (var (button, scene) in screens)
 		{
-			Placeholder(scene);
 			Harness.Load("GameHomeScene");
 			Harness.Call("GameHomeLayer." + button);
 			Harness.Wait(0.1f);
@@ -198,11 +197,5 @@ public class HomeTests : IDisposable
 		Engine.RaiseFocus(true);
 		Harness.Wait(0.5f);
 		Assert.Contains("effectText1:  Focus Song ", Harness.Texts());
-	}
-
-	/// <summary>An empty scene for a destination whose own scene is not in the table.</summary>
-	static void Placeholder(string scene)
-	{
-		if (!Engine.HasScene(scene)) Engine.RegisterScene(new SceneSpec(scene));
 	}
 }

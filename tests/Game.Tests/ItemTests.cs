@@ -6,11 +6,6 @@ using Xunit;
 
 public class ItemTests
 {
-	static JsonNode Character(GameServer.Server server, int id)
-	{
-		return server.State["characters"].AsArray().First(c => (int)c["memberId"] == 1 && (int)c["characterData"]["characterId"] == id);
-	}
-
 	static GameYuChengPanel OpenPanel()
 	{
 		GameYuChengPanel panel = Harness.Find<GameYuChengPanel>();
@@ -61,8 +56,8 @@ public class ItemTests
 		Harness.Wait(0.5f);
 		GameServer.Request request = server.Requests.Single(r => r.Name == "UseItem");
 		Assert.Equal(new[] { "1", "1", "2", "20" }, new[] { "characterId", "itemType", "itemCount", "exp" }.Select(k => request.Form[k]));
-		Assert.Equal(0, (int)Character(server, 1)["scount"]);
-		Assert.Equal(170, (int)Character(server, 1)["totalExp"]);
+		Assert.Equal(0, (int)ServerFixture.Character(server, 1)["scount"]);
+		Assert.Equal(170, (int)ServerFixture.Character(server, 1)["totalExp"]);
 		Player player = PlayerController.Instance.getPlayer();
 		Assert.Equal(2, player.getLevel());
 		Assert.Equal(140, player.Exp);
@@ -99,7 +94,7 @@ public class ItemTests
 	public void UsingAnItemTheServerNoLongerHasWarns()
 	{
 		GameServer.Server server = HeroTests.Open("GameItemScene");
-		Character(server, 1)["scount"] = 0;
+		ServerFixture.Character(server, 1)["scount"] = 0;
 		Engine.ActiveComponents<Card>().First(c => c.transform.parent != null && c.transform.parent.GetComponent<ItemSceneController>() != null).Clicked();
 		Harness.Find<UseItemPanel>().useItem();
 		Harness.Wait(0.5f);

@@ -40,7 +40,7 @@ public class ResultTests
 
 	static HttpHeroModel Character(GameServer.Server server, int id)
 	{
-		JsonNode c = server.State["characters"].AsArray().First(x => (int)x["characterData"]["characterId"] == id);
+		JsonNode c = ServerFixture.Character(server, id);
 		return new HttpHeroModel(id - 1, (string)c["characterData"]["characterName"], (int)c["level"], (int)c["totalExp"], (int)c["exp"], "", "", 1, 1, 1, 0, 0, 0);
 	}
 
@@ -61,15 +61,13 @@ public class ResultTests
 
 	static string Text(string path) { return GameObject.Find("Canvas").transform.Find(path)?.GetComponent<Text>()?.text; }
 
-	static JsonNode Char(GameServer.Server server, int id) { return server.State["characters"].AsArray().First(x => (int)x["characterData"]["characterId"] == id); }
-
 	static int Items(JsonNode c) { return new[] { "scount", "mcount", "lcount", "llCount", "zcount" }.Sum(k => (int)c[k]); }
 
 	[Fact]
 	public void MaxComboIsTappedDownIntoItemsThenTheResultOpens()
 	{
 		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 10).Select(i => Tap(1 + i * 0.5f))));
-		int before = Enumerable.Range(1, 6).Sum(i => Items(Char(server, i)));
+		int before = Enumerable.Range(1, 6).Sum(i => Items(ServerFixture.Character(server, i)));
 		Play(10);
 		TapGetLayer tap = Harness.Find<TapGetLayer>();
 		Assert.Equal("10", tap.moveCombo.text.text);
@@ -82,7 +80,7 @@ public class ResultTests
 		string posted = server.Requests.Single(r => r.Name == "ItemUpdate").Form["characterItem"];
 		Assert.Equal(1, posted.Split('|').Sum(part => part.Split(':')[1].Split(',').Sum(int.Parse)));
 		Assert.Single(tap.horizontalLayout.transform.Cast<Transform>());
-		Assert.Equal(before + 1, Enumerable.Range(1, 6).Sum(i => Items(Char(server, i))));
+		Assert.Equal(before + 1, Enumerable.Range(1, 6).Sum(i => Items(ServerFixture.Character(server, i))));
 		Harness.Call("TapGetLayer.tapCallback");
 		Harness.Wait(1.5f);
 		Assert.Equal(1, ServerFixture.Count("ItemUpdate"));
@@ -110,14 +108,14 @@ public class ResultTests
 			new[] { form["memberId"], form["musicId"], form["musicLevel"], form["heroCharacterId"], form["heroExp"], form["starCount"], form["model1CharacterId"], form["model2CharacterId"], form["model3CharacterId"], form["isQuit"] });
 		Assert.Equal("22", result.exp.text);
 		Assert.Equal("11", result.modelExpText.text);
-		Assert.Equal(150 + 22, (int)Char(server, 1)["totalExp"]);
-		Assert.Equal(50 + 11, (int)Char(server, 2)["totalExp"]);
-		Assert.Equal("Lv." + (int)Char(server, 1)["level"], result.currentLv.text);
-		Assert.Equal("Lv." + (int)Char(server, 2)["level"], result.model1.levelText.text);
+		Assert.Equal(150 + 22, (int)ServerFixture.Character(server, 1)["totalExp"]);
+		Assert.Equal(50 + 11, (int)ServerFixture.Character(server, 2)["totalExp"]);
+		Assert.Equal("Lv." + (int)ServerFixture.Character(server, 1)["level"], result.currentLv.text);
+		Assert.Equal("Lv." + (int)ServerFixture.Character(server, 2)["level"], result.model1.levelText.text);
 		Assert.Equal(9, PlayerController.Instance.getPlayer().BonusTimes);
 		// Then the characters and intimacy are fetched again: Akari and Mikoto were at 25 points, one play adds 1.
 		Assert.Equal(1, ServerFixture.Count("GetMemberCharacter"));
-		Assert.Equal((int)Char(server, 1)["scount"], HeroSelectorController.Instance.heroModel.Scount);
+		Assert.Equal((int)ServerFixture.Character(server, 1)["scount"], HeroSelectorController.Instance.heroModel.Scount);
 		Assert.Equal(HeroSelectorController.Instance.getIntimacyLevel(26).ToString(), result.model1.intimacyText.text);
 		Assert.Equal("たまらないって…こういう気持ち？", result.SpeakText.text);
 	}
@@ -176,7 +174,7 @@ public class ResultTests
 		Harness.Wait(1f);
 		GameResultLayer result = Harness.Find<GameResultLayer>();
 		Assert.Equal(new[] { "0(報酬制限)", "0(報酬制限)", "Lv.2" }, new[] { result.exp.text, result.modelExpText.text, result.currentLv.text });
-		Assert.Equal(150, (int)Char(server, 1)["totalExp"]);
+		Assert.Equal(150, (int)ServerFixture.Character(server, 1)["totalExp"]);
 		Assert.Equal(HeroLvHelper.getLvPercent(50, 1), result.model1.levelSlider.value);
 		Assert.Equal(0, (int)server.State["members"][0]["bonusTimes"]);
 		Harness.Call("GameResultLayer.OpenMessage");

@@ -7,6 +7,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 
 public static class ServerFixture
 {
@@ -42,5 +43,11 @@ public static class ServerFixture
 	public static int Count(string name)
 	{
 		return Server.Requests.Count(r => r.Name == name);
+	}
+
+	/// <summary>The server's character of the data set's member with that character id.</summary>
+	public static JsonNode Character(GameServer.Server server, int id)
+	{
+		return server.State["characters"].AsArray().First(c => (int)c["memberId"] == 1 && (int)c["characterData"]["characterId"] == id);
 	}
 }

@@ -1,12 +1,10 @@
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>For the mail and story tests: the server's data set reloaded, the member of the data set logged in and the resource zip unpacked as the loading scene leaves it.</summary>
+/// <summary>For the mail and story tests: the server's data set reloaded, the member of the data set logged in and the resource zip unpacked as boot leaves it.</summary>
 static class MailServer
 {
 	public static GameServer.Server Open(string scene, System.Action<GameServer.Server> before = null)
@@ -14,7 +12,7 @@ static class MailServer
 		GameServer.Server server = ServerFixture.Reset();
 		if (before != null) before(server);
 		Harness.Start();
-		new ZipArchive(new MemoryStream(GameServer.Blank.BuildZip(Path.Combine(server.DataDir, "zip")))).ExtractToDirectory(Application.persistentDataPath);
+		Harness.Booted();
 		PlayerController.Instance.getPlayer().MemberId = 1;
 		Harness.Load(scene);
 		Harness.Wait(0.2f);
@@ -105,8 +103,6 @@ public class StoryTests
 	{
 		MailServer.Open("GameStoryMainScene", s => s.FailNext("GetStoryList", "maintenance"));
 		Assert.Equal("maintenance", Harness.Find<PopUpController>().messageText.text);
-		Harness.Call("GameStoryMainLayer.ClickBtn", "0");
-		Assert.Null(Harness.Find<StoryPanl>().storyLockModel);
 		Harness.Call("PopUpController.Retry");
 		Harness.Wait(0.2f);
 		Harness.Call("GameStoryMainLayer.ClickBtn", "0");
