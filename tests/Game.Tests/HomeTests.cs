@@ -98,7 +98,6 @@ public class HomeTests : IDisposable
 		Harness.Call("GameLevelUpLayer.btnConfirm");
 		Assert.Null(GameObject.Find("levelUpLayer"));
 		GameObject.Find("Canvas").transform.Find("levelUpLayer").gameObject.SetActive(true);
-		Placeholder("GameDuBoScene");
 		Harness.Call("GameLevelUpLayer.GotoNiuDan");
 		Harness.Wait(0.1f);
 		Assert.Equal("GameDuBoScene", Harness.ActiveScene);
@@ -137,7 +136,6 @@ public class HomeTests : IDisposable
 	public void TooFewGemsOffersTheShop()
 	{
 		Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 3600; m["points"] = 5; });
-		Placeholder("GameShopScene");
 		Harness.Call("GameHomeLayer.UnlockBonus");
 		Harness.Call("NormalPopMessageController.OK");
 		Assert.Equal("DTIジュエルが不足しています\nショップに移動しますか？", Harness.Find<NormalPopMessageController>().messageText.text);
