@@ -1,9 +1,11 @@
 // The host: loads GameTopScene, runs frames on the engine stand-in's clock and reads commands on
-// standard input, one a line: wait SECONDS | call Type.Method [args] | gesture KIND | focus | texts | scene
+// standard input, one a line: wait SECONDS | call Type.Method [args] | gesture KIND | action SMType [name=value ...] |
+// press LABEL | focus | texts | scene
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using HutongGames.PlayMaker;
 using UnityEngine;
 
 public static class Program
@@ -43,6 +45,10 @@ public static class Program
 				var easyTouch = Engine.FindType("EasyTouch");
 				easyTouch.GetMethod("RaiseByName").Invoke(null, new object[] { string.Join(" ", parts.Skip(1)) });
 				return "gesture " + parts[1];
+			case "action":
+				return Act(parts[1], parts.Skip(2).ToArray());
+			case "press":
+				return Press(string.Join(" ", parts.Skip(1)));
 			case "focus":
 				Engine.RaiseFocus(false);
 				Engine.RaiseFocus(true);
@@ -76,6 +82,59 @@ public static class Program
 		var result = m.Invoke(comp, values);
 		if (result is System.Collections.IEnumerator e && comp is MonoBehaviour mb) mb.StartCoroutine(e);
 		return "called " + target;
+	}
+
+	/// <summary>
+	/// PlayMaker's part: creates the action, sets its Fsm variables from name=value pairs, enters it, and gives what it
+	/// stored in storeResult when it has that variable.
+	/// </summary>
+	public static string Act(string typeName, string[] args)
+	{
+		var type = Engine.FindType(typeName);
+		if (type == null || !typeof(FsmStateAction).IsAssignableFrom(type)) throw new Exception("no action " + typeName);
+		var action = (FsmStateAction)Activator.CreateInstance(type);
+		foreach (var pair in args.Select(a => a.Split('=', 2)))
+		{
+			var f = type.GetField(pair[0]) ?? throw new Exception("no variable " + pair[0]);
+			f.SetValue(action, f.FieldType == typeof(FsmBool) ? new FsmBool { Value = bool.Parse(pair[1]) } : (object)new FsmString { Value = pair[1] });
+		}
+		Enter(action);
+		return typeName + " finished" + (type.GetField("storeResult") == null ? "" : ": storeResult " + (Result(action) ?? "null"));
+	}
+
+	/// <summary>
+	/// Enters the action as PlayMaker enters its state: the variables left unset are empty (as a saved FSM holds them),
+	/// OnEnter, then a frame and OnUpdate by turns until it calls Finish, and the frame after.
+	/// </summary>
+	public static T Enter<T>(T action) where T : FsmStateAction
+	{
+		foreach (var f in action.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (f.GetValue(action) == null) f.SetValue(action, Activator.CreateInstance(f.FieldType));
+		action.OnEnter();
+		Engine.Frame();
+		while (!action.Finished)
+		{
+			action.OnUpdate();
+			Engine.Frame();
+		}
+		return action;
+	}
+
+	/// <summary>The value in the action's storeResult variable.</summary>
+	public static string Result(FsmStateAction action)
+	{
+		var store = action.GetType().GetField("storeResult").GetValue(action);
+		return store is FsmBool b ? b.Value.ToString() : ((FsmString)store).Value;
+	}
+
+	/// <summary>A click on the IMGUI button of that label: GUI.Button answers true for it in the next frame's OnGUI.</summary>
+	static string Press(string label)
+	{
+		GUI.Pressed = label;
+		Engine.Frame();
+		bool missed = GUI.Pressed != null;
+		GUI.Pressed = null;
+		return missed ? "no button " + label : "pressed " + label;
 	}
 
 	static object Convert(string s, Type t)

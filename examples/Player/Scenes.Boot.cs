@@ -1,5 +1,5 @@
 // The host's part of the boot scenes: GameLoadingScene (version and maintenance check, resource zip, config files,
-// login) and the home scene it opens.
+// login; ZipFile's IMGUI buttons re-pack and unpack the resources) and the home scene it opens.
 using UnityEngine;
 
 public static partial class Scenes
@@ -9,7 +9,7 @@ public static partial class Scenes
 		Engine.RegisterScene(new SceneSpec("GameLoadingScene")
 			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "GameLoadingSceneModel", "GameLoadingZIP", "testZip", "AudioSource")
+			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "GameLoadingSceneModel", "GameLoadingZIP", "testZip", "ZipFile", "AudioSource")
 			.Add("Canvas/LoginLayer", null, "GameLoginLayer")
 			.Add("Canvas/MaintencePanel", null, "Animator", "LoadMaintenceInfo")
 			.Add("Canvas/PopUp", null, "PopUpController")

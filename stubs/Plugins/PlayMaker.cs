@@ -1,7 +1,7 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): the state-action base class, the FSM variables and
 // the editor attributes that the game's SM*.cs actions use. There is no state machine here: a caller
 // (a test, or the host) sets an action's variables and calls OnEnter as PlayMaker would on entering
-// the state; Finish marks the action finished.
+// the state, then OnUpdate each frame until the action calls Finish.
 using System;
 using UnityEngine;
 
@@ -17,6 +17,10 @@ namespace HutongGames.PlayMaker
 		}
 
 		public virtual void OnEnter()
+		{
+		}
+
+		public virtual void OnUpdate()
 		{
 		}
 

@@ -446,6 +446,7 @@ namespace UnityEngine
 			Ticked?.Invoke();
 			RunRoutines(false);
 			foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) if (s_Started.Contains(mb) && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
+			foreach (var mb in ActiveComponents<MonoBehaviour>().ToList()) if (s_Started.Contains(mb) && mb.isActiveAndEnabled) Call(mb, "OnGUI");
 			RunRoutines(true);
 			RunDestroys(false);
 			LoadPending();

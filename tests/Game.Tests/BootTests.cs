@@ -102,4 +102,17 @@ public class BootTests
 		Assert.Equal(2, ServerFixture.Count("GetGameVersion"));
 		Assert.True(Harness.Find<GameLoadingSceneModel>().tapToStart.activeSelf);
 	}
+
+	/// <summary>ZipFile's IMGUI buttons, pressed by label: "start zip" re-packs the unpacked resources into the zip, "start unzip" unpacks it.</summary>
+	[Fact]
+	public void ZipButtonsRepackAndUnpackTheResources()
+	{
+		Boot();
+		string zip = Application.persistentDataPath + "/DRARITECRescrouse.zip";
+		File.Delete(zip);
+		Assert.Equal("pressed start zip", Program.Run("press start zip"));
+		Assert.True(File.Exists(zip));
+		Assert.Equal("pressed start unzip", Program.Run("press start unzip"));
+		Assert.True(File.Exists(Application.persistentDataPath + "/heroPic1.png"));
+	}
 }

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.Reflection;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The scene-manager actions run through their own OnEnter, as PlayMaker runs them on entering a state,
+/// The scene-manager actions entered as the player's `action` command enters them (PlayMaker's part),
 /// over Resources/SceneManagerTest (World1: Level1, Level2; World2: Level3; screens Menu, WorldMap,
 /// Ending; a screen after each group).
 /// </summary>
@@ -17,31 +16,13 @@ public class SceneManagerTests
 
 	static FsmString S(string value) { return new FsmString { Value = value }; }
 
-	/// <summary>Fills the variables a test leaves unset with empty ones (as a saved FSM holds them), enters the action and runs a frame.</summary>
-	static T Enter<T>(T action) where T : FsmStateAction
-	{
-		foreach (var f in action.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-			if (f.GetValue(action) == null)
-				f.SetValue(action, f.FieldType == typeof(FsmBool) ? new FsmBool() : (object)new FsmString());
-		action.OnEnter();
-		Engine.Frame();
-		Assert.True(action.Finished);
-		return action;
-	}
+	static T Enter<T>(T action) where T : FsmStateAction { return Program.Enter(action); }
 
-	static string Ask(SMFsmStateAction action)
-	{
-		var store = action.GetType().GetField("storeResult");
-		store.SetValue(action, store.FieldType == typeof(FsmBool) ? new FsmBool() : (object)new FsmString());
-		object result = store.GetValue(Enter(action));
-		return result is FsmBool b ? b.Value.ToString() : ((FsmString)result).Value;
-	}
+	static string Ask(SMFsmStateAction action) { return Program.Result(Enter(action)); }
 
 	static List<string> Start(string folder = "SceneManagerTest")
 	{
 		Harness.Start();
-		foreach (var scene in new[] { "Menu", "WorldMap", "Ending", "Level1", "Level2", "Level3" })
-			Engine.RegisterScene(new SceneSpec(scene));
 		SMInitializeSceneManager.sceneManager = null;
 		SMTakeLevelProgressSnapshot.snapshot = null;
 		Log.Clear();
@@ -80,7 +61,7 @@ public class SceneManagerTests
 		Assert.Equal("Level2", Harness.ActiveScene);
 		Enter(new SMLoadNextLevel());
 		Assert.Equal("WorldMap", Harness.ActiveScene);
-		Enter(new SMLoadNextLevel { transition = S("Transitions/Fade") });
+		Assert.Equal("SMLoadNextLevel finished", Program.Run("action SMLoadNextLevel transition=Transitions/Fade"));
 		Assert.Equal("Level3", Harness.ActiveScene);
 		Assert.Contains("Scene Manager: transition Transitions/Fade to Level3", log);
 		Enter(new SMLoadNextLevel());
@@ -100,7 +81,7 @@ public class SceneManagerTests
 		Enter(new SMLoadScreen { screenName = S("Menu") });
 		Enter(new SMLoadLastPlayedLevel());
 		Assert.Equal("Level3", Harness.ActiveScene);
-		Assert.Equal("Level3", Ask(new SMGetCurrentSceneName()));
+		Assert.Equal("SMGetCurrentSceneName finished: storeResult Level3", Program.Run("action SMGetCurrentSceneName"));
 	}
 
 	[Fact]
