@@ -54,22 +54,19 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class TitleAttribute : Attribute
 	{
-		public readonly string Text;
-		public TitleAttribute(string text) { Text = text; }
+		public TitleAttribute(string text) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
-		public readonly string Category;
-		public ActionCategoryAttribute(string category) { Category = category; }
+		public ActionCategoryAttribute(string category) { }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
 	public sealed class TooltipAttribute : Attribute
 	{
-		public readonly string Text;
-		public TooltipAttribute(string text) { Text = text; }
+		public TooltipAttribute(string text) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -80,7 +77,6 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class UIHintAttribute : Attribute
 	{
-		public readonly UIHint Hint;
-		public UIHintAttribute(UIHint hint) { Hint = hint; }
+		public UIHintAttribute(UIHint hint) { }
 	}
 }

@@ -11,8 +11,7 @@ using UnityEngine;
 
 public enum UniWebViewOrientation
 {
-	Portrait,
-	LandScape
+	Portrait
 }
 
 public class UniWebViewEdgeInsets

@@ -69,8 +69,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)
 		{
 			var r = new AssetBundleRequest { asset = LoadAsset(name, type) };

@@ -6,13 +6,12 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum AudioClipLoadType { DecompressOnLoad, CompressedInMemory, Streaming }
+	public enum AudioClipLoadType { DecompressOnLoad }
 
 	public partial class AudioClip : Object
 	{
 		public int samples { get; private set; }
 		public int frequency { get; private set; }
-		public int channels { get; private set; }
 		public float length => frequency > 0 ? (float)samples / frequency : 0f;
 		public AudioClipLoadType loadType => AudioClipLoadType.DecompressOnLoad;
 
@@ -34,7 +33,6 @@ namespace UnityEngine
 				int body = pos + 8;
 				if (id == "fmt " && body + 16 <= bytes.Length)
 				{
-					clip.channels = BitConverter.ToInt16(bytes, body + 2);
 					clip.frequency = BitConverter.ToInt32(bytes, body + 4);
 					blockAlign = BitConverter.ToInt16(bytes, body + 12);
 				}
@@ -92,7 +90,6 @@ namespace UnityEngine
 
 		// A one-shot overlaps whatever plays; nothing is heard, so there is nothing to keep.
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
 		void Track()
 		{

@@ -75,7 +75,6 @@ namespace UnityEngine
 		static readonly List<Routine> s_Routines = new List<Routine>();
 		static string s_PendingScene;
 		internal static string s_ActiveScene = "";
-		internal static int s_SceneIndex;
 
 		class Invocation { public MonoBehaviour Owner; public string Method; public float At; public float Repeat; }
 
@@ -89,8 +88,6 @@ namespace UnityEngine
 		}
 
 		public static void RegisterScene(SceneSpec spec) { s_Scenes[spec.Name] = spec; }
-		public static bool HasScene(string name) { return s_Scenes.ContainsKey(name); }
-		public static IEnumerable<string> SceneNames { get { return s_Scenes.Keys; } }
 
 		internal static void Register(GameObject go) { s_Objects.Add(go); }
 		internal static List<GameObject> LiveObjects() { return s_Objects.Where(o => !o.m_Destroyed).ToList(); }
@@ -338,9 +335,7 @@ namespace UnityEngine
 			{
 				case null: return true;
 				case WaitForSeconds _: return Time.time + 1e-5f >= r.WaitUntilTime;
-				case WaitForSecondsRealtime _: return Time.time + 1e-5f >= r.WaitUntilTime;
 				case Coroutine c: return c.m_Routine == null || c.m_Routine.Done;
-				case CustomYieldInstruction cy: return !cy.keepWaiting;
 				case AsyncOperation op: return op.isDone;
 			}
 			var p = w.GetType().GetProperty("isDone");
@@ -368,7 +363,6 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { r.Stack.Push(nested); continue; }
 				r.Wait = y;
 				if (y is WaitForSeconds ws) r.WaitUntilTime = Time.time + ws.m_Seconds;
-				if (y is WaitForSecondsRealtime wr) r.WaitUntilTime = Time.time + wr.waitTime;
 				break;
 			}
 			if (r.Done) s_Routines.Remove(r);
@@ -494,8 +488,6 @@ namespace UnityEngine
 			s_Destroys.Clear();
 			s_ActiveScene = name;
 			s_Prefabs.Clear();
-			s_SceneIndex = s_Scenes.Keys.ToList().IndexOf(name);
-			Time.SceneLoaded();
 			var made = new List<Component>();
 			var unwired = new HashSet<Component>();
 			var sizes = new Dictionary<string, int>();

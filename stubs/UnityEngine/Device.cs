@@ -32,11 +32,6 @@ namespace UnityEngine
 	public partial class AndroidJavaObject : IDisposable
 	{
 		public string className { get; }
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			this.className = className;
-			Console.WriteLine("AndroidJavaObject: new " + className + "(" + string.Join(", ", args) + ")");
-		}
 		// An object that a Java field holds (nothing is made on the Java side).
 		internal AndroidJavaObject(string className, bool held) { this.className = className; }
 		public void Dispose() { }

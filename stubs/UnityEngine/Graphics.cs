@@ -1,11 +1,10 @@
 // Stand-in for Unity's graphics: Texture/Texture2D (size read from a PNG or JPEG header), Sprite, Bounds, Material,
 // Renderer/SpriteRenderer, Font and Screen. Nothing is drawn.
-using System;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum TextureFormat { RGB24 = 3 }
+	public enum FontStyle { Normal }
 
 	public partial class Texture : Object
 	{
@@ -15,10 +14,9 @@ namespace UnityEngine
 
 	public partial class Texture2D : Texture
 	{
-		public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 		public Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
 		// Takes the size from a PNG (IHDR) or JPEG (SOF) header; false, and the size left as it was, for other bytes.
 		public bool LoadImage(byte[] data)
@@ -60,7 +58,6 @@ namespace UnityEngine
 
 	public partial class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; } = 100f;
@@ -69,16 +66,14 @@ namespace UnityEngine
 			new Vector3(rect.width, rect.height, 0) / pixelsPerUnit);
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(rect.width * pivot.x, rect.height * pivot.y) };
+			return new Sprite { rect = rect, pivot = new Vector2(rect.width * pivot.x, rect.height * pivot.y) };
 		}
 	}
 
 	public partial struct Bounds
 	{
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; }
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents => size / 2;
+		public Bounds(Vector3 center, Vector3 size) { this.size = size; }
 	}
 
 	public partial class Material : Object
@@ -89,7 +84,6 @@ namespace UnityEngine
 	public partial class Renderer : Behaviour
 	{
 		public int sortingOrder { get; set; }
-		public Material material { get; set; }
 	}
 
 	public partial class SpriteRenderer : Renderer
@@ -112,9 +106,6 @@ namespace UnityEngine
 
 	public partial struct CharacterInfo
 	{
-		public int index;
-		public int size;
-		public FontStyle style;
 		public int advance;
 	}
 
@@ -124,7 +115,7 @@ namespace UnityEngine
 		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
 		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
 		{
-			info = new CharacterInfo { index = ch, size = size, advance = ch < 0x2E80 ? (size + 1) / 2 : size };
+			info = new CharacterInfo { advance = ch < 0x2E80 ? (size + 1) / 2 : size };
 			return true;
 		}
 	}

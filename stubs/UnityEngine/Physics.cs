@@ -9,8 +9,7 @@ namespace UnityEngine
 	public partial struct Ray
 	{
 		public Vector3 origin { get; set; }
-		public Vector3 direction { get; set; }
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; }
 	}
 
 	public partial struct RaycastHit

@@ -90,10 +90,9 @@ namespace UnityEngine.UI
 
 	public partial class Slider : Selectable
 	{
-		float _min, _max = 1f, _value;
-		public float minValue { get => _min; set { _min = value; this.value = _value; } }
+		float _max = 1f, _value;
 		public float maxValue { get => _max; set { _max = value; this.value = _value; } }
-		public float value { get => _value; set => _value = Mathf.Clamp(value, Math.Min(_min, _max), Math.Max(_min, _max)); }
+		public float value { get => _value; set => _value = Mathf.Clamp(value, Math.Min(0f, _max), Math.Max(0f, _max)); }
 	}
 
 	public partial class InputField : Selectable
@@ -171,11 +170,6 @@ namespace UnityEngine.UI
 				copy.SetActive(true);
 			}
 			item.gameObject.SetActive(false);
-		}
-		public void Hide()
-		{
-			if (_list != null) Destroy(_list);
-			_list = null;
 		}
 	}
 
