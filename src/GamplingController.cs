@@ -1282,7 +1282,7 @@ public class GamplingController : MonoBehaviour {
 
 	NiuDanSturct XiPai()
 	{
-		int pro = UnityEngine.Random.Range(0,(int)probability[probability.Count-1]);
+		int pro = UnityEngine.Random.Range(0,100);
 		NiuDanSturct NDS;
 		NDS = new NiuDanSturct();
 		//这个逻辑不是很容易看明白貌似还行

@@ -131,7 +131,7 @@ public class ShopController : MonoBehaviour
 					itemRect.anchoredPosition3D = new Vector3(0,height-i*sizeHeight,0);
 					itemRect.localScale = new Vector3(1,1,1);
 					
-					shopItemInstance.GetComponent<Image>().sprite = herobgSprite[storeHeroModel[i].HeroId-1];
+					shopItemInstance.GetComponent<Image>().sprite = herobgSprite[storeHeroModel[i].HeroId-3];
 					shopItemInstance.GetComponent<Image>().color=Color.white;
 					shopItemInstance.GetComponent<ShopHeroItem>().StoreHeroModel = storeHeroModel[i];
 					if(storeHeroModel[i].IsHad==1)

@@ -94,11 +94,15 @@ namespace GameServer
 			return MemberData(member);
 		}
 
-		/// <summary>A copy of the member without its device id.</summary>
+		/// <summary>A copy of the member without its device id, with the seconds left of its bonus lockout (noBonusTime)
+		/// and of its 10-hour offer (levelUpTime).</summary>
 		public JsonObject MemberData(JsonObject member)
 		{
+			long noBonus = NoBonusLeft(member);
 			JsonObject o = Copy(member).AsObject();
 			o.Remove("deviceId");
+			o["noBonusTime"] = noBonus;
+			o["levelUpTime"] = SecondsLeft(member["levelUpDt"]);
 			return o;
 		}
 	}

@@ -162,8 +162,9 @@ namespace GameServer
 			m["exp"] = (int)m["exp"] + exp;
 		}
 
-		/// <summary>Raises the member's level to what the sum of its characters' levels reaches; each level gained
-		/// pays home.json's levelUpBonus (cp, points) when there is one.</summary>
+		/// <summary>Raises the member's level to what the sum of its characters' levels reaches (MemberLevel.csv row 2,
+		/// never down); each level gained pays home.json's levelUpBonus (cp, points), and a level-up starts the offer of
+		/// home.json's levelUpOfferSeconds (levelUpDt: the moment it ends).</summary>
 		bool HeroMemberLevelUp(JsonObject m)
 		{
 			int heroLevels = 0;
@@ -174,12 +175,9 @@ namespace GameServer
 			int up = level - (int)m["level"];
 			if (up <= 0) return false;
 			m["level"] = level;
-			JsonNode bonus = State.ContainsKey("home") ? State["home"]["levelUpBonus"] : null;
-			if (bonus != null)
-			{
-				m["cp"] = (int)m["cp"] + up * (int)bonus["cp"];
-				m["points"] = (int)m["points"] + up * (int)bonus["points"];
-			}
+			m["cp"] = (int)m["cp"] + up * (int)Home["levelUpBonus"]["cp"];
+			m["points"] = (int)m["points"] + up * (int)Home["levelUpBonus"]["points"];
+			m["levelUpDt"] = NowMs() + (long)Home["levelUpOfferSeconds"] * 1000;
 			return true;
 		}
 

@@ -1,6 +1,6 @@
 // Stands in for the game's server: the home screen's endpoints (training exp and its use on the training character,
-// the character info, lifting the bonus lockout with gems; the top 3 of the last song comes from Api.Music's
-// GetMusicRankingList). Rules and numbers in data/state/home.json.
+// the character info, the bonus lockout: its end and lifting it with gems; the top 3 of the last song comes from
+// Api.Music's GetMusicRankingList). Rules and numbers in data/state/home.json.
 using System;
 using System.Text.Json.Nodes;
 
@@ -36,9 +36,8 @@ namespace GameServer
 		}
 
 		/// <summary>Spends exp (memberId, characterId, exp) of the member's training exp on that character. The
-		/// character takes it up to its next level's threshold (HeroLevel.csv row 2) at most; the member's exp grows by
-		/// what the character took and its level follows the sum of its heroes' levels (MemberLevel.csv row 2, never
-		/// down), each level gained paying home.json's levelUpBonus. {memberData, isMemberLevelUp, remainTime}.</summary>
+		/// character takes it up to its next level's threshold (HeroLevel.csv row 2) at most, and it and the member
+		/// grow as Api.Hero's AddExp and HeroMemberLevelUp tell. {memberData, isMemberLevelUp, remainTime}.</summary>
 		public JsonNode GetUseExp(Form f)
 		{
 			JsonObject m = Member(f);
@@ -46,68 +45,63 @@ namespace GameServer
 			long remain;
 			int have = TrainExpNow(m, out remain);
 			if (use < 1 || use > have) throw new ApiError("not enough training exp", "30001");
-			JsonObject ch = Character((int)Long(m["memberId"]), f.Int("characterId"));
-			int total = (int)Long(ch["totalExp"]);
-			int level = (int)Long(ch["level"]);
-			string next = Cell("HeroLevel.csv", 2, level + 2);
-			int taken = next == "" ? use : Math.Min(use, Math.Max(0, int.Parse(next) - total));
-			ch["totalExp"] = total + taken;
-			ch["exp"] = (int)Long(ch["exp"]) + taken;
-			for (string t = Cell("HeroLevel.csv", 2, level + 2); t != "" && total + taken >= int.Parse(t); t = Cell("HeroLevel.csv", 2, level + 2))
-				level++;
-			ch["level"] = level;
+			JsonObject ch = CharacterOf((int)m["memberId"], f.Int("characterId"));
+			string next = Cell("HeroLevel.csv", 2, (int)ch["level"] + 2);
+			AddExp(m, ch, next == "" ? use : Math.Min(use, Math.Max(0, int.Parse(next) - (int)ch["totalExp"])));
 			m["trainExp"] = have - use;
 			m["trainExpDt"] = NowMs() - ((long)Home["secondsPerTrainExp"] - remain) * 1000;
-			m["exp"] = (int)Long(m["exp"]) + taken;
-			int heroLevels = 0;
-			foreach (JsonObject c in CharactersOf((int)Long(m["memberId"]))) heroLevels += (int)Long(c["level"]);
-			int memberLevel = 0;
-			for (int i = 2; Cell("MemberLevel.csv", 2, i) != "" && heroLevels >= int.Parse(Cell("MemberLevel.csv", 2, i)); i++)
-				memberLevel++;
-			int up = Math.Max(0, memberLevel - (int)Long(m["level"]));
-			if (up > 0)
-			{
-				m["level"] = memberLevel;
-				m["cp"] = (int)Long(m["cp"]) + up * (int)Home["levelUpBonus"]["cp"];
-				m["points"] = (int)Long(m["points"]) + up * (int)Home["levelUpBonus"]["points"];
-			}
-			return new JsonObject { ["memberData"] = MemberData(m), ["isMemberLevelUp"] = up > 0 ? 1 : 0, ["remainTime"] = remain };
+			bool up = HeroMemberLevelUp(m);
+			return new JsonObject { ["memberData"] = MemberData(m), ["isMemberLevelUp"] = up ? 1 : 0, ["remainTime"] = remain };
 		}
 
 		/// <summary>The member's character (memberId, characterId) as it stands: level, totalExp, exp, abilities.</summary>
 		public JsonNode GetMemberCharacterInfo(Form f)
 		{
-			return Copy(Character((int)Member(f)["memberId"], f.Int("characterId")));
+			return Copy(CharacterOf((int)Member(f)["memberId"], f.Int("characterId")));
 		}
 
-		JsonObject Character(int memberId, int characterId)
+		/// <summary>The seconds left until the moment a state field holds (epoch ms; 0 when none or passed).</summary>
+		static long SecondsLeft(JsonNode end) { return Math.Max(0, (Long(end) - NowMs() + 999) / 1000); }
+
+		/// <summary>The seconds left of the member's bonus lockout (noBonusDt: the moment it ends). Once that has
+		/// passed the lockout is over and the bonus plays are full again.</summary>
+		long NoBonusLeft(JsonObject m)
 		{
-			foreach (JsonObject c in CharactersOf(memberId))
-				if ((int)Long(c["characterData"]["characterId"]) == characterId) return c;
-			throw new ApiError("character not found", "10005");
+			if (Long(m["noBonusDt"]) != 0 && SecondsLeft(m["noBonusDt"]) == 0)
+			{
+				m["noBonusDt"] = 0;
+				m["bonusTimes"] = (int)Home["bonusTimesMax"];
+			}
+			return SecondsLeft(m["noBonusDt"]);
 		}
 
-		/// <summary>Lifts the member's bonus lockout (noBonusTime, seconds left) for one gem per started
-		/// secondsPerUnlockGem: free gems go first, then paid ones (paidPoints, the paid part of points). The bonus
-		/// plays are full again. The member's data with usePaidPoints.</summary>
+		/// <summary>Lifts the member's bonus lockout for one gem per started secondsPerUnlockGem of what is left
+		/// (PayPoints). The bonus plays are full again. The member's data with usePaidPoints.</summary>
 		public JsonNode CancelNoBonus(Form f)
 		{
 			JsonObject m = Member(f);
-			long left = Long(m["noBonusTime"]);
+			long left = NoBonusLeft(m);
 			if (left <= 0) throw new ApiError("no lockout", "30002");
 			long per = (long)Home["secondsPerUnlockGem"];
-			int cost = (int)((left + per - 1) / per);
-			int points = (int)Long(m["points"]);
-			int paid = m["paidPoints"] != null ? (int)Long(m["paidPoints"]) : 0;
-			if (points < cost) throw new ApiError("not enough DTI jewels", "30003");
-			int usePaid = Math.Max(0, cost - (points - paid));
-			m["points"] = points - cost;
-			m["paidPoints"] = paid - usePaid;
-			m["noBonusTime"] = 0;
+			int usePaid = PayPoints(m, (int)((left + per - 1) / per));
+			m["noBonusDt"] = 0;
 			m["bonusTimes"] = (int)Home["bonusTimesMax"];
 			JsonObject data = MemberData(m);
 			data["usePaidPoints"] = usePaid;
 			return data;
+		}
+
+		/// <summary>Takes cost gems from the member: free gems go first, then paid ones (paidPoints, the paid part of
+		/// points); code 40004 when it has too few. How many paid ones it took.</summary>
+		int PayPoints(JsonObject m, int cost)
+		{
+			int points = (int)m["points"];
+			int paid = m["paidPoints"] != null ? (int)m["paidPoints"] : 0;
+			if (cost < 0 || points < cost) throw new ApiError("DTIジュエルが不足しています", "40004");
+			int usePaid = Math.Max(0, cost - (points - paid));
+			m["points"] = points - cost;
+			m["paidPoints"] = paid - usePaid;
+			return usePaid;
 		}
 	}
 }

@@ -3,9 +3,9 @@
 // heroExp to the hero, modelNExp to each companion (modelNCharacterId, 0 for an empty slot), each character's level
 // following HeroLevel.csv row 2, the member's exp growing by all of it and its level following its characters'
 // levels (Api.Hero's HeroMemberLevelUp); the hero's intimacy with each companion grows by intimacyPerPlay (Parameter.csv
-// row 3). Each such play uses one bonus play; the last one starts the lockout (data/state/result.json noBonusSeconds).
-// With none left the play gives nothing. {bonusTimes, noBonusTime, memberData, hero, model1..3: {level, totalExp},
-// isMemberLevelUp}.
+// row 3). Each such play uses one bonus play; the last one starts the lockout (data/state/result.json noBonusSeconds;
+// Api.Home's NoBonusLeft). With none left the play gives nothing. {bonusTimes, noBonusTime, memberData, hero,
+// model1..3: {level, totalExp}, isMemberLevelUp}.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -22,12 +22,12 @@ namespace GameServer
 			int heroId = f.Int("heroCharacterId");
 			SaveScore(memberId, f.Int("musicId"), f.Int("musicLevel"), f.Int("score"), f.Int("starCount"), heroId);
 			JsonObject data = new JsonObject();
-			bool bonus = (int)m["bonusTimes"] > 0;
+			bool bonus = NoBonusLeft(m) == 0 && (int)m["bonusTimes"] > 0;
 			bool up = false;
 			if (bonus)
 			{
 				m["bonusTimes"] = (int)m["bonusTimes"] - 1;
-				if ((int)m["bonusTimes"] == 0) m["noBonusTime"] = (long)State["result"]["noBonusSeconds"];
+				if ((int)m["bonusTimes"] == 0) m["noBonusDt"] = NowMs() + (long)State["result"]["noBonusSeconds"] * 1000;
 			}
 			data["hero"] = GainExp(m, heroId, bonus ? f.Int("heroExp") : 0);
 			for (int i = 1; i <= 3; i++)
@@ -39,7 +39,7 @@ namespace GameServer
 			}
 			if (bonus) up = HeroMemberLevelUp(m);
 			data["bonusTimes"] = (int)m["bonusTimes"];
-			data["noBonusTime"] = long.Parse(m["noBonusTime"].ToJsonString());
+			data["noBonusTime"] = NoBonusLeft(m);
 			data["memberData"] = MemberData(m);
 			data["isMemberLevelUp"] = up ? 1 : 0;
 			return data;

@@ -1,8 +1,7 @@
 // Stands in for the game's server: the shop and the capsule draw (hero shop list, gem and draw-pack credits after a
-// store purchase, free draws, paying gems for a draw). The heroes on sale are in data/state/shop.json; the packs in
-// the config tables GachaPack.csv (by member level) and PointPack.csv. The legal pages are static files
-// (data/files/zjj.html, tds.html).
-using System;
+// store purchase, free draws, paying gems for a draw). The heroes on sale (ids from 3 on, as ShopController indexes
+// their backgrounds) are in data/state/shop.json; the packs in the config tables GachaPack.csv (by member level) and
+// PointPack.csv. The legal pages are static files (data/files/zjj.html, tds.html).
 using System.IO;
 using System.Text.Json.Nodes;
 
@@ -36,7 +35,7 @@ namespace GameServer
 		}
 
 		/// <summary>Credits a bought draw pack (gachaTimes, cp): it must be the pack of the member's level
-		/// (GachaPack.csv: row = level, column 2 draws, column 3 CP). The 10-hour offer (levelUpTime) is taken.
+		/// (GachaPack.csv: row = level, column 2 draws, column 3 CP). The 10-hour offer (levelUpDt) is taken.
 		/// The member's data.</summary>
 		public JsonNode BuyGachaTimes(Form f)
 		{
@@ -46,7 +45,7 @@ namespace GameServer
 				throw new ApiError("no such pack", "40001");
 			m["gachaTimes"] = (int)m["gachaTimes"] + f.Int("gachaTimes");
 			m["cp"] = (int)m["cp"] + f.Int("cp");
-			m["levelUpTime"] = 0;
+			m["levelUpDt"] = 0;
 			m["isRecharge"] = 1;
 			return MemberData(m);
 		}
@@ -75,18 +74,11 @@ namespace GameServer
 			return MemberData(m);
 		}
 
-		/// <summary>Pays count gems for a draw: free gems go first, then paid ones (paidPoints). The member's data
-		/// with usePaidPoints.</summary>
+		/// <summary>Pays count gems for a draw (Api.Home's PayPoints). The member's data with usePaidPoints.</summary>
 		public JsonNode CostDiamond(Form f)
 		{
 			JsonObject m = Member(f);
-			int cost = f.Int("count");
-			int points = (int)m["points"];
-			int paid = m["paidPoints"] != null ? (int)m["paidPoints"] : 0;
-			if (cost < 0 || points < cost) throw new ApiError("DTIジュエルが不足しています", "40004");
-			int usePaid = Math.Max(0, cost - (points - paid));
-			m["points"] = points - cost;
-			m["paidPoints"] = paid - usePaid;
+			int usePaid = PayPoints(m, f.Int("count"));
 			JsonObject data = MemberData(m);
 			data["usePaidPoints"] = usePaid;
 			return data;

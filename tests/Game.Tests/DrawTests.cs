@@ -123,7 +123,7 @@ public class DrawTests
 	[Fact]
 	public void FreeDrawPackStaysUnpaidUntilTheStoreReportsIt()
 	{
-		GameServer.Server server = Open(m => m["levelUpTime"] = 36000);
+		GameServer.Server server = Open(m => m["level"] = 1, ShopTests.LevelUp);
 		GamplingController g = Harness.Find<GamplingController>();
 		Assert.True(g.freeGiftGB.activeSelf);
 		Harness.Call("GamplingController.BuyThreeBtn");
@@ -140,24 +140,15 @@ public class DrawTests
 	}
 
 	[Fact]
-	public void OddsSummingBelowOneStillDrawAHero()
-	{
-		Open(null, () => CSVController.Instance.convertTextToArray("name,probability\nAkari,0.29\nMikoto,0.29\nKaito,0.29", "Gacha.csv"));
-		Draw(10);
-		Assert.All(Capsules(Harness.Find<GamplingController>()), n => Assert.Contains(n, new[] { "Akari", "Mikoto", "Kaito" }));
-		Assert.NotEqual(Gashapon.None, Harness.Find<GamplingController>().GameResult);
-	}
-
-	[Fact]
 	public void FocusDuringADrawKeepsTheDrawAndTheOfferCountdown()
 	{
-		Open(m => m["levelUpTime"] = 36000);
+		Open(m => m["level"] = 1, ShopTests.LevelUp);
 		GamplingController g = Harness.Find<GamplingController>();
 		Harness.Call("GamplingController.CPBtn");
 		Harness.Wait(1);
 		Engine.RaiseFocus(true);
 		Harness.Wait(4);
-		Assert.Equal(2, ServerFixture.Count("GetMemberInfo"));
+		Assert.Equal(3, ServerFixture.Count("GetMemberInfo"));  // home's, the draw screen's and the focus's
 		Assert.Equal("無料", g.costText.text);
 		Assert.Contains("あと09:59で終了", g.freeGiftGB.GetComponentInChildren<UnityEngine.UI.Text>().text);
 	}

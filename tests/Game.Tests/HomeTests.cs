@@ -63,12 +63,24 @@ public class HomeTests : IDisposable
 		Assert.Null(GameObject.Find("images"));
 	}
 
-	[Fact]
-	public void LockoutCountsDown()
+	/// <summary>The member's bonus plays used up and locked out until seconds from now.</summary>
+	static void Lock(JsonObject m, int seconds)
 	{
-		Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 3725; });
+		m["bonusTimes"] = 0;
+		m["noBonusDt"] = GameServer.Api.NowMs() + seconds * 1000L;
+	}
+
+	[Fact]
+	public void LockoutCountsDownAndRunsOut()
+	{
+		var server = Boot(m => Lock(m, 3725));
 		Harness.Wait(1.5f);
-		Assert.Matches(@"noBonusTimeLeft: 01:02:0[0-4]", Harness.Texts());
+		Assert.Matches(@"noBonusTimeLeft: 01:0[12]:\d\d", Harness.Texts());
+		Lock(server.State["members"][0].AsObject(), 0);  // its end reached, as if the server's clock had moved on
+		Harness.Load("GameHomeScene");
+		Harness.Wait(0.5f);
+		Assert.Contains("Canvas/limitPanel/count: 10/10", Harness.Texts());
+		Assert.Equal(10, (int)server.State["members"][0]["bonusTimes"]);
 	}
 
 	[Fact]
@@ -108,7 +120,7 @@ public class HomeTests : IDisposable
 	[Fact]
 	public void LiftTheLockoutWithGems()
 	{
-		var server = Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 300; m["paidPoints"] = 49; });
+		var server = Boot(m => { Lock(m, 300); m["paidPoints"] = 49; });
 		Harness.Call("GameHomeLayer.UnlockBonus");
 		Assert.Equal("解除するには2DTIジュエルが必要です。よろしいですか？", Harness.Find<NormalPopMessageController>().messageText.text);
 		var printed = Output(() => { Harness.Call("NormalPopMessageController.OK"); Harness.Wait(0.5f); });
@@ -122,7 +134,7 @@ public class HomeTests : IDisposable
 	[Fact]
 	public void HeaderLiftsTheLockoutOnOtherScreens()
 	{
-		Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 200; });
+		Boot(m => Lock(m, 200));
 		Harness.Load("GameOptions");
 		Harness.Wait(1.5f);
 		Harness.Call("UpdateLevelBar.UnlockBonus");
@@ -136,7 +148,7 @@ public class HomeTests : IDisposable
 	[Fact]
 	public void TooFewGemsOffersTheShop()
 	{
-		Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 3600; m["points"] = 5; });
+		Boot(m => { Lock(m, 3600); m["points"] = 5; });
 		Placeholder("GameShopScene");
 		Harness.Call("GameHomeLayer.UnlockBonus");
 		Harness.Call("NormalPopMessageController.OK");

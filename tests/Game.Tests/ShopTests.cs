@@ -22,6 +22,7 @@ public class ShopTests
 		p.setCp((int)m["cp"]);
 		p.setBaoshi((int)m["points"]);
 		p.GachaTimes = (int)m["gachaTimes"];
+		p.TrainCharacterId = (int)m["trainCharacterId"];
 		p.IsRecharge = 0;
 		Harness.Booted();
 		if (beforeLoad != null) beforeLoad();
@@ -32,20 +33,31 @@ public class ShopTests
 
 	static JsonObject Member(GameServer.Server server) { return server.State["members"][0].AsObject(); }
 
-	[Fact]
-	public void HeroShopListsEveryHeroMarksOwnedOnesAndCountsDownTheOffer()
+	/// <summary>For a level-1 member: its training exp collected on the home screen, a member level-up (to 2), which
+	/// starts the 10-hour offer.</summary>
+	public static void LevelUp()
 	{
-		GameServer.Server server = Open("GameShopScene", m => m["levelUpTime"] = 3700);
+		PlayerPrefs.SetInt("guided", 1);
+		Harness.Load("GameHomeScene");
+		Harness.Wait(0.5f);
+		Harness.Call("GameHomeLayer.ObtainExp");
+		Harness.Wait(1.5f);
+	}
+
+	[Fact]
+	public void HeroShopListsTheHeroesOnSaleMarksOwnedOnesAndCountsDownTheOffer()
+	{
+		GameServer.Server server = Open("GameShopScene", m => m["level"] = 1, LevelUp);
 		ShopController shop = Harness.Find<ShopController>();
 		ShopHeroItem[] items = Engine.ActiveComponents<ShopHeroItem>().ToArray();
-		Assert.Equal(new[] { "Akari", "Mikoto", "Kaito", "Shion", "Koki", "Hosho" }, items.Select(i => i.nameText.text));
+		Assert.Equal(new[] { "Kaito", "Shion", "Koki", "Hosho" }, items.Select(i => i.nameText.text));
 		Assert.All(items, i => Assert.False(i.GetComponent<Button>().enabled));
-		Assert.Equal(shop.herobgSprite[5], items[5].GetComponent<Image>().sprite);
+		Assert.Equal(shop.herobgSprite.Take(4), items.Select(i => i.GetComponent<Image>().sprite));
 		Assert.True(shop.freeGiftColum.activeSelf);
-		Assert.Equal("シャッフルガチャ3回+300CP", shop.duboTitle.text);
-		Assert.Equal("gacha3_lv3", shop.iapbutton.productId);
+		Assert.Equal("シャッフルガチャ3回+200CP", shop.duboTitle.text);
+		Assert.Equal("gacha3_lv2", shop.iapbutton.productId);
 		Harness.Wait(1);
-		Assert.Equal("あと01:01で終了", shop.duboText.text);
+		Assert.Equal("あと09:59で終了", shop.duboText.text);
 
 		// A hero the member lacks can be tapped open; a focus reloads the list.
 		server.State["characters"].AsArray().RemoveAt(5);
@@ -53,10 +65,10 @@ public class ShopTests
 		Harness.Wait(0.5f);
 		Assert.Equal(2, ServerFixture.Count("GetStoreList"));
 		items = Engine.ActiveComponents<ShopHeroItem>().ToArray();
-		Assert.Equal(6, items.Length);
-		Assert.True(items[5].GetComponent<Button>().enabled);
+		Assert.Equal(4, items.Length);
+		Assert.True(items[3].GetComponent<Button>().enabled);
 		Harness.Call("ShopHeroItem.OnClick");
-		Harness.Call("ShopController.ClickHeroItem", "5");
+		Harness.Call("ShopController.ClickHeroItem", "3");
 		Harness.Wait(0.1f);
 		ShopHeroItemFull full = Harness.Find<ShopHeroItemFull>();
 		Assert.Equal(new[] { "Hosho", "Treasure", "8000CP / 80" }, new[] { full.nameText.text, full.skillNameText.text, full.priceText.text });
@@ -85,18 +97,19 @@ public class ShopTests
 	[Fact]
 	public void PurchasesStayUnpaidUntilTheStoreReportsThem()
 	{
-		GameServer.Server server = Open("GameShopScene", m => m["levelUpTime"] = 3700);
+		GameServer.Server server = Open("GameShopScene", m => m["level"] = 1, LevelUp);
 		ShopController shop = Harness.Find<ShopController>();
+		Assert.True(shop.freeGiftColum.activeSelf);
 		foreach (IAPButton b in Engine.ActiveComponents<IAPButton>().ToList()) b.PurchaseProduct();
 		Harness.Wait(0.5f);
 		Assert.Equal(0, ServerFixture.Count("BuyGachaTimes") + ServerFixture.Count("BuyDiamond"));
-		Assert.Equal(new[] { 0, 50, 1000 }, new[] { (int)Member(server)["gachaTimes"], (int)Member(server)["points"], (int)Member(server)["cp"] });
+		Assert.Equal(new[] { 0, 55, 1100 }, new[] { (int)Member(server)["gachaTimes"], (int)Member(server)["points"], (int)Member(server)["cp"] });
 
 		// The store's completion (raised here by the test) credits the pack of the member's level.
 		shop.iapbutton.onPurchaseComplete.Invoke(new Product());
 		Harness.Wait(0.5f);
 		GameServer.Request buy = server.Requests.Single(r => r.Name == "BuyGachaTimes");
-		Assert.Equal(new[] { "3", "300" }, new[] { buy.Form["gachaTimes"], buy.Form["cp"] });
+		Assert.Equal(new[] { "3", "200" }, new[] { buy.Form["gachaTimes"], buy.Form["cp"] });
 		Assert.Equal(3, PlayerController.Instance.getPlayer().GachaTimes);
 		Assert.Equal(1, PlayerController.Instance.getPlayer().IsRecharge);
 		Assert.False(shop.freeGiftColum.activeSelf);
@@ -104,8 +117,8 @@ public class ShopTests
 		Harness.Call("ShopPanelController.BoutghtPoints", "25");
 		Harness.Wait(0.5f);
 		Assert.Equal("25", server.Requests.Single(r => r.Name == "BuyDiamond").Form["count"]);
-		Assert.Equal(75, PlayerController.Instance.getPlayer().getBaoshi());
-		Assert.Equal(75, (int)Member(server)["points"]);
+		Assert.Equal(80, PlayerController.Instance.getPlayer().getBaoshi());
+		Assert.Equal(80, (int)Member(server)["points"]);
 	}
 
 	[Fact]

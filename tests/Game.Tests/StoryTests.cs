@@ -60,6 +60,11 @@ public class StoryTests
 		Assert.Equal(new[] { true, true, true, false }, panel.storyBtn.Select(b => b.interactable));
 		Assert.Equal(0.5f, panel.storyText[3].color.a);
 		Assert.Equal(new[] { false, true, true, false }, panel.storyBtn.Select(b => b.transform.GetChild(1).gameObject.activeSelf));
+		Harness.Call("StoryPanl.setherostoryID", "3");
+		Harness.Wait(3f);
+		StorySceneController story = Harness.Find<StorySceneController>();
+		for (int tap = 0; tap < 2; tap++) { story.turnNextPage(); Harness.Wait(1f); }
+		Assert.Equal("アカリの第3話 おわり", story.endText.text);
 	}
 
 	[Fact]
