@@ -30,7 +30,8 @@ public static class Program
 
 	public static string Run(string line)
 	{
-		var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		// Words split on spaces; a quoted part ("...") keeps its spaces, as an object's name may hold them.
+		var parts = System.Text.RegularExpressions.Regex.Matches(line, "(?:\"[^\"]*\"|\\S)+").Select(m => m.Value.Replace("\"", "")).ToArray();
 		switch (parts[0])
 		{
 			case "wait":
@@ -56,8 +57,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// What a button wired in the scene does: a method of the first active component of that type, or of the one
-	/// on the object of that name with Type#objectName.Method.
+	/// What a button wired in the scene does: a public method of the first active component of that type, or of the
+	/// one on the object of that name with Type#objectName.Method.
 	/// </summary>
 	public static string Call(string target, string[] args)
 	{
@@ -67,9 +68,11 @@ public static class Program
 		var name = target.Substring(dot + 1);
 		var comp = Engine.ActiveComponents<Component>().FirstOrDefault(c => type.IsInstanceOfType(c) && (typeName.Length == 1 || c.name == typeName[1]))
 			?? throw new Exception("no active " + target.Substring(0, dot));
+		// A button that is not interactable takes no press.
+		if (comp.GetComponents<UnityEngine.UI.Selectable>().Any(s => !s.interactable)) return "refused: " + target.Substring(0, dot) + " is not interactable";
 		MethodInfo m = null;
 		for (var t = comp.GetType(); t != null && m == null; t = t.BaseType)
-			m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+			m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
 				.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
 		if (m == null) throw new Exception("no method " + target + " with " + args.Length + " arguments");
 		var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();

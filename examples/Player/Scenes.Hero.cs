@@ -1,11 +1,15 @@
 // The host's part of the hero and item scenes: the training panel's parts in the home scene; the choose screen
-// (GameChoosePlayerScene: the hero and companion tabs, the detail panel, the item and ability panels, the header, the
-// card prefabs); the older training layer that picks the hero and companions from dropdowns (GameYuChengScene, which
-// home's goToYucheng opens); the item list (GameItemScene).
+// (GameChoosePlayerScene: the hero and companion tabs, the three companion slots, tagged as the third's unlock looks for
+// them, the detail panel, the item and ability panels, the header, the card prefabs); the older training layer that picks
+// the hero and companions from dropdowns of the six heroes (GameYuChengScene, which home's goToYucheng opens); the item
+// list (GameItemScene).
 using UnityEngine;
 
 public static partial class Scenes
 {
+	// The six heroes in CharacterType order, as the training layer's dropdowns list them.
+	static readonly string[] Heroes = { "Akari", "Mikoto", "Kaito", "Shion", "Koki", "Hosho" };
+
 	static SceneSpec With(this SceneSpec spec, System.Func<SceneSpec, SceneSpec> part) { return part(spec); }
 
 	// The header's level bar: its bonus panel holds the count label (child 1) and the ten bonus marks (child 2).
@@ -40,6 +44,9 @@ public static partial class Scenes
 			.Add("Canvas", null, "CanvasScaler", "SuitForScreen")
 			.With(LevelBar)
 			.Add("Canvas/ChoosePlayer", "HeroTag", "HttpHandle", "GameChooseHeroController", "GameChooseModelController", "ShiftPage", "AudioSource").Array("modelCloum", 3)
+			.Add("Canvas/ChoosePlayer/Slot1", null, "ModelCloum").Link("modelCloum0", "Canvas/ChoosePlayer/Slot1")
+			.Add("Canvas/ChoosePlayer/Slot2", "ColumTwo", "ModelCloum").Link("modelCloum1", "Canvas/ChoosePlayer/Slot2")
+			.Add("Canvas/ChoosePlayer/Slot3", "ColumThree", "ModelCloum").Link("modelCloum2", "Canvas/ChoosePlayer/Slot3")
 			.Part("Canvas/ChoosePlayer/ModelNames/0", "UnityEngine.UI.Text", "GetModelName")
 			.Part("Canvas/ChoosePlayer/ModelNames/1", "UnityEngine.UI.Text", "GetModelName")
 			.Part("Canvas/ChoosePlayer/ModelNames/2", "UnityEngine.UI.Text", "GetModelName")
@@ -59,6 +66,10 @@ public static partial class Scenes
 			.Add("Main Camera", "MainCamera", "Camera")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "GameChoosePlayerLayer")
+			.Add("Canvas/Power", null, "Dropdown").Value("options", Heroes).Link("dropdownPower", "Canvas/Power")
+			.Add("Canvas/Model1", null, "Dropdown").Value("options", Heroes).Link("dropdownModel1", "Canvas/Model1")
+			.Add("Canvas/Model2", null, "Dropdown").Value("options", Heroes).Link("dropdownModel2", "Canvas/Model2")
+			.Add("Canvas/Model3", null, "Dropdown").Value("options", Heroes).Link("dropdownModel3", "Canvas/Model3")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6"));
 		Engine.RegisterScene(new SceneSpec("GameItemScene")
 			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle", "AudioSource")

@@ -1,6 +1,7 @@
-// The host's part of the shop scenes: the shop (GameShopScene: the hero shop list with its item prefabs and the draw-pack
-// purchase button, the in-app tab's six gem packs, the legal pages' web view) and the capsule draw (GameDuBoScene: five
-// capsules, the reward box with its card prefab, the draw's tutorial panel).
+// The host's part of the shop scenes: the shop (GameShopScene: its back button's layer, the hero shop list with its item
+// prefabs and the draw-pack purchase button, the in-app tab's six gem packs with their store ids by PointPack.csv's pack
+// numbers, the legal pages' web view) and the capsule draw (GameDuBoScene: five capsules, the reward box with its card
+// prefab, the draw's tutorial panel).
 using UnityEngine;
 
 public static partial class Scenes
@@ -10,7 +11,7 @@ public static partial class Scenes
 		SceneSpec shop = new SceneSpec("GameShopScene")
 			.Add("Main Camera", "MainCamera", "Camera", "HttpHandle")
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
-			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "ShopPanelController", "UseWithCodeSceneManager")
+			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "ShopPanelController", "UseWithCodeSceneManager", "GameShopLayer")
 			.With(LevelBar)
 			.Add("Canvas/HeroPanel/Scroll/Content", null, "ShopController").Array("herobgSprite", 6)
 			.Add("Canvas/HeroPanel/FreeGift/Title", null)

@@ -24,7 +24,8 @@ namespace UnityEngine
 		/// <summary>Field name → how many blank elements an array field of the scene's components gets.</summary>
 		public Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
 		/// <summary>Field name → the value the scene gives a field (a number, a string; an enum by its name; null: a
-		/// reference the scene leaves unassigned, which the filler then leaves null).</summary>
+		/// reference the scene leaves unassigned, which the filler then leaves null), or the items of a list the
+		/// component holds (a Dropdown's options).</summary>
 		public Dictionary<string, object> Values = new Dictionary<string, object>();
 	}
 
@@ -527,10 +528,17 @@ namespace UnityEngine
 
 		static Component SetValues(Component c, Dictionary<string, object> values)
 		{
+			const BindingFlags own = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 			foreach (var kv in values)
-				for (var t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
 				{
-					var f = t.GetField(kv.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+					var f = t.GetField(kv.Key, own);
+					// A list that the component holds (a Dropdown's options) takes the given items, each made from its value.
+					if (f == null && t.GetProperty(kv.Key, own)?.GetValue(c) is IList list)
+					{
+						foreach (var v in (IEnumerable)kv.Value) list.Add(Activator.CreateInstance(list.GetType().GetGenericArguments()[0], v));
+						break;
+					}
 					if (f == null) continue;
 					f.SetValue(c, f.FieldType.IsEnum && kv.Value is string e ? Enum.Parse(f.FieldType, e) : Convert.ChangeType(kv.Value, f.FieldType));
 					s_Given.Add((c, f.Name));

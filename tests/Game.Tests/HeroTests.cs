@@ -85,6 +85,8 @@ public class HeroTests
 		Assert.False(cards[1].GetComponent<UnityEngine.UI.Button>().interactable);
 		models.CurrentmodelCloum = models.modelCloum[1];
 		cards[2].HitModel();
+		// Filling slot two unlocks slot three.
+		Assert.True(models.modelCloum[2].GetComponent<UnityEngine.UI.Button>().interactable);
 		models.CurrentmodelCloum = models.modelCloum[2];
 		cards[3].HitModel();
 		models.DecideBtn();
@@ -145,7 +147,6 @@ public class HeroTests
 	{
 		Open("GameYuChengScene");
 		GameChoosePlayerLayer layer = Harness.Find<GameChoosePlayerLayer>();
-		layer.dropdownPower.AddOptions(new System.Collections.Generic.List<string> { "Akari", "Mikoto", "Kaito", "Shion", "Koki", "Hosho" });
 		layer.dropdownPower.value = 1;
 		layer.onPowerValueChanged();
 		Assert.Equal(CharacterType.Chara_zun, HeroSelectorController.Instance.getHeroType());

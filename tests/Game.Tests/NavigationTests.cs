@@ -15,17 +15,16 @@ public class NavigationTests
 	}
 
 	[Theory]
-	[InlineData("GameInfoLayer", "backToTopLayer", "GameTopScene")]
-	[InlineData("GameYinjimaLayer", "backToTopScene", "GameTopScene")]
-	[InlineData("GameChooseStoryLayer", "BackToHome", "GameHomeScene")]
-	[InlineData("GameShopLayer", "BackToHome", "GameHomeScene")]
-	[InlineData("GameStoryLayer", "BackToHome", "GameHomeScene")]
-	public void BackButtonsLoadTheMappedScene(string layer, string button, string expected)
+	[InlineData("GameTopInfoScene", "GameInfoLayer.backToTopLayer", "GameTopScene")]
+	[InlineData("GameYinJiMaScene", "GameYinjimaLayer.backToTopScene", "GameTopScene")]
+	[InlineData("GameChooseStoryScene", "GameChooseStoryLayer.BackToHome", "GameHomeScene")]
+	[InlineData("GameShopScene", "GameShopLayer.BackToHome", "GameHomeScene")]
+	[InlineData("GameStoryScene", "GameStoryLayer.BackToHome", "GameHomeScene")]
+	public void BackButtonsLoadTheMappedScene(string scene, string button, string expected)
 	{
-		Harness.Start();
-		new GameObject(layer).AddComponent(Engine.FindType(layer));
-		Engine.Frame();
-		Harness.Call(layer + "." + button);
+		ServerFixture.Reset();
+		Harness.Start(scene);
+		Harness.Call(button);
 		Harness.Wait(0.1f);
 		Assert.Equal(expected, Harness.ActiveScene);
 	}

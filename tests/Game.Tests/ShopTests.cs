@@ -55,8 +55,7 @@ public class ShopTests
 		items = Engine.ActiveComponents<ShopHeroItem>().ToArray();
 		Assert.Equal(6, items.Length);
 		Assert.True(items[5].GetComponent<Button>().enabled);
-		Harness.Call("ShopHeroItem.OnClick");
-		Harness.Call("ShopController.ClickHeroItem", "5");
+		Harness.Call("ShopHeroItem#5.OnClick");
 		Harness.Wait(0.1f);
 		ShopHeroItemFull full = Harness.Find<ShopHeroItemFull>();
 		Assert.Equal(new[] { "Hosho", "Treasure", "8000CP / 80" }, new[] { full.nameText.text, full.skillNameText.text, full.priceText.text });
