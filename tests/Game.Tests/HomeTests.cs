@@ -98,7 +98,6 @@ public class HomeTests : IDisposable
 		Harness.Call("GameLevelUpLayer.btnConfirm");
 		Assert.Null(GameObject.Find("levelUpLayer"));
 		GameObject.Find("Canvas").transform.Find("levelUpLayer").gameObject.SetActive(true);
-		Placeholder("GameDuBoScene");
 		Harness.Call("GameLevelUpLayer.GotoNiuDan");
 		Harness.Wait(0.1f);
 		Assert.Equal("GameDuBoScene", Harness.ActiveScene);
@@ -137,7 +136,6 @@ public class HomeTests : IDisposable
 	public void TooFewGemsOffersTheShop()
 	{
 		Boot(m => { m["bonusTimes"] = 0; m["noBonusTime"] = 3600; m["points"] = 5; });
-		Placeholder("GameShopScene");
 		Harness.Call("GameHomeLayer.UnlockBonus");
 		Harness.Call("NormalPopMessageController.OK");
 		Assert.Equal("DTIジュエルが不足しています\nショップに移動しますか？", Harness.Find<NormalPopMessageController>().messageText.text);
@@ -172,7 +170,6 @@ public class HomeTests : IDisposable
 			("GoToOptions", "GameOptions"), ("GoToInfo", "GameInfoScene"), ("GoToShop", "GameShopScene") };
 		foreach (var (button, scene) in screens)
 		{
-			Placeholder(scene);
 			Harness.Load("GameHomeScene");
 			Harness.Call("GameHomeLayer." + button);
 			Harness.Wait(0.1f);
@@ -198,11 +195,5 @@ public class HomeTests : IDisposable
 		Engine.RaiseFocus(true);
 		Harness.Wait(0.5f);
 		Assert.Contains("effectText1:  Focus Song ", Harness.Texts());
-	}
-
-	/// <summary>An empty scene for a destination whose own scene is not in the table.</summary>
-	static void Placeholder(string scene)
-	{
-		if (!Engine.HasScene(scene)) Engine.RegisterScene(new SceneSpec(scene));
 	}
 }
