@@ -80,7 +80,7 @@ public static class Program
 		for (var t = comp.GetType(); t != null && m == null; t = t.BaseType)
 			m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
 				.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
-		if (m == null) throw new Exception("no method " + target + " with " + args.Length + " arguments");
+		if (m == null) throw new Exception("no public method " + target + " with " + args.Length + " arguments");
 		var values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		var result = m.Invoke(comp, values);
 		if (result is System.Collections.IEnumerator e && comp is MonoBehaviour mb) mb.StartCoroutine(e);
