@@ -85,6 +85,8 @@ public class HeroTests
 		Assert.False(cards[1].GetComponent<UnityEngine.UI.Button>().interactable);
 		models.CurrentmodelCloum = models.modelCloum[1];
 		cards[2].HitModel();
+		// Filling slot two unlocks slot three.
+		Assert.True(models.modelCloum[2].GetComponent<UnityEngine.UI.Button>().interactable);
 		models.CurrentmodelCloum = models.modelCloum[2];
 		cards[3].HitModel();
 		models.DecideBtn();
@@ -98,11 +100,6 @@ public class HeroTests
 		models.retryChooseModel();
 		Assert.Null(models.modelCloum[1].HttpMtModel);
 		Assert.True(cards[2].GetComponent<UnityEngine.UI.Button>().interactable);
-	}
-
-	static JsonNode Character(GameServer.Server server, int id)
-	{
-		return server.State["characters"].AsArray().First(c => (int)c["memberId"] == 1 && (int)c["characterData"]["characterId"] == id);
 	}
 
 	[Fact]
@@ -119,7 +116,7 @@ public class HeroTests
 		GameServer.Request train = server.Requests.Single(r => r.Name == "GetMemberTrain");
 		Assert.Equal("100", train.Form["performanceExp"]);
 		Assert.Equal("2", train.Form["performanceLevel"]);
-		Assert.Equal(50, (int)Character(server, 1)["exp"]);
+		Assert.Equal(50, (int)ServerFixture.Character(server, 1)["exp"]);
 		Assert.Contains(" 2 ", Harness.Find<PowerUpLayer>().title.text);
 		Assert.Equal(3, ServerFixture.Count("GetMemberCharacter"));
 		Assert.Equal("Lv.2", hero.performanceLayer.performanceLevel.text);
@@ -129,7 +126,7 @@ public class HeroTests
 	[Fact]
 	public void NothingToSpendPastTheLastLevelSendsNothing()
 	{
-		Open("GameChoosePlayerScene", server => { Character(server, 1)["performanceLevel"] = 30; Character(server, 1)["performanceExp"] = 2900; });
+		Open("GameChoosePlayerScene", server => { ServerFixture.Character(server, 1)["performanceLevel"] = 30; ServerFixture.Character(server, 1)["performanceExp"] = 2900; });
 		Harness.Find<GameChooseHeroController>().performanceLayer.performanceClick();
 		AssignSkillPanel panel = Harness.Find<AssignSkillPanel>();
 		Harness.Wait(0.3f);
@@ -145,7 +142,6 @@ public class HeroTests
 	{
 		Open("GameYuChengScene");
 		GameChoosePlayerLayer layer = Harness.Find<GameChoosePlayerLayer>();
-		layer.dropdownPower.AddOptions(new System.Collections.Generic.List<string> { "Akari", "Mikoto", "Kaito", "Shion", "Koki", "Hosho" });
 		layer.dropdownPower.value = 1;
 		layer.onPowerValueChanged();
 		Assert.Equal(CharacterType.Chara_zun, HeroSelectorController.Instance.getHeroType());

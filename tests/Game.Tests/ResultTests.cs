@@ -40,16 +40,16 @@ public class ResultTests
 
 	static HttpHeroModel Character(GameServer.Server server, int id)
 	{
-		JsonNode c = server.State["characters"].AsArray().First(x => (int)x["characterData"]["characterId"] == id);
+		JsonNode c = ServerFixture.Character(server, id);
 		return new HttpHeroModel(id - 1, (string)c["characterData"]["characterName"], (int)c["level"], (int)c["totalExp"], (int)c["exp"], "", "", 1, 1, 1, 0, 0, 0);
 	}
 
 	static string Tap(float time) { return "{\"time\":" + time + ",\"type\":0,\"hide\":false,\"lenth\":0}"; }
 
 	/// <summary>Plays GamePlayScene, tapping each note on its time, until the song ends and the reward opens.</summary>
-	static void Play(int taps)
+	static void Play(int taps, bool load = true)
 	{
-		Harness.Load("GamePlayScene");
+		if (load) Harness.Load("GamePlayScene");
 		GamePlayController game = Harness.Find<GamePlayController>();
 		for (int i = 0; i < taps; i++)
 		{
@@ -61,15 +61,13 @@ public class ResultTests
 
 	static string Text(string path) { return GameObject.Find("Canvas").transform.Find(path)?.GetComponent<Text>()?.text; }
 
-	static JsonNode Char(GameServer.Server server, int id) { return server.State["characters"].AsArray().First(x => (int)x["characterData"]["characterId"] == id); }
-
 	static int Items(JsonNode c) { return new[] { "scount", "mcount", "lcount", "llCount", "zcount" }.Sum(k => (int)c[k]); }
 
 	[Fact]
 	public void MaxComboIsTappedDownIntoItemsThenTheResultOpens()
 	{
 		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 10).Select(i => Tap(1 + i * 0.5f))));
-		int before = Enumerable.Range(1, 6).Sum(i => Items(Char(server, i)));
+		int before = Enumerable.Range(1, 6).Sum(i => Items(ServerFixture.Character(server, i)));
 		Play(10);
 		TapGetLayer tap = Harness.Find<TapGetLayer>();
 		Assert.Equal("10", tap.moveCombo.text.text);
@@ -82,7 +80,7 @@ public class ResultTests
 		string posted = server.Requests.Single(r => r.Name == "ItemUpdate").Form["characterItem"];
 		Assert.Equal(1, posted.Split('|').Sum(part => part.Split(':')[1].Split(',').Sum(int.Parse)));
 		Assert.Single(tap.horizontalLayout.transform.Cast<Transform>());
-		Assert.Equal(before + 1, Enumerable.Range(1, 6).Sum(i => Items(Char(server, i))));
+		Assert.Equal(before + 1, Enumerable.Range(1, 6).Sum(i => Items(ServerFixture.Character(server, i))));
 		Harness.Call("TapGetLayer.tapCallback");
 		Harness.Wait(1.5f);
 		Assert.Equal(1, ServerFixture.Count("ItemUpdate"));
@@ -92,42 +90,49 @@ public class ResultTests
 	[Fact]
 	public void ResultShowsScoreRankStarsAndTheGainsTheServerGave()
 	{
-		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 4).Select(i => Tap(1 + i * 0.5f))));
-		Play(4);
+		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 3).Select(i => Tap(1 + i * 0.5f))));
+		Play(3);
 		HeroStrategys strategy = HeroSelectorController.Instance.GetHero().heroStrategy;
-		float score = strategy.GetScore();
 		Harness.Wait(0.1f);
-		// Combo 4 gives no item: straight to the result.
+		// Combo 3 gives no item: straight to the result.
 		Assert.Equal("GameResultScene", Harness.ActiveScene);
 		Harness.Wait(1f);
 		GameResultLayer result = Harness.Find<GameResultLayer>();
-		int rank = Mathf.Clamp((int)(score * 4 / 400), 0, 4);
-		Assert.Equal(rank, strategy.GetResultLevel());
-		Assert.Equal("=" + (int)score, result.score.text);
+		// 381 of the target 400 is past three quarters: rank 3, whose star is the only one.
+		Assert.Equal("=381", result.score.text);
+		Assert.Equal(3, strategy.GetResultLevel());
+		Assert.Single(result.starImage, i => i.enabled);
 		var form = server.Requests.Single(r => r.Name == "GetGameResult").Form;
-		int stars = int.Parse(form["starCount"]);
-		Assert.Equal(stars, result.starImage.Count(i => i.enabled));
-		// Exp: clear (30) or fail (10) by the target, +10 for a new best, times StarBonus.csv's rate for the stars.
-		float rate = new[] { 1f, 1.1f, 1.2f, 1.5f }[stars];
-		int heroExp = (int)System.Math.Ceiling(((score >= 400 ? 30 : 10) + 10) * rate - 0.001);
-		Assert.Equal(new[] { "1", "1", "1", "1", heroExp.ToString(), "2", "0", "0", "0" },
-			new[] { form["memberId"], form["musicId"], form["musicLevel"], form["heroCharacterId"], form["heroExp"], form["model1CharacterId"], form["model2CharacterId"], form["model3CharacterId"], form["isQuit"] });
-		Assert.Equal(heroExp.ToString(), result.exp.text);
-		int modelExp = (int)System.Math.Ceiling(10 * rate - 0.001);
-		Assert.Equal(modelExp.ToString(), result.modelExpText.text);
-		Assert.Equal(150 + heroExp, (int)Char(server, 1)["totalExp"]);
-		Assert.Equal(50 + modelExp, (int)Char(server, 2)["totalExp"]);
-		Assert.Equal("Lv." + (int)Char(server, 1)["level"], result.currentLv.text);
-		Assert.Equal("Lv." + (int)Char(server, 2)["level"], result.model1.levelText.text);
+		// Exp: fail (10) by the target, +10 for a new best, times StarBonus.csv's 1.1 for one star.
+		Assert.Equal(new[] { "1", "1", "1", "1", "22", "1", "2", "0", "0", "0" },
+			new[] { form["memberId"], form["musicId"], form["musicLevel"], form["heroCharacterId"], form["heroExp"], form["starCount"], form["model1CharacterId"], form["model2CharacterId"], form["model3CharacterId"], form["isQuit"] });
+		Assert.Equal("22", result.exp.text);
+		Assert.Equal("11", result.modelExpText.text);
+		Assert.Equal(150 + 22, (int)ServerFixture.Character(server, 1)["totalExp"]);
+		Assert.Equal(50 + 11, (int)ServerFixture.Character(server, 2)["totalExp"]);
+		Assert.Equal("Lv." + (int)ServerFixture.Character(server, 1)["level"], result.currentLv.text);
+		Assert.Equal("Lv." + (int)ServerFixture.Character(server, 2)["level"], result.model1.levelText.text);
 		Assert.Equal(9, PlayerController.Instance.getPlayer().BonusTimes);
 		// Then the characters and intimacy are fetched again: Akari and Mikoto were at 25 points, one play adds 1.
 		Assert.Equal(1, ServerFixture.Count("GetMemberCharacter"));
-		Assert.Equal((int)Char(server, 1)["scount"], HeroSelectorController.Instance.heroModel.Scount);
+		Assert.Equal((int)ServerFixture.Character(server, 1)["scount"], HeroSelectorController.Instance.heroModel.Scount);
 		Assert.Equal(HeroSelectorController.Instance.getIntimacyLevel(26).ToString(), result.model1.intimacyText.text);
-		Assert.Equal(new[] { "俺…クズ石だったのか", "トレーニングしないと", "これが絆の脱衣", "たまらないって…こういう気持ち？", "これが神の領域…！！ゴットランドリー！" }[rank], result.SpeakText.text);
+		Assert.Equal("たまらないって…こういう気持ち？", result.SpeakText.text);
+	}
+
+	[Fact]
+	public void PlayAgainBelowTheBestJustMadeGivesNoBestBonus()
+	{
+		GameServer.Server server = Setup(string.Join(",", Enumerable.Range(0, 3).Select(i => Tap(1 + i * 0.5f))));
+		Play(3);
+		Harness.Wait(1.1f);
 		Harness.Call("GameResultLayer.PlayAgain");
 		Harness.Wait(0.5f);
 		Assert.Equal("GamePlayScene", Harness.ActiveScene);
+		Play(2, false);
+		Harness.Wait(1.1f);
+		// 381 became the best; the replay's lower score fails the target without the +10: 10 times 1.0 for no star.
+		Assert.Equal(new[] { "22", "10" }, server.Requests.Where(r => r.Name == "GetGameResult").Select(r => r.Form["heroExp"]));
 	}
 
 	[Fact]
@@ -169,7 +174,7 @@ public class ResultTests
 		Harness.Wait(1f);
 		GameResultLayer result = Harness.Find<GameResultLayer>();
 		Assert.Equal(new[] { "0(報酬制限)", "0(報酬制限)", "Lv.2" }, new[] { result.exp.text, result.modelExpText.text, result.currentLv.text });
-		Assert.Equal(150, (int)Char(server, 1)["totalExp"]);
+		Assert.Equal(150, (int)ServerFixture.Character(server, 1)["totalExp"]);
 		Assert.Equal(HeroLvHelper.getLvPercent(50, 1), result.model1.levelSlider.value);
 		Assert.Equal(0, (int)server.State["members"][0]["bonusTimes"]);
 		Harness.Call("GameResultLayer.OpenMessage");

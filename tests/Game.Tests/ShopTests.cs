@@ -67,8 +67,7 @@ public class ShopTests
 		items = Engine.ActiveComponents<ShopHeroItem>().ToArray();
 		Assert.Equal(4, items.Length);
 		Assert.True(items[3].GetComponent<Button>().enabled);
-		Harness.Call("ShopHeroItem.OnClick");
-		Harness.Call("ShopController.ClickHeroItem", "3");
+		Harness.Call("ShopHeroItem#3.OnClick");
 		Harness.Wait(0.1f);
 		ShopHeroItemFull full = Harness.Find<ShopHeroItemFull>();
 		Assert.Equal(new[] { "Hosho", "Treasure", "8000CP / 80" }, new[] { full.nameText.text, full.skillNameText.text, full.priceText.text });
