@@ -167,6 +167,7 @@ namespace UnityEngine
 		public new string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
