@@ -13,7 +13,7 @@ public static partial class Scenes
 			.Add("GlobalBtnAudio", "GlobalBtnAudio", "AudioSource")
 			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "ShopPanelController", "UseWithCodeSceneManager", "GameShopLayer")
 			.With(LevelBar)
-			.Add("Canvas/HeroPanel/Scroll/Content", null, "ShopController").Array("herobgSprite", 6)
+			.Add("Canvas/HeroPanel/Scroll/Content", null, "ShopController").Array("herobgSprite", 4)
 			.Add("Canvas/HeroPanel/FreeGift/Title", null)
 			.Add("Canvas/HeroPanel/FreeGift/BuyButton", null, "UnityEngine.Purchasing.IAPButton")
 			.Inactive("Canvas/InnerShopPanel");
