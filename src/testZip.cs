@@ -49,7 +49,7 @@ public class testZip : MonoBehaviour {
 	}
 
 	public void compressFunc() {
-		new FastZip().CreateZip(ZipPath, Application.persistentDataPath + "/DRARITECRescrouse", true, null);
+		new FastZip().CreateZip(ZipPath, Application.persistentDataPath, true, "/(AudioBgm|DRARITECRescrouse|DTIRescrouse)/");
 	}
 
 	public void decompressFunc() {

@@ -103,7 +103,7 @@ public class BootTests
 		Assert.True(Harness.Find<GameLoadingSceneModel>().tapToStart.activeSelf);
 	}
 
-	/// <summary>ZipFile's IMGUI buttons, pressed by label: "start zip" re-packs the unpacked resources into the zip, "start unzip" unpacks it.</summary>
+	/// <summary>ZipFile's IMGUI buttons, pressed by label: "start zip" re-packs the unpacked resources into the zip with the downloaded zip's folders, "start unzip" puts them back where they were.</summary>
 	[Fact]
 	public void ZipButtonsRepackAndUnpackTheResources()
 	{
@@ -112,7 +112,10 @@ public class BootTests
 		File.Delete(zip);
 		Assert.Equal("pressed start zip", Program.Run("press start zip"));
 		Assert.True(File.Exists(zip));
+		string picture = Application.persistentDataPath + "/DRARITECRescrouse/heroPic1.png";
+		File.Delete(picture);
 		Assert.Equal("pressed start unzip", Program.Run("press start unzip"));
-		Assert.True(File.Exists(Application.persistentDataPath + "/heroPic1.png"));
+		Assert.True(File.Exists(picture));
+		Assert.False(File.Exists(Application.persistentDataPath + "/heroPic1.png"));
 	}
 }
