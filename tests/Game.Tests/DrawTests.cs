@@ -27,6 +27,15 @@ public class DrawTests
 		return ServerFixture.Server.Requests.Last(r => r.Name == "ItemUpdate").Form["characterItem"];
 	}
 
+	/// <summary>Opens the prize box, collects it and answers the items it posted.</summary>
+	static string Collect()
+	{
+		Harness.Call("GamplingController.popUpReceivebox");
+		Harness.Call("GamplingController.setResBTN");
+		Harness.Wait(0.5f);
+		return LastItemUpdate();
+	}
+
 	[Fact]
 	public void DrawPaysGemsAndGradesTheFiveCapsules()
 	{
@@ -87,16 +96,10 @@ public class DrawTests
 		Open();
 		Draw(2);
 		Assert.Equal(Gashapon.AABCD, Harness.Find<GamplingController>().GameResult);
-		Harness.Call("GamplingController.popUpReceivebox");
-		Harness.Call("GamplingController.setResBTN");
-		Harness.Wait(0.5f);
-		Assert.StartsWith("1:0,1,0,0,0|", LastItemUpdate());
+		Assert.StartsWith("1:0,1,0,0,0|", Collect());
 		Draw(10);
 		Assert.Equal(Gashapon.AAAAD, Harness.Find<GamplingController>().GameResult);
-		Harness.Call("GamplingController.popUpReceivebox");
-		Harness.Call("GamplingController.setResBTN");
-		Harness.Wait(0.5f);
-		Assert.Contains("|5:0,0,0,1,0|", LastItemUpdate());
+		Assert.Contains("|5:0,0,0,1,0|", Collect());
 	}
 
 	[Fact]
