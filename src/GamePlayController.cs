@@ -726,10 +726,11 @@ public class GamePlayController : MonoBehaviour
         }
         else
         {
-            // The flag is not cleared on this path, so every non-bottle gesture returns here until
-            // an overload that clears it runs.
+            // A gesture that hits nothing right after a bottle pickup is swallowed once, and the
+            // flag is cleared here.
             if (hitbottle)
             {
+                hitbottle = false;
                 return;
             }
 
@@ -856,6 +857,7 @@ public class GamePlayController : MonoBehaviour
         {
             if (hitbottle)
             {
+                hitbottle = false;
                 return;
             }
             if (gameStatus == GameStatus.playing)

@@ -137,11 +137,12 @@ using UnityEngine;
                             }
                         }
 
-                        // Runs for any stored lastrhy with non-zero length, so a release can be
-                        // reported again for the same note.
+                        // Runs for the stored lastrhy with non-zero length, which is then cleared so a
+                        // later release does not report the same note again.
                         comboCalculateStrategy.AddCombo(OldRhythm.evaluate, Skill, UniqueSkill);
                         scoreCalculateStrategy.addEvaluate(OldRhythm.evaluate, isSkillLaunched, characterType);
                         skillStrategy.addGauge(OldRhythm.evaluate);
+                        lastrhy = null;
 
                         return OldRhythm.evaluate;
                     }
@@ -238,10 +239,10 @@ using UnityEngine;
                 if (GestureType == UserGestureType.Long || GestureType == UserGestureType.Tap)
                 {
                     // Records the hold length and this note as lastrhy, which the release overload
-                    // later reads.
+                    // later reads; while an earlier hit's release is pending (isTap) that note stays.
                     rhyLength = rhythm.lenth;
 
-                    if (GestureType == UserGestureType.Tap || GestureType == UserGestureType.Long)
+                    if (!isTap && (GestureType == UserGestureType.Tap || GestureType == UserGestureType.Long))
                     {
                         lastrhy = rhythm;
                     }

@@ -173,8 +173,9 @@ public class HeroSkillController : MonoBehaviour
 
 		private IEnumerator skillTime (float time)
 		{
-				// Recorded so a pause can work out how much of the duration has elapsed.
-				startTime = Time.time;
+				// Recorded, less what already ran before a pause, so a pause can work out how much
+				// of the whole duration has elapsed.
+				startTime = Time.time - (skillLaunched - time);
 
 				yield return new WaitForSeconds (time);
 				callBack ();

@@ -27,7 +27,7 @@ public class RhythmRailController : MonoBehaviour
 
     public void UpdateOffset()
     {
-        GetComponent<Material>().mainTextureOffset = new Vector2(Time.deltaTime * 1f * 0.02f, 0);
+        GetComponent<Renderer>().material.mainTextureOffset += new Vector2(Time.deltaTime * 1f * 0.02f, 0);
     }
 
     /// <summary>

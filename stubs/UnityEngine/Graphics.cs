@@ -84,6 +84,8 @@ namespace UnityEngine
 	public partial class Renderer : Behaviour
 	{
 		public int sortingOrder { get; set; }
+		Material _material;
+		public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
 	}
 
 	public partial class SpriteRenderer : Renderer

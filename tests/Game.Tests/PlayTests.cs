@@ -83,7 +83,32 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void AFullGaugeLaunchesTheHerosSkillForItsTableTimeAcrossAPause()
+	public void AReleaseJudgesOnlyTheHoldItsOwnPressTook()
+	{
+		GamePlayController game = Start(string.Join(",", Note(2, UserGestureType.Long, 1), Note(4, UserGestureType.SwipLeft), Note(6, UserGestureType.Tap), Note(6.2f, UserGestureType.Long, 1)), 1, 0, 2);
+		PlayTo(game, 2.02f);
+		Touch("touchstart");
+		PlayTo(game, 3.02f);
+		Touch("touchup");
+		// The swipe's own touch up has no hold to judge.
+		PlayTo(game, 4f);
+		Touch("swipeleft");
+		Assert.Equal(new[] { RhythmEvaluate.Excellent, RhythmEvaluate.Excellent }, Judged().Take(2));
+		Assert.Equal(3, game.GetCombo());
+		// A second finger presses the hold while the tap's release is pending: the press is not judged, and the
+		// tap's release leaves the hold alone.
+		PlayTo(game, 6.02f);
+		Touch("touchstart");
+		PlayTo(game, 6.22f);
+		Touch("touchstart");
+		PlayTo(game, 6.3f);
+		Touch("touchup");
+		Assert.Equal(new[] { RhythmEvaluate.Excellent, RhythmEvaluate.NoEvaluate }, Judged().Skip(2));
+		Assert.Equal(4, game.GetCombo());
+	}
+
+	[Fact]
+	public void AFullGaugeLaunchesTheHerosSkillForItsTableTimeAcrossPauses()
 	{
 		// Shion (table skill score x1.2), skill level 0: 5 s (SkillTime); 20 Excellents (+5 each) fill the gauge of 100.
 		string notes = string.Join(",", Enumerable.Range(0, 20).Select(i => Note(1 + i * 0.5f, UserGestureType.Tap))) + "," + Note(12, UserGestureType.Tap) + "," + Note(18, UserGestureType.Tap);
@@ -103,8 +128,12 @@ public class PlayTests
 		PlayTo(game, 12.02f);
 		Touch("tap");
 		Assert.Equal(2190f + 120 * 1.2f, game.GetScore(), 3);
-		// A pause stops the skill's clock; it runs on for what was left once play resumes.
+		// A pause stops the skill's clock; it runs on for what was left once play resumes, however often it pauses.
 		PlayTo(game, started + 2f);
+		Harness.Call("GamePlaySceneModel.Pause");
+		Harness.Wait(1f);
+		Harness.Call("GamePlaySceneModel.Continue");
+		PlayTo(game, started + 3f);
 		Harness.Call("GamePlaySceneModel.Pause");
 		Harness.Wait(1f);
 		Harness.Call("GamePlaySceneModel.Continue");
@@ -222,5 +251,30 @@ public class PlayTests
 		Touch("tap at 0 0");
 		Assert.Equal(RhythmEvaluate.Excellent, Judged()[0]);
 		Assert.Equal("89", game.staminaText.text);
+	}
+
+	[Fact]
+	public void ABottleTakenOnAReleaseSwallowsOnlyTheNextTouch()
+	{
+		// A finger slid onto the bottle takes it as it lifts; the next touch's start is swallowed, its swipe scores.
+		GamePlayController game = Start(Note(21, UserGestureType.SwipLeft), 1, 0, 2);
+		PlayTo(game, 19.5f);
+		Transform bottle = Harness.Find<StaminaBottle>().transform;
+		Touch("touchstart at 0 0");
+		Touch("touchup at " + bottle.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + bottle.position.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		PlayTo(game, 21f);
+		Assert.Null(Harness.Find<StaminaBottle>());
+		Touch("swipeleft at 0 0");
+		Assert.Equal(RhythmEvaluate.Excellent, Judged()[0]);
+	}
+
+	[Fact]
+	public void TheRailScrollsItsTexture()
+	{
+		Start(Note(5, UserGestureType.Tap), 1, 0, 2);
+		Harness.Call("RhythmRailController.UpdateOffset");
+		Harness.Wait(0.1f);
+		Harness.Call("RhythmRailController.UpdateOffset");
+		Assert.Equal(2 * Time.deltaTime * 0.02f, Harness.Find<RhythmRailController>().GetComponent<Renderer>().material.mainTextureOffset.x, 6);
 	}
 }
