@@ -36,21 +36,23 @@ public class ModelFactory : MonoBehaviour
                 name = "Akari";
                 break;
             case CharacterType.Chara_zun:
-                name = "Hosho";
+                name = "Mikoto";
                 break;
             case CharacterType.Chara_hairen:
                 name = "Kaito";
                 break;
             case CharacterType.Chara_yunyin:
-                name = "Koki";
-                break;
-            case CharacterType.Chara_guanggui:
-                name = "Mikoto";
-                break;
-            case CharacterType.Chara_baosheng:
                 name = "Shion";
                 break;
+            case CharacterType.Chara_guanggui:
+                name = "Koki";
+                break;
+            case CharacterType.Chara_baosheng:
+                name = "Hosho";
+                break;
         }
+        // Each character has its own bundle: the lower-cased asset name plus "model".
+        bundleName = name.ToLower() + "model";
 
         // The path is persistentDataPath, then the DRARITECRescrouse folder, then bundleName.
         AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DRARITECRescrouse/" + bundleName);
@@ -63,6 +65,8 @@ public class ModelFactory : MonoBehaviour
         yield return request;
 
         model = request.asset as GameObject;
+        // Unload(false) frees the bundle but keeps the loaded model.
+        Models.Unload(false);
     }
 
     /// <summary>
