@@ -119,7 +119,7 @@ public class GamePlayController : MonoBehaviour
 
         int targetLV = int.Parse(CSVController.Instance.GetDataByRowAndCol(12, heroSelecter.heroModel.HeroID + 2, heroPerformanceLevel + 1).Trim());
 
-        float percent = float.Parse(CSVController.Instance.GetDataByRowAndCol(29, 2, targetLV+1).Trim());
+        float percent = float.Parse(CSVController.Instance.GetDataByRowAndCol(29, 2, targetLV+1).Trim(), System.Globalization.CultureInfo.InvariantCulture);
         targetLevel = percent;
         heroSelecter.GetHero().heroDatas.Performance = targetLevel;
         GamePlayControllerFactory modelFactory = gameObject.GetComponent<GamePlayControllerFactory>();
@@ -195,6 +195,7 @@ public class GamePlayController : MonoBehaviour
             if (www.error != null)
             {
                 Debug.Log(www.error + "~~~~~~~~~~~~~");
+                www.Dispose();
                 isinstalling = false;
                 GameEnvironment.Instance.SceneManager.LoadScreen(SceneName.SceneNameWithType(
                                      SceneType.SceneType_Home));
@@ -245,6 +246,7 @@ public class GamePlayController : MonoBehaviour
                     audioModel = modelFactory.GetAudioModel();
                     isinstalling = false;
                 }
+                www.Dispose();
             }
 
         }

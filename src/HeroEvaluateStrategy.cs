@@ -208,8 +208,8 @@ using UnityEngine;
         }
 
         /// <summary>
-        /// Uses the same 0.132 base as Excellent, so Cool is reached only when the extra type check
-        /// on the Excellent branch fails.
+        /// Uses the same 0.132 base as Excellent, so no Cool check after an Excellent one passes:
+        /// Cool comes only from a hidden swipe or a skill.
         /// </summary>
         public double getCoolTime(float Performance)
         {

@@ -253,7 +253,7 @@ public class LongRhythm : AbstractRhythm
         /// 处理长按中间部分和末端的位移
         /// </summary>        
         endPosition = Persistent.GameSetting.GetRhythmSpeed() * tapLenth;
-        if (Mathf.Abs(this.transform.localPosition.x - endPosition) > 0.005f && endIsTrans == false)
+        if (Mathf.Abs(end.transform.localPosition.x - endPosition) > 0.005f && endIsTrans == false)
         {
             endIsTrans = true;
             endMoveTime = 0;

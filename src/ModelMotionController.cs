@@ -47,17 +47,17 @@ public class ModelMotionController : MonoBehaviour
         int max = MusicSelectorController.Instance.getModelTargetScore();
         float ratio = score / max;
 
-        if (ratio > 0.8) {
+        if (ratio > 0.8f) {
             return ModelMotionType.kokoto;
         }
         else if (ratio > 0.5) {
             return ModelMotionType.kime;
         }
-        else if (ratio > 0.3) {
+        else if (ratio > 0.3f) {
             return ModelMotionType.magao;
         }
 
-        else if (ratio > 0.1) {
+        else if (ratio > 0.1f) {
             return ModelMotionType.komari;
         }
 

@@ -90,11 +90,13 @@ public class ModelsController : MonoBehaviour
         else
         {
             // The sprite covers the whole texture with its pivot at the centre.
-            Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             image.color = Color.white;
             image.sprite = sprite;
 
         }
+        www.Dispose();
     }
 
     IEnumerator LoadHeroAnimatorPic(int id)
@@ -137,9 +139,11 @@ public class ModelsController : MonoBehaviour
         }
         else
         {
-            Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             image.sprite = sprite;
         }
+        www.Dispose();
     }
     // Update is called once per frame
     void Update()
