@@ -7,7 +7,8 @@ using Xunit;
 public class DrawTests
 {
 	// Random seeds whose five capsules (table 18's odds) are: 18 Akari,Akari,Kaito,Kaito,Mikoto; 2 Koki,Kaito,Akari,
-	// Hosho,Akari; 10 Hosho,Koki,Koki,Koki,Koki.
+	// Hosho,Akari; 10 Hosho,Koki,Koki,Koki,Koki. With seed 18's Kaito locked, a redraw by 3 gives Mikoto,Koki,Kaito,
+	// Kaito,Hosho and by 9 Kaito,Kaito,Kaito,Kaito,Akari.
 	static GameServer.Server Open(System.Action<JsonObject> member = null, System.Action beforeLoad = null)
 	{
 		return ShopTests.Open("GameDuBoScene", member, beforeLoad);
@@ -100,6 +101,20 @@ public class DrawTests
 		Draw(10);
 		Assert.Equal(Gashapon.AAAAD, Harness.Find<GamplingController>().GameResult);
 		Assert.Contains("|5:0,0,0,1,0|", Collect());
+	}
+
+	[Fact]
+	public void LockedRedrawsGradeOnePairAndFourOfAKind()
+	{
+		Open();
+		GamplingController g = Harness.Find<GamplingController>();
+		foreach (int seed in new[] { 3, 9 }) {
+			Draw(18);
+			Harness.Call("GamplingController.SetName", "niudanCol2");
+			Draw(seed);
+			Assert.Equal(seed == 3 ? Gashapon.AABCD : Gashapon.AAAAD, g.GameResult);
+			Assert.Contains(seed == 3 ? "|3:0,1,0,0,0|" : "|3:0,0,0,1,0|", Collect());
+		}
 	}
 
 	[Fact]
