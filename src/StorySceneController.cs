@@ -333,6 +333,9 @@ public class StorySceneController : MonoBehaviour
 				)
 			);
 			
+		} else {
+			// A page without text types nothing, so its star shows at once and the next tap turns it.
+			starAnimation.SetActive (true);
 		}
 
 		if (rightStr[nowPage] != string.Empty) {
@@ -595,7 +598,8 @@ public class StorySceneController : MonoBehaviour
 		// Effects are comma-separated codes. Code 1 halves the delay to 0.025 s, and code 2
 		// multiplies it by 0.3; together they give 0.0075 s. Code 3 sets the font to 45 * 1.5 =
 		// 67.5, which Convert rounds to 68. Codes 4 and 5 wait 0.5 s, and code 6 waits 3 s. Code 8
-		// switches the font and strips the brackets. Code 9 hides portraits while typing.
+		// switches the font and strips the brackets but the padding one. Code 9 hides portraits
+		// while typing.
 		float timeSpeed = 0.05f;
 		int fontSize = 45;
 		Font txtFont = defultFont;
@@ -628,7 +632,8 @@ public class StorySceneController : MonoBehaviour
 						newStr+=str[i];
 					}
 				}
-				str=newStr;
+				// The padding bracket goes back on, since the typewriter never shows the last character.
+				str=newStr+"」";
 			}
 			if (IsContain (effect, 9)) {
 				isWaitText = true;

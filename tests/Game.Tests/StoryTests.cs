@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -101,6 +102,30 @@ public class StoryTests
 		Harness.Wait(0.5f);
 		Assert.Equal("GameStoryMainScene", Harness.ActiveScene);
 		Assert.False(Main().stroyBtn[1].transform.GetChild(0).gameObject.activeSelf);
+	}
+
+	/// <summary>Hero 2's episode 1 with its first line bracketless (effect 8) and its second page without text.</summary>
+	[Fact]
+	public void BracketlessLinesShowWholeAndTextlessPagesTurn()
+	{
+		MailServer.Open("GameStoryMainScene");
+		string from = Engine.ResourcesRoot, root = Path.Combine(Application.persistentDataPath, "Resources");
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) {
+			string to = Path.Combine(root, Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		string script = Path.Combine(root, "Story", "2-1.json");
+		File.WriteAllText(script, File.ReadAllText(script)
+			.Replace("\"v2-1_1\", \"se\": \"\", \"effect\": \"\"", "\"v2-1_1\", \"se\": \"\", \"effect\": \"8\"").Replace("\"待ってたよ！\"", "\"\""));
+		Engine.ResourcesRoot = root;
+		Harness.Call("GameStoryMainLayer.ClickBtn", "1");
+		Harness.Call("StoryPanl.setherostoryID", "1");
+		Harness.Wait(3f);
+		StorySceneController story = Harness.Find<StorySceneController>();
+		Assert.Equal("今日もレッスンだ。", story.storyText.text);
+		for (int tap = 0; tap < 2; tap++) { story.turnNextPage(); Harness.Wait(1.5f); }
+		Assert.Equal("「よし、行こう！」", story.storyText.text);
 	}
 
 	[Fact]
