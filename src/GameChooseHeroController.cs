@@ -107,7 +107,7 @@ public class GameChooseHeroController : MonoBehaviour
         hp.HTTPPost(hp.GetMemberCharacter(), dic, RefreshData);
         popUpController.SetLoadingStatus();
         // A failed refresh reports through the same popup; the handler added here is taken off on
-        // the next retry or on a successful first load.
+        // the next retry or on a successful load or refresh.
         popUpController.retry += httpRetry;
     }
     public void loadCurrentCharacter()
@@ -174,6 +174,7 @@ public class GameChooseHeroController : MonoBehaviour
 				// Each card takes 263 units of width; the extra 13 pads the end, so three heroes
 				// give 263 * 3 + 13 = 802.
 				content.sizeDelta = new Vector2(263 * len +13, 0);
+				if (heroImageGB != null) foreach (GameObject old in heroImageGB) Destroy(old);
 				heroImageGB = new ArrayList();
 				float y; 
 				// More than three cards means the list can scroll, and the cards sit at a
@@ -291,6 +292,7 @@ public class GameChooseHeroController : MonoBehaviour
             ArrayList skillModel = HeroSelectorController.Instance.heroSkillmodel;
             if (jd["status"].ToString() == "True")
             {
+                popUpController.retry -= httpRetry;
                 Debug.Log(mContent);
                 JsonData data = jd["data"];
                 Debug.Log(data.Count);
@@ -406,16 +408,20 @@ public class GameChooseHeroController : MonoBehaviour
         // failed or not, so they lag behind the download.
         WWW www = new WWW(model.HeroPicUrl);
         yield return www;
+        // A hero tapped while this picture loaded is shown by its own request, not this one.
+        if (model.HeroID + 1 != currentId) { www.Dispose(); yield break; }
         if (www.error != null)
         {
             Debug.Log(www.error.ToString());
         }
         else
         {
-            Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             HeroModelPic.sprite = sprite;
             HeroModelPic.color = Color.white;
         }
+        www.Dispose();
 
         this.HeroName.text = model.HeroName;
         this.HeroQinmidu.text = model.HeroQinmidu.ToString();
@@ -491,8 +497,7 @@ public class GameChooseHeroController : MonoBehaviour
 
     public void showDetails()
     {
-        // currentId is 1-based, so one is taken off to index; this matches only when the array
-        // order follows the ids.
-        detailPanel.loadDetail(_httpHeroModels[currentId - 1]);
+        // The hero last shown, whose id is currentId.
+        detailPanel.loadDetail(currentHeroModel);
     }
 }

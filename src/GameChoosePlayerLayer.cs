@@ -97,8 +97,9 @@ public class GameChoosePlayerLayer : MonoBehaviour {
 	}
 
 	public void editPerformanceEnd(){
-		// float.Parse throws when the field is empty or not numeric.
-		float levelupExp = float.Parse (performanceLevelupExp.text);
+		// A field that is empty or not numeric leaves the stat as it was.
+		float levelupExp;
+		if (!float.TryParse (performanceLevelupExp.text, out levelupExp)) return;
 		Debug.Log ("performanceLevelupExp" + levelupExp);
 		HeroSelectorController.Instance.GetHero ().heroStrategy.setExpToPerformance (levelupExp);
 		performanceLv.text = HeroSelectorController.Instance.GetHero ().heroStrategy.getPerformanceLevel ().ToString();
@@ -115,7 +116,8 @@ public class GameChoosePlayerLayer : MonoBehaviour {
     }
 
 	public void editStaminaEnd(){
-		float levelupExp = float.Parse (staminaLevelupExp.text);
+		float levelupExp;
+		if (!float.TryParse (staminaLevelupExp.text, out levelupExp)) return;
 		Debug.Log ("staminaLevelupExp" + levelupExp);
 		HeroSelectorController.Instance.GetHero ().heroStrategy.setExpToStamina (levelupExp);
 		staminaLv.text = HeroSelectorController.Instance.GetHero ().heroStrategy.getStaminaLevel ().ToString();
@@ -124,7 +126,8 @@ public class GameChoosePlayerLayer : MonoBehaviour {
 	}
 
 	public void editSkillEnd(){
-		float levelupExp = float.Parse (skillLevelupExp.text);
+		float levelupExp;
+		if (!float.TryParse (skillLevelupExp.text, out levelupExp)) return;
 		Debug.Log ("skillLevelupExp" + levelupExp);
 		HeroSelectorController.Instance.GetHero ().heroStrategy.setExpToSkill (levelupExp);
 		skillLv.text = HeroSelectorController.Instance.GetHero ().heroStrategy.getSkillLevel ().ToString();

@@ -75,6 +75,35 @@ public class HeroTests
 	}
 
 	[Fact]
+	public void DetailsFollowTheChosenHeroWhenOneIsNotOwned()
+	{
+		Open("GameChoosePlayerScene", server => server.State["characters"].AsArray().Remove(ServerFixture.Character(server, 2)));
+		GameChooseHeroController hero = Harness.Find<GameChooseHeroController>();
+		Engine.ActiveComponents<HttpPlayerChoose>().ElementAt(1).HitHero();
+		Harness.Wait(0.1f);
+		hero.showDetails();
+		Assert.Equal("Kaito", Harness.Find<DetailPanel>().HeroName.text);
+	}
+
+	[Fact]
+	public void RetryAfterRefreshesPostsOnceAndKeepsOneSetOfCards()
+	{
+		GameServer.Server server = Open("GameChoosePlayerScene");
+		GameChooseHeroController hero = Harness.Find<GameChooseHeroController>();
+		hero.loadCurrentCharacter();
+		hero.loadCurrentCharacter();
+		Harness.Wait(0.5f);
+		server.FailNext("GetMemberCharacter", "busy");
+		hero.loadCurrentCharacter();
+		Harness.Wait(0.5f);
+		int posts = ServerFixture.Count("GetMemberCharacter");
+		hero.popUpController.Retry();
+		Harness.Wait(0.5f);
+		Assert.Equal(posts + 1, ServerFixture.Count("GetMemberCharacter"));
+		Assert.Equal(6, Engine.ActiveComponents<HttpPlayerChoose>().Count());
+	}
+
+	[Fact]
 	public void ChooseThreeCompanions()
 	{
 		GameServer.Server server = Open("GameChoosePlayerScene");
@@ -148,7 +177,10 @@ public class HeroTests
 		layer.performanceLevelupExp.text = "250";
 		layer.editPerformanceEnd();
 		Assert.Equal("3", layer.performanceLv.text);
+		// A cleared field keeps its stat and does not stop the move on.
+		layer.skillLevelupExp.text = "";
 		layer.Choose();
+		Assert.Equal("3", layer.performanceLv.text);
 		Harness.Wait(0.1f);
 		Assert.Equal("GameChooseMusicScene", Harness.ActiveScene);
 	}
