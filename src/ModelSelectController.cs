@@ -61,8 +61,8 @@ public class ModelSelectController
     }
 
     /// <summary>
-    /// A slot appends a Chara_deng placeholder only when every earlier slot already added one.
-    /// SetModelForIndex then overwrites it. If all slots are null, the list ends empty and
+    /// Each slot that holds a model appends a Chara_deng placeholder, which SetModelForIndex then
+    /// overwrites, so null slots leave no gap. If all slots are null, the list ends empty and
     /// loadDefaultModel is left unchanged.
     /// </summary>
     public void refreshModel()
@@ -78,20 +78,20 @@ public class ModelSelectController
         }
         if (Mtmodel[1] != null)
         {
-            if (models.Count == 1) {
+            if (models.Count < 2) {
                 models.Add(CharacterType.Chara_deng);
             }
           
             loadDefaultModel = true;
-            SetModelForIndex(Mtmodel[1].HeroID, 1);
+            SetModelForIndex(Mtmodel[1].HeroID, models.Count - 1);
         }
         if (Mtmodel[2] != null)
         {
-            if(models.Count == 2) {
+            if(models.Count < 3) {
                 models.Add(CharacterType.Chara_deng);
             }
             loadDefaultModel = true;
-            SetModelForIndex(Mtmodel[2].HeroID, 2);
+            SetModelForIndex(Mtmodel[2].HeroID, models.Count - 1);
         }
     }
     public int getModelCount() {

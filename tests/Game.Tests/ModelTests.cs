@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class ModelTests
@@ -54,5 +55,33 @@ public class ModelTests
 		selector.setHeroByType(CharacterType.Chara_zun);
 		Assert.IsType<Hero_Zun>(selector.GetHero());
 		Assert.Equal(0, selector.GetHero().heroStrategy.getLevel());
+	}
+
+	[Fact]
+	public void CompanionsFromSlotsWithGapsCloseUp()
+	{
+		LoadTables();
+		ModelSelectController models = ModelSelectController.Instance;
+		HttpHeroModel kaito = new HttpHeroModel(2, "Kaito", 5, 100, 10, "skill", "des", 3, 4, 2, 0f, 0f, 0f);
+		HttpHeroModel mikoto = new HttpHeroModel(1, "Mikoto", 1, 50, 50, "skill", "des", 1, 1, 1, 0f, 0f, 0f);
+		models.Mtmodel = new[] { null, kaito, null };
+		models.refreshModel();
+		Assert.Equal(new[] { CharacterType.Chara_hairen }, models.Models);
+		models.Mtmodel = new[] { mikoto, null, kaito };
+		models.refreshModel();
+		Assert.Equal(new[] { CharacterType.Chara_zun, CharacterType.Chara_hairen }, models.Models);
+	}
+
+	[Fact]
+	public void TheFirstStartTakesTheDefaultCompanionsBondLevelAndRecord()
+	{
+		GameServer.Server server = HeroTests.Open("GameHomeScene");
+		Harness.Call("LoadHeroAndModel.loadBegin");
+		Harness.Wait(1f);
+		Assert.Equal("2", server.Requests.Single(r => r.Name == "GetAllIntimacyValue").Form["character1Id"]);
+		// Akari and Mikoto have 25 points (level 2 of Intimacy.csv); Mikoto holds two S items.
+		HttpHeroModel mikoto = ModelSelectController.Instance.Mtmodel[0];
+		Assert.Equal(2, mikoto.HeroQinmidu);
+		Assert.Equal(2, mikoto.Scount);
 	}
 }
