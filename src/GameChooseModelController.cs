@@ -405,7 +405,7 @@ public class GameChooseModelController : MonoBehaviour {
 	public void ChangeQMD(int heroID){
 		_currentHeroId = heroID;
 		for (int i = 0; i < _httpMtModel.Length; i++) {
-			// QMDdic is replaced on every pass, so httpQMDRetry resends only the last pair built.
+			// QMDdic is replaced on every pass, so httpQMDRetry calls ChangeQMD again to resend every pair.
 			QMDdic = new Dictionary<string, string> ();
 			Player player = PlayerController.Instance.getPlayer ();
 			QMDdic.Add ("memberId", player.MemberId + "");
@@ -417,8 +417,7 @@ public class GameChooseModelController : MonoBehaviour {
 	}
 	private void httpQMDRetry(object sender, System.EventArgs e){
 		popUpController.retry -= new System.EventHandler(httpQMDRetry);
-		hp.HTTPPost(hp.GetGameIntimacyValue(),QMDdic,LoadQMD);
-		popUpController.SetLoadingStatus();
+		ChangeQMD(_currentHeroId);
 	}
 	private void LoadQMD(string mContext){
 		// num counts replies and resets to -1 after _httpMtModel.Length of them.
@@ -447,11 +446,13 @@ public class GameChooseModelController : MonoBehaviour {
 			}else{
 				Debug.Log(mContext);
 				popUpController.SetErrorStatus(rootData["data"]["msg"].ToString());
+				popUpController.retry -= new System.EventHandler(httpQMDRetry);
 				popUpController.retry += new System.EventHandler(httpQMDRetry);
 			}
 		}
 		else{
 			popUpController.SetErrorStatus(mContext);
+			popUpController.retry -= new System.EventHandler(httpQMDRetry);
 			popUpController.retry += new System.EventHandler(httpQMDRetry);
 		}
 		if (num == _httpMtModel.Length-1) {

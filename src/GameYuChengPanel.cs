@@ -328,9 +328,11 @@ public class GameYuChengPanel:MonoBehaviour
 				if (www.error != null) {
 						Debug.Log (www.error.ToString ());
 				} else {
-						Sprite mSprite = Sprite.Create (www.texture, new Rect (0.0f, 0.0f, www.texture.width, www.texture.height), new Vector2 (0.5f, 0.5f));
+						Texture2D texture = www.texture;
+						Sprite mSprite = Sprite.Create (texture, new Rect (0.0f, 0.0f, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 						HeroModelPic.sprite = mSprite;
 				}
+				www.Dispose ();
 				// The float EXP values are truncated to int here, e.g. 12.7 becomes 12.
 				introductionLayer.setDetail (model.HeroName, model.HeroLevel, HeroLvHelper.getLvPercent (model.TotalExp, model.HeroLevel));
 				HttpTrainModel mtModel = new HttpTrainModel (

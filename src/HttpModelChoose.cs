@@ -52,7 +52,8 @@ public class HttpModelChoose : MonoBehaviour {
         if (www.error != null) Debug.Log(www.error.ToString());
         else
         {
-            Sprite tempSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite tempSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             
             // The image is set to opaque white only once a sprite exists, so the card stays at its
             // designed tint until the download succeeds.
@@ -60,5 +61,6 @@ public class HttpModelChoose : MonoBehaviour {
             ModelPic.sprite = tempSprite;
             modelLevel.text = "Lv." + httpMtModel.HeroLevel.ToString();
         }
+        www.Dispose();
     }
 }

@@ -68,11 +68,13 @@ public class HttpPlayerChoose : MonoBehaviour {
         {
             // The pivot (0.5, 0.5) centres the sprite, and the rect covers the whole downloaded
             // texture.
-            Sprite tempSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite tempSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             
             HeroPic.color = Color.white;
             HeroPic.sprite = tempSprite;
             level.text = "Lv." + httpHeroModel.HeroLevel.ToString();
         }
+        www.Dispose();
     }
 }

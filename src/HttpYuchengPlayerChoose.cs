@@ -61,11 +61,13 @@ public class HttpYuchengPlayerChoose : MonoBehaviour {
         if (www.error != null) Debug.Log(www.error.ToString());
         else
         {
-            Sprite tempSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite tempSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             
             HeroPic.color = Color.white;
             HeroPic.sprite = tempSprite;
             lvText.text = "Lv." + httpHeroModel.HeroLevel.ToString();
         }
+        www.Dispose();
     }
 }

@@ -62,9 +62,11 @@ public class ModelCloum : MonoBehaviour {
         if (www.error != null) Debug.Log(www.error.ToString());
         else
         {
-            Sprite tempSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite tempSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             ModelPic.sprite = tempSprite;
         }
+        www.Dispose();
         // The texts and the slider are filled even when the picture download fails, so the stats
         // still show with the old sprite.
         ModelName.text = httpMtModel.HeroName;

@@ -75,11 +75,13 @@ public class PowerUpLayer : MonoBehaviour {
         }
         else
         {
-            Sprite spriteImage = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite spriteImage = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             // A white colour shows the loaded sprite without tint.
             HeroPic.color = Color.white;
             HeroPic.sprite = spriteImage;
         }
+        www.Dispose();
     }
 
     public void btnConfirm()

@@ -121,11 +121,13 @@ public class YuchengBar : MonoBehaviour {
 			Debug.Log(www.error.ToString());
 			
 		} else {
-			Sprite sp=Sprite.Create(www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0.5f, 0.5f));
+			Texture2D texture=www.texture;
+			Sprite sp=Sprite.Create(texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 			
 			yuchengPic.color=Color.white;
 			yuchengPic.sprite=sp;
 		}
+		www.Dispose();
 
 		
 		
