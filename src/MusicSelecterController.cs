@@ -129,8 +129,9 @@ public class MusicSelecterController : MonoBehaviour
         MusicModel musicModel = newItem.GetComponent<MusicDecide>().MusicModel;
         nowDownloadId = musicModel.MusicId;
         string path = string.Empty;
+        MusicLevel level = MusicSelectorController.Instance.getLevel();
         // Easy and Normal use the easy audio track; Hard and Special use the full track.
-        if (MusicSelectorController.Instance.getLevel() < Difficulty.Hard)
+        if (level < Difficulty.Hard)
         {
             // A cached file is used only when the saved URL matches the model's current URL, so a
             // changed URL on the server forces a fresh fetch.
@@ -180,7 +181,7 @@ public class MusicSelecterController : MonoBehaviour
         }
         else
         {
-            if (MusicSelectorController.Instance.getLevel() < Difficulty.Hard)
+            if (level < Difficulty.Hard)
             {
                 File.WriteAllBytes(Application.persistentDataPath + "/easymusic" + musicModel.MusicId + ".mp3", www.bytes);
                 yield return 1;
@@ -193,9 +194,9 @@ public class MusicSelecterController : MonoBehaviour
                 PlayerPrefs.SetString("full" + musicModel.MusicId, musicModel.MusicPath);
             }
             yield return 1;
-            // The level is read again after the yields, so a level change during the audio
-            // download picks which chart is fetched.
-            switch ((int)MusicSelectorController.Instance.getLevel())
+            // The level read when the download started picks the chart, so a level change during
+            // the audio download cannot pair this audio with another level's chart.
+            switch ((int)level)
             {
                 case 0:
                     www.Dispose();
@@ -345,9 +346,14 @@ public class MusicSelecterController : MonoBehaviour
     }
     public void SetMusic()
     {
-        // Treats the saved MusicId as a 1-based row index. This only holds when ids match list
-        // order, and an id past the end throws.
-        musics[PlayerPrefs.GetInt("lastMusic", 1) - 1].Find("selected").gameObject.SetActive(false);
+        // Unmarks the row whose MusicId is the saved one, wherever it sits in the list.
+        for (int i = 0; i < musics.Length; i++)
+        {
+            if (PlayerPrefs.GetInt("lastMusic", 1) == _musicModels[i].MusicId)
+            {
+                musics[i].Find("selected").gameObject.SetActive(false);
+            }
+        }
         // lastID takes the row index, while PlayerPrefs stores MusicId.
         lastID = int.Parse(selectId);
         decideBtn.transform.GetChild(0).GetComponent<Image>().enabled = false;

@@ -6,11 +6,12 @@ using Xunit;
 
 public class MusicTests
 {
-	static GameServer.Server Open(string failListWith = null)
+	static GameServer.Server Open(string failListWith = null, System.Action<GameServer.Server> data = null)
 	{
 		GameServer.Server server = ServerFixture.Reset();
 		if (failListWith != null) server.FailNext("GetMusicList", failListWith);
 		Harness.Start();
+		if (data != null) data(server);
 		PlayerController.Instance.getPlayer().MemberId = 1;
 		PlayerController.Instance.getPlayer().Name = "Player";
 		Harness.Load("GameChooseMusicScene");
@@ -61,6 +62,18 @@ public class MusicTests
 	}
 
 	[Fact]
+	public void DecidingMarksTheSongWhenIdsAreNotTheRowNumbers()
+	{
+		// The list starts at song 2 and the last song decided was song 3, the second row.
+		Open(data: server => { server.State["musics"].AsArray().RemoveAt(0); PlayerPrefs.SetInt("lastMusic", 3); });
+		ClickMusic[] rows = Engine.ActiveComponents<ClickMusic>().ToArray();
+		rows[0].SelectMusic();
+		Harness.Wait(0.1f);
+		Harness.Call("MusicDecide.decide");
+		Assert.Equal(new[] { true, false }, rows.Select(r => r.transform.Find("selected").gameObject.activeSelf));
+	}
+
+	[Fact]
 	public void FailedSongListShowsTheMessageAndRetryAsksAgain()
 	{
 		Open("busy");
@@ -93,9 +106,15 @@ public class MusicTests
 		Assert.True(Harness.Find<MusicSelecterController>().isDownLoading);
 		Assert.Equal(DRARITECGameConfig.musicNotPlayed, panel.playedText.text);
 		Assert.True(MusicSelectorController.Instance.getLevel() == Difficulty.Normal);
+		// Another song decided on Hard before the chart is fetched: this download still takes Normal's chart.
+		Harness.Call("MusicSelecterController.set_SelectId", "1");
+		Engine.Frame();
+		Harness.Call("MusicDifficulty.SelectDifficult", "2");
+		Harness.Call("MusicDecide.decide");
 		Harness.Wait(0.5f);
 		Assert.False(Harness.Find<MusicSelecterController>().isDownLoading);
 		Assert.True(File.Exists(Saved("easymusic1.mp3")) && File.Exists(Saved("fullNormal1.json")));
+		Assert.False(File.Exists(Saved("fullHard1.json")));
 		Assert.Equal(Url(server, "music/1/easy.wav"), PlayerPrefs.GetString("easymusic1"));
 		Assert.Equal(Url(server, "music/1/normal.json"), PlayerPrefs.GetString("normalconfig1"));
 	}
