@@ -119,9 +119,10 @@ public class ClickRanking : MonoBehaviour
             }
             else
             {
-                // Re-enabled because an earlier top-three assignment to this row may have hidden
-                // it.
+                // Re-enabled, and the medal swapped back, because an earlier top-three assignment
+                // to this row may have hidden it.
                 rankCountText.enabled = true;
+                rankImage.sprite = normal;
                 //排名Text的
                 rankCountText.text = rankModel.Ranking.ToString();
             }
