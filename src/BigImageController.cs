@@ -62,6 +62,7 @@ public class BigImageController : MonoBehaviour {
 			
 			if (www.error != null) {
 				UnityEngine.Debug.Log (www.error);
+				www.Dispose ();
 				popupController.SetErrorStatus ("downLoadImageError!");
 				popupController.retry += RetryLoadImage;
 			} else {
@@ -107,6 +108,7 @@ public class BigImageController : MonoBehaviour {
 			if (www.error != null) {
 				Debug.Log (musicModel.MusicBigPicPath);
 				Debug.Log (www.error.ToString());
+				www.Dispose ();
 				popupController.SetErrorStatus ("downLoadImageError!");
 				popupController.retry += RetryLoadImage;
 			} else {

@@ -75,9 +75,11 @@ public class ClickMusicItem : MonoBehaviour {
         }
         else
         {
-            Sprite temp = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite temp = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             SongImage.sprite = temp;
         }
+        www.Dispose();
     }
 
     IEnumerator LoadPic(string path)
@@ -92,8 +94,10 @@ public class ClickMusicItem : MonoBehaviour {
         }
         else
         {
-            Sprite temp = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Sprite temp = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             pic.sprite = temp;
         }
+        www.Dispose();
     }
 }

@@ -65,9 +65,11 @@ public class HeroResultImage : MonoBehaviour
 		if (www.error != null) {
 			Debug.Log (www.error.ToString());
 		} else {
-			Sprite sp = Sprite.Create(www.texture ,new Rect(0, 0, www.texture.width, www.texture.height),new Vector2(0.5f,0.5f));
+			Texture2D texture = www.texture;
+			Sprite sp = Sprite.Create(texture ,new Rect(0, 0, texture.width, texture.height),new Vector2(0.5f,0.5f));
 			modelImage.sprite = sp;
 			modelImage.color = Color.white;
 		}
+		www.Dispose ();
 	}
 }

@@ -115,11 +115,13 @@ public class MusicDecide : MonoBehaviour {
 			
 			Debug.Log(www.error.ToString ());
 			musicPic.sprite=msc.defaultPIc;
+			www.Dispose();
 
 
 		}else {
 			
-			Sprite sprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height),new Vector2(0.5f,0.5f));
+			Texture2D texture = www.texture;
+			Sprite sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height),new Vector2(0.5f,0.5f));
 			musicPic.sprite = sprite;
 			musicPic.color=Color.white;
 			www.Dispose();
