@@ -910,8 +910,8 @@ public class GameResultLayer : MonoBehaviour
         _currentHeroId = heroID;
         for (int i = 0; i < _httpHeroModels.Length; i++)
         {
-            // QMDdic is rebuilt on each pass, so after the loop it holds only the last pair built.
-            // httpQMDRetry resends whatever QMDdic holds at that moment.
+            // QMDdic is rebuilt on each pass, so after the loop it holds only the last pair built;
+            // httpQMDRetry therefore sends every pair again through this method.
             QMDdic = new Dictionary<string, string>();
             Player player = PlayerController.Instance.getPlayer();
             QMDdic.Add("memberId", player.MemberId.ToString());
@@ -931,8 +931,7 @@ public class GameResultLayer : MonoBehaviour
     private void httpQMDRetry(object sender, EventArgs e)
     {
         popupController.retry -= new EventHandler(httpQMDRetry);
-        hp.HTTPPost(hp.GetGameIntimacyValue(), QMDdic, LoadQMD);
-        popupController.SetLoadingStatus();
+        ChangeQMD(_currentHeroId);
     }
 
     /// <summary>
@@ -995,6 +994,7 @@ public class GameResultLayer : MonoBehaviour
             {
                 Debug.Log(mContext);
                 popupController.SetErrorStatus(result["data"]["msg"].ToString());
+                popupController.retry -= new EventHandler(httpQMDRetry);
                 popupController.retry += new EventHandler(httpQMDRetry);
 
             }
@@ -1002,6 +1002,7 @@ public class GameResultLayer : MonoBehaviour
         else
         {
             popupController.SetErrorStatus(mContext);
+            popupController.retry -= new EventHandler(httpQMDRetry);
             popupController.retry += new EventHandler(httpQMDRetry);
         }
     }

@@ -219,23 +219,23 @@ public class TapGetLayer : MonoBehaviour {
                     break;
             }
             // Draws 0 to 99 and compares it against the running sum of the rates. With rates
-            // 50/30/15/4, 0–50 gives type 0 and 51–80 gives type 1. Values above the sum of all
-            // four give type 4.
+            // 50/30/15/4, 0–49 gives type 0 and 50–79 gives type 1. Values from the sum of all
+            // four up give type 4.
             float randomNum = UnityEngine.Random.Range(0, 100);
             int j;
-            if (randomNum > s_part + m_part + l_part + ll_part)
+            if (randomNum >= s_part + m_part + l_part + ll_part)
             {
                 j = 4;
             }
-            else if (randomNum > s_part + m_part + l_part)
+            else if (randomNum >= s_part + m_part + l_part)
             {
                 j = 3;
             }
-            else if (randomNum > s_part + m_part)
+            else if (randomNum >= s_part + m_part)
             {
                 j = 2;
             }
-            else if (randomNum > s_part)
+            else if (randomNum >= s_part)
             {
                 j = 1;
             }
