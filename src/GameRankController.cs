@@ -159,9 +159,10 @@ public class GameRankController : MonoBehaviour
 					dropDownListString.Clear ();
 					dropDownListString.Add (musicModels [i].MusicName);
 					dropdownList.AddOptions (dropDownListString);
-					// Selects option index lastMusic - 1, e.g. lastMusic 3 selects the third
-					// entry.
-					dropdownList.value = PlayerPrefs.GetInt ("lastMusic", 1) - 1;
+					// Selects the entry of the song whose MusicId is lastMusic, wherever it is listed.
+					if (musicModels [i].MusicId == PlayerPrefs.GetInt ("lastMusic", 1)) {
+						dropdownList.value = i;
+					}
 				}
 				popController.CloseStatus ();
 			} else {

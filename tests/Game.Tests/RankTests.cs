@@ -5,9 +5,10 @@ using Xunit;
 
 public class RankTests
 {
-	static GameServer.Server Open(int lastMusic, int lastLevel)
+	static GameServer.Server Open(int lastMusic, int lastLevel, bool newestFirst = false)
 	{
 		GameServer.Server server = ServerFixture.Reset();
+		if (newestFirst) server.State["musics"] = new System.Text.Json.Nodes.JsonArray(server.State["musics"].AsArray().Reverse().Select(m => m.DeepClone()).ToArray());
 		Harness.Start();
 		PlayerController.Instance.getPlayer().MemberId = 1;
 		PlayerController.Instance.getPlayer().Name = "Player";
@@ -80,6 +81,15 @@ public class RankTests
 		Harness.Call("GameRankController.GotoHome");
 		Harness.Wait(0.2f);
 		Assert.Equal("GameHomeScene", Harness.ActiveScene);
+	}
+
+	[Fact]
+	public void SongListedNewestFirstIsTheOneTheDropdownShows()
+	{
+		GameServer.Server server = Open(3, 0, true);
+		GameRankController rank = Harness.Find<GameRankController>();
+		Assert.Equal("3", LastRanking(server).Form["musicId"]);
+		Assert.Equal("Morning Bell", rank.dropdownList.options[rank.dropdownList.value].text);
 	}
 
 	[Fact]
