@@ -16,6 +16,7 @@ public static partial class Scenes
 			.Add("Canvas/PopUp", null, "PopUpController")
 			.Add("EventSystem", null, "EventSystem", "SuitForS6")
 			.Prefab("MusicItem", "ClickMusic")
+			.Prefab("MusicItem/selected").Hidden()
 			.Prefab("MusicFullItem", "MusicDecide").Array("starImage", 3)
 			.Prefab("MusicFullItem/Pic")
 			.Prefab("MusicFullItem/Info")

@@ -63,6 +63,8 @@ namespace UnityEngine
 		public SceneSpec Link(string field, string path) { Links[field] = path; return this; }
 		/// <summary>The tag and layer (by name) of the last object added.</summary>
 		public SceneSpec Tagged(string tag, string layer) { Objects[Objects.Count - 1].Tag = tag; Objects[Objects.Count - 1].Layer = LayerMask.NameToLayer(layer); return this; }
+		/// <summary>The last object added starts inactive (a prefab's part that the code shows when it needs it).</summary>
+		public SceneSpec Hidden() { Objects[Objects.Count - 1].Active = false; return this; }
 	}
 
 	public static partial class Engine
