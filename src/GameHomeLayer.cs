@@ -81,6 +81,7 @@ public class GameHomeLayer : MonoBehaviour
 		
 		JsonData Jdmodel = JsonMapper.ToObject (JsonController.Instance.GetSkillTest ());
 		ArrayList skillArr = HeroSelectorController.Instance.heroSkillmodel;
+		skillArr.Clear ();
 		Debug.Log (Jdmodel.Count);
 		for (int i = 0; i < Jdmodel.Count; i++) {
 			
@@ -286,7 +287,7 @@ public class GameHomeLayer : MonoBehaviour
 				}else{
 					limitPanel.SetActive(false);
 					unlockPanel.SetActive(true);
-					StartCoroutine(noBonusTimer(playerUpdate.NoBonusTime));
+					StartCoroutine("noBonusTimer", playerUpdate.NoBonusTime);
 				}
 				
 				popUpController.CloseStatus ();

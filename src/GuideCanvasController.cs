@@ -27,7 +27,8 @@ public class GuideCanvasController : MonoBehaviour
 		// Only GamePlayScene sets toPlay and re-enables pause. Other scenes clear isInGuide here.
 		if (SceneManager.GetActiveScene().name=="GamePlayScene") {
 			HelpController.Instance.toPlay = true;
-			StartCoroutine (waitToPlay ());
+			// Run on the pause button: hiding this object below would stop the wait.
+			pauseBtn.StartCoroutine (waitToPlay ());
 			pauseBtn.interactable = true;
 		} else {
 			HelpController.Instance.isInGuide=false;

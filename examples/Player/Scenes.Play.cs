@@ -1,5 +1,5 @@
 // The host's part of the play scene (GamePlayScene): the game controller with its factory, audio and skill parts, the
-// scene model (countdown, pause, quit, game over), the rail and its note prefabs, touch input, the companions on stage
+// scene model (countdown, pause, quit, game over), the guide, the rail and its note prefabs, touch input, the companions on stage
 // (their appearance and face-change times as the scene sets them), the max-combo counter and the stamina bottle
 // prefab (its collider on the "bottle" tag and layer); after the song, the max-combo reward (TapGetLayer, the moving
 // combo, the item card prefab).
@@ -17,6 +17,7 @@ public static partial class Scenes
 			.Add("Canvas", null, "CanvasScaler", "SuitForScreen", "GamePlaySceneModel")
 			.Add("Canvas/PopUp", null, "PopUpController")
 			.Add("Canvas/PopMessage", null, "PopMessageController")
+			.Add("GuideCanvas", null, "GuideCanvasController")
 			.Add("Canvas/MaxCombo", null, "MaxComboModel")
 			.Add("Canvas/TapLayer", null, "TapGetLayer")
 			.Add("Canvas/TapLayer/MoveMaxCombo", null, "MoveMaxCombo")

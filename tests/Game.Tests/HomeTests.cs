@@ -84,6 +84,18 @@ public class HomeTests : IDisposable
 	}
 
 	[Fact]
+	public void FocusAgainKeepsOneCountdownAndOneSkillList()
+	{
+		var server = Boot();
+		Lock(server.State["members"][0].AsObject(), 3725);
+		Engine.LoadSceneNow("GameHomeScene");
+		Engine.RaiseFocus(true);
+		Harness.Wait(3.5f);
+		Assert.Matches(@"noBonusTimeLeft: 01:02:0[0-5]", Harness.Texts());
+		Assert.Equal(6, HeroSelectorController.Instance.heroSkillmodel.Count);
+	}
+
+	[Fact]
 	public void CollectTrainingExp()
 	{
 		var server = Boot();
@@ -170,6 +182,21 @@ public class HomeTests : IDisposable
 		Assert.False(HelpController.Instance.isInGuide);
 		Assert.Null(GameObject.Find("GuideCanvas"));
 		Harness.Load("GameHomeScene");
+		Assert.False(HelpController.Instance.isInGuide);
+	}
+
+	[Fact]
+	public void GuideClosedInTheLiveStartsItAndEndsASecondLater()
+	{
+		Boot();
+		Harness.Call("LoadHeroAndModel.loadBegin");
+		Harness.Wait(2f);
+		Assert.Equal("GamePlayScene", Harness.ActiveScene);
+		Harness.Call("GuideCanvasController.CloseHelp");
+		Harness.Wait(0.5f);
+		Assert.True(HelpController.Instance.isInGuide);
+		Assert.Equal(GameStatus.NotStart, Harness.Find<GamePlayController>().gameStatus);
+		Harness.Wait(1f);
 		Assert.False(HelpController.Instance.isInGuide);
 	}
 
