@@ -78,8 +78,7 @@ public class GameInfoController : MonoBehaviour {
 	private void RetryGetMessage(System.Object sender,System.EventArgs e){
 		// Every retry handler unsubscribes itself first so one retry press sends one request.
 		popController.retry-=new EventHandler(RetryGetMessage);
-		hp.HTTPPost(hp.ReceiveMessage(),dic,GetMessage);
-		popController.SetLoadingStatus();
+		GetMessage();
 	}
 
 	private void GetMessage(string mContent){
@@ -161,8 +160,7 @@ public class GameInfoController : MonoBehaviour {
 
 	private void RetryRemoveMessage(System.Object sender,System.EventArgs e){
 		popController.retry-=new EventHandler(RetryRemoveMessage);
-		hp.HTTPPost(hp.DeleteMessage(),dic,MessageRemove);
-		popController.SetLoadingStatus();
+		removeMessage();
 	}
 
 	private void MessageRemove(string mContent){
@@ -195,8 +193,7 @@ public class GameInfoController : MonoBehaviour {
 
 	private void RetryReadMessage(System.Object sender,System.EventArgs e){
 		popController.retry-=new EventHandler(RetryReadMessage);
-		hp.HTTPPost(hp.ReadMessage(),dic,MessageRead);
-		popController.SetLoadingStatus();
+		readMessage();
 	}
 
 	private void MessageRead(string mContent){
@@ -235,6 +232,7 @@ public class GameInfoController : MonoBehaviour {
 	}
 
 	private void RequestInfo(){
+		popController.retry-=new EventHandler(RetryMessage);
 		dic=new Dictionary<string, string>();
 		dic.Add("memberId",PlayerController.Instance.getPlayer().MemberId.ToString());
 		hp.HTTPPost(hp.GetMessageList(),dic,MessageLoaded);
@@ -304,7 +302,7 @@ public class GameInfoController : MonoBehaviour {
 									);
 
 							}
-						}else if(msgDatas[i].ToJson().Contains("item")){
+						}else if(msgDatas[i]["messageData"].ContainsKey("item")){
 							Debug.Log(msgDatas[i].ToJson());
 							if(msgDatas[i].ToJson().Contains("pictureUrl")){
 								giftInfoModels[i]=new GiftInfoModel(
