@@ -16,7 +16,11 @@ public class BgmController : MonoBehaviour {
 	
 	public static BgmController Instance{
 		get{
-			return _instance ?? (_instance = new BgmController());
+			if (_instance == null) {
+				_instance = new GameObject ("BgmController").AddComponent<BgmController> ();
+				DontDestroyOnLoad (_instance.gameObject);
+			}
+			return _instance;
 		}
 	}
 	

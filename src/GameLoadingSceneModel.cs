@@ -87,7 +87,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
                 // The server's Android version is parsed as a float and compared with the
                 // client's. A higher server value blocks progress and only offers the store link,
                 // so LoadMaintenence is never reached on that path.
-                if( float.Parse( receiveData["data"]["Android"].ToString()) > HttpHandle.ClentVersion) //如果强制更新开关打开
+                if( float.Parse( receiveData["data"]["Android"].ToString(), System.Globalization.CultureInfo.InvariantCulture) > HttpHandle.ClentVersion) //如果强制更新开关打开
                 {
                     // The handler is added, not assigned, so the OK button opens the store each
                     // time it is pressed.
@@ -289,6 +289,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
                 www.Dispose();
 			} else {
                 LoadConfigBack(www.error.ToString());
+                www.Dispose();
 			}
 
 		}
@@ -458,6 +459,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
             else
             {
                 LoadLocalFileBack(www.error.ToString());
+                www.Dispose();
             }
 
         }

@@ -38,7 +38,7 @@ public class PopUpController : MonoBehaviour {
     public void SetLoadingStatus()
     {
 
-        StartCoroutine(WaitSecond(waitTime));
+        StartCoroutine("WaitSecond", waitTime);
         // isWait stays true until WaitSecond fires. While it is true, an error is shown at once
         // and a close simply stops the loading view from appearing.
         isWait = true;
@@ -78,7 +78,7 @@ public class PopUpController : MonoBehaviour {
         // this error.
         if (isWait)
         {
-            StopCoroutine(WaitSecond(waitTime));
+            StopCoroutine("WaitSecond");
             isWait = false;
             popUppanel.SetActive(true);
             ErrorMessage.SetActive(true);
@@ -167,6 +167,7 @@ public class PopUpController : MonoBehaviour {
 
     public void Retry()
     {
-        retry(this, EventArgs.Empty);
+        if (retry != null)
+            retry(this, EventArgs.Empty);
     }
 }

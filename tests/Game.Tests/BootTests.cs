@@ -74,6 +74,28 @@ public class BootTests
 	}
 
 	[Fact]
+	public void CommaDecimalLocaleReadsTheSameVersionAndGoesOn()
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { Boot(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(1, ServerFixture.Count("GetMaintenenceInfo"));
+		Assert.True(Harness.Find<GameLoadingSceneModel>().tapToStart.activeSelf);
+	}
+
+	[Fact]
+	public void SongBundlesLoadThroughTheBgmSingleton()
+	{
+		Boot();
+		bool loaded = false;
+		BgmController.Instance.LoadMusic("File:///" + Application.persistentDataPath + "/AudioBgm/dubobgm", () => loaded = true);
+		Harness.Wait(0.5f);
+		Assert.True(loaded);
+		Assert.NotNull(BgmController.Instance.GetBgmByName("28_shuffle"));
+	}
+
+	[Fact]
 	public void MaintenanceNowStopsAtTheNotice()
 	{
 		long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
@@ -97,6 +119,7 @@ public class BootTests
 		var popUp = Harness.Find<PopUpController>();
 		Assert.Equal("server busy", popUp.messageText.text);
 		Assert.True(popUp.ErrorMessage.activeSelf);
+		Harness.Call("PopUpController.Retry");
 		Harness.Call("PopUpController.Retry");
 		Harness.Wait(3f);
 		Assert.Equal(2, ServerFixture.Count("GetGameVersion"));
