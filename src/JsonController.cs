@@ -111,15 +111,15 @@ public class JsonController
             Debug.Log(postfix);
             if (string.IsNullOrEmpty(_www.error))
             {
-                // The callback runs before skillText is replaced, so it still sees the previous
-                // text.
-                LoadBack(string.Empty);
+                // skillText is replaced before the callback runs, so it sees the new text.
                 skillText = _www.text;
+                LoadBack(string.Empty);
                 _www.Dispose();
             }
             else
             {
                 LoadBack(_www.error);
+                _www.Dispose();
             }
             downloaded++;
         }
