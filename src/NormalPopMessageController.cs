@@ -77,7 +77,8 @@ public class NormalPopMessageController : MonoBehaviour {
 		audiosource.PlayOneShot(BgmController.Instance.GetDefaultBgmByName("se21_Cancel"));
 		anima.SetTrigger("close");
 		backImage.enabled = false;
-
+		if (cancelbtn != null)
+			cancelbtn(this, null);
 	}
 
 }

@@ -28,6 +28,8 @@ public class UseWithCodeSceneManager : MonoBehaviour
             webViewGameObject = new GameObject("WebView");
         }
 
+        if (webView != null)
+            Destroy(webView);
         webView = webViewGameObject.AddComponent<UniWebView>();
         webView.OnLoadComplete += OnLoadComplete;
         webView.InsetsForScreenOreitation += this.InsetsForScreenOreitation;

@@ -18,6 +18,7 @@ public class VolumPanlController : MonoBehaviour {
 
 	public void desPressStart(){
 		isPressed = true;
+		StopAllCoroutines ();
 		StartCoroutine (longPress(-speed));
 	}
 
@@ -27,6 +28,7 @@ public class VolumPanlController : MonoBehaviour {
 
 	public void incPressStart(){
 		isPressed = true;
+		StopAllCoroutines ();
 		StartCoroutine (longPress(speed));
 	}
 
