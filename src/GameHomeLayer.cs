@@ -76,6 +76,7 @@ public class GameHomeLayer : MonoBehaviour
 		Debug.Log ("memberId" + player.MemberId);
 		// This is the first link of a chain: member info, then ranking, then training exp, then
 		// the training character. Each step starts only when the one before it succeeds.
+		popUpController.retry -= new EventHandler (httpRetry);
 		hp.HTTPPost(hp.GetMemberInfo (), dic, LoadPlayerInfo);
 		popUpController.SetLoadingStatus ();
 		
