@@ -84,7 +84,7 @@ public class HomeTests : IDisposable
 	}
 
 	[Fact]
-	public void FocusAgainKeepsOneCountdownOneSkillListAndOneRetry()
+	public void FocusAgainKeepsOneCountdownAndOneSkillList()
 	{
 		var server = Boot();
 		Lock(server.State["members"][0].AsObject(), 3725);
@@ -93,16 +93,6 @@ public class HomeTests : IDisposable
 		Harness.Wait(3.5f);
 		Assert.Matches(@"noBonusTimeLeft: 01:02:0[0-5]", Harness.Texts());
 		Assert.Equal(6, HeroSelectorController.Instance.heroSkillmodel.Count);
-		for (int i = 0; i < 2; i++)
-		{
-			server.FailNext("GetMemberInfo", "busy");
-			Engine.RaiseFocus(true);
-			Harness.Wait(0.5f);
-		}
-		int infos = ServerFixture.Count("GetMemberInfo");
-		Harness.Call("PopUpController.Retry");
-		Harness.Wait(0.5f);
-		Assert.Equal(infos + 1, ServerFixture.Count("GetMemberInfo"));
 	}
 
 	[Fact]

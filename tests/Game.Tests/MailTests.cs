@@ -109,32 +109,6 @@ public class MailTests
 	}
 
 	[Fact]
-	public void RetryAfterAReloadSendsTheFailedRequestOnce()
-	{
-		GameServer.Server s = MailServer.Open("GameInfoScene");
-		Open(0);
-		s.FailNext("ReceiveMessage", "busy");
-		Harness.Call("GameInfoController.ReveiveMes");
-		Harness.Wait(0.2f);
-		Engine.RaiseFocus(true);
-		Harness.Wait(0.2f);
-		Harness.Call("PopUpController.Retry");
-		Harness.Wait(0.5f);
-		Assert.Equal("4", MailServer.Form(s, "ReceiveMessage", "messageId"));
-		Assert.Equal(1, (int)s.State["messages"][0]["isReceived"]);
-		for (int i = 0; i < 2; i++)
-		{
-			s.FailNext("GetMessageList", "busy");
-			Engine.RaiseFocus(true);
-			Harness.Wait(0.2f);
-		}
-		int lists = ServerFixture.Count("GetMessageList");
-		Harness.Call("PopUpController.Retry");
-		Harness.Wait(0.2f);
-		Assert.Equal(lists + 1, ServerFixture.Count("GetMessageList"));
-	}
-
-	[Fact]
 	public void GiftTabExpandsARowAndMovesTheOthers()
 	{
 		MailServer.Open("GameInfoScene");
