@@ -76,11 +76,13 @@ public class GameHomeLayer : MonoBehaviour
 		Debug.Log ("memberId" + player.MemberId);
 		// This is the first link of a chain: member info, then ranking, then training exp, then
 		// the training character. Each step starts only when the one before it succeeds.
+		popUpController.retry -= new EventHandler (httpRetry);
 		hp.HTTPPost(hp.GetMemberInfo (), dic, LoadPlayerInfo);
 		popUpController.SetLoadingStatus ();
 		
 		JsonData Jdmodel = JsonMapper.ToObject (JsonController.Instance.GetSkillTest ());
 		ArrayList skillArr = HeroSelectorController.Instance.heroSkillmodel;
+		skillArr.Clear ();
 		Debug.Log (Jdmodel.Count);
 		for (int i = 0; i < Jdmodel.Count; i++) {
 			
@@ -286,7 +288,7 @@ public class GameHomeLayer : MonoBehaviour
 				}else{
 					limitPanel.SetActive(false);
 					unlockPanel.SetActive(true);
-					StartCoroutine(noBonusTimer(playerUpdate.NoBonusTime));
+					StartCoroutine("noBonusTimer", playerUpdate.NoBonusTime);
 				}
 				
 				popUpController.CloseStatus ();

@@ -95,6 +95,20 @@ public class MailTests
 	}
 
 	[Fact]
+	public void ARewardWithoutItemsMaySayItemInItsTitle()
+	{
+		MailServer.Open("GameInfoScene", s =>
+		{
+			var m = s.State["messages"][3]["messageData"];
+			(m["genre"], m["title"], m["cp"], m["points"]) = (2, "New item shop", 100, 0);
+		});
+		Assert.Equal("New item shop", Rows()[3].tittleText.text);
+		Open(3);
+		Assert.Equal("100", Harness.Find<LoadGiftInfo>().cpText.text);
+		Assert.False(Harness.Find<LoadGiftInfo>().item.activeSelf);
+	}
+
+	[Fact]
 	public void GiftTabExpandsARowAndMovesTheOthers()
 	{
 		MailServer.Open("GameInfoScene");
