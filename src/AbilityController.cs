@@ -132,7 +132,7 @@ public class  AbilityController : MonoBehaviour{
 		float ability= value;
 		int level = 0;
 		int count = 2;
-		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 6, count))) {
+		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 6, count), System.Globalization.CultureInfo.InvariantCulture)) {
 			level++;
 			count++;
 			if (CSVController.Instance.GetDataByRowAndCol (2, 5, count).CompareTo (string.Empty) == 0) {
@@ -152,7 +152,7 @@ public class  AbilityController : MonoBehaviour{
 		float ability= value;
 		int level = 0;
 		int count = 2;
-		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 10, count))) {
+		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 10, count), System.Globalization.CultureInfo.InvariantCulture)) {
 			level = int.Parse( CSVController.Instance.GetDataByRowAndCol (2, 9, count));
 			count++;
 			if (CSVController.Instance.GetDataByRowAndCol (2, 8, count).CompareTo (string.Empty) == 0) {
@@ -170,7 +170,7 @@ public class  AbilityController : MonoBehaviour{
 		float ability= value;
 		int level = 0;
 		int count = 2;
-		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 3, count))) {
+		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 3, count), System.Globalization.CultureInfo.InvariantCulture)) {
 			level = int.Parse (CSVController.Instance.GetDataByRowAndCol (2, 2, count));
 			count++;
 			if (CSVController.Instance.GetDataByRowAndCol (2, 1, count).CompareTo (string.Empty) == 0) {

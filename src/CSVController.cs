@@ -121,7 +121,7 @@ public class CSVController {
 			if (combo < int.Parse(GetDataByRowAndCol(10, 1, col))) {
 				break;
 			}
-			bonus = float.Parse(GetDataByRowAndCol(10, 2, col));
+			bonus = float.Parse(GetDataByRowAndCol(10, 2, col), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return bonus;
 	}

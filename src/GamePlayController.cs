@@ -147,7 +147,7 @@ public class GamePlayController : MonoBehaviour
 
         // The first bottle interval comes from the first selected model's level, or column 1 when
         // there is none.
-        randomTime = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1));
+        randomTime = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
 
 
         // Slider ranges must be set before the values are assigned, or Unity clamps the values to
@@ -974,7 +974,7 @@ public class GamePlayController : MonoBehaviour
         // values.
         float overPlaytime = randomTime;
 
-        randomTime = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1));
+        randomTime = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
 
         // Carries the time already waited over to the new interval. For example, with an old
         // interval of 10 s and 4 s waited, 6 s were left; with a new interval of 8 s, playTime

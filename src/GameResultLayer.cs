@@ -250,7 +250,7 @@ public class GameResultLayer : MonoBehaviour
         StartCoroutine(bgmController.Load("File:///" + Application.persistentDataPath + "/AudioBgm/resultbgm" + ((int)HeroSelectorController.Instance.getHeroType()+1).ToString(), BgmLoaded));
 
         //ボーナスを取得して会得視力計算
-        modelExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 2, 2));
+        modelExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 2, 2), System.Globalization.CultureInfo.InvariantCulture);
         float expbase = strategy.getGainExp();
         int starNum = (strategy.getHeroSkillStrategy().getSkillStar() ? 1 : 0)
                       + (strategy.getHeroCombCalculateStrategy().getMaxComboStar() ? 1 : 0)
@@ -262,16 +262,16 @@ public class GameResultLayer : MonoBehaviour
             case 3:
                 // The multiplier is read from row 30, with the column equal to starCount plus 2.
                 // So 0 stars reads column 2 and 3 stars reads column 5.
-                bonusRate = float.Parse(CSVController.Instance.GetDataByRowAndCol(30, 2, 5));
+                bonusRate = float.Parse(CSVController.Instance.GetDataByRowAndCol(30, 2, 5), System.Globalization.CultureInfo.InvariantCulture);
                 break;
             case 2:
-                bonusRate = float.Parse(CSVController.Instance.GetDataByRowAndCol(30, 2, 4));
+                bonusRate = float.Parse(CSVController.Instance.GetDataByRowAndCol(30, 2, 4), System.Globalization.CultureInfo.InvariantCulture);
                 break;
             case 1:
-                bonusRate = float.Parse(CSVController.Instance.GetDataByRowAndCol(30, 2, 3));
+                bonusRate = float.Parse(CSVController.Instance.GetDataByRowAndCol(30, 2, 3), System.Globalization.CultureInfo.InvariantCulture);
                 break;
             default:
-                bonusRate = float.Parse(CSVController.Instance.GetDataByRowAndCol(30, 2, 2));
+                bonusRate = float.Parse(CSVController.Instance.GetDataByRowAndCol(30, 2, 2), System.Globalization.CultureInfo.InvariantCulture);
                 break;
         }
 

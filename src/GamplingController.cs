@@ -1309,7 +1309,7 @@ public class GamplingController : MonoBehaviour {
 		{
 			//CSV到的是小数点后两位数的string
 			string prize = CSVController.Instance.GetDataByRowAndCol(18,i,2);
-			int pr = (int)Math.Round(double.Parse(prize) * 100);
+			int pr = (int)Math.Round(double.Parse(prize, System.Globalization.CultureInfo.InvariantCulture) * 100);
 			probability.Add(pr);
 			HeroNameAR.Add(CSVController.Instance.GetDataByRowAndCol(18,i,1));
 		}

@@ -136,7 +136,7 @@ using UnityEngine;
                 int i = 2;
                 while (
                     staminaExp >=
-                    float.Parse(CSVController.Instance.GetDataByRowAndCol(2, 6, i)))
+                    float.Parse(CSVController.Instance.GetDataByRowAndCol(2, 6, i), System.Globalization.CultureInfo.InvariantCulture))
                 {
                     staminaLevel++;
                     i++;
@@ -164,7 +164,7 @@ using UnityEngine;
                 int i = 2;
                 while (
                     skillExp >=
-                    float.Parse(CSVController.Instance.GetDataByRowAndCol(2, 10, i)))
+                    float.Parse(CSVController.Instance.GetDataByRowAndCol(2, 10, i), System.Globalization.CultureInfo.InvariantCulture))
                 {
                     innerSkillLevel++;
                     skillLevel = int.Parse(CSVController.Instance.GetDataByRowAndCol(2, 9, i));
@@ -194,7 +194,7 @@ using UnityEngine;
                 int i = 2;
                 while (
                     performanceExp >=
-                    float.Parse(CSVController.Instance.GetDataByRowAndCol(2, 3, i)))
+                    float.Parse(CSVController.Instance.GetDataByRowAndCol(2, 3, i), System.Globalization.CultureInfo.InvariantCulture))
                 {
                     innerPerformanceLevel++;
                     performanceLevel = int.Parse(CSVController.Instance.GetDataByRowAndCol(2, 2, i));

@@ -28,7 +28,7 @@ public class HeroResultImage : MonoBehaviour
 		levelSlider.value = HeroLvHelper.getLvPercent(model.TotalExp, model.HeroLevel);
 		StartCoroutine (LoadModel (model));
 		// The bonus cell (4,2,2) must parse as a number, or float.Parse throws.
-		plusText.text = "+" +float.Parse(CSVController.Instance.GetDataByRowAndCol(4,2,2));
+		plusText.text = "+" +float.Parse(CSVController.Instance.GetDataByRowAndCol(4,2,2), System.Globalization.CultureInfo.InvariantCulture);
 		levelText.text = "Lv." + model.HeroLevel.ToString();
 	}
 
@@ -39,7 +39,7 @@ public class HeroResultImage : MonoBehaviour
 	{
 		levelSlider.value = HeroLvHelper.getLvPercent(exp, level);
 		StartCoroutine (LoadModel (model));
-		plusText.text = "+" +float.Parse(CSVController.Instance.GetDataByRowAndCol(4,2,2));
+		plusText.text = "+" +float.Parse(CSVController.Instance.GetDataByRowAndCol(4,2,2), System.Globalization.CultureInfo.InvariantCulture);
 		levelText.text = "Lv." + level.ToString();
 	}
 

@@ -109,12 +109,12 @@ public class HeroScoreCalculateStrategy
         int heroLevel = heroLevelStrategy.getLevel();
         // Table 3 is indexed by level + 1, so level 0 reads column 1; a non-numeric cell throws
         // FormatException.
-        heroLevelPoint = float.Parse(CSVController.Instance.GetDataByRowAndCol(3, 2, heroLevel + 1));
+        heroLevelPoint = float.Parse(CSVController.Instance.GetDataByRowAndCol(3, 2, heroLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
         Debug.Log("sztest:heroLevel:" + heroLevel + " heroLevelPoint:" + heroLevelPoint);
         int comboCount = heroComboCalculateStrategy.GetCombo();
         float comboBonus = CSVController.Instance.GetComboBouns(comboCount);
         Debug.Log("sztest:comboCount:" + comboCount + " x" + comboBonus);
-        float comboScore = float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 11, 2));
+        float comboScore = float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 11, 2), System.Globalization.CultureInfo.InvariantCulture);
         // Every combo hit after the first adds comboScore. Example: level point 10, rhythm 100,
         // combo 5, comboScore 2, bonus 1.1 gives (10 + 100 + 4 * 2) * 1.1 = 129.8.
         score_tmp = (heroLevelPoint + rhythm_score + (comboCount > 1 ? comboCount - 1 : 0) * comboScore) * comboBonus;
@@ -172,25 +172,25 @@ public class HeroScoreCalculateStrategy
             case MusicLevel.Normal_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_normal);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(6, rowId, (score >= targetScore ? 2 : 3)));
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(6, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             case MusicLevel.Middle_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_intermediate);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(7, rowId, (score >= targetScore ? 2 : 3)));
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(7, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             case MusicLevel.Upper_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_high);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(8, rowId, (score >= targetScore ? 2 : 3)));
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(8, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             default:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_super);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(9, rowId, (score >= targetScore ? 2 : 3)));
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(9, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
         }
@@ -203,22 +203,22 @@ public class HeroScoreCalculateStrategy
             {
                 case MusicLevel.Normal_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(6, rowId, 4));
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(6, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 case MusicLevel.Middle_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(7, rowId, 4));
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(7, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 case MusicLevel.Upper_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(8, rowId, 4));
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(8, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 default:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(9, rowId, 4));
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(9, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
             }
@@ -253,7 +253,7 @@ public class HeroScoreCalculateStrategy
         }
         // Table 11 has heroes in rows and models in columns, both offset by 2; charaX is updated
         // even when the model already existed.
-        this.charaX = float.Parse(CSVController.Instance.GetDataByRowAndCol(11, (int)(HeroSelectorController.Instance.getHeroType()) + 2, (int)modelID + 2));
+        this.charaX = float.Parse(CSVController.Instance.GetDataByRowAndCol(11, (int)(HeroSelectorController.Instance.getHeroType()) + 2, (int)modelID + 2), System.Globalization.CultureInfo.InvariantCulture);
         Debug.Log("sztest:heroId:" + (int)HeroSelectorController.Instance.getHeroType() + " modelId:" + (int)modelID + " x" + this.charaX);
     }
     public float GetModelScore(float modelAppearanceTime, CharacterType modelID)

@@ -88,7 +88,7 @@ public class HeroSelectorController
 	{
 		int level = 0;
 		for (int col = 2; CSVController.Instance.GetDataByRowAndCol(5, 2, col) != string.Empty; col++) {
-			if (point < float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 2, col))) {
+			if (point < float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 2, col), System.Globalization.CultureInfo.InvariantCulture)) {
 				break;
 			}
 			level++;

@@ -64,7 +64,7 @@ public class MusicSelectorController
 			break;
 		}
 		string target = CSVController.Instance.GetDataByRowAndCol((int)type, CSVController.Instance.GetRowId(musicId, type), 5);
-		return target == string.Empty ? 0 : float.Parse(target);
+		return target == string.Empty ? 0 : float.Parse(target, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>

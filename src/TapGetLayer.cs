@@ -129,11 +129,11 @@ public class TapGetLayer : MonoBehaviour {
 
         // Rows 3 to 7 hold the rates in percent for item types 0 to 4. The "%" sign is removed
         // before parsing.
-        s_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 3, column).Replace("%", string.Empty));
-        m_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 4, column).Replace("%", string.Empty));
-        l_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 5, column).Replace("%", string.Empty));
-        ll_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 6, column).Replace("%", string.Empty));
-        z_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 7, column).Replace("%", string.Empty));
+        s_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 3, column).Replace("%", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+        m_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 4, column).Replace("%", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+        l_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 5, column).Replace("%", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+        ll_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 6, column).Replace("%", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+        z_part = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)csvType, 7, column).Replace("%", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
         Debug.Log(itemCount + "|" + s_part + "|" + m_part + "|" + l_part + "|" + ll_part + "|" + z_part);
         // Larger combos take more taps: over 90 takes 7, over 50 takes 5, otherwise 3.
         if (maxComboCount>90){

@@ -74,12 +74,15 @@ public class BootTests
 	}
 
 	[Fact]
-	public void CommaDecimalLocaleReadsTheSameVersionAndGoesOn()
+	public void CommaDecimalLocaleReadsTheSameVersionAndTablesAndGoesOn()
 	{
 		var culture = System.Globalization.CultureInfo.CurrentCulture;
 		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-		try { Boot(); }
+		float bonus;
+		try { Boot(); bonus = CSVController.Instance.GetComboBouns(50); }
 		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		// The tables' decimals read the same too: ComboBonus.csv gives 1.1 from 50 combos.
+		Assert.Equal(1.1f, bonus);
 		Assert.Equal(1, ServerFixture.Count("GetMaintenenceInfo"));
 		Assert.True(Harness.Find<GameLoadingSceneModel>().tapToStart.activeSelf);
 	}
