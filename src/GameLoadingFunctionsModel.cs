@@ -31,7 +31,7 @@ public class GameLoadingFunctionsModel {
 		case NewVersionType.UpdateFromGooglePlay :
 			break;
 		case NewVersionType.UpdateInGame :
-			_versionDownloadController.StartDownload(_versionController.GetNewVerion());
+			_versionDownloadController.StartDownload(_versionController.GetNewVersion());
 			updating=true;
 			break;
 		default:

@@ -23,7 +23,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
 
 	private bool loading = false;
 	private bool musicLoading = false;
-	private bool musicLoaed = false;
+	private bool musicLoaded = false;
 	private bool started = false;
 
 	bool downloadConfigFailed = false;
@@ -45,7 +45,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
     {
         // The device id is stored in PlayerPrefs before the first server request goes out.
         getAndroidDeviceId();
-        CheckNeedUpateInStore();
+        CheckNeedUpdateInStore();
     }
 
     private void getAndroidDeviceId()
@@ -64,7 +64,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
     }
 
 
-    private void CheckNeedUpateInStore()    //商店玩家检测更新游戏
+    private void CheckNeedUpdateInStore()    //商店玩家检测更新游戏
     {
 
         // Every request posts this dictionary. The field only keeps the form body non-empty.
@@ -87,7 +87,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
                 // The server's Android version is parsed as a float and compared with the
                 // client's. A higher server value blocks progress and only offers the store link,
                 // so LoadMaintenence is never reached on that path.
-                if( float.Parse( receiveData["data"]["Android"].ToString(), System.Globalization.CultureInfo.InvariantCulture) > HttpHandle.ClentVersion) //如果强制更新开关打开
+                if( float.Parse( receiveData["data"]["Android"].ToString(), System.Globalization.CultureInfo.InvariantCulture) > HttpHandle.ClientVersion) //如果强制更新开关打开
                 {
                     // The handler is added, not assigned, so the OK button opens the store each
                     // time it is pressed.

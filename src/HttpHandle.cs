@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// from GAME_DOWNLOAD_ROOT, else the server root.
 /// </summary>
 public class HttpHandle : MonoBehaviour {
-	public static float ClentVersion = 1.0f;
+	public static float ClientVersion = 1.0f;
 	public static string ZipVersion = "1";
 	public static string serverRoot = Setting("GAME_SERVER_ROOT", null);
 	public static string s3url = Setting("GAME_DOWNLOAD_ROOT", serverRoot);

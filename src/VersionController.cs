@@ -2,10 +2,10 @@
 /// Knows the newest version the server announced and how the client gets it.
 /// </summary>
 public class VersionController {
-	public float newVersion = HttpHandle.ClentVersion;
+	public float newVersion = HttpHandle.ClientVersion;
 
 	public NewVersionType GetUpdateType() {
-		if (newVersion > HttpHandle.ClentVersion) {
+		if (newVersion > HttpHandle.ClientVersion) {
 			return NewVersionType.UpdateFromGooglePlay;
 		}
 		return NewVersionType.NoUpdate;
@@ -15,7 +15,7 @@ public class VersionController {
 		return GetUpdateType() != NewVersionType.NoUpdate;
 	}
 
-	public string GetNewVerion() {
+	public string GetNewVersion() {
 		return HttpHandle.marketUrl;
 	}
 }
