@@ -80,7 +80,7 @@ public class GameHomeLayer : MonoBehaviour
 		hp.HTTPPost(hp.GetMemberInfo (), dic, LoadPlayerInfo);
 		popUpController.SetLoadingStatus ();
 		
-		JsonData Jdmodel = JsonMapper.ToObject (JsonController.Instance.GetSkillTest ());
+		JsonData Jdmodel = JsonMapper.ToObject (JsonController.Instance.GetSkillText ());
 		ArrayList skillArr = HeroSelectorController.Instance.heroSkillmodel;
 		skillArr.Clear ();
 		Debug.Log (Jdmodel.Count);

@@ -310,14 +310,14 @@ public class GameLoadingSceneModel : MonoBehaviour {
 
 
 
-    void Test()
+    void StartLogin()
     {
         gameLoginLayer.StartLogin();
     }
 
 
 
-	void RetryConfig(object sender, EventArgs e) 
+	void QuitApp(object sender, EventArgs e) 
 	{
         Application.Quit();
 	}

@@ -53,7 +53,7 @@ public class GameLoadingZIP : MonoBehaviour
 		}
 	}
 
-	private void LoadRes(object sender,EventArgs e)
+	private void QuitApp(object sender,EventArgs e)
 	{
 		Application.Quit();
 	}
@@ -65,7 +65,7 @@ public class GameLoadingZIP : MonoBehaviour
 		yield return www;  
 		if (www.error != null) {
 			popUpController.SetErrorStatus("Download error,please restart the app.");
-			popUpController.retry+=new EventHandler(LoadRes);
+			popUpController.retry+=QuitApp;
 		}
 		else {
 			File.WriteAllBytes(Application.persistentDataPath + "/DRARITECRescrouse.zip", www.bytes);

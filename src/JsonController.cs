@@ -46,13 +46,13 @@ public class JsonController
         downloadedJsonCount = jsonArray.Count;
     }
 
-    public void Test()
+    public void LoadSkillFromResources()
     {
         TextAsset t = Resources.Load("skill", typeof(TextAsset)) as TextAsset;
         skillText = t.text;
     }
 
-    public string GetSkillTest()
+    public string GetSkillText()
     {
         return skillText;
     }
