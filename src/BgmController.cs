@@ -84,7 +84,6 @@ public class BgmController : MonoBehaviour {
 	{
 		Debug.Log(path.Substring(8, path.Length-8));
 		Debug.Log("1" + Time.realtimeSinceStartup);
-		float lastTIme = Time.realtimeSinceStartup;
 		// Drops the first eight characters of path, so callers must pass a path with an
 		// eight-character prefix in front of the file path.
 		AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(path.Substring(8, path.Length-8));

@@ -13,13 +13,11 @@ public class GameLoadingFunctionsModel {
 	}
 	
 	public NewVersionType GetUpdateType(){
-		NewVersionType type = _versionController.GetUpdateType ();
-		return type;
+		return _versionController.GetUpdateType ();
 	}
 	
 	public bool IsMustUpdate(){
-		bool result=_versionController.IsMustUpdate();
-		return result;
+		return _versionController.IsMustUpdate();
 	}
 	
 	public void StartUpdate(){

@@ -218,7 +218,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
                         else
                         {
                             // Try to create the directory.
-                            DirectoryInfo dirmp = Directory.CreateDirectory(pathString);
+                            Directory.CreateDirectory(pathString);
                             Debug.Log("The directory was created successfully at " + Directory.GetCreationTime(pathString));
                         }
 
@@ -227,10 +227,6 @@ public class GameLoadingSceneModel : MonoBehaviour {
                     catch (Exception e)
                     {
                         Debug.Log("The process failed: " + e.ToString());
-                    }
-                    finally 
-                    {
-                        ;
                     }
 
                     bar.gameObject.SetActive(true);
@@ -288,7 +284,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
                 LoadConfigBack (string.Empty);
                 www.Dispose();
 			} else {
-                LoadConfigBack(www.error.ToString());
+                LoadConfigBack(www.error);
                 www.Dispose();
 			}
 
@@ -339,7 +335,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
 			// For example, 3 downloaded of 4 needed gives 0.75, shown as "75%" and bar value 0.75.
 			// needUpdateFileNum is at least 1 here because this runs only when fileDict had
 			// entries.
-			float tempPer = (float)downloadedFileNum /(float)needUpdateFileNum;
+			float tempPer = (float)downloadedFileNum / needUpdateFileNum;
 			percentText.text = ((int)(tempPer*100)).ToString () + "%";
 			bar.value = tempPer;
 
@@ -458,7 +454,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
             }
             else
             {
-                LoadLocalFileBack(www.error.ToString());
+                LoadLocalFileBack(www.error);
                 www.Dispose();
             }
 
@@ -603,7 +599,7 @@ public class GameLoadingSceneModel : MonoBehaviour {
 
     private void LoadMaintenenceInfo(string mContent) 
     {
-        Debug.Log(mContent.ToString());
+        Debug.Log(mContent);
         if (mContent.Contains("status"))
         {
             JsonData receiveData = JsonMapper.ToObject(mContent);

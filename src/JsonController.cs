@@ -93,9 +93,8 @@ public class JsonController
 
     public void convertTextToJson(string text, string name)
     {
-        bool successFind = false;
         int indexPos = 0;
-        successFind = jsonArray.TryGetValue(name, out indexPos);
+        jsonArray.TryGetValue(name, out indexPos);
         skillText = text;
         // An unknown name leaves indexPos at 0, so slot 0 is still marked loaded.
         loadedArray[indexPos] = true;
