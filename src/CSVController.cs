@@ -115,7 +115,7 @@ public class CSVController {
 	/// <summary>
 	/// The score factor of a combo: table 10 row 2, in the last column whose row 1 combo the count reaches.
 	/// </summary>
-	public float GetComboBouns(int combo) {
+	public float GetComboBonus(int combo) {
 		float bonus = 1;
 		for (int col = 2; GetDataByRowAndCol(10, 1, col) != string.Empty; col++) {
 			if (combo < int.Parse(GetDataByRowAndCol(10, 1, col))) {

@@ -12,7 +12,7 @@ public class CubeAnima : MonoBehaviour {
 	private float angle = 3f;
 	private float rotateangle = 1.5f;
 	private float speed = 3f;
-	private float suqad =5f;
+	private float gap =5f;
 	private float distance=1f;
 	private bool transFinished = true;
 	private bool plused;
@@ -29,7 +29,7 @@ public class CubeAnima : MonoBehaviour {
 		float cubeWidth = transform.GetComponent<RectTransform>().rect.width;
 		
 		// Even rows, including 0, sit on whole steps. Odd rows sit half a step off centre. A step
-		// is (cubeWidth + suqad)·√2, e.g. (100 + 5)·1.414 ≈ 148.5.
+		// is (cubeWidth + gap)·√2, e.g. (100 + 5)·1.414 ≈ 148.5.
 		if(Math.Abs(h)==0 || Math.Abs(h)%2==0){
 			if(h==0 && w==0){
 				
@@ -51,7 +51,7 @@ public class CubeAnima : MonoBehaviour {
 				imageController.count++;
 			}else if(h==0 && w!=0){
 				Vector3 destation = new Vector3 (
-					(cubeWidth)*(float)Math.Sqrt(2)*w+suqad*(float)Math.Sqrt(2)*w,				//计算cube下一个位置
+					(cubeWidth)*(float)Math.Sqrt(2)*w+gap*(float)Math.Sqrt(2)*w,				//计算cube下一个位置
 					0
 					);
 				
@@ -68,7 +68,7 @@ public class CubeAnima : MonoBehaviour {
 			}else if(h!=0 && w==0){
 				Vector3 destation = new Vector3 (
 					0, 
-					(cubeWidth)*(float)Math.Sqrt(2)*(h/2)+suqad*(float)Math.Sqrt(2)*(h/2)
+					(cubeWidth)*(float)Math.Sqrt(2)*(h/2)+gap*(float)Math.Sqrt(2)*(h/2)
 					);
 
 				float startTime = Time.time;
@@ -83,8 +83,8 @@ public class CubeAnima : MonoBehaviour {
 				imageController.count++;
 			}else{
 				Vector3	 destation = new Vector3 (
-					(cubeWidth)*(float)Math.Sqrt(2)*w+suqad*(float)Math.Sqrt(2)*w, 
-					(cubeWidth)*(float)Math.Sqrt(2)*(h+(-(h/Math.Abs(h))))+suqad*(float)Math.Sqrt(2)*(h+(-(h/Math.Abs(h)))));
+					(cubeWidth)*(float)Math.Sqrt(2)*w+gap*(float)Math.Sqrt(2)*w, 
+					(cubeWidth)*(float)Math.Sqrt(2)*(h+(-(h/Math.Abs(h))))+gap*(float)Math.Sqrt(2)*(h+(-(h/Math.Abs(h)))));
 
 				float startTime = Time.time;
 				Vector3 startPostion = transform.GetComponent<RectTransform>().anchoredPosition3D;
@@ -106,8 +106,8 @@ public class CubeAnima : MonoBehaviour {
 					(h/Math.Abs(h))*(cubeWidth)*(float)Math.Sqrt(2)/2
 					+(Math.Abs(h)-1)*((h/Math.Abs(h))*(cubeWidth)*(float)Math.Sqrt(2))
 
-					+(h/Math.Abs(h))*suqad*(float)Math.Sqrt(2)/2
-					+(Math.Abs(h)-1)*((h/Math.Abs(h))*suqad*(float)Math.Sqrt(2)));
+					+(h/Math.Abs(h))*gap*(float)Math.Sqrt(2)/2
+					+(Math.Abs(h)-1)*((h/Math.Abs(h))*gap*(float)Math.Sqrt(2)));
 
 				float startTime = Time.time;
 				Vector3 startPostion = transform.GetComponent<RectTransform>().anchoredPosition3D;
@@ -122,8 +122,8 @@ public class CubeAnima : MonoBehaviour {
 				imageController.count++;
 			}else{
 				Vector3 destation = new Vector3(
-					(w/Math.Abs(w))*(cubeWidth)*(float)Math.Sqrt(2)/2+(Math.Abs(w)-1)*((w/Math.Abs(w))*(cubeWidth)*(float)Math.Sqrt(2))+(w/Math.Abs(w))*suqad*(float)Math.Sqrt(2)/2+(Math.Abs(w)-1)*((w/Math.Abs(w))*suqad*(float)Math.Sqrt(2)), 
-					(h/Math.Abs(h))*(cubeWidth)*(float)Math.Sqrt(2)/2+(Math.Abs(h)-1)/2*((h/Math.Abs(h))*(cubeWidth)*(float)Math.Sqrt(2))+(h/Math.Abs(h))*suqad*(float)Math.Sqrt(2)/2+(Math.Abs(h)-1)/2*((h/Math.Abs(h))*suqad*(float)Math.Sqrt(2)));
+					(w/Math.Abs(w))*(cubeWidth)*(float)Math.Sqrt(2)/2+(Math.Abs(w)-1)*((w/Math.Abs(w))*(cubeWidth)*(float)Math.Sqrt(2))+(w/Math.Abs(w))*gap*(float)Math.Sqrt(2)/2+(Math.Abs(w)-1)*((w/Math.Abs(w))*gap*(float)Math.Sqrt(2)), 
+					(h/Math.Abs(h))*(cubeWidth)*(float)Math.Sqrt(2)/2+(Math.Abs(h)-1)/2*((h/Math.Abs(h))*(cubeWidth)*(float)Math.Sqrt(2))+(h/Math.Abs(h))*gap*(float)Math.Sqrt(2)/2+(Math.Abs(h)-1)/2*((h/Math.Abs(h))*gap*(float)Math.Sqrt(2)));
 
 				float startTime = Time.time;
 				Vector3 startPostion = transform.GetComponent<RectTransform>().anchoredPosition3D;

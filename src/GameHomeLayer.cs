@@ -242,7 +242,7 @@ public class GameHomeLayer : MonoBehaviour
 				playerUpdate.setCp (int.Parse(model ["cp"].ToString()));
 				playerUpdate.setBaoshi (int.Parse (model ["points"].ToString()));
 				playerUpdate.MemberId = int.Parse (model ["memberId"].ToString ());
-				playerUpdate.CreatDt = long.Parse (model ["createDt"].ToString ());
+				playerUpdate.CreateDt = long.Parse (model ["createDt"].ToString ());
 				playerUpdate.LoginDt = long.Parse (model ["loginDt"].ToString ());
 				playerUpdate.IsBlock = int.Parse (model ["isBlock"].ToString ());
 				playerUpdate.OsVersion = model ["osVersion"].ToString();

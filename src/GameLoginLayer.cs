@@ -70,7 +70,7 @@ public class GameLoginLayer : MonoBehaviour {
 		player.Exp = int.Parse(model["exp"].ToString());
 		player.setCp(int.Parse(model["cp"].ToString()));
 		player.setBaoshi(int.Parse(model["points"].ToString()));
-		player.CreatDt = long.Parse(model["createDt"].ToString());
+		player.CreateDt = long.Parse(model["createDt"].ToString());
 		player.LoginDt = long.Parse(model["loginDt"].ToString());
 		player.IsBlock = int.Parse(model["isBlock"].ToString());
 		player.OsType = model["osType"].ToString();

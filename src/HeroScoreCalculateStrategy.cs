@@ -112,7 +112,7 @@ public class HeroScoreCalculateStrategy
         heroLevelPoint = float.Parse(CSVController.Instance.GetDataByRowAndCol(3, 2, heroLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
         Debug.Log("sztest:heroLevel:" + heroLevel + " heroLevelPoint:" + heroLevelPoint);
         int comboCount = heroComboCalculateStrategy.GetCombo();
-        float comboBonus = CSVController.Instance.GetComboBouns(comboCount);
+        float comboBonus = CSVController.Instance.GetComboBonus(comboCount);
         Debug.Log("sztest:comboCount:" + comboCount + " x" + comboBonus);
         float comboScore = float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 11, 2), System.Globalization.CultureInfo.InvariantCulture);
         // Every combo hit after the first adds comboScore. Example: level point 10, rhythm 100,

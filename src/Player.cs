@@ -13,7 +13,7 @@ public class Player {
 	private string name;
 	private int exp;
 	private int memberId;
-	private long creatDt;
+	private long createDt;
 	private long loginDt;
 	private int isBlock;
 	private string osVersion;
@@ -127,9 +127,9 @@ public class Player {
 		set { loginDt = value; }
 	}
 
-	public long CreatDt {
-		get { return creatDt; }
-		set { creatDt = value; }
+	public long CreateDt {
+		get { return createDt; }
+		set { createDt = value; }
 	}
 
 	public int MemberId {

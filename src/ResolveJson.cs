@@ -50,7 +50,7 @@ public class ResolveJson : MonoBehaviour {
 
 		";//jsonstring=@"" --->"""" 自己写头部空格 
 
-		JsonData data =JsonMapper.ToObject(jsonstring);//转为Jason对象
+		JsonData data =JsonMapper.ToObject(jsonstring);//转为Json对象
 		Debug.Log ("name="+(string)data ["name"]);//成功返回类型，失败“”
 	
 		JsonData items = data ["Thumbnail"];//这是一个数组，所以拆成一个一个

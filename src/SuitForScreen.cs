@@ -12,17 +12,17 @@ public class SuitForScreen : MonoBehaviour
             
 			float uiWidth=1080;
 			float uiHeight=1920;
-			float devceWidth=0;
-			float devceHeight=0;
+			float deviceWidth=0;
+			float deviceHeight=0;
 			float matchWidthOrHeight=0;
 
 
-			devceWidth=Screen.width;
-			devceHeight=Screen.height;
+			deviceWidth=Screen.width;
+			deviceHeight=Screen.height;
 
 
 			float uiRatio = uiWidth / uiHeight;
-			float deviceRatio = devceWidth / devceHeight;
+			float deviceRatio = deviceWidth / deviceHeight;
 			// matchWidthOrHeight only acts as a flag; it becomes nonzero only when the screen is
 			// narrower than 1080:1920.
 			if (deviceRatio < uiRatio) {

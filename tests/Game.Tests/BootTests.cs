@@ -79,7 +79,7 @@ public class BootTests
 		var culture = System.Globalization.CultureInfo.CurrentCulture;
 		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		float bonus;
-		try { Boot(); bonus = CSVController.Instance.GetComboBouns(50); }
+		try { Boot(); bonus = CSVController.Instance.GetComboBonus(50); }
 		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		// The tables' decimals read the same too: ComboBonus.csv gives 1.1 from 50 combos.
 		Assert.Equal(1.1f, bonus);
