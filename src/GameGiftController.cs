@@ -25,7 +25,7 @@ public class GameGiftController : MonoBehaviour {
                     // first.
                     Destroy(newItem);
                     Gifts[i].anchoredPosition = new Vector2(1000, -100 - i * 180);
-                    newItem = (GameObject)Instantiate(GiftFullItem);
+                    newItem = Instantiate(GiftFullItem);
                     newItem.transform.parent = transform;
                     newItem.transform.localScale= new Vector3(1, 1, 1);
                     newItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -100 - i * 180 - 80);
@@ -49,7 +49,7 @@ public class GameGiftController : MonoBehaviour {
         Gifts = new RectTransform[count];
         for (int i = 0; i < count;i++ )
         {
-            GameObject giftObj = (GameObject)Instantiate(GiftItem);
+            GameObject giftObj = Instantiate(GiftItem);
             giftObj.name = i.ToString();
             giftObj.transform.parent = transform;
             RectTransform giftRect = giftObj.GetComponent<RectTransform>();

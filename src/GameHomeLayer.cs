@@ -218,14 +218,14 @@ public class GameHomeLayer : MonoBehaviour
 	}
 	
 	private void text(string content){
-		Debug.Log (content.ToString ());
+		Debug.Log (content);
 	}
 	private void LoadPlayerInfo (string mContent)
 	{
 		// A reply without "status" is treated as an error, and its raw text is shown in the error
 		// popup.
 		if(mContent.Contains("status")){
-			Debug.Log (mContent.ToString ());
+			Debug.Log (mContent);
 			
 			JsonData jd = JsonMapper.ToObject (mContent);
 			
@@ -509,7 +509,7 @@ public class GameHomeLayer : MonoBehaviour
 	/// </summary>
 	private void getCallback (string mContent)
 	{
-		Debug.Log (mContent.ToString ());
+		Debug.Log (mContent);
 		if(mContent.Contains("status")){
 			
 			
@@ -655,7 +655,7 @@ public class GameHomeLayer : MonoBehaviour
 	/// </summary>
 	private void ForUseCallback(string mContent){
 
-		Debug.Log (mContent.ToString ());
+		Debug.Log (mContent);
 		if(mContent.Contains("status")){
 			JsonData jd = JsonMapper.ToObject (mContent);
 			

@@ -376,7 +376,7 @@ public class GameInfoController : MonoBehaviour {
 							}
 						}
 
-						GameObject item1=Instantiate(InfoItem)as GameObject;
+						GameObject item1=Instantiate(InfoItem);
 						// Each row's name is its index, which ClickInfo passes on as the selected
 						// id.
 						item1.name=i.ToString();

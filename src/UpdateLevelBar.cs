@@ -154,7 +154,7 @@ public class UpdateLevelBar : MonoBehaviour {
     {
         levelText.text = _player.getLevel().ToString();
         // Fraction of the maximum reachable level, where the maximum is derived from the table.
-        lvSlider.value = (float)_player.getLevel() / (float)getPlayerTotalLv();
+        lvSlider.value = (float)_player.getLevel() / getPlayerTotalLv();
         Name.text = _player.Name;
         Exp.text = _player.Exp.ToString();
         cp.text = _player.getCp().ToString();
