@@ -66,28 +66,28 @@ public class GameInfoController : MonoBehaviour {
 		giftInfoDesImage.enabled=false;
 	}
 
-	private void GetMessage(){
+	private void receiveMessage(){
 		dic=new Dictionary<string, string>();
 		dic.Add("memberId",PlayerController.Instance.getPlayer().MemberId.ToString());
 		dic.Add("messageId",clickedInfoModel.MessageId.ToString());
 		// Claim request; on success the reward amounts are added to the local player.
-		hp.HTTPPost(hp.ReceiveMessage(),dic,GetMessage);
+		hp.HTTPPost(hp.ReceiveMessage(),dic,MessageReceive);
 		popController.SetLoadingStatus();
 	}
 
-	private void RetryGetMessage(System.Object sender,System.EventArgs e){
+	private void RetryReceiveMessage(System.Object sender,System.EventArgs e){
 		// Every retry handler unsubscribes itself first so one retry press sends one request.
-		popController.retry-=new EventHandler(RetryGetMessage);
-		GetMessage();
+		popController.retry-=new EventHandler(RetryReceiveMessage);
+		receiveMessage();
 	}
 
-	private void GetMessage(string mContent){
+	private void MessageReceive(string mContent){
 		Debug.Log(mContent);
 		if (mContent.Contains("status")) {
 			JsonData jd = JsonMapper.ToObject (mContent);
 
 			if (jd ["status"].ToString()=="True") {
-				popController.retry-=new EventHandler(RetryGetMessage);
+				popController.retry-=new EventHandler(RetryReceiveMessage);
 				popController.CloseStatus ();
 				// After a claim the message is also marked read; that reply reloads the whole
 				// list.
@@ -105,12 +105,12 @@ public class GameInfoController : MonoBehaviour {
 				popController.SetErrorStatus(jd ["data"] ["msg"].ToString());
 				// On failure the retry handler is subscribed; the success path removes it, so each
 				// request type keeps at most one pending retry.
-				popController.retry+=new EventHandler(RetryGetMessage);
+				popController.retry+=new EventHandler(RetryReceiveMessage);
 			}
 		} else {
 			// A reply without "status" is treated as an error text and shown as is.
 			popController.SetErrorStatus(mContent);
-			popController.retry+=new EventHandler(RetryGetMessage);
+			popController.retry+=new EventHandler(RetryReceiveMessage);
 		}
 	}
 
@@ -120,7 +120,7 @@ public class GameInfoController : MonoBehaviour {
 	public void ReveiveMes(){
 		audioSource.PlayOneShot(BgmController.Instance.GetDefaultBgmByName("se20_Button Tap"));
 		_anim.SetTrigger("close");
-		GetMessage();
+		receiveMessage();
 		giftInfoDesImage.enabled=false;
 	}
 
