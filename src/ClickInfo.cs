@@ -57,13 +57,13 @@ public class ClickInfo : MonoBehaviour {
 			dateText.color=Color.white;
 			timeText.color=Color.white;
 		}
-		else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 0&& giftInfoModel.IsReceiced == 0)
+		else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 0&& giftInfoModel.IsReceived == 0)
 			iconImage.sprite=noReadnoRecSprite;
 
-		else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 1&& giftInfoModel.IsReceiced == 0)
+		else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 1&& giftInfoModel.IsReceived == 0)
 			iconImage.sprite=ReadnoRecSprite;
 
-		else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 1&& giftInfoModel.IsReceiced == 1) {
+		else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 1&& giftInfoModel.IsReceived == 1) {
 			iconImage.sprite=isReadSprite;
 			frontImage.enabled=true;
 			dateText.color=Color.white;

@@ -16,10 +16,9 @@ using UnityEngine;
 	    private String createDt;
 	    private int isRead ;
         /// <summary>
-        /// Kept as an int flag like isRead; the spelling is used as is by the IsReceiced property
-        /// below.
+        /// Kept as an int flag like isRead.
         /// </summary>
-        private int isReceiced ;
+        private int isReceived ;
 
         /// <summary>
         /// item, cp and points are set only by the longer constructor; the shorter one leaves them
@@ -33,39 +32,39 @@ using UnityEngine;
         /// Short form for messages without attached rewards; Item stays null and Cp and Points stay
         /// 0.
         /// </summary>
-        public GiftInfoModel(int _messageId,int _memberId,String _memeberTittle,String _messageContent,
-        String _pictureUrl,String _type, int _genre,String _creatDt,int _isRead,int _isReceiced)
+        public GiftInfoModel(int _messageId,int _memberId,String _messageTittle,String _messageContent,
+        String _pictureUrl,String _type, int _genre,String _createDt,int _isRead,int _isReceived)
         {
             this.messageId = _messageId;
             this.memberId = _memberId;
-            this.messageTittle = _memeberTittle;
+            this.messageTittle = _messageTittle;
             this.messageContent = _messageContent;
             this.pictureUrl = _pictureUrl;
             this.type = _type;
             this.genre = _genre;
-            this.createDt = _creatDt;
+            this.createDt = _createDt;
             this.isRead = _isRead;
-            this.isReceiced = _isReceiced;
+            this.isReceived = _isReceived;
         }
 
         /// <summary>
         /// Full form that also carries the reward item, cp and points; the first ten arguments map
         /// exactly as in the short form.
         /// </summary>
-        public GiftInfoModel(int _messageId,int _memberId,String _memeberTittle,String _messageContent,
-        String _pictureUrl,String _type, int _genre,String _creatDt,int _isRead,int _isReceiced,
+        public GiftInfoModel(int _messageId,int _memberId,String _messageTittle,String _messageContent,
+        String _pictureUrl,String _type, int _genre,String _createDt,int _isRead,int _isReceived,
         String _item, int _cp, int _points)
         {
             this.messageId = _messageId;
             this.memberId = _memberId;
-            this.messageTittle = _memeberTittle;
+            this.messageTittle = _messageTittle;
             this.messageContent = _messageContent;
             this.pictureUrl = _pictureUrl;
             this.type = _type;
             this.genre = _genre;
-            this.createDt = _creatDt;
+            this.createDt = _createDt;
             this.isRead = _isRead;
-            this.isReceiced = _isReceiced;
+            this.isReceived = _isReceived;
             this.item = _item;
             this.cp = _cp;
             this.points = _points;
@@ -169,15 +168,15 @@ using UnityEngine;
                 this.isRead = value;
             }
         }
-        public int IsReceiced
+        public int IsReceived
         {
             get
             {
-                return this.isReceiced;
+                return this.isReceived;
             }
             set
             {
-                this.isReceiced = value;
+                this.isReceived = value;
             }
         }
         public String Item

@@ -70,20 +70,20 @@ public class LoadGiftInfo : MonoBehaviour {
 			removeBtn.interactable=true;
 			iconImage.sprite = isReadSprite;
 			receiveBtn.gameObject.SetActive(false);
-		} else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 0 && giftInfoModel.IsReceiced == 0) {
+		} else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 0 && giftInfoModel.IsReceived == 0) {
 			removeBtn.interactable=false;
 			receiveBtn.gameObject.SetActive(true);
 			receiveBtn.interactable=true;
 			receiveBtn.gameObject.GetComponent<Image>().sprite=noreceivedSprite;
 			iconImage.sprite=noReadnoRecSprite;
-		} else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 1 && giftInfoModel.IsReceiced == 0) {
+		} else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 1 && giftInfoModel.IsReceived == 0) {
 			removeBtn.interactable=false;
 			
 			receiveBtn.gameObject.SetActive(true);
 			receiveBtn.interactable=true;
 			receiveBtn.gameObject.GetComponent<Image>().sprite=noreceivedSprite;
 			iconImage.sprite=ReadnoRecSprite;
-		} else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 1 && giftInfoModel.IsReceiced == 1) {
+		} else if (giftInfoModel.Genre >= 2 && giftInfoModel.IsRead == 1 && giftInfoModel.IsReceived == 1) {
 			removeBtn.interactable=true;
 			receiveBtn.gameObject.GetComponent<Image>().sprite=receivedSprite;
 			receiveBtn.interactable=false;
