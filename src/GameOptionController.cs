@@ -122,7 +122,7 @@ public class GameOptionController : MonoBehaviour
 		audiosource.PlayOneShot (okclip);
 		GameEnvironment.Instance.SceneManager.LoadScreen (SceneName.SceneNameWithType (SceneType.SceneType_Home));
 	}
-	bool isRight(string str)
+	bool isValidName(string str)
 	{
 		// Accepts 1 to 8 characters, each an ASCII digit or letter, hiragana, katakana, or a CJK
 		// ideograph up to U+9FBF. "アイ12" passes; "a b" and the empty string fail.
@@ -132,7 +132,7 @@ public class GameOptionController : MonoBehaviour
 	public void ChangeName(){
 		audiosource.PlayOneShot (okclip);
 		// A name that fails the format check shows the red hint and sends nothing.
-		if (!isRight (changeNameText.text)) {
+		if (!isValidName (changeNameText.text)) {
 			inputStatus = TextStatus.FormatError;
 			hintText.text = DTIGameConfig.nameFormatError;
 			hintText.GetComponent<Outline> ().effectColor = new Color (1, 1, 1);

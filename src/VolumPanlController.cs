@@ -75,9 +75,9 @@ public class VolumPanlController : MonoBehaviour {
 	
 	}
 
-	private IEnumerator longPress (float type){
+	private IEnumerator longPress (float step){
 		while (isPressed) {
-			volumSlider.value += type;
+			volumSlider.value += step;
 			yield return new WaitForSeconds (timeSpeed);
 		}
 	}
