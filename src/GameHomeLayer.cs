@@ -51,13 +51,13 @@ public class GameHomeLayer : MonoBehaviour
 		audioSource = GameObject.FindGameObjectWithTag ("GlobalBtnAudio").GetComponent<AudioSource> ();
 		audioSource.volume = AudioSourceController.Instance.totalVolume;
 		hp = Camera.main.gameObject.GetComponent<HttpHandle> ();
-		ReFocuse ();
+		ReFocus ();
 		
 	}
 	
 	void OnApplicationFocus(bool focus){
 		if (focus) {
-			ReFocuse();
+			ReFocus();
 		}
 	}
 	
@@ -66,7 +66,7 @@ public class GameHomeLayer : MonoBehaviour
 	/// stops a running lock countdown. LoadPlayerInfo starts it again from the server's fresh
 	/// remaining time.
 	/// </summary>
-	private void ReFocuse(){
+	private void ReFocus(){
 		StopAllCoroutines ();
 		StartCoroutine(UpdateMusicSelector());
 
@@ -315,8 +315,8 @@ public class GameHomeLayer : MonoBehaviour
 		DateTime dtNow = DateTime.Now;
 		TimeSpan toNow = dtNow - dtStart;
 		TimeZone localZone = TimeZone.CurrentTimeZone;
-		TimeSpan dst = localZone.GetUtcOffset(dtNow);
-		toNow = toNow - dst;
+		TimeSpan utcOffset = localZone.GetUtcOffset(dtNow);
+		toNow = toNow - utcOffset;
 		
 		return ((long)toNow.TotalSeconds) + PlayerController.Instance.getPlayer().NoBonusTime;
 	}
@@ -616,13 +616,13 @@ public class GameHomeLayer : MonoBehaviour
 		int oriExp = p.TrainCharacterExp;
 		int maxExp = HeroLevelStrategy.GetLevelExp(p.TrainCharacterLv + 1);
 		int newExp = oriExp + yuchengBar.getCurrentExp();
-		int temp;
+		int gainedExp;
 		if(newExp > maxExp && p.TrainCharacterLv < HeroLevelStrategy.HERO_MAX_LEVEL){
-			temp = maxExp - oriExp;
+			gainedExp = maxExp - oriExp;
 		}else{
-			temp = yuchengBar.getCurrentExp();
+			gainedExp = yuchengBar.getCurrentExp();
 		}
-		obtainExpHint.GetComponent<Text>().text = "+"+ temp +"EXP";
+		obtainExpHint.GetComponent<Text>().text = "+"+ gainedExp +"EXP";
 		obtainExpHint.GetComponent<Animator>().SetTrigger("Show");
 		yuchengBar.ClearBar();
 		// The exp request goes out one second after the hint animation is triggered and the bar is
