@@ -84,7 +84,7 @@ public class MusicModel {
     /// Parameters are listed in a different order from the fields. Within each difficulty they go
     /// last score, stars, played; the four best scores come after all the last scores.
     /// </summary>
-    public MusicModel(int _musicId, string _musicName, string _musicDes, string _musicPicPath,string _musicBigPicPath, string _musicPath, string _musicEasyPath, string _shortMusicPath, string _configUrlEasy,string _configUrlNormal, string _configUrlHard, string _configUrlSpecial, string _creatDt, string _points, int _lastScoreEasy, int _lastStarEasy, int _isPlayedEasy, int _lastScoreNormal,int _lastStarNormal,int _isPlayedNormal,int _lastScoreHard, int _lastStarHard, int _isPlayedHard,int _lastScoreSpecial,int _lastStarSpecial,int _isPlayedSpecial,int _bestScoreEasy,int _bestScoreNormal, int _bestScoreHard, int _bestScoreSpecial,int _characterId,float _bonus) {
+    public MusicModel(int _musicId, string _musicName, string _musicDes, string _musicPicPath,string _musicBigPicPath, string _musicPath, string _musicEasyPath, string _shortMusicPath, string _configUrlEasy,string _configUrlNormal, string _configUrlHard, string _configUrlSpecial, string _createDt, string _points, int _lastScoreEasy, int _lastStarEasy, int _isPlayedEasy, int _lastScoreNormal,int _lastStarNormal,int _isPlayedNormal,int _lastScoreHard, int _lastStarHard, int _isPlayedHard,int _lastScoreSpecial,int _lastStarSpecial,int _isPlayedSpecial,int _bestScoreEasy,int _bestScoreNormal, int _bestScoreHard, int _bestScoreSpecial,int _characterId,float _bonus) {
         this.musicId = _musicId;
         this.musicName = _musicName;
         this.musicPicPath = _musicPicPath;
@@ -99,7 +99,7 @@ public class MusicModel {
         // direct field writes around it.
         this.ConfigUrlNormal = _configUrlNormal;
         this.configUrlSpecial = _configUrlSpecial;
-        this.createDt = _creatDt;
+        this.createDt = _createDt;
         this.lastScoreEasy = _lastScoreEasy;
         this.lastStarEasy = _lastStarEasy;
         this.isPlayedEasy = _isPlayedEasy;
@@ -135,12 +135,12 @@ public class MusicModel {
     /// Sets the paths and charts but no scores, stars or played values, which all stay 0. The
     /// description, short music path, big picture path, date and points stay null.
     /// </summary>
-    public MusicModel(int _musicId, string _musicName, string _musicPicPath, string _musicPath, string _musciEasyPath, string _configUrlEasy, string _configUrlNormal, string _configUrlHard, string _configUrlSpecial) {
+    public MusicModel(int _musicId, string _musicName, string _musicPicPath, string _musicPath, string _musicEasyPath, string _configUrlEasy, string _configUrlNormal, string _configUrlHard, string _configUrlSpecial) {
         this.musicId = _musicId;
         this.musicName = _musicName;
         this.musicPicPath = _musicPicPath;
         this.musicPath = _musicPath;
-        this.musicEasyPath = _musciEasyPath;
+        this.musicEasyPath = _musicEasyPath;
         this.configUrlEasy = _configUrlEasy;
         this.configUrlNormal = _configUrlNormal;
         this.configUrlHard = _configUrlHard;

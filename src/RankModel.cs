@@ -9,7 +9,7 @@ public class RankModel {
     private string playerName;  
   
     /**音乐名称*/  
-    private string musciName;  
+    private string musicName;  
   
     /**分数 */  
     private int score;  
@@ -21,13 +21,9 @@ public class RankModel {
     private int heroId;  
   
   
-    /// <summary>
-    /// The parameter is named _musicName, but the field and property are spelled musciName and
-    /// MusciName. Callers must use that spelling.
-    /// </summary>
     public RankModel(string _playerName, string _musicName, int _score, int _ranking, int _heroId) {  
         this.playerName = _playerName;  
-        this.musciName = _musicName;  
+        this.musicName = _musicName;  
         this.score = _score;  
         this.ranking = _ranking;  
         this.heroId = _heroId;  
@@ -44,12 +40,12 @@ public class RankModel {
     }  
   
     /**音乐名称*/  
-    public string MusciName {  
+    public string MusicName {  
         get {  
-            return musciName;  
+            return musicName;  
         }  
         set {  
-            musciName = value;  
+            musicName = value;  
         }  
     }  
   
