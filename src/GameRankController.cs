@@ -227,7 +227,7 @@ public class GameRankController : MonoBehaviour
 					if (i == max - 1 && max == data.Count + 1) {
 						RankModel model = new RankModel (PlayerController.Instance.getPlayer ().Name, string.Empty, int.Parse (json ["data"] ["mmrData"] ["score"].ToString ()),
 							           int.Parse (json ["data"] ["mmrData"] ["ranking"].ToString ()), int.Parse (json ["data"] ["mmrData"] ["characterData"] ["characterId"].ToString ()));
-						GameObject m = UnityEngine.Object.Instantiate (rankItem)as GameObject;
+						GameObject m = UnityEngine.Object.Instantiate (rankItem);
 						m.name = i.ToString ();
 						m.transform.parent = rankContent.transform.parent;
 						// Sprites are indexed by characterId - 1, so character ids start at 1 and
@@ -248,7 +248,7 @@ public class GameRankController : MonoBehaviour
 					}
 					rankModels [i] = new RankModel (data [i] ["memberData"] ["memberName"].ToString (), data [i] ["musicData"] ["musicName"].ToString (), int.Parse (data [i] ["score"].ToString ()),
 						int.Parse (data [i] ["ranking"].ToString ()), int.Parse (data [i] ["characterData"] ["characterId"].ToString ()));
-					GameObject g = UnityEngine.Object.Instantiate (rankItem)as GameObject;
+					GameObject g = UnityEngine.Object.Instantiate (rankItem);
 					g.name = i.ToString ();
 					g.transform.parent = rankContent;
 					g.GetComponent<ClickRanking> ().heroImage.sprite = heroImageSprite [rankModels [i].HeroId - 1];

@@ -185,7 +185,7 @@ public class GameResultLayer : MonoBehaviour
         else
         {
             int level = HeroSelectorController.Instance.heroModel.HeroLevel;
-            float totalExp = (float)HeroSelectorController.Instance.heroModel.TotalExp;
+            float totalExp = HeroSelectorController.Instance.heroModel.TotalExp;
             currentLv.text = "Lv." + level.ToString();
             if (level >= HeroLevelStrategy.HERO_MAX_LEVEL)
             {
@@ -769,7 +769,7 @@ public class GameResultLayer : MonoBehaviour
                 else
                 {
                     int level = HeroSelectorController.Instance.heroModel.HeroLevel;
-                    float totalExp = (float)HeroSelectorController.Instance.heroModel.TotalExp;
+                    float totalExp = HeroSelectorController.Instance.heroModel.TotalExp;
                     currentLv.text = "Lv." + level.ToString();
                     if (level >= HeroLevelStrategy.HERO_MAX_LEVEL)
                     {

@@ -25,7 +25,7 @@ public class MusicProcessBar : MonoBehaviour
     /// </summary>
     public void initBar(float nowTime, float maxTime) {
       
-            slider.value = 1.0f - (float)nowTime / (float)maxTime;
+            slider.value = 1.0f - nowTime / maxTime;
 
             // The water jumps once the remaining fraction is strictly between 0.4 and 0.5. Nothing
             // here moves it back.
@@ -64,7 +64,7 @@ public class MusicProcessBar : MonoBehaviour
             float maxTime = gameController.MaxAudioTime();
             float nowTime = gameController.GetAudioTime();
 
-            slider.value = 1.0f - (float)nowTime / (float)maxTime;
+            slider.value = 1.0f - nowTime / maxTime;
             if (slider.value < 0.5f && slider.value >  0.4f)
             {
                 water.anchoredPosition = new Vector2(-350, 329);

@@ -254,7 +254,7 @@ public class TapGetLayer : MonoBehaviour {
             {
                 if (items[i, j] > 0)
                 {
-                    GameObject obj = (Instantiate(card)) as GameObject;
+                    GameObject obj = Instantiate(card);
                     obj.GetComponent<Card>().SetItem((CharacterType) i, (ItemType)j , items[i, j]);
                     obj.transform.parent = horizontalLayout.transform;
                     // Setting transform.parent keeps world scale, so the scale is reset to 1 under
