@@ -143,7 +143,7 @@ public class MusicDecide : MonoBehaviour {
 	{
 				
 		switch (musicModel.MusicDifficulty) {
-		case 0:
+		case (int)Difficulty.Easy:
 				this.GetComponent<Image> ().sprite = easyBorder;
 
 				if (musicModel.IsPlayedEasy== 0)
@@ -175,7 +175,7 @@ public class MusicDecide : MonoBehaviour {
 
 				bestScore.text= musicModel.BestScoreEasy.ToString();
 				break;
-		case 1:
+		case (int)Difficulty.Normal:
 
 				this.GetComponent<Image> ().sprite = normalBorder;
 
@@ -209,7 +209,7 @@ public class MusicDecide : MonoBehaviour {
 				
 				bestScore.text= musicModel.BestScoreNormal.ToString();
 				break;
-		case 2:
+		case (int)Difficulty.Hard:
 
 				this.GetComponent<Image> ().sprite = hardBorder;
 
@@ -243,7 +243,7 @@ public class MusicDecide : MonoBehaviour {
 
 				bestScore.text= musicModel.BestScoreHard.ToString();
 				break;
-		case 3:
+		case (int)Difficulty.Special:
 
 				this.GetComponent<Image> ().sprite = specialBorder;
 

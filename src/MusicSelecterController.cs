@@ -196,9 +196,9 @@ public class MusicSelecterController : MonoBehaviour
             yield return 1;
             // The level read when the download started picks the chart, so a level change during
             // the audio download cannot pair this audio with another level's chart.
-            switch ((int)level)
+            switch (level)
             {
-                case 0:
+                case Difficulty.Easy:
                     www.Dispose();
                     www = new WWW(configEasyPath);
                     yield return www;
@@ -229,7 +229,7 @@ public class MusicSelecterController : MonoBehaviour
                         }
                     }
                     break;
-                case 1:
+                case Difficulty.Normal:
                     www.Dispose();
                     www = new WWW(configNormalPath);
                     yield return www;
@@ -258,7 +258,7 @@ public class MusicSelecterController : MonoBehaviour
                         }
                     }
                     break;
-                case 2:
+                case Difficulty.Hard:
                     www.Dispose();
                     www = new WWW(configHardPath);
                     yield return www;
@@ -287,7 +287,7 @@ public class MusicSelecterController : MonoBehaviour
                         }
                     }
                     break;
-                case 3:
+                case Difficulty.Special:
                     www.Dispose();
                     www = new WWW(configSpecialPath);
                     yield return www;
