@@ -76,8 +76,7 @@ public class ClickMusicItem : MonoBehaviour {
         else
         {
             Texture2D texture = www.texture;
-            Sprite temp = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            SongImage.sprite = temp;
+            SongImage.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
         www.Dispose();
     }
@@ -95,8 +94,7 @@ public class ClickMusicItem : MonoBehaviour {
         else
         {
             Texture2D texture = www.texture;
-            Sprite temp = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            pic.sprite = temp;
+            pic.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
         www.Dispose();
     }

@@ -139,10 +139,9 @@ public class ClickRanking : MonoBehaviour
                 rankImage.sprite = normal;
             }
 
-            int ss = rankModel.Score;
             // Only scorPreText receives the score; scoreLastText and qianzhuiText are left
             // untouched here.
-            scorPreText.text = ss.ToString();
+            scorPreText.text = rankModel.Score.ToString();
         }
 
         get

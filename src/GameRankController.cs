@@ -136,8 +136,7 @@ public class GameRankController : MonoBehaviour
 		if (www.error != null) {
 			pic.sprite = defaultPic;
 		} else {
-			Sprite sp=Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0.5f, 0.5f));
-			pic.sprite = sp;
+			pic.sprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0.5f, 0.5f));
 		}
 	}
 	void MusicLoaded(string mContent){

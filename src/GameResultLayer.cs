@@ -252,10 +252,9 @@ public class GameResultLayer : MonoBehaviour
         //ボーナスを取得して会得視力計算
         modelExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 2, 2), System.Globalization.CultureInfo.InvariantCulture);
         float expbase = strategy.getGainExp();
-        int starNum = (strategy.getHeroSkillStrategy().getSkillStar() ? 1 : 0)
+        starCount = (strategy.getHeroSkillStrategy().getSkillStar() ? 1 : 0)
                       + (strategy.getHeroCombCalculateStrategy().getMaxComboStar() ? 1 : 0)
                       + (resultLevel >= 3 ? 1 : 0);
-        this.starCount = starNum;
         float bonusRate = 1;
         switch (starCount)
         {

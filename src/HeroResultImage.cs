@@ -66,8 +66,7 @@ public class HeroResultImage : MonoBehaviour
 			Debug.Log (www.error.ToString());
 		} else {
 			Texture2D texture = www.texture;
-			Sprite sp = Sprite.Create(texture ,new Rect(0, 0, texture.width, texture.height),new Vector2(0.5f,0.5f));
-			modelImage.sprite = sp;
+			modelImage.sprite = Sprite.Create(texture ,new Rect(0, 0, texture.width, texture.height),new Vector2(0.5f,0.5f));
 			modelImage.color = Color.white;
 		}
 		www.Dispose ();

@@ -121,8 +121,7 @@ public class MusicDecide : MonoBehaviour {
 		}else {
 			
 			Texture2D texture = www.texture;
-			Sprite sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height),new Vector2(0.5f,0.5f));
-			musicPic.sprite = sprite;
+			musicPic.sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height),new Vector2(0.5f,0.5f));
 			musicPic.color=Color.white;
 			www.Dispose();
 		}

@@ -34,8 +34,7 @@ public class MusicProcessBar : MonoBehaviour
                 water.anchoredPosition = new Vector2(-350, 329);
             }
             float timeValue = maxTime - nowTime;
-            string time =  string.Format("{0:D2}", (int)timeValue / 60) + ":" + string.Format("{0:D2}", (int)timeValue % 60);
-            timeText.text = time;
+            timeText.text = string.Format("{0:D2}", (int)timeValue / 60) + ":" + string.Format("{0:D2}", (int)timeValue % 60);
     }
     /// <summary>
     /// processing ensures only one coroutine runs. Stopping by name needs the same string used to
@@ -70,8 +69,7 @@ public class MusicProcessBar : MonoBehaviour
                 water.anchoredPosition = new Vector2(-350, 329);
             }
             float timeValue = maxTime - nowTime;
-            string time =  string.Format("{0:D2}", (int)timeValue / 60) + ":" + string.Format("{0:D2}", (int)timeValue % 60);
-            timeText.text = time;
+            timeText.text = string.Format("{0:D2}", (int)timeValue / 60) + ":" + string.Format("{0:D2}", (int)timeValue % 60);
 
 
 
