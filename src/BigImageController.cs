@@ -68,22 +68,22 @@ public class BigImageController : MonoBehaviour {
 			} else {
 				LoadingGb.SetActive(false);
 				
-				Texture2D texture2 = www.texture;
+				Texture2D texture = www.texture;
 				// The file is written before the key is saved, so the key only ever points at a
 				// file that has been written.
 				File.WriteAllBytes ((Application.persistentDataPath + "/musicBigPic" + musicModel.MusicId + ".png"), www.bytes);
 				PlayerPrefs.SetString("musicBigPic"+ musicModel.MusicId.ToString(), musicModel.MusicBigPicPath);
-				Sprite sp = Sprite.Create (texture2, new Rect (0, 0, texture2.width, texture2.height), new Vector2 (0.5f, 0.5f));
+				Sprite sp = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 				bigImage.sprite = sp;
 
 					// Fits the image inside the canvas while keeping its aspect ratio by taking
 					// the smaller scale. For a 1080x1920 canvas and a 2000x1000 image, the scales
 					// are 0.54 and 1.92, giving 1080x540.
-					Vector2 S1 = GameObject.Find("Canvas").gameObject.GetComponent<RectTransform>().sizeDelta;
-					Vector2 S2 = sp.rect.size;
+					Vector2 canvasSize = GameObject.Find("Canvas").gameObject.GetComponent<RectTransform>().sizeDelta;
+					Vector2 imageSize = sp.rect.size;
 
-					float scaleW = S1.x/S2.x;
-					float scaleH = S1.y / S2.y;
+					float scaleW = canvasSize.x/imageSize.x;
+					float scaleH = canvasSize.y / imageSize.y;
 
 
 					float scale = 0;
@@ -92,7 +92,7 @@ public class BigImageController : MonoBehaviour {
 					}else{
 						scale = scaleW;
 					}
-					bigImage.rectTransform.sizeDelta = S2 * scale;
+					bigImage.rectTransform.sizeDelta = imageSize * scale;
 
 				bigImage.color = Color.white;
 
@@ -114,15 +114,15 @@ public class BigImageController : MonoBehaviour {
 			} else {
 				LoadingGb.SetActive(false);
 				
-				Texture2D texture2 = www.texture;
-				Sprite sp = Sprite.Create(texture2,new Rect(0,0,texture2.width,texture2.height),new Vector2(0.5f,0.5f));
+				Texture2D texture = www.texture;
+				Sprite sp = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.5f,0.5f));
 				bigImage.sprite = sp;
 
-				Vector2 S1 = GameObject.Find("Canvas").gameObject.GetComponent<RectTransform>().sizeDelta;
-				Vector2 S2 = sp.rect.size;
+				Vector2 canvasSize = GameObject.Find("Canvas").gameObject.GetComponent<RectTransform>().sizeDelta;
+				Vector2 imageSize = sp.rect.size;
 
-				float scaleW = S1.x/S2.x;
-				float scaleH = S1.y / S2.y;
+				float scaleW = canvasSize.x/imageSize.x;
+				float scaleH = canvasSize.y / imageSize.y;
 
 
 				float scale = 0;
@@ -131,7 +131,7 @@ public class BigImageController : MonoBehaviour {
 				}else{
 					scale = scaleW;
 				}
-				bigImage.rectTransform.sizeDelta = S2 * scale;
+				bigImage.rectTransform.sizeDelta = imageSize * scale;
 				
 				
 				

@@ -52,7 +52,7 @@ public class ClickMusicItem : MonoBehaviour {
             // Dispatched by method name, so renaming ChangeMusic breaks this without a compile
             // error.
             rankController.SendMessage("ChangeMusic", musicModel);
-            StartCoroutine(LoadtouxiangPic("123"));
+            StartCoroutine(LoadSongImage("123"));
         }
         
     }
@@ -65,7 +65,7 @@ public class ClickMusicItem : MonoBehaviour {
 
     }
 
-    IEnumerator LoadtouxiangPic(string path)
+    IEnumerator LoadSongImage(string path)
     {
         WWW www = new WWW("File:///" + Application.persistentDataPath + "/" + "musicPic" + musicModel.MusicId + ".png");
         yield return www;

@@ -40,14 +40,14 @@ public class MusicProcessBar : MonoBehaviour
     /// processing ensures only one coroutine runs. Stopping by name needs the same string used to
     /// start it.
     /// </summary>
-    public void updateBar( bool tag) {
-        if (tag && !processing)
+    public void updateBar( bool run) {
+        if (run && !processing)
         {
             processing = true;
 
             StartCoroutine("updateTimeBar");
         }
-        else if (!tag && processing) {
+        else if (!run && processing) {
 
             processing = false;
             StopCoroutine("updateTimeBar");
