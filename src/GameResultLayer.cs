@@ -21,7 +21,7 @@ public class GameResultLayer : MonoBehaviour
     public Text modelExpText;
     public Text SpeakText;
     public static bool sendRequest = false;
-    int starCount; /// <summary> /// 星星个数 /// </summary>
+    int starCount; //星星个数
     HttpHandle hp;
     public Image heroImage;
     private HttpHeroModel[] _httpHeroModels;
