@@ -52,7 +52,7 @@ public class ClickMusicItem : MonoBehaviour {
             // Dispatched by method name, so renaming ChangeMusic breaks this without a compile
             // error.
             rankController.SendMessage("ChangeMusic", musicModel);
-            StartCoroutine(LoadtouxiangPic("123"));
+            StartCoroutine(LoadSongImage("123"));
         }
         
     }
@@ -65,7 +65,7 @@ public class ClickMusicItem : MonoBehaviour {
 
     }
 
-    IEnumerator LoadtouxiangPic(string path)
+    IEnumerator LoadSongImage(string path)
     {
         WWW www = new WWW("File:///" + Application.persistentDataPath + "/" + "musicPic" + musicModel.MusicId + ".png");
         yield return www;
@@ -76,8 +76,7 @@ public class ClickMusicItem : MonoBehaviour {
         else
         {
             Texture2D texture = www.texture;
-            Sprite temp = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            SongImage.sprite = temp;
+            SongImage.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
         www.Dispose();
     }
@@ -95,8 +94,7 @@ public class ClickMusicItem : MonoBehaviour {
         else
         {
             Texture2D texture = www.texture;
-            Sprite temp = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            pic.sprite = temp;
+            pic.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
         www.Dispose();
     }

@@ -21,7 +21,7 @@ public class GameResultLayer : MonoBehaviour
     public Text modelExpText;
     public Text SpeakText;
     public static bool sendRequest = false;
-    int starCount; /// <summary> /// 星星个数 /// </summary>
+    int starCount; //星星个数
     HttpHandle hp;
     public Image heroImage;
     private HttpHeroModel[] _httpHeroModels;
@@ -185,7 +185,7 @@ public class GameResultLayer : MonoBehaviour
         else
         {
             int level = HeroSelectorController.Instance.heroModel.HeroLevel;
-            float totalExp = (float)HeroSelectorController.Instance.heroModel.TotalExp;
+            float totalExp = HeroSelectorController.Instance.heroModel.TotalExp;
             currentLv.text = "Lv." + level.ToString();
             if (level >= HeroLevelStrategy.HERO_MAX_LEVEL)
             {
@@ -252,10 +252,9 @@ public class GameResultLayer : MonoBehaviour
         //ボーナスを取得して会得視力計算
         modelExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 2, 2), System.Globalization.CultureInfo.InvariantCulture);
         float expbase = strategy.getGainExp();
-        int starNum = (strategy.getHeroSkillStrategy().getSkillStar() ? 1 : 0)
+        starCount = (strategy.getHeroSkillStrategy().getSkillStar() ? 1 : 0)
                       + (strategy.getHeroCombCalculateStrategy().getMaxComboStar() ? 1 : 0)
                       + (resultLevel >= 3 ? 1 : 0);
-        this.starCount = starNum;
         float bonusRate = 1;
         switch (starCount)
         {
@@ -769,7 +768,7 @@ public class GameResultLayer : MonoBehaviour
                 else
                 {
                     int level = HeroSelectorController.Instance.heroModel.HeroLevel;
-                    float totalExp = (float)HeroSelectorController.Instance.heroModel.TotalExp;
+                    float totalExp = HeroSelectorController.Instance.heroModel.TotalExp;
                     currentLv.text = "Lv." + level.ToString();
                     if (level >= HeroLevelStrategy.HERO_MAX_LEVEL)
                     {

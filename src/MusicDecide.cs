@@ -121,8 +121,7 @@ public class MusicDecide : MonoBehaviour {
 		}else {
 			
 			Texture2D texture = www.texture;
-			Sprite sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height),new Vector2(0.5f,0.5f));
-			musicPic.sprite = sprite;
+			musicPic.sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height),new Vector2(0.5f,0.5f));
 			musicPic.color=Color.white;
 			www.Dispose();
 		}
@@ -143,7 +142,7 @@ public class MusicDecide : MonoBehaviour {
 	{
 				
 		switch (musicModel.MusicDifficulty) {
-		case 0:
+		case (int)Difficulty.Easy:
 				this.GetComponent<Image> ().sprite = easyBorder;
 
 				if (musicModel.IsPlayedEasy== 0)
@@ -175,7 +174,7 @@ public class MusicDecide : MonoBehaviour {
 
 				bestScore.text= musicModel.BestScoreEasy.ToString();
 				break;
-		case 1:
+		case (int)Difficulty.Normal:
 
 				this.GetComponent<Image> ().sprite = normalBorder;
 
@@ -209,7 +208,7 @@ public class MusicDecide : MonoBehaviour {
 				
 				bestScore.text= musicModel.BestScoreNormal.ToString();
 				break;
-		case 2:
+		case (int)Difficulty.Hard:
 
 				this.GetComponent<Image> ().sprite = hardBorder;
 
@@ -243,7 +242,7 @@ public class MusicDecide : MonoBehaviour {
 
 				bestScore.text= musicModel.BestScoreHard.ToString();
 				break;
-		case 3:
+		case (int)Difficulty.Special:
 
 				this.GetComponent<Image> ().sprite = specialBorder;
 

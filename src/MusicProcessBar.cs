@@ -25,7 +25,7 @@ public class MusicProcessBar : MonoBehaviour
     /// </summary>
     public void initBar(float nowTime, float maxTime) {
       
-            slider.value = 1.0f - (float)nowTime / (float)maxTime;
+            slider.value = 1.0f - nowTime / maxTime;
 
             // The water jumps once the remaining fraction is strictly between 0.4 and 0.5. Nothing
             // here moves it back.
@@ -34,21 +34,20 @@ public class MusicProcessBar : MonoBehaviour
                 water.anchoredPosition = new Vector2(-350, 329);
             }
             float timeValue = maxTime - nowTime;
-            string time =  string.Format("{0:D2}", (int)timeValue / 60) + ":" + string.Format("{0:D2}", (int)timeValue % 60);
-            timeText.text = time;
+            timeText.text = string.Format("{0:D2}", (int)timeValue / 60) + ":" + string.Format("{0:D2}", (int)timeValue % 60);
     }
     /// <summary>
     /// processing ensures only one coroutine runs. Stopping by name needs the same string used to
     /// start it.
     /// </summary>
-    public void updateBar( bool tag) {
-        if (tag && !processing)
+    public void updateBar( bool run) {
+        if (run && !processing)
         {
             processing = true;
 
             StartCoroutine("updateTimeBar");
         }
-        else if (!tag && processing) {
+        else if (!run && processing) {
 
             processing = false;
             StopCoroutine("updateTimeBar");
@@ -64,14 +63,13 @@ public class MusicProcessBar : MonoBehaviour
             float maxTime = gameController.MaxAudioTime();
             float nowTime = gameController.GetAudioTime();
 
-            slider.value = 1.0f - (float)nowTime / (float)maxTime;
+            slider.value = 1.0f - nowTime / maxTime;
             if (slider.value < 0.5f && slider.value >  0.4f)
             {
                 water.anchoredPosition = new Vector2(-350, 329);
             }
             float timeValue = maxTime - nowTime;
-            string time =  string.Format("{0:D2}", (int)timeValue / 60) + ":" + string.Format("{0:D2}", (int)timeValue % 60);
-            timeText.text = time;
+            timeText.text = string.Format("{0:D2}", (int)timeValue / 60) + ":" + string.Format("{0:D2}", (int)timeValue % 60);
 
 
 
