@@ -19,7 +19,7 @@ using UnityEngine;
         /// <summary>
         /// Key is the runtime type name plus "_Performance", so each subclass gets its own key.
         /// </summary>
-        protected string GetPerformaceKey() {
+        protected string GetPerformanceKey() {
             return GetType().ToString() + "_Performance";
         }
     }

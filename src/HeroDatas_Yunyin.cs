@@ -10,7 +10,7 @@ public class HeroDatas_Yunyin : HeroDatas
     {
         // 10 is used when no saved performance value exists for this key.
         int initValue = 10;
-        string key = GetPerformaceKey();
+        string key = GetPerformanceKey();
         int result = PlayerPrefs.GetInt(key, initValue);
         return result;
     }

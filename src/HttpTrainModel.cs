@@ -38,14 +38,14 @@ public class HttpTrainModel {
     /// levels come as stamina, performance, skill. Passing them by position the wrong way silently
     /// swaps values.
     /// </summary>
-    public HttpTrainModel(int _mtId, int _mtLevel, int _currentExp, int _staminaExp, int _skillExp, int _performanceExp,int _stamiaLevel,int _performanceLevel,int _skillLevel) {
+    public HttpTrainModel(int _mtId, int _mtLevel, int _currentExp, int _staminaExp, int _skillExp, int _performanceExp,int _staminaLevel,int _performanceLevel,int _skillLevel) {
         this.mtId = _mtId;
         this.mtLevel = _mtLevel;
         this.currentEXP = _currentExp;
         this.mtStaminaExp = _staminaExp;
         this.mtSkillExp = _skillExp;
         this.mtPerformanceExp = _performanceExp;
-        this.mtStaminaLevel = _stamiaLevel;
+        this.mtStaminaLevel = _staminaLevel;
         this.mtSkillLevel = _skillLevel;
         this.mtPerformanceLevel = _performanceLevel;
 

@@ -154,7 +154,7 @@ public class ItemController : MonoBehaviour {
 		
 		dic.Add("cp",cp);
 		
-		hp.HTTPPost(hp.SellItem(),dic,ItemSelled);
+		hp.HTTPPost(hp.SellItem(),dic,ItemSold);
 
 		popUpController.SetLoadingStatus();
 		
@@ -309,7 +309,7 @@ public class ItemController : MonoBehaviour {
 	}
 
 	//出售道具成功后HTTP响应
-	void ItemSelled(string mContent){
+	void ItemSold(string mContent){
 		Debug.Log (mContent);
 		if( mContent.Contains ("status")){
 			JsonData js = JsonMapper.ToObject (mContent);
@@ -463,7 +463,7 @@ public class ItemController : MonoBehaviour {
 			hp.HTTPPost (hp.UseItem (), dic, ItemUsed);
 			
 		}else if (msg.Equals ("Sell")){
-			hp.HTTPPost(hp.SellItem(),dic,ItemSelled);
+			hp.HTTPPost(hp.SellItem(),dic,ItemSold);
 
 		}else if (msg.Equals("Update")){
 			hp.HTTPPost(hp.ItemUpdate(),dic,ItemUpdate);

@@ -11,7 +11,7 @@ public class ItemSceneController : MonoBehaviour {
 	ItemModel[] itemModel;
 	List<GameObject> _items;
 	public Image noItemImage;
-	int cout;
+	int count;
 	public AudioSource audioSource;
 	// Use this for initialization
 	void Awake () {
@@ -30,7 +30,7 @@ public class ItemSceneController : MonoBehaviour {
 	}
 
 	public void Reload(){
-		cout = 0;
+		count = 0;
 		foreach (GameObject rb in _items) { 
 			
 			Destroy(rb);
@@ -55,7 +55,7 @@ public class ItemSceneController : MonoBehaviour {
 				cardObj1.transform.parent = this.transform;
 				cardObj1.transform.localScale = new Vector3 (1.237f, 1.237f, 1.237f);
 				_items.Add(cardObj1);
-				cout ++;
+				count ++;
 			}
 
 			if(itemModel[i] .MCount != 0){
@@ -66,7 +66,7 @@ public class ItemSceneController : MonoBehaviour {
 				cardObj2.transform.parent = this.transform;
 				cardObj2.transform.localScale = new Vector3 (1.237f, 1.237f, 1.237f);
 				_items.Add(cardObj2);
-				cout ++;
+				count ++;
 			}
 
 			if(itemModel[i] .LCount != 0){
@@ -77,7 +77,7 @@ public class ItemSceneController : MonoBehaviour {
 				cardObj3.transform.parent = this.transform;
 				cardObj3.transform.localScale = new Vector3 (1.237f, 1.237f, 1.237f);
 				_items.Add(cardObj3);
-				cout ++;
+				count ++;
 			}
 
 			if(itemModel[i] .LlCount != 0){
@@ -87,7 +87,7 @@ public class ItemSceneController : MonoBehaviour {
 				cardObj4.transform.parent = this.transform;
 				cardObj4.transform.localScale = new Vector3 (1.237f, 1.237f, 1.237f);
 				_items.Add(cardObj4);
-				cout ++;
+				count ++;
 			}
 
 			if(itemModel[i] .ZCount != 0){
@@ -97,12 +97,12 @@ public class ItemSceneController : MonoBehaviour {
 				cardObj5.transform.parent = this.transform;
 				cardObj5.transform.localScale = new Vector3 (1.237f, 1.237f, 1.237f);
 				_items.Add(cardObj5);
-				cout ++;
+				count ++;
 			}
 
 		}
 
-		if(cout==0){
+		if(count==0){
 			noItemImage.enabled=true;
 
 		}else{
@@ -111,7 +111,7 @@ public class ItemSceneController : MonoBehaviour {
 
 		//这段代码让动态生成的card始终能填充card界面
 		this.GetComponent<RectTransform> ().sizeDelta= new Vector2 (this.GetComponent<RectTransform> ().sizeDelta.x, 
-		                                                        388 * (cout / 3 + 1));
+		                                                        388 * (count / 3 + 1));
 	
 	}
 	void Cancel(object sender, EventArgs e){

@@ -224,11 +224,11 @@ public class LoadHeroAndModel : MonoBehaviour {
 		popupController.SetLoadingStatus();
 	}
 
-	private int GetModelIndex(JsonData ht, int id)
+	private int GetModelIndex(JsonData characters, int id)
 	{
-		for(int i = 0; i < ht.Count;i ++)
+		for(int i = 0; i < characters.Count;i ++)
 		{
-			if(int.Parse(ht[i]["characterData"]["characterId"].ToString()) == id)
+			if(int.Parse(characters[i]["characterData"]["characterId"].ToString()) == id)
 			{
 				return i;
 			}
@@ -434,7 +434,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 
 	private void LoadDefaultMusic(int musicId)
 	{
-		// dict is overwritten here and reused by RetryLoadDeafult. Any earlier retry that depends
+		// dict is overwritten here and reused by RetryLoadDefault. Any earlier retry that depends
 		// on dict must already be resolved by this point.
 		dict = new Dictionary<string, string>();
 		dict.Add("musicId", musicId+"");
@@ -561,19 +561,19 @@ public class LoadHeroAndModel : MonoBehaviour {
 			else
 			{
 				popupController.SetErrorStatus(httpRequest["data"]["msg"].ToString());
-				popupController.retry += RetryLoadDeafult;
+				popupController.retry += RetryLoadDefault;
 			}
 		}
 		else
 		{
 			popupController.SetErrorStatus(mContent);
-			popupController.retry += RetryLoadDeafult;
+			popupController.retry += RetryLoadDefault;
 		}
 	}
 
-	void RetryLoadDeafult(object sender, System.EventArgs e)
+	void RetryLoadDefault(object sender, System.EventArgs e)
 	{
-		popupController.retry -= RetryLoadDeafult;
+		popupController.retry -= RetryLoadDefault;
 		hp.HTTPPost(hp.GetMusicInfo(), dict, LoadedDefault);
 		popupController.SetLoadingStatus();
 	}
