@@ -55,18 +55,18 @@ public class Card : MonoBehaviour {
 		_count = count;
 		if (count >= 1) {
 			text.text = "X" + count.ToString ();
-			Color cocolor = cover.color;
+			Color coverColor = cover.color;
 			Color heroColor = hero.color;
-			cocolor.a = 1f;
-			cover.color = cocolor;
+			coverColor.a = 1f;
+			cover.color = coverColor;
 			heroColor.a = 1f;
 			hero.color = heroColor;
 		} else {
 			text.text = string.Empty;
-			Color cocolor = cover.color;
+			Color coverColor = cover.color;
 			Color heroColor = hero.color;
-			cocolor.a = 0.667f;
-			cover.color = cocolor;
+			coverColor.a = 0.667f;
+			cover.color = coverColor;
 			heroColor.a = 0.275f;
 			hero.color = heroColor;
 		}
@@ -123,18 +123,18 @@ public class Card : MonoBehaviour {
 
 		if (count >= 1) {
 			text.text = "X" + count.ToString ();
-			Color cocolor = cover.color;
+			Color coverColor = cover.color;
 			Color heroColor = hero.color;
-			cocolor.a = 1f;
-			cover.color = cocolor;
+			coverColor.a = 1f;
+			cover.color = coverColor;
 			heroColor.a = 1f;
 			hero.color = heroColor;
 		} else {
 			text.text = string.Empty;
-			Color cocolor = cover.color;
+			Color coverColor = cover.color;
 			Color heroColor = hero.color;
-			cocolor.a = 0.667f;
-			cover.color = cocolor;
+			coverColor.a = 0.667f;
+			cover.color = coverColor;
 			heroColor.a = 0.275f;
 			hero.color = heroColor;
 		}
@@ -147,10 +147,10 @@ public class Card : MonoBehaviour {
 	public void setShowCount(int count){
 		_count = count;
 			text.text = "X" + count.ToString ();
-			Color cocolor = cover.color;
+			Color coverColor = cover.color;
 			Color heroColor = hero.color;
-			cocolor.a = 1f;
-			cover.color = cocolor;
+			coverColor.a = 1f;
+			cover.color = coverColor;
 			heroColor.a = 1f;
 			hero.color = heroColor;
 	}
@@ -207,10 +207,10 @@ public class Card : MonoBehaviour {
 
 
 			text.text = "X" + count.ToString ();
-			Color cocolor = cover.color;
+			Color coverColor = cover.color;
 			Color heroColor = hero.color;
-			cocolor.a = 1f;
-			cover.color = cocolor;
+			coverColor.a = 1f;
+			cover.color = coverColor;
 			heroColor.a = 1f;
 			hero.color = heroColor;
 

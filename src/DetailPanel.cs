@@ -151,8 +151,8 @@ public class DetailPanel : MonoBehaviour {
 
 
         // The model's EXP values are narrowed to int for the performance layer.
-        HttpTrainModel _hh = new HttpTrainModel(model.HeroID, model.HeroLevel, model.CurrentEXP, (int)model.StaminaEXP, (int)model.SkillEXP, (int)model.PerformanceEXP, model.StaminaLevel, model.PerformanceLevel, model.SkillLevel);
-        performanceLayer.setInitial(_hh);
+        HttpTrainModel trainModel = new HttpTrainModel(model.HeroID, model.HeroLevel, model.CurrentEXP, (int)model.StaminaEXP, (int)model.SkillEXP, (int)model.PerformanceEXP, model.StaminaLevel, model.PerformanceLevel, model.SkillLevel);
+        performanceLayer.setInitial(trainModel);
     }
 
     public void closePanel()

@@ -50,22 +50,22 @@ public class GameChooseHeroController : MonoBehaviour
     /// Swaps new data into the matching cards by HeroID, and redraws the detail panel when the
     /// shown hero is among them.
     /// </summary>
-    public void updateHeroModels(HttpHeroModel[] a)
+    public void updateHeroModels(HttpHeroModel[] models)
     {
-        for (int i = 0; i < a.Length; i++)
+        for (int i = 0; i < models.Length; i++)
         {
             foreach (GameObject obj in heroImageGB)
             {
-                if (obj.GetComponent<HttpPlayerChoose>().HttpHeroModel.HeroID == a[i].HeroID)
+                if (obj.GetComponent<HttpPlayerChoose>().HttpHeroModel.HeroID == models[i].HeroID)
                 {
-                    obj.GetComponent<HttpPlayerChoose>().HttpHeroModel = a[i];
+                    obj.GetComponent<HttpPlayerChoose>().HttpHeroModel = models[i];
                 }
             }
             // currentId holds the 1-based characterId, so the 0-based HeroID is shifted by one
             // before comparing.
-            if (a[i].HeroID+1 == currentId)
+            if (models[i].HeroID+1 == currentId)
             {
-				StartCoroutine(LoadHeroInfo(a[i]));
+				StartCoroutine(LoadHeroInfo(models[i]));
             }
         }
     }

@@ -180,10 +180,10 @@ public class GameChooseModelController : MonoBehaviour {
 	/// Falls back to index 0 when the id is not found. A stale saved id therefore shows the first
 	/// hero instead of throwing.
 	/// </summary>
-	private int GetModelIndex (HttpHeroModel[] ht, int id)
+	private int GetModelIndex (HttpHeroModel[] models, int id)
 	{
-		for (int i = 0; i < ht.Length; i++) {
-			if (ht [i].HeroID == id) {
+		for (int i = 0; i < models.Length; i++) {
+			if (models [i].HeroID == id) {
 				return i;
 			}
 		}

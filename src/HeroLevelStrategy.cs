@@ -76,11 +76,11 @@ using UnityEngine;
         /// </summary>
         private void calcLevel()
         {
-            int exp = performanceLevel + skillLevel + staminaLevel - 1;
+            int levelSum = performanceLevel + skillLevel + staminaLevel - 1;
             int i = 2;
             level = 0;
             while (
-                exp >=
+                levelSum >=
                 int.Parse(CSVController.Instance.GetDataByRowAndCol(1, 2, i)))
             {
                 level++;

@@ -4,7 +4,7 @@ using System.Collections;
 public class HttpYuchengPlayerChoose : MonoBehaviour {
 
     private HttpHeroModel httpHeroModel;
-    private GameYuChengPanel gchc;
+    private GameYuChengPanel yuchengPanel;
     public UnityEngine.UI.Image HeroPic, selectedPic;
     public UnityEngine.Sprite selectedSprite, normalSprite;
     /// <summary>
@@ -24,7 +24,7 @@ public class HttpYuchengPlayerChoose : MonoBehaviour {
     private AudioClip okclip;
     void Start()
     {
-        gchc = GameObject.FindGameObjectWithTag("YuchengTag").GetComponent<GameYuChengPanel>();
+        yuchengPanel = GameObject.FindGameObjectWithTag("YuchengTag").GetComponent<GameYuChengPanel>();
         audiosource = Camera.main.GetComponent<AudioSource>();
         audiosource.volume = AudioSourceController.Instance.totalVolume;
         okclip = BgmController.Instance.GetDefaultBgmByName("se20_Button Tap");
@@ -49,7 +49,7 @@ public class HttpYuchengPlayerChoose : MonoBehaviour {
         audiosource.PlayOneShot(okclip);
         // The handler is found by the name "HitHero" on the panel's object, so that name must stay
         // unchanged.
-        gchc.SendMessage("HitHero", httpHeroModel);
+        yuchengPanel.SendMessage("HitHero", httpHeroModel);
     }
 
     IEnumerator LoadHero()

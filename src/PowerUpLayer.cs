@@ -30,32 +30,32 @@ public class PowerUpLayer : MonoBehaviour {
         
     public void SetLayer(HttpTrainModel model,AbilityType type)
     {
-        string atype = string.Empty;
-        int levelType=0;
-        int expType = 0;
+        string abilityName = string.Empty;
+        int level=0;
+        int exp = 0;
         switch (type) {
             case AbilityType.Ability_Performance:
-                atype = DRARITECGameConfig.performance;
-                levelType = model.MtPerformanceLevel;
-                expType = model.MtPerformanceExp;
+                abilityName = DRARITECGameConfig.performance;
+                level = model.MtPerformanceLevel;
+                exp = model.MtPerformanceExp;
                 break;
             case AbilityType.Ability_Stamina:
-                atype = DRARITECGameConfig.stamina;
-                levelType = model.MtStaminaLevel;
-                expType = model.MtStaminaExp;
+                abilityName = DRARITECGameConfig.stamina;
+                level = model.MtStaminaLevel;
+                exp = model.MtStaminaExp;
                 break;
             // Any ability type other than performance or stamina is treated as skill.
             default:
-                atype = DRARITECGameConfig.skill;
-                levelType = model.MtSkillLevel;
-                expType = model.MtSkillExp;
+                abilityName = DRARITECGameConfig.skill;
+                level = model.MtSkillLevel;
+                exp = model.MtSkillExp;
                 break;
         }
 
         // Rich text: the level is drawn larger and coloured between the configured prefix and
         // suffix.
-        title.text = atype + DRARITECGameConfig.zhuci + "<size=45><color=#ece58bff> " + levelType + " </color></size>" + DRARITECGameConfig.powerLevelup;
-        this.skillIcon.SetSkillIcon(expType,levelType,type);
+        title.text = abilityName + DRARITECGameConfig.zhuci + "<size=45><color=#ece58bff> " + level + " </color></size>" + DRARITECGameConfig.powerLevelup;
+        this.skillIcon.SetSkillIcon(exp,level,type);
         StartCoroutine(LoadHero(model.MtId));
     }
 

@@ -4,13 +4,13 @@ using System;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows training experience that rises by one point every expPerSeconds ticks of UpdateSlider,
+/// Shows training experience that rises by one point every secondsPerExp ticks of UpdateSlider,
 /// capped at UpperExp.
 /// </summary>
 public class YuchengBar : MonoBehaviour {
 	public Animator getExpAnimator;
 	private int UpperExp = 500;
-	private int expPerSeconds = 60;
+	private int secondsPerExp = 60;
 	private long startUpdateTime;
 	private long remainUpdateTime;
 	public Image yuchengPic;
@@ -39,10 +39,10 @@ public class YuchengBar : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// startTime is the number of one-second ticks left before the next point; the slider shows the
+	/// remainTime is the number of one-second ticks left before the next point; the slider shows the
 	/// uncapped exp, so 600 shows above full until the first tick clamps it to 500.
 	/// </summary>
-	public void StartUpdateBar(int exp,long startTime){
+	public void StartUpdateBar(int exp,long remainTime){
 		expFull=false;
 		this.startExp=exp;
 
@@ -50,7 +50,7 @@ public class YuchengBar : MonoBehaviour {
 			this.startExp=UpperExp;
 		}
 
-		this.remainUpdateTime=startTime;
+		this.remainUpdateTime=remainTime;
 		slider.value=(float)exp/(float)UpperExp;
 		text.text=exp+"/"+UpperExp;
 		CancelInvoke("UpdateSlider");
@@ -79,7 +79,7 @@ public class YuchengBar : MonoBehaviour {
 	private void UpdateSlider(){
 		remainUpdateTime--;
 		if (remainUpdateTime<=0){
-			remainUpdateTime=this.expPerSeconds;
+			remainUpdateTime=this.secondsPerExp;
 			startExp=startExp+1;
 			if (startExp>UpperExp){
 				startExp=UpperExp;
