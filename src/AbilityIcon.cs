@@ -39,9 +39,9 @@ public class AbilityIcon : MonoBehaviour {
 			break;
 		}
 
-		// Both casts keep the fraction, e.g. 30 of 120 gives 0.25, where integer division would
+		// The cast keeps the fraction, e.g. 30 of 120 gives 0.25, where integer division would
 		// give 0.
-		abilitySlider.value = (float)currentExp / (float)AbilityController.getMaxExp (type);
+		abilitySlider.value = (float)currentExp / AbilityController.getMaxExp (type);
 	}
 
 }

@@ -186,7 +186,7 @@ public class GameChooseHeroController : MonoBehaviour
 				}
                 for (int i = 0; i < len; i++)
                 {
-                    GameObject obj = (GameObject)GameObject.Instantiate(HeroImage);
+                    GameObject obj = GameObject.Instantiate(HeroImage);
 					obj.transform.parent = content;
 					// The first card is centred at x = 138 and each next one is 263 further right,
 					// matching the content width set above.

@@ -29,7 +29,7 @@ using UnityEngine;
             CharacterType heroType = HeroSelectorController.Instance.getHeroType();
             string currentKey = (heroType < model) ? (heroType.ToString() + model.ToString() + "c") : (model.ToString() + heroType.ToString() + "c");
             int level = 0;
-            float currentIntimacy = (float)(playCount * float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 3, 2), System.Globalization.CultureInfo.InvariantCulture));
+            float currentIntimacy = playCount * float.Parse(CSVController.Instance.GetDataByRowAndCol(4, 3, 2), System.Globalization.CultureInfo.InvariantCulture);
             int i = 2;
             while (
                 currentIntimacy >= float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 2, i), System.Globalization.CultureInfo.InvariantCulture))

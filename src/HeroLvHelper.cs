@@ -14,7 +14,7 @@ public static class HeroLvHelper
 				Debug.Log ("Lv exp" + exp + "  " + level);
 				float vPercent = 0f;
 		
-				float newExp = (float)exp;
+				float newExp = exp;
 		
 				int levelExp = HeroLvHelper.getNeededExp (level);
 				int nextLevelExp = HeroLvHelper.getNeededExp (level + 1);

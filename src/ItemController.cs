@@ -224,7 +224,7 @@ public class ItemController : MonoBehaviour {
 				
 			JsonData js = JsonMapper.ToObject (mContent);
 				
-			if (((string)js ["status"].ToString ()).Equals ("True")) {
+			if (js ["status"].ToString ().Equals ("True")) {
 				popUpController.retry -= ItemRetry;
 
 					
@@ -286,7 +286,7 @@ public class ItemController : MonoBehaviour {
 				}
 				
 				popUpController.CloseStatus ();
-			}else if(((string)js ["data"]["code"].ToString ()).Equals ("20102")){
+			}else if(js ["data"]["code"].ToString ().Equals ("20102")){
 
 				//更新UI没所有道具则出现提示
 				if(sceneType == SceneType.SceneType_ItemScene){
@@ -313,7 +313,7 @@ public class ItemController : MonoBehaviour {
 		Debug.Log (mContent);
 		if( mContent.Contains ("status")){
 			JsonData js = JsonMapper.ToObject (mContent);
-			if(((string)js["status"].ToString()).Equals ("True")){	
+			if(js["status"].ToString().Equals ("True")){	
 				
 				popUpController.retry -= ItemRetry;
 				
@@ -381,7 +381,7 @@ public class ItemController : MonoBehaviour {
 		Debug.Log (mContent);
 		if( mContent.Contains ("status")){
 			JsonData js = JsonMapper.ToObject (mContent);
-			if(((string)js["status"].ToString()).Equals ("True")){	
+			if(js["status"].ToString().Equals ("True")){	
 				
 				popUpController.retry -= ItemRetry;
 				popUpController.CloseStatus ();
@@ -417,7 +417,7 @@ public class ItemController : MonoBehaviour {
 			
 			JsonData js = JsonMapper.ToObject (mContent);
 			
-			if (((string)js ["status"].ToString ()).Equals ("True")) {
+			if (js ["status"].ToString ().Equals ("True")) {
 				
 				popUpController.retry -= ItemRetry;
 				if (mContent.Contains ("data")) {
@@ -426,12 +426,12 @@ public class ItemController : MonoBehaviour {
 					for (int i = 0; i<itemModel.Length; i++) {
 						itemModel [i] = new ItemModel (
 
-							(CharacterType)(int.Parse(((string)data [i] ["characterData"] ["characterId"].ToString ()))-1),
-							int.Parse (((string)data [i] ["sCount"].ToString ())),
-							int.Parse (((string)data [i] ["mCount"].ToString ())),
-							int.Parse (((string)data [i] ["lCount"].ToString ())),
-							int.Parse (((string)data [i] ["llCount"].ToString ())),
-							int.Parse (((string)data [i] ["zCount"].ToString ()))
+							(CharacterType)(int.Parse(data [i] ["characterData"] ["characterId"].ToString ())-1),
+							int.Parse (data [i] ["sCount"].ToString ()),
+							int.Parse (data [i] ["mCount"].ToString ()),
+							int.Parse (data [i] ["lCount"].ToString ()),
+							int.Parse (data [i] ["llCount"].ToString ()),
+							int.Parse (data [i] ["zCount"].ToString ())
 						);
 					}
 

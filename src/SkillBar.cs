@@ -80,6 +80,6 @@ public class SkillBar : MonoBehaviour {
 		if (to <= from) {
 			return 1f;
 		}
-		return (float)(value - from) / (float)(to - from);
+		return (float)(value - from) / (to - from);
 	}
 }

@@ -24,6 +24,6 @@ public class SkillIcon : MonoBehaviour {
 			break;
 		}
 		levelText.text = "Lv." + level.ToString();
-		expSlider.value = (float)exp / (float)AbilityController.getMaxExp(type);
+		expSlider.value = (float)exp / AbilityController.getMaxExp(type);
 	}
 }

@@ -51,7 +51,7 @@ public class YuchengBar : MonoBehaviour {
 		}
 
 		this.remainUpdateTime=remainTime;
-		slider.value=(float)exp/(float)UpperExp;
+		slider.value=(float)exp/UpperExp;
 		text.text=exp+"/"+UpperExp;
 		CancelInvoke("UpdateSlider");
 		// CancelInvoke first so a second call never leaves two repeating timers, which would add
@@ -87,7 +87,7 @@ public class YuchengBar : MonoBehaviour {
 			
 		}
 		
-		slider.value=(float)startExp/(float)UpperExp;
+		slider.value=(float)startExp/UpperExp;
 		text.text=startExp+"/"+UpperExp;
 
 		// expFull makes the "HasExp" trigger fire once per fill rather than every second once
