@@ -129,10 +129,9 @@ public class  AbilityController : MonoBehaviour{
 	/// Thresholds 0, 100, 250 with exp 120 give level 2.
 	/// </summary>
 	public int setExpToStamina(float value){
-		float ability= value;
 		int level = 0;
 		int count = 2;
-		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 6, count), System.Globalization.CultureInfo.InvariantCulture)) {
+		while (value >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 6, count), System.Globalization.CultureInfo.InvariantCulture)) {
 			level++;
 			count++;
 			if (CSVController.Instance.GetDataByRowAndCol (2, 5, count).CompareTo (string.Empty) == 0) {
@@ -149,10 +148,9 @@ public class  AbilityController : MonoBehaviour{
 	/// last row passed instead of counting rows.
 	/// </summary>
 	public int setExpToSkill(float value){
-		float ability= value;
 		int level = 0;
 		int count = 2;
-		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 10, count), System.Globalization.CultureInfo.InvariantCulture)) {
+		while (value >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 10, count), System.Globalization.CultureInfo.InvariantCulture)) {
 			level = int.Parse( CSVController.Instance.GetDataByRowAndCol (2, 9, count));
 			count++;
 			if (CSVController.Instance.GetDataByRowAndCol (2, 8, count).CompareTo (string.Empty) == 0) {
@@ -167,10 +165,9 @@ public class  AbilityController : MonoBehaviour{
 	/// Same walk on columns 3 (threshold) and 2 (level).
 	/// </summary>
 	public int setExpToPerformance(float value){
-		float ability= value;
 		int level = 0;
 		int count = 2;
-		while (ability >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 3, count), System.Globalization.CultureInfo.InvariantCulture)) {
+		while (value >= float.Parse (CSVController.Instance.GetDataByRowAndCol (2, 3, count), System.Globalization.CultureInfo.InvariantCulture)) {
 			level = int.Parse (CSVController.Instance.GetDataByRowAndCol (2, 2, count));
 			count++;
 			if (CSVController.Instance.GetDataByRowAndCol (2, 1, count).CompareTo (string.Empty) == 0) {
@@ -232,8 +229,7 @@ public class  AbilityController : MonoBehaviour{
 			break;
 		}
 		// Reads the fixed row 31, so the table must reach that row.
-		int exp = int.Parse(CSVController.Instance.GetDataByRowAndCol(2, column+1, 31));
-		return exp;
+		return int.Parse(CSVController.Instance.GetDataByRowAndCol(2, column+1, 31));
 	}
 	
 }

@@ -8,9 +8,6 @@ public class HeroDatas_Hairen : HeroDatas {
     protected override int InitPerformance()
     {
         // 10 is used when no saved performance value exists for this key.
-        int initValue = 10;
-        string key = GetPerformanceKey();
-        int result = PlayerPrefs.GetInt(key, initValue);
-        return result;
+        return PlayerPrefs.GetInt(GetPerformanceKey(), 10);
     }
 }

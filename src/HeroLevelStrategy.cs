@@ -126,10 +126,9 @@ using UnityEngine;
         }
         /// <summary>
         /// Replaces the stamina experience rather than adding to it, then counts the thresholds
-        /// from the top of the table. Always returns true; originalExp is not used.
+        /// from the top of the table. Always returns true.
         /// </summary>
         public bool setExpToStamina(float value) {
-            float originalExp = exp - skillExp - performanceExp;
                 staminaExp = value;
                 staminaLevel = 0;
 
@@ -156,7 +155,6 @@ using UnityEngine;
         /// </summary>
         public bool setExpToSkill(float value)
         {
-            float originalExp = exp - performanceExp - staminaExp;
                 skillExp = value;
                 skillLevel = 0;
                 innerSkillLevel = 0;
@@ -186,7 +184,6 @@ using UnityEngine;
         /// </summary>
         public bool setExpToPerformance(float value)
         {
-            float originalExp = exp - skillExp - staminaExp;
                 performanceExp = value;
                 performanceLevel = 0;
 
