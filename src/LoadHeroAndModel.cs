@@ -487,7 +487,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 		            // other value matches no case and no scene is loaded.
 		            switch(PlayerPrefs.GetInt("lastMusicLevel", 0))
 		            {
-		            	case 0:
+		            	case (int)MusicLevel.Normal_level:
 		            		//easy
 							if(PlayerPrefs.GetString("easymusic"+PlayerPrefs.GetInt("lastMusic")) == model.MusicEasyPath && PlayerPrefs.GetString("easyconfig"+PlayerPrefs.GetInt("lastMusic")) == model.ConfigUrlEasy)
 							{
@@ -504,7 +504,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 				            	mSceneManager.LoadScreen(SceneName.SceneNameWithType(SceneType.SceneType_DownLoadScene));
 							}
 		            		break;
-		            	case 1:
+		            	case (int)MusicLevel.Middle_level:
 		            		//normal
 							if(PlayerPrefs.GetString("easymusic"+PlayerPrefs.GetInt("lastMusic")) == model.MusicEasyPath && PlayerPrefs.GetString("normalconfig"+PlayerPrefs.GetInt("lastMusic")) == model.ConfigUrlNormal)
 							{
@@ -521,7 +521,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 				            	mSceneManager.LoadScreen(SceneName.SceneNameWithType(SceneType.SceneType_DownLoadScene));
 							}
 		            		break;
-		            	case 2:
+		            	case (int)MusicLevel.Upper_level:
 		            		//hard
 							if(PlayerPrefs.GetString("full"+PlayerPrefs.GetInt("lastMusic")) == model.MusicPath && PlayerPrefs.GetString("hardconfig"+PlayerPrefs.GetInt("lastMusic")) == model.ConfigUrlHard)
 							{
@@ -538,7 +538,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 				            	mSceneManager.LoadScreen(SceneName.SceneNameWithType(SceneType.SceneType_DownLoadScene));
 							}
 		            		break;
-		            	case 3:
+		            	case (int)MusicLevel.Super_level:
 		            		//special
 							if(PlayerPrefs.GetString("full"+PlayerPrefs.GetInt("lastMusic")) == model.MusicPath && PlayerPrefs.GetString("specialconfig"+PlayerPrefs.GetInt("lastMusic")) == model.ConfigUrlSpecial)
 							{

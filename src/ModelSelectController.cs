@@ -111,19 +111,19 @@ public class ModelSelectController
         Debug.Log("index" + index);
         switch (type)
         {
-            case 0:
+            case (int)CharacterType.Chara_deng:
                 models[index] = CharacterType.Chara_deng;
                 break;
-            case 1:
+            case (int)CharacterType.Chara_zun:
                 models[index] = CharacterType.Chara_zun;
                 break;
-            case 2:
+            case (int)CharacterType.Chara_hairen:
                 models[index] = CharacterType.Chara_hairen;
                 break;
-            case 3:
+            case (int)CharacterType.Chara_yunyin:
                 models[index] = CharacterType.Chara_yunyin;
                 break;
-            case 4:
+            case (int)CharacterType.Chara_guanggui:
                 models[index] = CharacterType.Chara_guanggui;
                 break;
             default:
