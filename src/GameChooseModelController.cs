@@ -81,8 +81,8 @@ public class GameChooseModelController : MonoBehaviour {
 	/// Needs Start to have run and LoadData to have filled ModelItems, because LoadDataUpdate
 	/// matches against those items.
 	/// </summary>
-	public void LoadMemberData(bool tshouldUpdateHero=false){
-		shouldUpdateHero = tshouldUpdateHero;
+	public void LoadMemberData(bool updateHero=false){
+		shouldUpdateHero = updateHero;
 		modeldic=new Dictionary<string,string>();
 		Player player = PlayerController.Instance.getPlayer();
 		modeldic.Add("memberId",player.MemberId+"");

@@ -39,14 +39,14 @@ public static class HeroLvHelper
 	
 		public static int getNeededExp (int level)
 		{
-				int heroNeededScore = 0;
+				int neededExp = 0;
 	
 				// The table row is level + 1, and an empty cell marks a level with no threshold.
 				if (CSVController.Instance.GetDataByRowAndCol (1, 2, level + 1).CompareTo (string.Empty) == 0) {
-						heroNeededScore = -1;
-						return heroNeededScore;
+						neededExp = -1;
+						return neededExp;
 				}
-				heroNeededScore = int.Parse (CSVController.Instance.GetDataByRowAndCol (1, 2, level + 1));
-				return heroNeededScore;
+				neededExp = int.Parse (CSVController.Instance.GetDataByRowAndCol (1, 2, level + 1));
+				return neededExp;
 		}
 }

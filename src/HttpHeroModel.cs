@@ -99,7 +99,7 @@ public class HttpHeroModel {
     /// <summary>
     /// Same as the constructor above, plus the five item counts, taken in the order s, m, l, ll, z.
     /// </summary>
-    public HttpHeroModel(int _heroID, string _heroName, int _heroLevel, int _totalExp, int _currentEXP, string _skillName, string _skillContext, int _skillLevel, int _performanceLevel, int _staminaLevel, float _skillEXP, float _performanceEXP, float _staminaEXP,int counts,int countm,int countl,int countll,int countz) {
+    public HttpHeroModel(int _heroID, string _heroName, int _heroLevel, int _totalExp, int _currentEXP, string _skillName, string _skillContext, int _skillLevel, int _performanceLevel, int _staminaLevel, float _skillEXP, float _performanceEXP, float _staminaEXP,int _scount,int _mcount,int _lcount,int _llcount,int _zcount) {
         this.heroID = _heroID;
         this.heroName = _heroName;
         this.heroLevel = _heroLevel;
@@ -118,11 +118,11 @@ public class HttpHeroModel {
         this.performanceLevel = _performanceLevel;
         this.staminaLevel = _staminaLevel;
         this.heroShortUrl = "File:///" + Application.persistentDataPath + "/DRARITECRescrouse/heroShortPic" + (heroID + 1).ToString() + ".png";
-        this.scount = counts;
-        mcount = countm;
-        lcount = countl;
-        llcount = countll;
-        zcount = countz;
+        this.scount = _scount;
+        mcount = _mcount;
+        lcount = _lcount;
+        llcount = _llcount;
+        zcount = _zcount;
     }
 
     /** 角色ID*/  

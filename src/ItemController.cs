@@ -15,7 +15,7 @@ public class ItemController : MonoBehaviour {
 	public event EventHandler requestFinished;
 	Dictionary<string,string> dic;
 	public ItemModel[] itemModel;
-	string msg;
+	string lastRequest;
 	int[,] ItemsArray = new int[6,5];
 	string _itemString;
 	ItemType _type;
@@ -130,7 +130,7 @@ public class ItemController : MonoBehaviour {
 		hp.HTTPPost(hp.ItemUpdate(),dic,ItemUpdate);
 
 		
-		msg = "Update";
+		lastRequest = "Update";
 	}
 	
 	//出售道具
@@ -148,8 +148,8 @@ public class ItemController : MonoBehaviour {
 		dic.Add("itemType",type.ToString());
 		dic.Add("itemCount",count.ToString());
 		
-		string SellBoarder = CSVController.Instance.GetDataByRowAndCol(26, id+1 , type+1);
-		string cp = (int.Parse(SellBoarder)*count).ToString();
+		string cpPerItem = CSVController.Instance.GetDataByRowAndCol(26, id+1 , type+1);
+		string cp = (int.Parse(cpPerItem)*count).ToString();
 
 		
 		dic.Add("cp",cp);
@@ -158,7 +158,7 @@ public class ItemController : MonoBehaviour {
 
 		popUpController.SetLoadingStatus();
 		
-		msg = "Sell";
+		lastRequest = "Sell";
 	}
 	
 	//使用道具
@@ -176,8 +176,8 @@ public class ItemController : MonoBehaviour {
 		dic.Add("itemType",type.ToString());
 		dic.Add("itemCount",count.ToString());
 		
-		string ExpBoarder = CSVController.Instance.GetDataByRowAndCol(25, type+1 , 2);
-		string exp = (int.Parse(ExpBoarder)*count).ToString();
+		string expPerItem = CSVController.Instance.GetDataByRowAndCol(25, type+1 , 2);
+		string exp = (int.Parse(expPerItem)*count).ToString();
 
 		
 		dic.Add("exp",exp);
@@ -185,7 +185,7 @@ public class ItemController : MonoBehaviour {
 		//获取经验值
 
 		hp.HTTPPost(hp.UseItem(),dic,ItemUsed);
-		msg = "Use";
+		lastRequest = "Use";
 		popUpController.SetLoadingStatus();
 	}
 
@@ -194,8 +194,8 @@ public class ItemController : MonoBehaviour {
 		// csv表里面默认成员 道具ID从1开始 成员id从0开始 所以要加1
 		int type = (int)itemType+1;
 		
-		string ExpBoarder = CSVController.Instance.GetDataByRowAndCol(25, type+1 , 2);
-		int exp = (int.Parse(ExpBoarder)*count);
+		string expPerItem = CSVController.Instance.GetDataByRowAndCol(25, type+1 , 2);
+		int exp = (int.Parse(expPerItem)*count);
 
 
 		return exp;
@@ -207,8 +207,8 @@ public class ItemController : MonoBehaviour {
 		int type = (int)itemType+1;
 		int id = (int)characterType+1;
 	
-		string SellBoarder = CSVController.Instance.GetDataByRowAndCol(26, id+1 , type+1);
-		int cp = (int.Parse(SellBoarder)*count);
+		string cpPerItem = CSVController.Instance.GetDataByRowAndCol(26, id+1 , type+1);
+		int cp = (int.Parse(cpPerItem)*count);
 		
 		
 	
@@ -405,7 +405,7 @@ public class ItemController : MonoBehaviour {
 		hp.HTTPPost(hp.GetItemList(),dic,ItemLoaded);
 
 		
-		msg = "Get";
+		lastRequest = "Get";
 		popUpController.SetLoadingStatus();
 	}
 	
@@ -456,16 +456,16 @@ public class ItemController : MonoBehaviour {
 	void ItemRetry (object sender, EventArgs e){
 		popUpController.retry -= ItemRetry;
 		
-		if (msg.Equals ("Get")){
+		if (lastRequest.Equals ("Get")){
 			hp.HTTPPost (hp.GetItemList (), dic, ItemLoaded);
 			
-		}else if (msg.Equals ("Use")){
+		}else if (lastRequest.Equals ("Use")){
 			hp.HTTPPost (hp.UseItem (), dic, ItemUsed);
 			
-		}else if (msg.Equals ("Sell")){
+		}else if (lastRequest.Equals ("Sell")){
 			hp.HTTPPost(hp.SellItem(),dic,ItemSold);
 
-		}else if (msg.Equals("Update")){
+		}else if (lastRequest.Equals("Update")){
 			hp.HTTPPost(hp.ItemUpdate(),dic,ItemUpdate);
 		}
 

@@ -98,15 +98,15 @@ public class LoadHeroAndModel : MonoBehaviour {
 		// text instead of being parsed as JSON.
 		if (mContent.Contains("status"))
 		{         
-			JsonData httpRequest = JsonMapper.ToObject(mContent);
+			JsonData response = JsonMapper.ToObject(mContent);
 			// The status field is compared as the string "True", which is how LitJson renders a
 			// JSON true.
-			if (httpRequest["status"].ToString() == "True") {               
+			if (response["status"].ToString() == "True") {               
 				ArrayList values = HeroSelectorController.Instance.heroSkillmodel;    
 				// The server's characterId is 1-based, while HeroID and the heroSkillmodel list
 				// are 0-based. For example, characterId 3 becomes HeroID 2, and its skill name and
 				// description come from heroSkillmodel[2].
-				HeroSelectorController.Instance.heroModel = new HttpHeroModel(int.Parse(httpRequest["data"]["characterData"]["characterId"].ToString())-1, httpRequest["data"]["characterData"]["characterName"].ToString(), int.Parse(httpRequest["data"]["level"].ToString()), int.Parse(httpRequest["data"]["totalExp"].ToString()), int.Parse(httpRequest["data"]["exp"].ToString()), ((HeroSkillModel)values[int.Parse(httpRequest["data"]["characterData"]["characterId"].ToString())-1]).SkillName, ((HeroSkillModel)values[int.Parse(httpRequest["data"]["characterData"]["characterId"].ToString())-1]).SkillDes, int.Parse(httpRequest["data"]["skillLevel"].ToString()), int.Parse(httpRequest["data"]["performanceLevel"].ToString()), int.Parse(httpRequest["data"]["staminaLevel"].ToString()),float.Parse(httpRequest["data"]["skillExp"].ToString()), float.Parse(httpRequest["data"]["performanceExp"].ToString()), float.Parse(httpRequest["data"]["staminaExp"].ToString()));
+				HeroSelectorController.Instance.heroModel = new HttpHeroModel(int.Parse(response["data"]["characterData"]["characterId"].ToString())-1, response["data"]["characterData"]["characterName"].ToString(), int.Parse(response["data"]["level"].ToString()), int.Parse(response["data"]["totalExp"].ToString()), int.Parse(response["data"]["exp"].ToString()), ((HeroSkillModel)values[int.Parse(response["data"]["characterData"]["characterId"].ToString())-1]).SkillName, ((HeroSkillModel)values[int.Parse(response["data"]["characterData"]["characterId"].ToString())-1]).SkillDes, int.Parse(response["data"]["skillLevel"].ToString()), int.Parse(response["data"]["performanceLevel"].ToString()), int.Parse(response["data"]["staminaLevel"].ToString()),float.Parse(response["data"]["skillExp"].ToString()), float.Parse(response["data"]["performanceExp"].ToString()), float.Parse(response["data"]["staminaExp"].ToString()));
                 
                 // SetHero is called only after heroModel is assigned, so it sees the server's
                 // values.
@@ -115,7 +115,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 			}
 			else
 			{
-				popupController.SetErrorStatus(httpRequest["data"]["msg"].ToString());
+				popupController.SetErrorStatus(response["data"]["msg"].ToString());
 				// Each failure subscribes one retry handler, and the handler unsubscribes itself
 				// before it posts again. This keeps one failure from causing more than one resend.
 				popupController.retry += loadHeroRetry;
@@ -192,9 +192,9 @@ public class LoadHeroAndModel : MonoBehaviour {
 		Debug.Log(mContent);
 		if (mContent.Contains("status"))
 		{        
-			JsonData httpRequest = JsonMapper.ToObject(mContent);
-			if (httpRequest["status"].ToString() == "True") {
-				JsonData data = httpRequest["data"];
+			JsonData response = JsonMapper.ToObject(mContent);
+			if (response["status"].ToString() == "True") {
+				JsonData data = response["data"];
 				ArrayList values = HeroSelectorController.Instance.heroSkillmodel;    
 				ModelSelectController.Instance.Mtmodel[0] = new HttpHeroModel(int.Parse(data["characterData"]["characterId"].ToString())-1, data["characterData"]["characterName"].ToString(), int.Parse(data["level"].ToString()), int.Parse(data["totalExp"].ToString()), int.Parse(data["exp"].ToString()), ((HeroSkillModel)values[int.Parse(data["characterData"]["characterId"].ToString())-1]).SkillName, ((HeroSkillModel)values[int.Parse(data["characterData"]["characterId"].ToString())-1]).SkillDes, int.Parse(data["skillLevel"].ToString()), int.Parse(data["performanceLevel"].ToString()), int.Parse(data["staminaLevel"].ToString()),float.Parse(data["skillExp"].ToString()), float.Parse(data["performanceExp"].ToString()), float.Parse(data["staminaExp"].ToString()));
 				// Models are refreshed before the intimacy request, because that request reads
@@ -204,7 +204,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 			}
 			else
 			{
-				popupController.SetErrorStatus(httpRequest["data"]["msg"].ToString());
+				popupController.SetErrorStatus(response["data"]["msg"].ToString());
 				popupController.retry += loadModelRetry;
 			}
 		}
@@ -243,9 +243,9 @@ public class LoadHeroAndModel : MonoBehaviour {
 		Debug.Log(mContent);
 		if (mContent.Contains("status"))
 		{        
-			JsonData httpRequest = JsonMapper.ToObject(mContent);
-			if (httpRequest["status"].ToString() == "True") {
-				JsonData data = httpRequest["data"];
+			JsonData response = JsonMapper.ToObject(mContent);
+			if (response["status"].ToString() == "True") {
+				JsonData data = response["data"];
 				int index;
 				ArrayList values = HeroSelectorController.Instance.heroSkillmodel;  
 				// Only slots up to modelCount are filled. Higher slots keep whatever they held
@@ -277,7 +277,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 			}
 			else
 			{
-				popupController.SetErrorStatus(httpRequest["data"]["msg"].ToString());
+				popupController.SetErrorStatus(response["data"]["msg"].ToString());
 				popupController.retry += loadSelectModelRetry;
 			}
 		}
@@ -323,21 +323,21 @@ public class LoadHeroAndModel : MonoBehaviour {
 		Debug.Log(mContent);
 		if (mContent.Contains("status"))
 		{         
-			JsonData httpRequest = JsonMapper.ToObject(mContent);	
-			if (httpRequest["status"].ToString() == "True") {
+			JsonData response = JsonMapper.ToObject(mContent);	
+			if (response["status"].ToString() == "True") {
 				for(int i = 0; i < modelCount;i ++)
 				{
 					// The keys memberCharacter1IntimacyData, memberCharacter2IntimacyData and so
 					// on follow the slot order used for character1Id and onward in updateIntimacy.
 					// That is why slot i reads the key with i+1.
-					int level = HeroSelectorController.Instance.getIntimacyLevel(float.Parse(httpRequest["data"]["memberCharacter"+(i+1)+"IntimacyData"]["point"].ToString()));
+					int level = HeroSelectorController.Instance.getIntimacyLevel(float.Parse(response["data"]["memberCharacter"+(i+1)+"IntimacyData"]["point"].ToString()));
 					ModelSelectController.Instance.Mtmodel[i].HeroQinmidu = level;
 				}
 				updateSingleton();
 			}
 			else
 			{
-				popupController.SetErrorStatus(httpRequest["data"]["msg"].ToString());
+				popupController.SetErrorStatus(response["data"]["msg"].ToString());
 				popupController.retry += RetryUpdateIntimacy;
 			}
 		}
@@ -372,11 +372,11 @@ public class LoadHeroAndModel : MonoBehaviour {
 	{
 		if (mContent.Contains("status"))
 		{
-			JsonData httpRequest = JsonMapper.ToObject(mContent);
+			JsonData response = JsonMapper.ToObject(mContent);
 			ArrayList heroListValues = HeroSelectorController.Instance.heroSkillmodel;        
-			if (httpRequest["status"].ToString() == "True") {
+			if (response["status"].ToString() == "True") {
 				Debug.Log(mContent);
-				JsonData data = httpRequest["data"];
+				JsonData data = response["data"];
 				Debug.Log(data.Count);
 				// The array holds every character the member owns, in server order.
 				_httpHeroModels = new HttpHeroModel[data.Count];
@@ -419,7 +419,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 			}
 			else
 			{
-				popupController.SetErrorStatus(httpRequest["data"]["msg"].ToString());
+				popupController.SetErrorStatus(response["data"]["msg"].ToString());
 				popupController.retry += httpRetry;
 				Debug.Log(mContent);
 			}
@@ -448,12 +448,12 @@ public class LoadHeroAndModel : MonoBehaviour {
 		Debug.Log(mContent);
 		if (mContent.Contains("status"))
 		{        
-			JsonData httpRequest = JsonMapper.ToObject(mContent);
-			if (httpRequest["status"].ToString() == "True") {
+			JsonData response = JsonMapper.ToObject(mContent);
+			if (response["status"].ToString() == "True") {
 				// The loading popup is closed before the scene change, once the music data has
 				// been received.
 				popupController.CloseStatus();
-				JsonData jd = httpRequest["data"];
+				JsonData jd = response["data"];
 				MusicModel model =new MusicModel(int.Parse(jd["musicId"].ToString()), jd["musicName"].ToString(), jd["description"].ToString(),jd["pictureUrl"].ToString(), jd["detailPictureUrl"].ToString(), jd["url"].ToString(),jd["easyUrl"].ToString(), jd["shortUrl"].ToString(), jd["configUrlEasy"].ToString(), jd["configUrlNormal"].ToString(), jd["configUrlHard"].ToString(), jd["configUrlSpecial"].ToString(), jd["createDt"].ToString(), jd["points"].ToString(), int.Parse(jd["lastScoreEasy"].ToString()), int.Parse(jd["lastStarEasy"].ToString()), int.Parse(jd["isPlayedEasy"].ToString()), int.Parse(jd["lastScoreNormal"].ToString()), int.Parse(jd["lastStarNormal"].ToString()), int.Parse(jd["isPlayedNormal"].ToString()), int.Parse(jd["lastScoreHard"].ToString()), int.Parse(jd["lastStarHard"].ToString()), int.Parse(jd["isPlayedHard"].ToString()), int.Parse(jd["lastScoreSpecial"].ToString()), int.Parse(jd["lastStarSpecial"].ToString()), int.Parse(jd["isPlayedSpecial"].ToString()), int.Parse(jd["bestScoreEasy"].ToString()), int.Parse(jd["bestScoreNormal"].ToString()), int.Parse(jd["bestScoreHard"].ToString()), int.Parse(jd["bestScoreSpecial"].ToString()), int.Parse(jd["characterId"].ToString()), float.Parse(jd["bonus"].ToString()));
 	            // Without a saved lastMusic, the cache check uses the keys with suffix 1, which
 	            // matches music 1 loaded in LoadData. Only the easy audio and easy chart are
@@ -560,7 +560,7 @@ public class LoadHeroAndModel : MonoBehaviour {
 			}
 			else
 			{
-				popupController.SetErrorStatus(httpRequest["data"]["msg"].ToString());
+				popupController.SetErrorStatus(response["data"]["msg"].ToString());
 				popupController.retry += RetryLoadDefault;
 			}
 		}
