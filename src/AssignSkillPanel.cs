@@ -82,7 +82,7 @@ public class AssignSkillPanel : MonoBehaviour {
                 currentLv = model.MtSkillLevel;
                 originExp = model.MtSkillExp;
 
-                nextLvOutline1.effectColor = curLvOutLine1.effectColor = nameOutline1.effectColor = new Color(1/85f, 179/255f, 106/255f);
+                nextLvOutline1.effectColor = curLvOutLine1.effectColor = nameOutline1.effectColor = new Color(3/255f, 179/255f, 106/255f);
                 nextLvOutline2.effectColor = curLvOutLine2.effectColor = nameOutline2.effectColor = new Color(8/255f, 108/255f, 68/255f);
                 expOutline.effectColor = addExpOutline.effectColor = new Color(48/255f, 97/255f, 82/255f);
                 
@@ -95,7 +95,7 @@ public class AssignSkillPanel : MonoBehaviour {
 
                 nextLvOutline1.effectColor = curLvOutLine1.effectColor = nameOutline1.effectColor = new Color(185/255f, 124/255f, 61/255f);
                 nextLvOutline2.effectColor = curLvOutLine2.effectColor = nameOutline2.effectColor = new Color(143/255f, 86/255f, 26/255f);
-                expOutline.effectColor = addExpOutline.effectColor = new Color(141f/255, 88/255f, 38/255f);
+                expOutline.effectColor = addExpOutline.effectColor = new Color(141/255f, 88/255f, 38/255f);
                 currentProgressBar.sprite = addedProgressBar.sprite = yellow;
                 break;
         }
