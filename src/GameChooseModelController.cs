@@ -81,8 +81,8 @@ public class GameChooseModelController : MonoBehaviour {
 	/// Needs Start to have run and LoadData to have filled ModelItems, because LoadDataUpdate
 	/// matches against those items.
 	/// </summary>
-	public void LoadMemberData(bool tshouldUpdateHero=false){
-		shouldUpdateHero = tshouldUpdateHero;
+	public void LoadMemberData(bool updateHero=false){
+		shouldUpdateHero = updateHero;
 		modeldic=new Dictionary<string,string>();
 		Player player = PlayerController.Instance.getPlayer();
 		modeldic.Add("memberId",player.MemberId+"");
@@ -180,10 +180,10 @@ public class GameChooseModelController : MonoBehaviour {
 	/// Falls back to index 0 when the id is not found. A stale saved id therefore shows the first
 	/// hero instead of throwing.
 	/// </summary>
-	private int GetModelIndex (HttpHeroModel[] ht, int id)
+	private int GetModelIndex (HttpHeroModel[] models, int id)
 	{
-		for (int i = 0; i < ht.Length; i++) {
-			if (ht [i].HeroID == id) {
+		for (int i = 0; i < models.Length; i++) {
+			if (models [i].HeroID == id) {
 				return i;
 			}
 		}

@@ -15,7 +15,7 @@ public class ItemController : MonoBehaviour {
 	public event EventHandler requestFinished;
 	Dictionary<string,string> dic;
 	public ItemModel[] itemModel;
-	string msg;
+	string lastRequest;
 	int[,] ItemsArray = new int[6,5];
 	string _itemString;
 	ItemType _type;
@@ -130,7 +130,7 @@ public class ItemController : MonoBehaviour {
 		hp.HTTPPost(hp.ItemUpdate(),dic,ItemUpdate);
 
 		
-		msg = "Update";
+		lastRequest = "Update";
 	}
 	
 	//出售道具
@@ -148,17 +148,17 @@ public class ItemController : MonoBehaviour {
 		dic.Add("itemType",type.ToString());
 		dic.Add("itemCount",count.ToString());
 		
-		string SellBoarder = CSVController.Instance.GetDataByRowAndCol(26, id+1 , type+1);
-		string cp = (int.Parse(SellBoarder)*count).ToString();
+		string cpPerItem = CSVController.Instance.GetDataByRowAndCol(26, id+1 , type+1);
+		string cp = (int.Parse(cpPerItem)*count).ToString();
 
 		
 		dic.Add("cp",cp);
 		
-		hp.HTTPPost(hp.SellItem(),dic,ItemSelled);
+		hp.HTTPPost(hp.SellItem(),dic,ItemSold);
 
 		popUpController.SetLoadingStatus();
 		
-		msg = "Sell";
+		lastRequest = "Sell";
 	}
 	
 	//使用道具
@@ -176,8 +176,8 @@ public class ItemController : MonoBehaviour {
 		dic.Add("itemType",type.ToString());
 		dic.Add("itemCount",count.ToString());
 		
-		string ExpBoarder = CSVController.Instance.GetDataByRowAndCol(25, type+1 , 2);
-		string exp = (int.Parse(ExpBoarder)*count).ToString();
+		string expPerItem = CSVController.Instance.GetDataByRowAndCol(25, type+1 , 2);
+		string exp = (int.Parse(expPerItem)*count).ToString();
 
 		
 		dic.Add("exp",exp);
@@ -185,7 +185,7 @@ public class ItemController : MonoBehaviour {
 		//获取经验值
 
 		hp.HTTPPost(hp.UseItem(),dic,ItemUsed);
-		msg = "Use";
+		lastRequest = "Use";
 		popUpController.SetLoadingStatus();
 	}
 
@@ -194,8 +194,8 @@ public class ItemController : MonoBehaviour {
 		// csv表里面默认成员 道具ID从1开始 成员id从0开始 所以要加1
 		int type = (int)itemType+1;
 		
-		string ExpBoarder = CSVController.Instance.GetDataByRowAndCol(25, type+1 , 2);
-		int exp = (int.Parse(ExpBoarder)*count);
+		string expPerItem = CSVController.Instance.GetDataByRowAndCol(25, type+1 , 2);
+		int exp = (int.Parse(expPerItem)*count);
 
 
 		return exp;
@@ -207,8 +207,8 @@ public class ItemController : MonoBehaviour {
 		int type = (int)itemType+1;
 		int id = (int)characterType+1;
 	
-		string SellBoarder = CSVController.Instance.GetDataByRowAndCol(26, id+1 , type+1);
-		int cp = (int.Parse(SellBoarder)*count);
+		string cpPerItem = CSVController.Instance.GetDataByRowAndCol(26, id+1 , type+1);
+		int cp = (int.Parse(cpPerItem)*count);
 		
 		
 	
@@ -224,7 +224,7 @@ public class ItemController : MonoBehaviour {
 				
 			JsonData js = JsonMapper.ToObject (mContent);
 				
-			if (((string)js ["status"].ToString ()).Equals ("True")) {
+			if (js ["status"].ToString ().Equals ("True")) {
 				popUpController.retry -= ItemRetry;
 
 					
@@ -286,7 +286,7 @@ public class ItemController : MonoBehaviour {
 				}
 				
 				popUpController.CloseStatus ();
-			}else if(((string)js ["data"]["code"].ToString ()).Equals ("20102")){
+			}else if(js ["data"]["code"].ToString ().Equals ("20102")){
 
 				//更新UI没所有道具则出现提示
 				if(sceneType == SceneType.SceneType_ItemScene){
@@ -309,11 +309,11 @@ public class ItemController : MonoBehaviour {
 	}
 
 	//出售道具成功后HTTP响应
-	void ItemSelled(string mContent){
+	void ItemSold(string mContent){
 		Debug.Log (mContent);
 		if( mContent.Contains ("status")){
 			JsonData js = JsonMapper.ToObject (mContent);
-			if(((string)js["status"].ToString()).Equals ("True")){	
+			if(js["status"].ToString().Equals ("True")){	
 				
 				popUpController.retry -= ItemRetry;
 				
@@ -381,7 +381,7 @@ public class ItemController : MonoBehaviour {
 		Debug.Log (mContent);
 		if( mContent.Contains ("status")){
 			JsonData js = JsonMapper.ToObject (mContent);
-			if(((string)js["status"].ToString()).Equals ("True")){	
+			if(js["status"].ToString().Equals ("True")){	
 				
 				popUpController.retry -= ItemRetry;
 				popUpController.CloseStatus ();
@@ -405,7 +405,7 @@ public class ItemController : MonoBehaviour {
 		hp.HTTPPost(hp.GetItemList(),dic,ItemLoaded);
 
 		
-		msg = "Get";
+		lastRequest = "Get";
 		popUpController.SetLoadingStatus();
 	}
 	
@@ -417,7 +417,7 @@ public class ItemController : MonoBehaviour {
 			
 			JsonData js = JsonMapper.ToObject (mContent);
 			
-			if (((string)js ["status"].ToString ()).Equals ("True")) {
+			if (js ["status"].ToString ().Equals ("True")) {
 				
 				popUpController.retry -= ItemRetry;
 				if (mContent.Contains ("data")) {
@@ -426,12 +426,12 @@ public class ItemController : MonoBehaviour {
 					for (int i = 0; i<itemModel.Length; i++) {
 						itemModel [i] = new ItemModel (
 
-							(CharacterType)(int.Parse(((string)data [i] ["characterData"] ["characterId"].ToString ()))-1),
-							int.Parse (((string)data [i] ["sCount"].ToString ())),
-							int.Parse (((string)data [i] ["mCount"].ToString ())),
-							int.Parse (((string)data [i] ["lCount"].ToString ())),
-							int.Parse (((string)data [i] ["llCount"].ToString ())),
-							int.Parse (((string)data [i] ["zCount"].ToString ()))
+							(CharacterType)(int.Parse(data [i] ["characterData"] ["characterId"].ToString ())-1),
+							int.Parse (data [i] ["sCount"].ToString ()),
+							int.Parse (data [i] ["mCount"].ToString ()),
+							int.Parse (data [i] ["lCount"].ToString ()),
+							int.Parse (data [i] ["llCount"].ToString ()),
+							int.Parse (data [i] ["zCount"].ToString ())
 						);
 					}
 
@@ -456,16 +456,16 @@ public class ItemController : MonoBehaviour {
 	void ItemRetry (object sender, EventArgs e){
 		popUpController.retry -= ItemRetry;
 		
-		if (msg.Equals ("Get")){
+		if (lastRequest.Equals ("Get")){
 			hp.HTTPPost (hp.GetItemList (), dic, ItemLoaded);
 			
-		}else if (msg.Equals ("Use")){
+		}else if (lastRequest.Equals ("Use")){
 			hp.HTTPPost (hp.UseItem (), dic, ItemUsed);
 			
-		}else if (msg.Equals ("Sell")){
-			hp.HTTPPost(hp.SellItem(),dic,ItemSelled);
+		}else if (lastRequest.Equals ("Sell")){
+			hp.HTTPPost(hp.SellItem(),dic,ItemSold);
 
-		}else if (msg.Equals("Update")){
+		}else if (lastRequest.Equals("Update")){
 			hp.HTTPPost(hp.ItemUpdate(),dic,ItemUpdate);
 		}
 
