@@ -40,7 +40,7 @@ public class GamePlayController : MonoBehaviour
 	[HideInInspector]
 	public bool skillLaunched = false;
 
-	private bool isinstalling = false;
+	private bool isLoading = false;
 
 	/// <summary>
 	/// 当前音乐难度
@@ -111,7 +111,7 @@ public class GamePlayController : MonoBehaviour
 
         // Set before any awaits so that time and note queries stay blocked until both the chart
         // and the audio are loaded or have failed.
-        isinstalling = true;
+        isLoading = true;
 
         HeroSelectorController heroSelecter = HeroSelectorController.Instance;
 
@@ -147,7 +147,7 @@ public class GamePlayController : MonoBehaviour
 
         // The first bottle interval comes from the first selected model's level, or column 1 when
         // there is none.
-        randomTime = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
+        bottleInterval = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
 
 
         // Slider ranges must be set before the values are assigned, or Unity clamps the values to
@@ -196,7 +196,7 @@ public class GamePlayController : MonoBehaviour
             {
                 Debug.Log(www.error + "~~~~~~~~~~~~~");
                 www.Dispose();
-                isinstalling = false;
+                isLoading = false;
                 GameEnvironment.Instance.SceneManager.LoadScreen(SceneName.SceneNameWithType(
                                      SceneType.SceneType_Home));
             }
@@ -235,7 +235,7 @@ public class GamePlayController : MonoBehaviour
                 if (www.error != null)
                 {
                     Debug.Log(www.error + "~~~~~~~~~~~~~");
-                    isinstalling = false;
+                    isLoading = false;
                     GameEnvironment.Instance.SceneManager.LoadScreen(SceneName.SceneNameWithType(
                                      SceneType.SceneType_Home));
                 }
@@ -244,7 +244,7 @@ public class GamePlayController : MonoBehaviour
                     modelFactory.audioModel.SetClip(www.GetAudioClip());
 
                     audioModel = modelFactory.GetAudioModel();
-                    isinstalling = false;
+                    isLoading = false;
                 }
                 www.Dispose();
             }
@@ -257,7 +257,7 @@ public class GamePlayController : MonoBehaviour
             dataModel = modelFactory.GetDataModel();
             modelFactory.audioModel.SetClip(jiaochengclip);
             audioModel = modelFactory.GetAudioModel();
-            isinstalling = false;
+            isLoading = false;
         }
     }
 
@@ -417,23 +417,23 @@ public class GamePlayController : MonoBehaviour
                 {
                     playTime++;
 
-                    if (playTime >= randomTime)
+                    if (playTime >= bottleInterval)
                     {
                         // Spawning resets playTime and marks a bottle present, so no new bottle
                         // spawns until bottlePicked runs.
-                        RandowInsBottle();
+                        SpawnBottle();
                     }
 
                 }
             }
 
-            Debug.Log("PlayTime:" + playTime + " totalTime:" + randomTime);
+            Debug.Log("PlayTime:" + playTime + " totalTime:" + bottleInterval);
 
             yield return new WaitForSeconds(1f);
         }
     }
 
-    float randomTime = 2;
+    float bottleInterval = 2;
 
     void Update()
     {
@@ -496,7 +496,7 @@ public class GamePlayController : MonoBehaviour
 
     bool isBottleExist = false;
 
-    void RandowInsBottle()
+    void SpawnBottle()
     {
         audioSource.volume = AudioSourceController.Instance.totalVolume;
         audioSource.PlayOneShot(this.healBgm);
@@ -552,9 +552,9 @@ public class GamePlayController : MonoBehaviour
 
     public float GetAudioTime()
     {
-        // audioModel is unset until loading finishes. While isinstalling is true, time reads
+        // audioModel is unset until loading finishes. While isLoading is true, time reads
         // return 0 and note queries return null.
-        if (!isinstalling)
+        if (!isLoading)
         {
             return audioModel.GetPlayingTime();
         }
@@ -567,7 +567,7 @@ public class GamePlayController : MonoBehaviour
     /// <returns>最大时长.</returns>
     public float MaxAudioTime()
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             return audioModel.MaxMusicTime();
         }
@@ -576,7 +576,7 @@ public class GamePlayController : MonoBehaviour
 
     public List<RhythmEntity> GetNewRhythms()
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             float playingTime = audioModel.GetPlayingTime();
             return strategyModel.GetNewRhythms(playingTime, dataModel.gameDataModel.rhythms, dataModel.heroDataModel.startSkill, dataModel.heroDataModel.startUniqueSkill);
@@ -586,7 +586,7 @@ public class GamePlayController : MonoBehaviour
 
     public List<BeatEntity> GetNewBeats()
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             float playingTime = audioModel.GetPlayingTime();
             return bpmModel.GetNewBeats(playingTime);
@@ -623,7 +623,7 @@ public class GamePlayController : MonoBehaviour
 
     private float pastTime = 0;
 
-    public void UserGestureInput(UserGestureType gestureType, float longTime, bool noxiaohao)
+    public void UserGestureInput(UserGestureType gestureType, float longTime, bool noCost)
     {
 
         RaycastHit hit;
@@ -818,7 +818,7 @@ public class GamePlayController : MonoBehaviour
 
     private bool hasCost = false;
 
-    public void UserGestureInput(UserGestureType gestureType, bool noxiaoao)
+    public void UserGestureInput(UserGestureType gestureType, bool noCost)
     {
 
         RaycastHit hit;
@@ -866,7 +866,7 @@ public class GamePlayController : MonoBehaviour
             {
                 // In this path stamina is never spent, whereas the else branch pays through
                 // UpdateStamina.
-                if (noxiaoao)
+                if (noCost)
                 {
                     // At zero stamina, a gesture is still scored only if the previous paid tap is
                     // the one that emptied the gauge (hasCost). Otherwise, at zero, only the model
@@ -909,7 +909,7 @@ public class GamePlayController : MonoBehaviour
 
     public RhythmEvaluate GetEvaluate(RhythmEntity rhythm)
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             float playingTime = audioModel.GetPlayingTime();
             // While loading, this returns NoEvaluate rather than judging against time 0.
@@ -924,7 +924,7 @@ public class GamePlayController : MonoBehaviour
     /// <returns>The evaluate.</returns>
     public RhythmEntity GetEvaluate()
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             float playingTime = audioModel.GetPlayingTime();
             return strategyModel.GetEvaluate(playingTime);
@@ -972,16 +972,16 @@ public class GamePlayController : MonoBehaviour
 
         // Keep the old interval before it is replaced, because the carry-over below needs both
         // values.
-        float overPlaytime = randomTime;
+        float oldInterval = bottleInterval;
 
-        randomTime = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
+        bottleInterval = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
 
         // Carries the time already waited over to the new interval. For example, with an old
         // interval of 10 s and 4 s waited, 6 s were left; with a new interval of 8 s, playTime
         // becomes 2, so 6 s still remain. If the old wait had already run past its interval,
         // nothing is left and playTime equals the new interval, so a bottle spawns on the next
         // one-second tick when none exists.
-        playTime = randomTime - ((overPlaytime - playTime) < 0 ? 0 : (overPlaytime - playTime));
+        playTime = bottleInterval - ((oldInterval - playTime) < 0 ? 0 : (oldInterval - playTime));
     }
 
     public float GetScore()
