@@ -295,42 +295,42 @@ public class GamePlayController : MonoBehaviour
         {
             case CharacterType.Chara_deng:
 
-                akariAnimation = (GameObject)GameObject.Instantiate(this.skillAssetBundle.LoadAsset("skill_akari") as GameObject);
+                akariAnimation = GameObject.Instantiate(this.skillAssetBundle.LoadAsset("skill_akari") as GameObject);
                 akariAnimation.transform.parent = GameLayer;
                 akariAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, 0f, 0f);
                 akariAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
                 break;
 
             case CharacterType.Chara_zun:
-                mikoAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_mikoto") as GameObject);
+                mikoAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_mikoto") as GameObject);
                 mikoAnimation.transform.parent = GameLayer;
                 mikoAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, -180f, 0f);
 				mikoAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
 			break;
 
             case CharacterType.Chara_hairen:
-                katoAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_kaito") as GameObject);
+                katoAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_kaito") as GameObject);
                 katoAnimation.transform.parent = GameLayer;
                 katoAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, -180f, 0f);
                 katoAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
                 break;
 
             case CharacterType.Chara_yunyin:
-                shoinAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_shion") as GameObject);
+                shoinAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_shion") as GameObject);
                 shoinAnimation.transform.parent = GameLayer;
                 shoinAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, -180f, 0f);
                 shoinAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
                 break;
 
             case CharacterType.Chara_guanggui:
-                kokiAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_koki") as GameObject);
+                kokiAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_koki") as GameObject);
                 kokiAnimation.transform.parent = GameLayer;
                 kokiAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, -180f, 0f);
                 kokiAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
                 break;
 
             case CharacterType.Chara_baosheng:
-                hoshoAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_hosho") as GameObject);
+                hoshoAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_hosho") as GameObject);
                 hoshoAnimation.transform.parent = GameLayer;
                 hoshoAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, 0f, 0f);
                 hoshoAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -506,7 +506,7 @@ public class GamePlayController : MonoBehaviour
         GameObject bottleIns;
         float positionX = -4;
         float positionY = -1.4f;
-        bottleIns = (GameObject)Instantiate(StaminaBottle);
+        bottleIns = Instantiate(StaminaBottle);
         // The bottle calls back when it is destroyed, which lets the timer resume.
         bottleIns.GetComponent<StaminaBottle>().deleteCallback = new Action(bottlePicked);
         bottleIns.transform.parent = GameScene.transform;

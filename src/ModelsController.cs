@@ -85,7 +85,7 @@ public class ModelsController : MonoBehaviour
         yield return www;
         if (www.error != null)
         {
-            Debug.Log(www.error.ToString());
+            Debug.Log(www.error);
         }
         else
         {
@@ -105,14 +105,14 @@ public class ModelsController : MonoBehaviour
         yield return www;
         if (www.error != null)
         {
-            Debug.Log(www.error.ToString());
+            Debug.Log(www.error);
         }
         else
         {
             Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
             // Parented to the main camera so it follows the view. animDeactive destroys it 2.5 s
             // later.
-            nextModelanim = (GameObject)Instantiate(nextModelPrefab);
+            nextModelanim = Instantiate(nextModelPrefab);
             nextModelanim.transform.parent = Camera.main.transform;
             nextModelanim.GetComponent<ChangeAnim>().avatar.sprite = sprite;
             nextModelanim.GetComponent<ChangeAnim>().anim.SetTrigger("start");
@@ -135,7 +135,7 @@ public class ModelsController : MonoBehaviour
         yield return www;
         if (www.error != null)
         {
-            Debug.Log(www.error.ToString());
+            Debug.Log(www.error);
         }
         else
         {
@@ -311,7 +311,7 @@ public class ModelsController : MonoBehaviour
 
         // Works on an instance, so the bundle can be unloaded below while the model stays in the
         // scene.
-        modelAsset = Instantiate(nextModel.gameObject) as GameObject;
+        modelAsset = Instantiate(nextModel.gameObject);
         modelAsset.transform.parent = transform;
 
         // Offsets are set per character in world position; every character uses scale 2.2.

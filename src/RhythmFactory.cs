@@ -36,7 +36,7 @@ public class RhythmFactory : MonoBehaviour {
         switch (rhythm.type)
         {
             case UserGestureType.Long:
-                obj = Instantiate(longTapRhythm) as GameObject;
+                obj = Instantiate(longTapRhythm);
                 LongRhythm longRhythm = obj.GetComponent<LongRhythm>();
                 longRhythm.gameController = gameController;
                 longRhythm.SetRhythm(rhythm);
@@ -44,7 +44,7 @@ public class RhythmFactory : MonoBehaviour {
                 rhythm.parent = longRhythm;
                 break;
             case UserGestureType.Tap:
-                obj = Instantiate(shortTapRhythm) as GameObject;
+                obj = Instantiate(shortTapRhythm);
                 ShortRhythm shortRhythm = obj.GetComponent<ShortRhythm>();
                 shortRhythm.gameController = gameController;
                 shortRhythm.SetRhythm(rhythm);
@@ -56,7 +56,7 @@ public class RhythmFactory : MonoBehaviour {
             case UserGestureType.SwipRight:
                 // All four swipe directions share one prefab; only the entity passed to SetRhythm
                 // differs.
-                obj = Instantiate(directionRhythm) as GameObject;
+                obj = Instantiate(directionRhythm);
                 DirectionRhythm dreRhythm = obj.GetComponent<DirectionRhythm>();
                 dreRhythm.gameController = gameController;
                 dreRhythm.SetRhythm(rhythm);

@@ -47,7 +47,7 @@ public class RhythmGameObjectController : MonoBehaviour {
 
         // The note shrinks with distance. With speed 5 and 1 s left, scale is 1 - 5/10 = 0.5, and
         // at 2 s it reaches 0.
-        float scale = (float)(1 - System.Math.Abs(timeDeviation) * Persistent.GameSetting.GetRhythmSpeed() / 10);
+        float scale = 1 - System.Math.Abs(timeDeviation) * Persistent.GameSetting.GetRhythmSpeed() / 10;
         GetComponent<Transform>().localScale = new Vector3(scale, scale, 1);
     }
 

@@ -51,7 +51,7 @@ public class RhythmRailController : MonoBehaviour
 
     void CreateNewRhythmGameObject(RhythmEntity rhythm)
     {
-        GameObject obj = (GameObject)Instantiate(RhythmPrefabGameObject);
+        GameObject obj = Instantiate(RhythmPrefabGameObject);
         // The note is placed under the rail's parent, not the rail itself.
         obj.gameObject.transform.parent = this.gameObject.transform.parent;
 
