@@ -215,9 +215,9 @@ public class GamePlayController : MonoBehaviour
                 www.Dispose();
 
 
-                // Difficulty values below 2 use the easy audio file. All others use the full
+                // Levels below Upper_level use the easy audio file. All others use the full
                 // track.
-                if ((int)MusicSelectorController.Instance.getLevel() < 2)
+                if (MusicSelectorController.Instance.getLevel() < MusicLevel.Upper_level)
                 {
                     path = "File:///" + Application.persistentDataPath + "/easymusic" + MusicSelectorController.Instance.CurrentMusicModel.MusicId + ".mp3";
                 }

@@ -178,7 +178,7 @@ using UnityEngine;
         private bool isMiss(float audioTime, float rhythmTime, float Performance, bool Skill, bool UniqueSkill)
         {
 
-            if (audioTime - rhythmTime > 0.550000011920929) return true;
+            if (audioTime - rhythmTime > 0.55f) return true;
 
             return false;
         }
@@ -188,7 +188,7 @@ using UnityEngine;
         /// </summary>
         public double getMissTime(double Performance)
         {
-            return ((Performance - 1) * lvLength + 1) * 0.550000011920929;
+            return ((Performance - 1) * lvLength + 1) * 0.55f;
 
         }
 
@@ -255,54 +255,54 @@ using UnityEngine;
                         //乖乖技能
                         if (isSkillLaunched && characterType == CharacterType.Chara_guanggui)
                         {
-                            int score = 0;
+                            RhythmEvaluate result = RhythmEvaluate.NoEvaluate;
                             // The result depends only on the first letter of the skill parameter:
-                            // E gives 5, C gives 4 and G gives 3, each cast to RhythmEvaluate. Any
-                            // other letter gives 0, and an empty string throws.
-                            string name = ((HeroSkillModel)HeroSelectorController.Instance.heroSkillmodel[4]).Parameter;
+                            // E gives Excellent, C gives Cool and G gives Good. Any other letter
+                            // gives NoEvaluate, and an empty string throws.
+                            string name = ((HeroSkillModel)HeroSelectorController.Instance.heroSkillmodel[(int)CharacterType.Chara_guanggui]).Parameter;
                             if (name[0] == 'E' || name[0] == 'e')
                             {
-                                score = 5;
+                                result = RhythmEvaluate.Excellent;
                             }
                             if (name[0] == 'c' || name[0] == 'C')
                             {
-                                score = 4;
+                                result = RhythmEvaluate.Cool;
                             }
                             if (name[0] == 'G' || name[0] == 'g')
                             {
-                                score = 3;
+                                result = RhythmEvaluate.Good;
                             }
 
 
                             if (getExcellentTime(Performance) > rhythmDif && rhythm.type == GestureType)
                             {
-                                return (RhythmEvaluate)score;
+                                return result;
                             }
 
                             if (getCoolTime(Performance) > rhythmDif && rhythm.type == GestureType)
                             {
-                                return (RhythmEvaluate)score;
+                                return result;
                             }
 
                             if (getGoodTime(Performance) > rhythmDif)
                             {
-                                return (RhythmEvaluate)score;
+                                return result;
                             }
 
                             if (getBadTime(Performance) > rhythmDif)
                             {
-                                return (RhythmEvaluate)score;
+                                return result;
                             }
 
                             // 技能状态miss无效
                             if (getMissTime(Performance) > rhythmDif)
                             {
-                                return (RhythmEvaluate)score;
+                                return result;
                             }
 
-                            // Every branch returns the same score, so timing has no effect while
+                            // Every branch returns the same result, so timing has no effect while
                             // this skill is active.
-                            return (RhythmEvaluate)score;
+                            return result;
                         }
 
                         //技能状态撞撞练习曲判定

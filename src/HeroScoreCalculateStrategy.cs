@@ -172,25 +172,25 @@ public class HeroScoreCalculateStrategy
             case MusicLevel.Normal_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_normal);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(6, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_normal, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             case MusicLevel.Middle_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_intermediate);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(7, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_intermediate, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             case MusicLevel.Upper_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_high);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(8, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_high, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             default:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_super);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(9, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_super, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
         }
@@ -203,22 +203,22 @@ public class HeroScoreCalculateStrategy
             {
                 case MusicLevel.Normal_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(6, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_normal, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 case MusicLevel.Middle_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(7, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_intermediate, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 case MusicLevel.Upper_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(8, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_high, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 default:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(9, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_super, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
             }

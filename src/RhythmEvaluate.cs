@@ -1,6 +1,6 @@
 /// <summary>
 /// A note's judgement. NoEvaluate (also None) is 0, a note's unjudged default; Good, Cool and
-/// Excellent are 3, 4 and 5 (a skill casts those numbers); Miss and below count as missed.
+/// Excellent are 3, 4 and 5; Miss and below count as missed.
 /// </summary>
 public enum RhythmEvaluate
 {
