@@ -141,7 +141,7 @@ public class GamePlayController : MonoBehaviour
         // default of 1 matches only HeroID 0.
         if (PlayerPrefs.GetInt("lastMusicBonusId", 1) == heroSelecter.heroModel.HeroID + 1)
         {
-            strategyModel.getHeroScoreStrategy().musicHeroBouns = PlayerPrefs.GetFloat("lastMusicBouns", 1.05f);
+            strategyModel.getHeroScoreStrategy().musicHeroBonus = PlayerPrefs.GetFloat("lastMusicBouns", 1.05f);
             musicHeroBounsAnim.SetActive(true);
         }
 
@@ -285,9 +285,9 @@ public class GamePlayController : MonoBehaviour
     IEnumerator DownLoadSkillAnimation(CharacterType type)
     {
         // The bundle file is numbered from 1, so the enum value is offset by one.
-        AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DTIRescrouse/heroskillanimation" + ((int)type + 1));
-        yield return creatRequest;
-        this.skillAssetBundle = creatRequest.assetBundle;
+        AssetBundleCreateRequest createRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DTIRescrouse/heroskillanimation" + ((int)type + 1));
+        yield return createRequest;
+        this.skillAssetBundle = createRequest.assetBundle;
 
         yield return this.skillAssetBundle;
 

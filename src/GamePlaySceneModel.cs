@@ -54,10 +54,10 @@ public class GamePlaySceneModel : MonoBehaviour
 		}
 
 		// Subscribed once in Start; confirming the quit dialog sends the quit report.
-		popmessageController.OKbtn += new System.EventHandler(ComfirmQuit);
+		popmessageController.OKbtn += new System.EventHandler(ConfirmQuit);
     }
 
-	void ComfirmQuit(object sender, System.EventArgs e)
+	void ConfirmQuit(object sender, System.EventArgs e)
 	{
 		// The dictionary is kept in a field so RetryquitCallback can resend exactly the same
 		// request.

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class HeroScoreCalculateStrategy
 {
-    private float noComboScore;
+    private float totalScore;
     private List<int> combos;
     private int tmpCombo;
 
@@ -19,7 +19,7 @@ public class HeroScoreCalculateStrategy
     private HeroCombCalculateStrategy heroComboCalculateStrategy;
 
     private List<ModelScore> modelScores;
-    public float musicHeroBouns = 1.0f;
+    public float musicHeroBonus = 1.0f;
     private float skillScore;
     private int ResultLevel;
     private float charaX;
@@ -35,7 +35,7 @@ public class HeroScoreCalculateStrategy
         this.modelScores = new List<ModelScore>();
 
         combos = new List<int>();
-        noComboScore = 0;
+        totalScore = 0;
         tmpCombo = 0;
         isHighestScore = false;
         // Read once at construction, so a change to the skill table mid-song does not reach this
@@ -54,7 +54,7 @@ public class HeroScoreCalculateStrategy
     }
     public float GetScore()
     {
-        return noComboScore;
+        return totalScore;
     }
 
     private int GetComboScore()
@@ -123,8 +123,8 @@ public class HeroScoreCalculateStrategy
         // score 0.
         score_tmp *= this.charaX;
         Debug.Log("sztest:charaX:" + this.charaX);
-        score_tmp *= musicHeroBouns;
-        Debug.Log("sztest:musicHeroBonus:" + musicHeroBouns);
+        score_tmp *= musicHeroBonus;
+        Debug.Log("sztest:musicHeroBonus:" + musicHeroBonus);
         if (isSkillLaunched)
         {
             // The skill multiplier applies only while a skill is running; the log below prints it
@@ -132,7 +132,7 @@ public class HeroScoreCalculateStrategy
             score_tmp *= this.skillScore;
         }
         Debug.Log("sztest:skilling x:" + this.skillScore);
-        noComboScore += score_tmp;
+        totalScore += score_tmp;
         if (addScorehandle != null) addScorehandle(this, null);
         // Only the most recently added model collects this hit's points.
         if (modelScores.Count > 0)

@@ -5,7 +5,7 @@ using System;
 public class HeroSkillController : MonoBehaviour
 {
 
-		private GamePlayingStrategy strageModel;
+		private GamePlayingStrategy strategyModel;
 		private GamePlayController gamePlayController;
 		public GameObject ActionOnPic;
 		public UnityEngine.UI.Slider skillSlider;
@@ -27,8 +27,8 @@ public class HeroSkillController : MonoBehaviour
 		private void Start ()
 		{
 				gamePlayController = this.gameObject.GetComponent<GamePlayController> ();
-				strageModel = gamePlayController.getStrageModel ();
-				strageModel.getHeroSkillStrategy ().launchSkill += new System.EventHandler (OnPreLaunchSkill);
+				strategyModel = gamePlayController.getStrageModel ();
+				strategyModel.getHeroSkillStrategy ().launchSkill += new System.EventHandler (OnPreLaunchSkill);
 
 				// Skill level N reads table row N + 2, the same offset for every per-hero value
 				// below.
@@ -107,7 +107,7 @@ public class HeroSkillController : MonoBehaviour
 				gamePlayController.skillLaunched = true;
 				gamePlayController.characterType = CharacterType.Chara_deng;
 				gamePlayController.targetLevel = deng;
-				// Only this skill also overrides targetLevel; callBack sets it back to the hero's
+				// Only this skill also overrides targetLevel; EndSkill sets it back to the hero's
 				// judging level.
 				skillLaunched = dengTime;
 				StartCoroutine (skillTime (dengTime));
@@ -162,13 +162,13 @@ public class HeroSkillController : MonoBehaviour
 				StartCoroutine (skillTime (hairen));
 		}
 
-		private void callBack ()
+		private void EndSkill ()
 		{
 				gamePlayController.skillLaunched = false;
 
 				gamePlayController.skillTextAnimator.SetTrigger ("close");
 				gamePlayController.targetLevel = (float)gamePlayController.getHeroPerformance ();
-				strageModel.getHeroSkillStrategy ().SkillLaunched = false;
+				strategyModel.getHeroSkillStrategy ().SkillLaunched = false;
 		}
 
 		private IEnumerator skillTime (float time)
@@ -178,7 +178,7 @@ public class HeroSkillController : MonoBehaviour
 				startTime = Time.time - (skillLaunched - time);
 
 				yield return new WaitForSeconds (time);
-				callBack ();
+				EndSkill ();
 				// Zero means no skill is running; FixedUpdate, stopHeroSkill and ReStartSkill all
 				// check for it.
 				skillLaunched = 0;
@@ -188,7 +188,7 @@ public class HeroSkillController : MonoBehaviour
 		{
 				if (skillLaunched != 0) {
 						stopSkill = true;
-						// Stopping the coroutine keeps callBack from firing while paused.
+						// Stopping the coroutine keeps EndSkill from firing while paused.
 						StopAllCoroutines ();
 						stopTime = Time.time;
 				}

@@ -14,7 +14,7 @@ public class HeroSkillStrategy//技能系数
     public bool SkillLaunched;
     private bool skillStar;
     private bool excellentStar;
-    private int skillTime;//发动技能次数
+    private int launchCount;//发动技能次数
 
     public HeroSkillStrategy()
     {
@@ -42,7 +42,7 @@ public class HeroSkillStrategy//技能系数
     #region CJ
 
     public event System.EventHandler skillplus;
-    public event System.EventHandler skilldescrease;
+    public event System.EventHandler skilldecrease;
     public event System.EventHandler launchSkill;
 
     public void addGauge(RhythmEvaluate entity)//add技能条
@@ -90,7 +90,7 @@ public class HeroSkillStrategy//技能系数
             SkillLaunched = true;
             // The gauge resets to 0 on launch; any overflow above the maximum is discarded.
             skillGauge = 0;
-            this.skillTime += 1;
+            this.launchCount += 1;
         }
 
         percent = (float)skillGauge / skillGaugeMax;
@@ -109,7 +109,7 @@ public class HeroSkillStrategy//技能系数
         switch (MusicSelectorController.Instance.getLevel())
         {
             case MusicLevel.Normal_level:
-                if (skillTime >= 1)
+                if (launchCount >= 1)
                 {
                     return true;
                 }
@@ -118,7 +118,7 @@ public class HeroSkillStrategy//技能系数
                     return false;
                 }
             case MusicLevel.Middle_level:
-                if (skillTime >= 2)
+                if (launchCount >= 2)
                 {
                     return true;
                 }
@@ -127,7 +127,7 @@ public class HeroSkillStrategy//技能系数
                     return false;
                 }
             case MusicLevel.Upper_level:
-                if (skillTime >= 3)
+                if (launchCount >= 3)
                 {
                     return true;
                 }
@@ -136,7 +136,7 @@ public class HeroSkillStrategy//技能系数
                     return false;
                 }
             case MusicLevel.Super_level:
-                if (skillTime >= 4)
+                if (launchCount >= 4)
                 {
                     return true;
                 }
@@ -149,12 +149,12 @@ public class HeroSkillStrategy//技能系数
         }
     }
 
-    public bool getExcelletnStar()
+    public bool getExcellentStar()
     {
         return excellentStar;
     }
 
-    public void SetExcelletnStar(bool star)
+    public void SetExcellentStar(bool star)
     {
         excellentStar = star;
     }
@@ -164,9 +164,9 @@ public class HeroSkillStrategy//技能系数
         return skillGauge;
     }
 
-    public int getSkillTime()
+    public int getLaunchCount()
     {
-        return skillTime;
+        return launchCount;
     }
     #endregion
 

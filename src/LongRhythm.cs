@@ -117,9 +117,9 @@ public class LongRhythm : AbstractRhythm
         this.rhythm = rhythm;
 		// Hiding only disables sprites. The note still moves, is judged and can play particles.
 		if (rhythm.hide) {
-			SpriteRenderer[] spriteRanderers = gameObject.transform.GetComponentsInChildren<SpriteRenderer>();
-			foreach( SpriteRenderer spriteRanderer in spriteRanderers) {
-				spriteRanderer.enabled = false;
+			SpriteRenderer[] spriteRenderers = gameObject.transform.GetComponentsInChildren<SpriteRenderer>();
+			foreach( SpriteRenderer spriteRenderer in spriteRenderers) {
+				spriteRenderer.enabled = false;
 			}
 		}
 	}
@@ -233,9 +233,9 @@ public class LongRhythm : AbstractRhythm
             /// 当前圆圈圈出现的位置，就是根据节奏的移动速度和需要在时间上提前有适当的当前位置
             /// 也就是位置坐标
             /// </summary>
-            float endPosition = Persistent.GameSetting.GetRhythmEvaluatingCirclePosition(-4.0f);
+            float circlePosition = Persistent.GameSetting.GetRhythmEvaluatingCirclePosition(-4.0f);
             //应前要在多出的位置
-            startPosition = endPosition + Persistent.GameSetting.GetRhythmSpeed() * timeDeviation;
+            startPosition = circlePosition + Persistent.GameSetting.GetRhythmSpeed() * timeDeviation;
             // The flag stops a second coroutine from starting while one runs. The 0.005 tolerance
             // ignores tiny drift.
             if (Mathf.Abs(this.transform.localPosition.x - startPosition) > 0.005f && istrans == false)

@@ -55,18 +55,18 @@ public class ModelFactory : MonoBehaviour
         bundleName = name.ToLower() + "model";
 
         // The path is persistentDataPath, then the DRARITECRescrouse folder, then bundleName.
-        AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DRARITECRescrouse/" + bundleName);
-        yield return creatRequest;
+        AssetBundleCreateRequest createRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DRARITECRescrouse/" + bundleName);
+        yield return createRequest;
 
-        AssetBundle Models = creatRequest.assetBundle;
-        yield return Models;
+        AssetBundle bundle = createRequest.assetBundle;
+        yield return bundle;
 
-        AssetBundleRequest request = Models.LoadAssetAsync(name, typeof(GameObject));
+        AssetBundleRequest request = bundle.LoadAssetAsync(name, typeof(GameObject));
         yield return request;
 
         model = request.asset as GameObject;
         // Unload(false) frees the bundle but keeps the loaded model.
-        Models.Unload(false);
+        bundle.Unload(false);
     }
 
     /// <summary>

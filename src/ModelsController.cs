@@ -74,7 +74,7 @@ public class ModelsController : MonoBehaviour
 
         StartCoroutine(LoadHeroShortPic((int)HeroSelectorController.Instance.getHeroType() + 1, playHeroImage));
         StartCoroutine(LoadMusicPic(MusicSelectorController.Instance.GetMusicId(), MusicImage));
-        // Starts preloading the first model. ModelAppeare shows it only once isLoadAsset is set.
+        // Starts preloading the first model. ModelAppear shows it only once isLoadAsset is set.
         loadNextModel();
 
     }
@@ -151,7 +151,7 @@ public class ModelsController : MonoBehaviour
         // All model timing uses the song's audio time, not frame time.
         float time = gameController.GetAudioTime();
 
-        ModelAppeare(time);
+        ModelAppear(time);
         ModelChangeMotion(time);
         // Runs only while the state is ModelStay. Switching to ModelExit stops it from repeating
         // on every frame.
@@ -182,7 +182,7 @@ public class ModelsController : MonoBehaviour
     /// at time 0, or more than 0.5 s must have passed since the last exit. Example: an exit at 30.0
     /// s allows the next model after 30.5 s.
     /// </summary>
-    void ModelAppeare(float time)
+    void ModelAppear(float time)
     {
         if (model == null)
         {
@@ -289,13 +289,13 @@ public class ModelsController : MonoBehaviour
 
         GameObject modelObj = null;
 
-        AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DRARITECRescrouse/" + name.ToLower() + "model");
-        yield return creatRequest;
+        AssetBundleCreateRequest createRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DRARITECRescrouse/" + name.ToLower() + "model");
+        yield return createRequest;
 
-        AssetBundle Models = creatRequest.assetBundle;
-        yield return Models;
+        AssetBundle bundle = createRequest.assetBundle;
+        yield return bundle;
 
-        AssetBundleRequest request = Models.LoadAllAssetsAsync();
+        AssetBundleRequest request = bundle.LoadAllAssetsAsync();
         yield return request;
         // Only the last asset is kept, so the prefab must be the last or only asset in the bundle.
         for (int i = 0; i < request.allAssets.Length; i++)
@@ -351,12 +351,12 @@ public class ModelsController : MonoBehaviour
         modelAsset.SetActive(false);
 
 
-        // Set only after all setup is done, so ModelAppeare never shows a half-prepared model.
+        // Set only after all setup is done, so ModelAppear never shows a half-prepared model.
         isLoadAsset = true;
 
         // Unload(false) frees the bundle but keeps loaded assets and instances. UnloadUnusedAssets
         // then frees anything no longer referenced.
-        Models.Unload(false);
+        bundle.Unload(false);
         Resources.UnloadUnusedAssets();
 
     }
@@ -441,7 +441,7 @@ public class ModelsController : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing model lets ModelAppeare bring in the next one.
+    /// Clearing model lets ModelAppear bring in the next one.
     /// </summary>
     public void CleanModel()
     {
