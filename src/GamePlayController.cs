@@ -113,15 +113,15 @@ public class GamePlayController : MonoBehaviour
         // and the audio are loaded or have failed.
         isLoading = true;
 
-        HeroSelectorController heroSelecter = HeroSelectorController.Instance;
+        HeroSelectorController heroSelector = HeroSelectorController.Instance;
 
-        int heroPerformanceLevel = heroSelecter.heroModel.PerformanceLevel;
+        int heroPerformanceLevel = heroSelector.heroModel.PerformanceLevel;
 
-        int targetLV = int.Parse(CSVController.Instance.GetDataByRowAndCol(12, heroSelecter.heroModel.HeroID + 2, heroPerformanceLevel + 1).Trim());
+        int targetLV = int.Parse(CSVController.Instance.GetDataByRowAndCol(12, heroSelector.heroModel.HeroID + 2, heroPerformanceLevel + 1).Trim());
 
         float percent = float.Parse(CSVController.Instance.GetDataByRowAndCol(29, 2, targetLV+1).Trim(), System.Globalization.CultureInfo.InvariantCulture);
         targetLevel = percent;
-        heroSelecter.GetHero().heroDatas.Performance = targetLevel;
+        heroSelector.GetHero().heroDatas.Performance = targetLevel;
         GamePlayControllerFactory modelFactory = gameObject.GetComponent<GamePlayControllerFactory>();
 
         strategyModel = modelFactory.GetStrategyModel();
@@ -130,16 +130,16 @@ public class GamePlayController : MonoBehaviour
 
         sceneModel = modelFactory.GetSceneModel();
 
-        int intiLevel = 0;
+        int intimacyLevel = 0;
 
         if (ModelSelectController.Instance.Mtmodel[0] != null)
         {
-            intiLevel = ModelSelectController.Instance.Mtmodel[0].HeroQinmidu;
+            intimacyLevel = ModelSelectController.Instance.Mtmodel[0].HeroQinmidu;
         }
 
         // The stored bonus applies only when the saved id equals HeroID + 1. With no saved id the
         // default of 1 matches only HeroID 0.
-        if (PlayerPrefs.GetInt("lastMusicBonusId", 1) == heroSelecter.heroModel.HeroID + 1)
+        if (PlayerPrefs.GetInt("lastMusicBonusId", 1) == heroSelector.heroModel.HeroID + 1)
         {
             strategyModel.getHeroScoreStrategy().musicHeroBonus = PlayerPrefs.GetFloat("lastMusicBouns", 1.05f);
             musicHeroBounsAnim.SetActive(true);
@@ -147,7 +147,7 @@ public class GamePlayController : MonoBehaviour
 
         // The first bottle interval comes from the first selected model's level, or column 1 when
         // there is none.
-        bottleInterval = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
+        bottleInterval = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intimacyLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
 
 
         // Slider ranges must be set before the values are assigned, or Unity clamps the values to
@@ -956,8 +956,8 @@ public class GamePlayController : MonoBehaviour
         strategyModel.NewModelAppearing(modelAppearanceTime, modelID);
 
         // Falls back to level 1 when no selected model matches modelID. Both the lookup below and
-        // the one in LoadBGMConfig read column intiLevel + 1.
-        int intiLevel = 1;
+        // the one in LoadBGMConfig read column intimacyLevel + 1.
+        int intimacyLevel = 1;
 
         HttpHeroModel[] spmodel = ModelSelectController.Instance.Mtmodel;
 
@@ -965,7 +965,7 @@ public class GamePlayController : MonoBehaviour
         {
             if (spmodel[i] != null && (int)modelID == spmodel[i].HeroID)
             {
-                intiLevel = spmodel[i].HeroQinmidu;
+                intimacyLevel = spmodel[i].HeroQinmidu;
                 break;
             }
         }
@@ -974,7 +974,7 @@ public class GamePlayController : MonoBehaviour
         // values.
         float oldInterval = bottleInterval;
 
-        bottleInterval = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
+        bottleInterval = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intimacyLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
 
         // Carries the time already waited over to the new interval. For example, with an old
         // interval of 10 s and 4 s waited, 6 s were left; with a new interval of 8 s, playTime

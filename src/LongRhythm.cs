@@ -50,7 +50,7 @@ public class LongRhythm : AbstractRhythm
 	/// <summary>
 	/// 本地位置
 	/// </summary>
-	private Transform localPostionTrans;
+	private Transform localPositionTrans;
 
     /// <summary>
     /// 探测时间
@@ -89,7 +89,7 @@ public class LongRhythm : AbstractRhythm
 
     void Start()
     {
-        localPostionTrans = this.GetComponent<Transform>();
+        localPositionTrans = this.GetComponent<Transform>();
         // The judging window comes from the selected hero, so gameController must be assigned
         // before Start runs.
         detectTime = HeroSelectorController.Instance.GetHero().heroStrategy.GetMissTime(gameController.getHeroPerformance());
