@@ -119,8 +119,7 @@ public class GamePlayController : MonoBehaviour
 
         int targetLV = int.Parse(CSVController.Instance.GetDataByRowAndCol(12, heroSelector.heroModel.HeroID + 2, heroPerformanceLevel + 1).Trim());
 
-        float percent = float.Parse(CSVController.Instance.GetDataByRowAndCol(29, 2, targetLV+1).Trim(), System.Globalization.CultureInfo.InvariantCulture);
-        targetLevel = percent;
+        targetLevel = float.Parse(CSVController.Instance.GetDataByRowAndCol(29, 2, targetLV+1).Trim(), System.Globalization.CultureInfo.InvariantCulture);
         heroSelector.GetHero().heroDatas.Performance = targetLevel;
         GamePlayControllerFactory modelFactory = gameObject.GetComponent<GamePlayControllerFactory>();
 

@@ -31,8 +31,7 @@ public class GamePlayControllerFactory : MonoBehaviour {
 	public BPMModel GetBPMModel() {
 		if (null == bpmModel) {
 			// Tempo entries and rhythm entries are both parsed from the same rhythmInfoText.
-			List<BPMEntity> temp = BPMEntity.LoadBPMEntitys(this.rhythmInfoText.ToString());
-			bpmModel = new BPMModel (temp);
+			bpmModel = new BPMModel (BPMEntity.LoadBPMEntitys(this.rhythmInfoText.ToString()));
 		}
 		return bpmModel;
 	}

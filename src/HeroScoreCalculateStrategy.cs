@@ -83,8 +83,7 @@ public class HeroScoreCalculateStrategy
         // combo_score_tmp is always 0 here, so this adds nothing to the latest model's subtotal.
         if (modelScores.Count > 0)
         {
-            ModelScore tmp = modelScores.Last();
-            tmp.score += combo_score_tmp;
+            modelScores.Last().score += combo_score_tmp;
         }
 
     }
@@ -137,8 +136,7 @@ public class HeroScoreCalculateStrategy
         // Only the most recently added model collects this hit's points.
         if (modelScores.Count > 0)
         {
-            ModelScore tmp = modelScores.Last();
-            tmp.score += score_tmp;
+            modelScores.Last().score += score_tmp;
         }
     }
 
@@ -266,8 +264,7 @@ public class HeroScoreCalculateStrategy
         // Returns 0 when no entry matches.
         if (res.Count == 1)
         {
-            ModelScore heroTmp = res.First();
-            return heroTmp.score;
+            return res.First().score;
         }
         return 0;
     }
