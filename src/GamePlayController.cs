@@ -40,7 +40,7 @@ public class GamePlayController : MonoBehaviour
 	[HideInInspector]
 	public bool skillLaunched = false;
 
-	private bool isinstalling = false;
+	private bool isLoading = false;
 
 	/// <summary>
 	/// 当前音乐难度
@@ -111,17 +111,16 @@ public class GamePlayController : MonoBehaviour
 
         // Set before any awaits so that time and note queries stay blocked until both the chart
         // and the audio are loaded or have failed.
-        isinstalling = true;
+        isLoading = true;
 
-        HeroSelectorController heroSelecter = HeroSelectorController.Instance;
+        HeroSelectorController heroSelector = HeroSelectorController.Instance;
 
-        int heroPerformanceLevel = heroSelecter.heroModel.PerformanceLevel;
+        int heroPerformanceLevel = heroSelector.heroModel.PerformanceLevel;
 
-        int targetLV = int.Parse(CSVController.Instance.GetDataByRowAndCol(12, heroSelecter.heroModel.HeroID + 2, heroPerformanceLevel + 1).Trim());
+        int targetLV = int.Parse(CSVController.Instance.GetDataByRowAndCol(12, heroSelector.heroModel.HeroID + 2, heroPerformanceLevel + 1).Trim());
 
-        float percent = float.Parse(CSVController.Instance.GetDataByRowAndCol(29, 2, targetLV+1).Trim(), System.Globalization.CultureInfo.InvariantCulture);
-        targetLevel = percent;
-        heroSelecter.GetHero().heroDatas.Performance = targetLevel;
+        targetLevel = float.Parse(CSVController.Instance.GetDataByRowAndCol(29, 2, targetLV+1).Trim(), System.Globalization.CultureInfo.InvariantCulture);
+        heroSelector.GetHero().heroDatas.Performance = targetLevel;
         GamePlayControllerFactory modelFactory = gameObject.GetComponent<GamePlayControllerFactory>();
 
         strategyModel = modelFactory.GetStrategyModel();
@@ -130,24 +129,24 @@ public class GamePlayController : MonoBehaviour
 
         sceneModel = modelFactory.GetSceneModel();
 
-        int intiLevel = 0;
+        int intimacyLevel = 0;
 
         if (ModelSelectController.Instance.Mtmodel[0] != null)
         {
-            intiLevel = ModelSelectController.Instance.Mtmodel[0].HeroQinmidu;
+            intimacyLevel = ModelSelectController.Instance.Mtmodel[0].HeroQinmidu;
         }
 
         // The stored bonus applies only when the saved id equals HeroID + 1. With no saved id the
         // default of 1 matches only HeroID 0.
-        if (PlayerPrefs.GetInt("lastMusicBonusId", 1) == heroSelecter.heroModel.HeroID + 1)
+        if (PlayerPrefs.GetInt("lastMusicBonusId", 1) == heroSelector.heroModel.HeroID + 1)
         {
-            strategyModel.getHeroScoreStrategy().musicHeroBouns = PlayerPrefs.GetFloat("lastMusicBouns", 1.05f);
+            strategyModel.getHeroScoreStrategy().musicHeroBonus = PlayerPrefs.GetFloat("lastMusicBouns", 1.05f);
             musicHeroBounsAnim.SetActive(true);
         }
 
         // The first bottle interval comes from the first selected model's level, or column 1 when
         // there is none.
-        randomTime = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
+        bottleInterval = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intimacyLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
 
 
         // Slider ranges must be set before the values are assigned, or Unity clamps the values to
@@ -196,7 +195,7 @@ public class GamePlayController : MonoBehaviour
             {
                 Debug.Log(www.error + "~~~~~~~~~~~~~");
                 www.Dispose();
-                isinstalling = false;
+                isLoading = false;
                 GameEnvironment.Instance.SceneManager.LoadScreen(SceneName.SceneNameWithType(
                                      SceneType.SceneType_Home));
             }
@@ -215,9 +214,9 @@ public class GamePlayController : MonoBehaviour
                 www.Dispose();
 
 
-                // Difficulty values below 2 use the easy audio file. All others use the full
+                // Levels below Upper_level use the easy audio file. All others use the full
                 // track.
-                if ((int)MusicSelectorController.Instance.getLevel() < 2)
+                if (MusicSelectorController.Instance.getLevel() < MusicLevel.Upper_level)
                 {
                     path = "File:///" + Application.persistentDataPath + "/easymusic" + MusicSelectorController.Instance.CurrentMusicModel.MusicId + ".mp3";
                 }
@@ -235,7 +234,7 @@ public class GamePlayController : MonoBehaviour
                 if (www.error != null)
                 {
                     Debug.Log(www.error + "~~~~~~~~~~~~~");
-                    isinstalling = false;
+                    isLoading = false;
                     GameEnvironment.Instance.SceneManager.LoadScreen(SceneName.SceneNameWithType(
                                      SceneType.SceneType_Home));
                 }
@@ -244,7 +243,7 @@ public class GamePlayController : MonoBehaviour
                     modelFactory.audioModel.SetClip(www.GetAudioClip());
 
                     audioModel = modelFactory.GetAudioModel();
-                    isinstalling = false;
+                    isLoading = false;
                 }
                 www.Dispose();
             }
@@ -257,7 +256,7 @@ public class GamePlayController : MonoBehaviour
             dataModel = modelFactory.GetDataModel();
             modelFactory.audioModel.SetClip(jiaochengclip);
             audioModel = modelFactory.GetAudioModel();
-            isinstalling = false;
+            isLoading = false;
         }
     }
 
@@ -285,9 +284,9 @@ public class GamePlayController : MonoBehaviour
     IEnumerator DownLoadSkillAnimation(CharacterType type)
     {
         // The bundle file is numbered from 1, so the enum value is offset by one.
-        AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DTIRescrouse/heroskillanimation" + ((int)type + 1));
-        yield return creatRequest;
-        this.skillAssetBundle = creatRequest.assetBundle;
+        AssetBundleCreateRequest createRequest = AssetBundle.LoadFromFileAsync(Application.persistentDataPath + "/DTIRescrouse/heroskillanimation" + ((int)type + 1));
+        yield return createRequest;
+        this.skillAssetBundle = createRequest.assetBundle;
 
         yield return this.skillAssetBundle;
 
@@ -295,42 +294,42 @@ public class GamePlayController : MonoBehaviour
         {
             case CharacterType.Chara_deng:
 
-                akariAnimation = (GameObject)GameObject.Instantiate(this.skillAssetBundle.LoadAsset("skill_akari") as GameObject);
+                akariAnimation = GameObject.Instantiate(this.skillAssetBundle.LoadAsset("skill_akari") as GameObject);
                 akariAnimation.transform.parent = GameLayer;
                 akariAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, 0f, 0f);
                 akariAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
                 break;
 
             case CharacterType.Chara_zun:
-                mikoAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_mikoto") as GameObject);
+                mikoAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_mikoto") as GameObject);
                 mikoAnimation.transform.parent = GameLayer;
                 mikoAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, -180f, 0f);
 				mikoAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
 			break;
 
             case CharacterType.Chara_hairen:
-                katoAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_kaito") as GameObject);
+                katoAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_kaito") as GameObject);
                 katoAnimation.transform.parent = GameLayer;
                 katoAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, -180f, 0f);
                 katoAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
                 break;
 
             case CharacterType.Chara_yunyin:
-                shoinAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_shion") as GameObject);
+                shoinAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_shion") as GameObject);
                 shoinAnimation.transform.parent = GameLayer;
                 shoinAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, -180f, 0f);
                 shoinAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
                 break;
 
             case CharacterType.Chara_guanggui:
-                kokiAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_koki") as GameObject);
+                kokiAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_koki") as GameObject);
                 kokiAnimation.transform.parent = GameLayer;
                 kokiAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, -180f, 0f);
                 kokiAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
                 break;
 
             case CharacterType.Chara_baosheng:
-                hoshoAnimation = (GameObject)GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_hosho") as GameObject);
+                hoshoAnimation = GameObject.Instantiate(skillAssetBundle.LoadAsset("skill_hosho") as GameObject);
                 hoshoAnimation.transform.parent = GameLayer;
                 hoshoAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0f, 0f, 0f);
                 hoshoAnimation.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -417,23 +416,23 @@ public class GamePlayController : MonoBehaviour
                 {
                     playTime++;
 
-                    if (playTime >= randomTime)
+                    if (playTime >= bottleInterval)
                     {
                         // Spawning resets playTime and marks a bottle present, so no new bottle
                         // spawns until bottlePicked runs.
-                        RandowInsBottle();
+                        SpawnBottle();
                     }
 
                 }
             }
 
-            Debug.Log("PlayTime:" + playTime + " totalTime:" + randomTime);
+            Debug.Log("PlayTime:" + playTime + " totalTime:" + bottleInterval);
 
             yield return new WaitForSeconds(1f);
         }
     }
 
-    float randomTime = 2;
+    float bottleInterval = 2;
 
     void Update()
     {
@@ -496,7 +495,7 @@ public class GamePlayController : MonoBehaviour
 
     bool isBottleExist = false;
 
-    void RandowInsBottle()
+    void SpawnBottle()
     {
         audioSource.volume = AudioSourceController.Instance.totalVolume;
         audioSource.PlayOneShot(this.healBgm);
@@ -506,7 +505,7 @@ public class GamePlayController : MonoBehaviour
         GameObject bottleIns;
         float positionX = -4;
         float positionY = -1.4f;
-        bottleIns = (GameObject)Instantiate(StaminaBottle);
+        bottleIns = Instantiate(StaminaBottle);
         // The bottle calls back when it is destroyed, which lets the timer resume.
         bottleIns.GetComponent<StaminaBottle>().deleteCallback = new Action(bottlePicked);
         bottleIns.transform.parent = GameScene.transform;
@@ -552,9 +551,9 @@ public class GamePlayController : MonoBehaviour
 
     public float GetAudioTime()
     {
-        // audioModel is unset until loading finishes. While isinstalling is true, time reads
+        // audioModel is unset until loading finishes. While isLoading is true, time reads
         // return 0 and note queries return null.
-        if (!isinstalling)
+        if (!isLoading)
         {
             return audioModel.GetPlayingTime();
         }
@@ -567,7 +566,7 @@ public class GamePlayController : MonoBehaviour
     /// <returns>最大时长.</returns>
     public float MaxAudioTime()
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             return audioModel.MaxMusicTime();
         }
@@ -576,7 +575,7 @@ public class GamePlayController : MonoBehaviour
 
     public List<RhythmEntity> GetNewRhythms()
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             float playingTime = audioModel.GetPlayingTime();
             return strategyModel.GetNewRhythms(playingTime, dataModel.gameDataModel.rhythms, dataModel.heroDataModel.startSkill, dataModel.heroDataModel.startUniqueSkill);
@@ -586,7 +585,7 @@ public class GamePlayController : MonoBehaviour
 
     public List<BeatEntity> GetNewBeats()
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             float playingTime = audioModel.GetPlayingTime();
             return bpmModel.GetNewBeats(playingTime);
@@ -623,7 +622,7 @@ public class GamePlayController : MonoBehaviour
 
     private float pastTime = 0;
 
-    public void UserGestureInput(UserGestureType gestureType, float longTime, bool noxiaohao)
+    public void UserGestureInput(UserGestureType gestureType, float longTime, bool noCost)
     {
 
         RaycastHit hit;
@@ -818,7 +817,7 @@ public class GamePlayController : MonoBehaviour
 
     private bool hasCost = false;
 
-    public void UserGestureInput(UserGestureType gestureType, bool noxiaoao)
+    public void UserGestureInput(UserGestureType gestureType, bool noCost)
     {
 
         RaycastHit hit;
@@ -866,7 +865,7 @@ public class GamePlayController : MonoBehaviour
             {
                 // In this path stamina is never spent, whereas the else branch pays through
                 // UpdateStamina.
-                if (noxiaoao)
+                if (noCost)
                 {
                     // At zero stamina, a gesture is still scored only if the previous paid tap is
                     // the one that emptied the gauge (hasCost). Otherwise, at zero, only the model
@@ -909,7 +908,7 @@ public class GamePlayController : MonoBehaviour
 
     public RhythmEvaluate GetEvaluate(RhythmEntity rhythm)
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             float playingTime = audioModel.GetPlayingTime();
             // While loading, this returns NoEvaluate rather than judging against time 0.
@@ -924,7 +923,7 @@ public class GamePlayController : MonoBehaviour
     /// <returns>The evaluate.</returns>
     public RhythmEntity GetEvaluate()
     {
-        if (!isinstalling)
+        if (!isLoading)
         {
             float playingTime = audioModel.GetPlayingTime();
             return strategyModel.GetEvaluate(playingTime);
@@ -956,8 +955,8 @@ public class GamePlayController : MonoBehaviour
         strategyModel.NewModelAppearing(modelAppearanceTime, modelID);
 
         // Falls back to level 1 when no selected model matches modelID. Both the lookup below and
-        // the one in LoadBGMConfig read column intiLevel + 1.
-        int intiLevel = 1;
+        // the one in LoadBGMConfig read column intimacyLevel + 1.
+        int intimacyLevel = 1;
 
         HttpHeroModel[] spmodel = ModelSelectController.Instance.Mtmodel;
 
@@ -965,23 +964,23 @@ public class GamePlayController : MonoBehaviour
         {
             if (spmodel[i] != null && (int)modelID == spmodel[i].HeroID)
             {
-                intiLevel = spmodel[i].HeroQinmidu;
+                intimacyLevel = spmodel[i].HeroQinmidu;
                 break;
             }
         }
 
         // Keep the old interval before it is replaced, because the carry-over below needs both
         // values.
-        float overPlaytime = randomTime;
+        float oldInterval = bottleInterval;
 
-        randomTime = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intiLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
+        bottleInterval = float.Parse(CSVController.Instance.GetDataByRowAndCol(5, 3, intimacyLevel + 1), System.Globalization.CultureInfo.InvariantCulture);
 
         // Carries the time already waited over to the new interval. For example, with an old
         // interval of 10 s and 4 s waited, 6 s were left; with a new interval of 8 s, playTime
         // becomes 2, so 6 s still remain. If the old wait had already run past its interval,
         // nothing is left and playTime equals the new interval, so a bottle spawns on the next
         // one-second tick when none exists.
-        playTime = randomTime - ((overPlaytime - playTime) < 0 ? 0 : (overPlaytime - playTime));
+        playTime = bottleInterval - ((oldInterval - playTime) < 0 ? 0 : (oldInterval - playTime));
     }
 
     public float GetScore()

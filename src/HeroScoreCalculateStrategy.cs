@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class HeroScoreCalculateStrategy
 {
-    private float noComboScore;
+    private float totalScore;
     private List<int> combos;
     private int tmpCombo;
 
@@ -19,7 +19,7 @@ public class HeroScoreCalculateStrategy
     private HeroCombCalculateStrategy heroComboCalculateStrategy;
 
     private List<ModelScore> modelScores;
-    public float musicHeroBouns = 1.0f;
+    public float musicHeroBonus = 1.0f;
     private float skillScore;
     private int ResultLevel;
     private float charaX;
@@ -35,7 +35,7 @@ public class HeroScoreCalculateStrategy
         this.modelScores = new List<ModelScore>();
 
         combos = new List<int>();
-        noComboScore = 0;
+        totalScore = 0;
         tmpCombo = 0;
         isHighestScore = false;
         // Read once at construction, so a change to the skill table mid-song does not reach this
@@ -54,7 +54,7 @@ public class HeroScoreCalculateStrategy
     }
     public float GetScore()
     {
-        return noComboScore;
+        return totalScore;
     }
 
     private int GetComboScore()
@@ -83,8 +83,7 @@ public class HeroScoreCalculateStrategy
         // combo_score_tmp is always 0 here, so this adds nothing to the latest model's subtotal.
         if (modelScores.Count > 0)
         {
-            ModelScore tmp = modelScores.Last();
-            tmp.score += combo_score_tmp;
+            modelScores.Last().score += combo_score_tmp;
         }
 
     }
@@ -123,8 +122,8 @@ public class HeroScoreCalculateStrategy
         // score 0.
         score_tmp *= this.charaX;
         Debug.Log("sztest:charaX:" + this.charaX);
-        score_tmp *= musicHeroBouns;
-        Debug.Log("sztest:musicHeroBonus:" + musicHeroBouns);
+        score_tmp *= musicHeroBonus;
+        Debug.Log("sztest:musicHeroBonus:" + musicHeroBonus);
         if (isSkillLaunched)
         {
             // The skill multiplier applies only while a skill is running; the log below prints it
@@ -132,13 +131,12 @@ public class HeroScoreCalculateStrategy
             score_tmp *= this.skillScore;
         }
         Debug.Log("sztest:skilling x:" + this.skillScore);
-        noComboScore += score_tmp;
+        totalScore += score_tmp;
         if (addScorehandle != null) addScorehandle(this, null);
         // Only the most recently added model collects this hit's points.
         if (modelScores.Count > 0)
         {
-            ModelScore tmp = modelScores.Last();
-            tmp.score += score_tmp;
+            modelScores.Last().score += score_tmp;
         }
     }
 
@@ -172,25 +170,25 @@ public class HeroScoreCalculateStrategy
             case MusicLevel.Normal_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_normal);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(6, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_normal, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             case MusicLevel.Middle_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_intermediate);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(7, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_intermediate, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             case MusicLevel.Upper_level:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_high);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(8, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_high, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
             default:
                 {
                     rowId = CSVController.Instance.GetRowId(MusicSelectorController.Instance.GetMusicId(), CSVType.CSV_Play_result_super);
-                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol(9, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
+                    gainExp = float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_super, rowId, (score >= targetScore ? 2 : 3)), System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 }
         }
@@ -203,22 +201,22 @@ public class HeroScoreCalculateStrategy
             {
                 case MusicLevel.Normal_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(6, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_normal, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 case MusicLevel.Middle_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(7, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_intermediate, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 case MusicLevel.Upper_level:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(8, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_high, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
                 default:
                     {
-                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol(9, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
+                        gainExp += float.Parse(CSVController.Instance.GetDataByRowAndCol((int)CSVType.CSV_Play_result_super, rowId, 4), System.Globalization.CultureInfo.InvariantCulture);
                         break;
                     }
             }
@@ -266,8 +264,7 @@ public class HeroScoreCalculateStrategy
         // Returns 0 when no entry matches.
         if (res.Count == 1)
         {
-            ModelScore heroTmp = res.First();
-            return heroTmp.score;
+            return res.First().score;
         }
         return 0;
     }
