@@ -14,7 +14,7 @@ public class GamplingController : MonoBehaviour {
 	public Image[] HeroImage;
 
 	//抽到的英雄和对应编号
-	Dictionary<string, int> js ;
+	Dictionary<string, int> heroCounts ;
 	Dictionary<string, string> dic;
 
 	NiuDan[] niudan;
@@ -45,7 +45,7 @@ public class GamplingController : MonoBehaviour {
 
 	void bgmLoadFinish()
 	{
-        ReFoucus();
+        ReFocus();
 
 		shuffleclip = BgmController.Instance.GetBgmByName("28_shuffle");
 		cheerclip = BgmController.Instance.GetBgmByName("29_ Cheer");
@@ -100,12 +100,12 @@ public class GamplingController : MonoBehaviour {
 		if(focus)
 		{
 		//第二次進來應該重新get信息
-		ReFoucus();
+		ReFocus();
 
 		}
 	}
 
-    void ReFoucus()
+    void ReFocus()
     {
 
 		Player player = PlayerController.Instance.getPlayer();
@@ -146,15 +146,15 @@ public class GamplingController : MonoBehaviour {
 	public bool oneNiudanstartBtn;
 	long leftTime;
 	public bool Locked;
-	NiudanController selecetedNiudanController;
+	NiudanController selectedNiudanController;
 	public int lockNum;
 	bool firstCP;
 	bool waitForCp;
 	public int choupaiCount;
 
-	void RetryLoadInro(object sender,EventArgs e)
+	void RetryLoadInfo(object sender,EventArgs e)
 	{
-		popController.retry -= RetryLoadInro;
+		popController.retry -= RetryLoadInfo;
 			hp.HTTPPost(hp.GetMemberInfo(),dic,GetInfoFinished);
 	popController.SetLoadingStatus();
 	}
@@ -166,7 +166,7 @@ public class GamplingController : MonoBehaviour {
 			JsonData data = JsonMapper.ToObject(mContent);
 			if(data["status"].ToString() == "True")
 			{
-				popController.retry -= RetryLoadInro;
+				popController.retry -= RetryLoadInfo;
 
 				Player player = PlayerController.Instance.getPlayer();
 				player.LevelUpTime = long.Parse(data["data"]["levelUpTime"].ToString());
@@ -215,13 +215,13 @@ public class GamplingController : MonoBehaviour {
 			}else
 			{
 				popController.SetErrorStatus(data["data"]["msg"].ToString());
-				popController.retry += RetryLoadInro;
+				popController.retry += RetryLoadInfo;
 			}
 
 		}else
 		{
 			popController.SetErrorStatus(mContent);
-			popController.retry += RetryLoadInro;
+			popController.retry += RetryLoadInfo;
 		}
 	}
 
@@ -237,7 +237,6 @@ public class GamplingController : MonoBehaviour {
 			{
 			int hour = (int)(leftTime/(60*60));
 			int minute = (int)((leftTime-hour*60*60) /(60));
-			int second = (int)(leftTime - hour*60*60 - minute*60 );
 			//10時間限定
 			timeText.text = "10時間限定  <size=15> あと" + hour.ToString("00") + ":" + minute.ToString("00") + "で終了 </size> ";
 			}
@@ -333,7 +332,7 @@ public class GamplingController : MonoBehaviour {
 		Locked = false;
 		hasCP = false;
 		lockButton.interactable = true;
-		selecetedNiudanController = null;
+		selectedNiudanController = null;
 		audioSource.PlayOneShot(BgmController.Instance.GetDefaultBgmByName("se22_Pop-up"));
 
 		receiveAnimator.SetTrigger("open");
@@ -402,14 +401,14 @@ public class GamplingController : MonoBehaviour {
 		selectHeroName = string.Empty;
 
 		//增加抽到的角色
-		string Ja = "1:" + ItemsArray[0][0] + "," + ItemsArray[0][1] + "," + ItemsArray[0][2] + "," + ItemsArray[0][3] + "," + ItemsArray[0][4] + "|" +
+		string characterItem = "1:" + ItemsArray[0][0] + "," + ItemsArray[0][1] + "," + ItemsArray[0][2] + "," + ItemsArray[0][3] + "," + ItemsArray[0][4] + "|" +
 					"2:" + ItemsArray[1][0] + "," + ItemsArray[1][1] + "," + ItemsArray[1][2] + "," + ItemsArray[1][3] + "," + ItemsArray[1][4] + "|" +
 					"3:" + ItemsArray[2][0] + "," + ItemsArray[2][1] + "," + ItemsArray[2][2] + "," + ItemsArray[2][3] + "," + ItemsArray[2][4] + "|" +
 					"4:" + ItemsArray[3][0] + "," + ItemsArray[3][1] + "," + ItemsArray[3][2] + "," + ItemsArray[3][3] + "," + ItemsArray[3][4] + "|" +
 					"5:" + ItemsArray[4][0] + "," + ItemsArray[4][1] + "," + ItemsArray[4][2] + "," + ItemsArray[4][3] + "," + ItemsArray[4][4] + "|" +
 					"6:" + ItemsArray[5][0] + "," + ItemsArray[5][1] + "," + ItemsArray[5][2] + "," + ItemsArray[5][3] + "," + ItemsArray[5][4];
-		Debug.Log(Ja);
-		UpdateItemHttp(Ja);
+		Debug.Log(characterItem);
+		UpdateItemHttp(characterItem);
 
 		}
 
@@ -433,7 +432,7 @@ public class GamplingController : MonoBehaviour {
 
 			break;
 		case Gashapon.AAAAD:
-			foreach(KeyValuePair<string,int> dic in js )
+			foreach(KeyValuePair<string,int> dic in heroCounts )
 			{
 				if(dic.Value == 4)
 				{
@@ -445,7 +444,7 @@ public class GamplingController : MonoBehaviour {
 
 			break;
 		case Gashapon.AAABB:
-			foreach(KeyValuePair<string,int> dic in js )
+			foreach(KeyValuePair<string,int> dic in heroCounts )
 			{
 
                 if (dic.Value == 3)
@@ -462,7 +461,7 @@ public class GamplingController : MonoBehaviour {
 
 		break;
 		case Gashapon.AAABD:
-			foreach(KeyValuePair<string,int> dic in js )
+			foreach(KeyValuePair<string,int> dic in heroCounts )
 			{
 				if(dic.Value == 3)
 				{
@@ -473,7 +472,7 @@ public class GamplingController : MonoBehaviour {
 			receiveImage.sprite = resultSprites[3] ;
 			break;
 		case Gashapon.AABBD:
-			foreach(KeyValuePair<string,int> dic in js )
+			foreach(KeyValuePair<string,int> dic in heroCounts )
 			{
 					Debug.Log(dic.Key + "   " + dic.Value);
 
@@ -486,7 +485,7 @@ public class GamplingController : MonoBehaviour {
 			break;
 		case Gashapon.AABCD:
 
-			foreach(KeyValuePair<string,int> dic in js )
+			foreach(KeyValuePair<string,int> dic in heroCounts )
 			{
 
 				if(dic.Value == 2)
@@ -498,7 +497,7 @@ public class GamplingController : MonoBehaviour {
 			receiveImage.sprite = resultSprites[5] ;
 			break;
 		case Gashapon.ABCDE:
-			foreach(KeyValuePair<string,int> dic in js )
+			foreach(KeyValuePair<string,int> dic in heroCounts )
 			{
 					AddItem(dic.Key,1,1);
 					
@@ -534,7 +533,7 @@ public class GamplingController : MonoBehaviour {
 					controller.img.color = Color.white;
 				}
 			}
-			selecetedNiudanController = nc; 
+			selectedNiudanController = nc; 
 			selectHeroName = nc._niudan.getName();
 
 			LockBtn();
@@ -546,7 +545,7 @@ public class GamplingController : MonoBehaviour {
 	public void LockBtn()
 	{
 		audioSource.PlayOneShot(okclip);
-		if(selecetedNiudanController != null)
+		if(selectedNiudanController != null)
 		{
 			lockButton.interactable = false;
 			lockNum = 0;
@@ -909,7 +908,7 @@ public class GamplingController : MonoBehaviour {
 						}
 					}
 					dic.Add("count",httpcount.ToString());
-					hp.HTTPPost(hp.CostDiamond(),dic,CPBtonFinished);
+					hp.HTTPPost(hp.CostDiamond(),dic,CPBtnFinished);
 					isCp = true;
 					popController.SetLoadingStatus();
 				}else
@@ -924,7 +923,7 @@ public class GamplingController : MonoBehaviour {
 					if(PlayerController.Instance.getPlayer().getBaoshi() >= httpcount)
 					{
 						dic.Add("count",httpcount.ToString());
-						hp.HTTPPost(hp.CostDiamond(),dic,CPBtonFinished);
+						hp.HTTPPost(hp.CostDiamond(),dic,CPBtnFinished);
 						isCp = true;
 						popController.SetLoadingStatus();
 					}else
@@ -962,13 +961,13 @@ public class GamplingController : MonoBehaviour {
 	void RetryCP(object sender,EventArgs e)
 	{
 		popController.retry -= RetryCP;
-		hp.HTTPPost(hp.CostDiamond(),dic,CPBtonFinished);
+		hp.HTTPPost(hp.CostDiamond(),dic,CPBtnFinished);
 		popController.SetLoadingStatus();
 	}
 	public PopMessageController diamandesNotEnoughPop;
 
     public GameObject innerClosebtn;
-	void CPBtonFinished(string mContent)
+	void CPBtnFinished(string mContent)
 	{
 		if(mContent.Contains("status"))
 		{
@@ -1054,7 +1053,7 @@ public class GamplingController : MonoBehaviour {
 		SortArray(niudan);
         int[] counter = new int[5]{0,0,0,0,0};
 		int index = 0;
-		 js = new Dictionary<string, int>();
+		 heroCounts = new Dictionary<string, int>();
 		for(int i=0;i< niudan.Length-1 ;i++)
 		{
 			if(niudan[i].getId() == niudan[i+1].getId())
@@ -1065,10 +1064,10 @@ public class GamplingController : MonoBehaviour {
 					//最后收入
 					if(index == 0)
 					{
-						js.Add(niudan[i].getName(),niudan.Length);
+						heroCounts.Add(niudan[i].getName(),niudan.Length);
 					}else
 					{
-						js.Add(niudan[i].getName(),counter[index] + 2);
+						heroCounts.Add(niudan[i].getName(),counter[index] + 2);
 					}
 
 				}
@@ -1076,11 +1075,11 @@ public class GamplingController : MonoBehaviour {
 				counter[index] ++;
 			}else      
 			{
-				js.Add(niudan[i].getName(),counter[index] + 1);
+				heroCounts.Add(niudan[i].getName(),counter[index] + 1);
 
 				if(i == (niudan.Length - 2))
 				{
-					js.Add(niudan[i+1].getName(),1);
+					heroCounts.Add(niudan[i+1].getName(),1);
 				}
 				index ++;
 			}
@@ -1089,19 +1088,19 @@ public class GamplingController : MonoBehaviour {
 
 
 		//5个数都不一样
-		if(js.Count == 5)
+		if(heroCounts.Count == 5)
 		{
 			return (int)Gashapon.ABCDE;        
 		}
 
 		//5个数都一样
-		if(js.Count == 1)
+		if(heroCounts.Count == 1)
 		{
 			return (int)Gashapon.AAAAA;
 		}
 
 		//4个不同 即一对
-		if(js.Count == 4)
+		if(heroCounts.Count == 4)
 		{
 			return (int)Gashapon.AABCD;
 
@@ -1109,9 +1108,9 @@ public class GamplingController : MonoBehaviour {
 		}
 
 		//剩2个
-		if(js.Count == 2)
+		if(heroCounts.Count == 2)
 		{
-			if(js.ContainsValue(1))
+			if(heroCounts.ContainsValue(1))
 			{
 				return (int)Gashapon.AAAAD;
 
@@ -1123,9 +1122,9 @@ public class GamplingController : MonoBehaviour {
 		}
 
 		//剩3个
-		if(js.Count == 3)
+		if(heroCounts.Count == 3)
 		{
-			if(js.ContainsValue(3))
+			if(heroCounts.ContainsValue(3))
 			{
 				return (int)Gashapon.AAABD;
 			}else
@@ -1169,7 +1168,7 @@ public class GamplingController : MonoBehaviour {
 			SortArray(niudan);
 			int[] counter = new int[5]{0,0,0,0,0};
 			int index = 0;
-			js = new Dictionary<string, int>();
+			heroCounts = new Dictionary<string, int>();
 			for(int i=0;i< niudan.Length-1 ;i++)
 			{
 				if(niudan[i].getId() == niudan[i+1].getId())
@@ -1180,10 +1179,10 @@ public class GamplingController : MonoBehaviour {
 						//最后收入
 						if(index == 0)
 						{
-							js.Add(niudan[i].getName(),niudan.Length);
+							heroCounts.Add(niudan[i].getName(),niudan.Length);
 						}else
 						{
-							js.Add(niudan[i].getName(),counter[index] + 2);
+							heroCounts.Add(niudan[i].getName(),counter[index] + 2);
 						}
 
 					}
@@ -1191,11 +1190,11 @@ public class GamplingController : MonoBehaviour {
 					counter[index] ++;
 				}else      
 				{
-					js.Add(niudan[i].getName(),counter[index] + 1);
+					heroCounts.Add(niudan[i].getName(),counter[index] + 1);
 
 					if(i == (niudan.Length - 2))
 					{
-						js.Add(niudan[i+1].getName(),1);
+						heroCounts.Add(niudan[i+1].getName(),1);
 					}
 					index ++;
 				}
@@ -1204,19 +1203,19 @@ public class GamplingController : MonoBehaviour {
 
 
 			//5个数都不一样
-			if(js.Count == 5)
+			if(heroCounts.Count == 5)
 			{
 				return (int)Gashapon.ABCDE;
 			}
 
 			//5个数都一样
-			if(js.Count == 1)
+			if(heroCounts.Count == 1)
 			{
 				return (int)Gashapon.AAAAA;
 			}
 
 			//4个不同 即一对
-			if(js.Count == 4)
+			if(heroCounts.Count == 4)
 			{
 				return (int)Gashapon.AABCD;
 
@@ -1224,9 +1223,9 @@ public class GamplingController : MonoBehaviour {
 			}
 
 			//剩2个
-			if(js.Count == 2)
+			if(heroCounts.Count == 2)
 			{
-				if(js.ContainsValue(1))
+				if(heroCounts.ContainsValue(1))
 				{
 					return (int)Gashapon.AAAAD;
 
@@ -1238,9 +1237,9 @@ public class GamplingController : MonoBehaviour {
 			}
 
 			//剩3个
-			if(js.Count == 3)
+			if(heroCounts.Count == 3)
 			{
-				if(js.ContainsValue(3))
+				if(heroCounts.ContainsValue(3))
 				{
 					return (int)Gashapon.AAABD;
 				}else
@@ -1261,7 +1260,7 @@ public class GamplingController : MonoBehaviour {
 
 	}
 
-	//bubbb sort
+	//bubble sort
 	void SortArray(NiuDan[] nd)
 	{
 		NiuDan temp;

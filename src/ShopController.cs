@@ -65,7 +65,6 @@ public class ShopController : MonoBehaviour
 						if (leftTime > 0) {
 								long hour = (int)(leftTime / 3600);
 								long min = (int)((leftTime - hour * 60 * 60) / 60);
-								long sec = (int)(leftTime - (hour * 60 * 60) - min * 60);
 								timeText.text = "あと" + hour.ToString ("00") + ":" + min.ToString ("00") + "で終了";
 						} 
 				}
@@ -121,7 +120,7 @@ public class ShopController : MonoBehaviour
 					                                       itemDatas[i]["characterData"]["skillName"].ToString(),
 					                                       int.Parse(itemDatas[i]["level"].ToString()));
 					
-					GameObject shopItemInstance = Instantiate(shopHeroItem) as GameObject;
+					GameObject shopItemInstance = Instantiate(shopHeroItem);
 					shopItemInstance.name = i.ToString();
 					shopItemInstance.transform.parent = transform;
 
@@ -168,11 +167,11 @@ public class ShopController : MonoBehaviour
 
 
 
-		private void ClickHeroItem (int heroId)
+		private void ClickHeroItem (int itemIndex)
 		{
 		for (int i = 0; i<storeItemRect.Length; i++) {
 
-		if (i == heroId) {
+		if (i == itemIndex) {
 		if (itemFull != null) {
 				itemFull . GetComponent<ShopHeroItemFull> () . DestroyEvent ();
 		}
@@ -187,9 +186,9 @@ public class ShopController : MonoBehaviour
 		rect . offsetMax=new Vector2(0,rect.offsetMax.y);
 		itemFull .GetComponent<ShopHeroItemFull> ().StoreHeroModel = storeHeroModel [i];
 
-		} else if (i > heroId) {
+		} else if (i > itemIndex) {
 		storeItemRect [i] . anchoredPosition = new Vector2 (0, height - i * sizeHeight - 170);
-		} else if (i < heroId) {
+		} else if (i < itemIndex) {
 		storeItemRect [i] . anchoredPosition = new Vector2 (0, height - i * sizeHeight);
 		}
 		}

@@ -185,8 +185,8 @@ public class StoryPanl:MonoBehaviour
 		CSVController.Instance.storyID = storyId.ToString ();
 		// This is the running episode number across heroes. Hero 2, episode 3 gives 2 * 4 + 3 =
 		// 11.
-		int storyCount = heroId * 4 + storyId;
-		gameStoryMainLayer.ReadStory (storyCount);
+		int storyReadId = heroId * 4 + storyId;
+		gameStoryMainLayer.ReadStory (storyReadId);
 	}
     
 

@@ -110,8 +110,8 @@ public class StorySceneController : MonoBehaviour
 		Debug.Log (heroId + "-" + storyId);
 
 		// Hero "3" and story "2" give "3-2", which loads Resources/Story/3-2.
-		path = "" + heroId + "-" + storyId;
-		StartCoroutine (LoadStroy (path));
+		path = heroId + "-" + storyId;
+		StartCoroutine (LoadStory (path));
 
 		endbtnAudiosource=GameObject.FindGameObjectWithTag ("GlobalBtnAudio").GetComponent<AudioSource> ();
 
@@ -168,7 +168,7 @@ public class StorySceneController : MonoBehaviour
 
 	void BackLoaded ()
 	{
-		StartCoroutine (LoadStroy (path));
+		StartCoroutine (LoadStory (path));
 	
 	}
 
@@ -184,34 +184,34 @@ public class StorySceneController : MonoBehaviour
 	/// Every row must carry all twelve keys read below. Each yield spreads the work over one frame
 	/// per row.
 	/// </summary>
-	IEnumerator LoadStroy(string story){
+	IEnumerator LoadStory(string story){
 		//LitJson
 		string url = "Story/" + story;
 		TextAsset ta = Resources.Load (url) as TextAsset;
 		yield return ta;
 		string dr = ta.text;
-		Debug.Log(dr.ToString());
+		Debug.Log(dr);
 		
 		JsonData jd = JsonMapper.ToObject (dr);
 		Debug.Log (jd.Count);
 		storyModels = new StoryModel[jd.Count];
-		for (int stroModelCount = 0; stroModelCount < jd.Count; stroModelCount++) {
-			storyModels [stroModelCount] = new StoryModel (
-				int.Parse( jd [stroModelCount] ["id"].ToString ()),
-				int.Parse (jd [stroModelCount] ["type"].ToString ()),
-				jd [stroModelCount] ["speaker"].ToString (),
-				jd [stroModelCount] ["text"].ToString (),
-				jd [stroModelCount] ["actor1(right)"].ToString (),
-				jd [stroModelCount] ["actor2(middle)"].ToString (),
-				jd [stroModelCount] ["actor3(left)"].ToString (),
-				jd [stroModelCount] ["background"].ToString (),
-				jd [stroModelCount] ["sound"].ToString (),
-				jd [stroModelCount] ["se"].ToString (),
-				jd [stroModelCount] ["effect"].ToString (),
-				jd [stroModelCount] ["bgm"].ToString ()
+		for (int row = 0; row < jd.Count; row++) {
+			storyModels [row] = new StoryModel (
+				int.Parse( jd [row] ["id"].ToString ()),
+				int.Parse (jd [row] ["type"].ToString ()),
+				jd [row] ["speaker"].ToString (),
+				jd [row] ["text"].ToString (),
+				jd [row] ["actor1(right)"].ToString (),
+				jd [row] ["actor2(middle)"].ToString (),
+				jd [row] ["actor3(left)"].ToString (),
+				jd [row] ["background"].ToString (),
+				jd [row] ["sound"].ToString (),
+				jd [row] ["se"].ToString (),
+				jd [row] ["effect"].ToString (),
+				jd [row] ["bgm"].ToString ()
 			);
 			
-			yield return storyModels [stroModelCount];
+			yield return storyModels [row];
 		}
 		speakerStr = new string[storyModels.Length];
 		storyTextStr = new string[storyModels.Length];
