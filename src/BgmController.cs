@@ -86,10 +86,10 @@ public class BgmController : MonoBehaviour {
 		Debug.Log("1" + Time.realtimeSinceStartup);
 		// Drops the first eight characters of path, so callers must pass a path with an
 		// eight-character prefix in front of the file path.
-		AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(path.Substring(8, path.Length-8));
+		AssetBundleCreateRequest createRequest = AssetBundle.LoadFromFileAsync(path.Substring(8, path.Length-8));
 
-		yield return creatRequest;
-		bgmAssetBundle = creatRequest.assetBundle;
+		yield return createRequest;
+		bgmAssetBundle = createRequest.assetBundle;
 		yield return bgmAssetBundle;
 		AssetBundleRequest request = bgmAssetBundle.LoadAllAssetsAsync();
 		yield return request;
@@ -125,10 +125,10 @@ public class BgmController : MonoBehaviour {
 	public IEnumerator LoadDefault(string path,System.Action loaded)
 	{
 		Debug.Log(path.Substring(8, path.Length-8));
-		AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync(path.Substring(8, path.Length-8));
+		AssetBundleCreateRequest createRequest = AssetBundle.LoadFromFileAsync(path.Substring(8, path.Length-8));
 		
-		yield return creatRequest;
-		defaultbgmAssetBundle = creatRequest.assetBundle;
+		yield return createRequest;
+		defaultbgmAssetBundle = createRequest.assetBundle;
 		AssetBundleRequest request = defaultbgmAssetBundle.LoadAllAssetsAsync();
 		yield return request;
 		for(int i=0;i<request.allAssets.Length;i++)

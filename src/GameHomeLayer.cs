@@ -284,7 +284,7 @@ public class GameHomeLayer : MonoBehaviour
 				if(playerUpdate.NoBonusTime == 0){
 					limitPanel.SetActive(true);
 					unlockPanel.SetActive(false);
-					SetBounsTime(playerUpdate.BonusTimes);
+					SetBonusTime(playerUpdate.BonusTimes);
 				}else{
 					limitPanel.SetActive(false);
 					unlockPanel.SetActive(true);
@@ -325,7 +325,7 @@ public class GameHomeLayer : MonoBehaviour
 	/// This fills the first count slot images with the full sprite. A count larger than the number
 	/// of images throws, and slots past count keep the sprite they already had.
 	/// </summary>
-	private void SetBounsTime(int count){
+	private void SetBonusTime(int count){
 		
 		limitPanel.transform.GetChild(1).GetComponent<Text>().text = count + "/10";
 		Image[] limitImgs = limitPanel.transform.GetChild(2).GetComponentsInChildren<Image>();
@@ -355,7 +355,7 @@ public class GameHomeLayer : MonoBehaviour
 		}
 		limitPanel.SetActive(true);
 		unlockPanel.SetActive(false);
-		SetBounsTime(10);
+		SetBonusTime(10);
 	}
 	
 	private void LoadRank (){
@@ -794,7 +794,7 @@ public class GameHomeLayer : MonoBehaviour
 					
 					limitPanel.SetActive(true);
 					unlockPanel.SetActive(false);
-					SetBounsTime(10);
+					SetBonusTime(10);
 					
 					popUpController.CloseStatus ();
 					// The analytics event is sent only when paid points were used.

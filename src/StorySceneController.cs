@@ -405,10 +405,10 @@ public class StorySceneController : MonoBehaviour
 		loadBgming=true;
 		Debug.Log (str+"1");
 
-		AssetBundleCreateRequest creatRequest = AssetBundle.LoadFromFileAsync (Application.persistentDataPath + "/AudioBgm/scenebgm");
-		yield return creatRequest;
+		AssetBundleCreateRequest createRequest = AssetBundle.LoadFromFileAsync (Application.persistentDataPath + "/AudioBgm/scenebgm");
+		yield return createRequest;
 		Debug.Log (str+"2");
-		asb = creatRequest.assetBundle;
+		asb = createRequest.assetBundle;
 		Debug.Log (str+"3");
 		Debug.Log (str+"3"+asb.GetAllAssetNames () [0]);
 		storyAc = asb.LoadAsset (str) as AudioClip;

@@ -64,7 +64,7 @@ public class UpdateLevelBar : MonoBehaviour {
         if (PlayerController.Instance.getPlayer().BonusTimes != 0)
         {
             LimitBtn.SetActive(false);
-            setBounsTime(PlayerController.Instance.getPlayer().BonusTimes);
+            setBonusTime(PlayerController.Instance.getPlayer().BonusTimes);
         }
         else
         {
@@ -89,7 +89,7 @@ public class UpdateLevelBar : MonoBehaviour {
             {
                 LimitBtn.SetActive(false);
                 // The lockout has already expired, so the display shows a full 10 of 10.
-                setBounsTime(10);
+                setBonusTime(10);
             }
             
         }
@@ -120,14 +120,14 @@ public class UpdateLevelBar : MonoBehaviour {
         }
         limitPanel.SetActive(true);
         LimitBtn.SetActive(false);
-        setBounsTime(10);
+        setBonusTime(10);
 
     }
     /// <summary>
     /// Expects limitPanel's child 1 to be the count label and child 2 to hold at least count
     /// images. Indexing fails if count is greater than the number of images.
     /// </summary>
-    void setBounsTime(int count)
+    void setBonusTime(int count)
     {
         limitPanel.transform.GetChild(1).GetComponent<Text>().text = count + "/10";
         Image[] imgs = limitPanel.transform.GetChild(2).GetComponentsInChildren<Image>();
@@ -259,7 +259,7 @@ public class UpdateLevelBar : MonoBehaviour {
                 UpdateBar();
                 limitPanel.SetActive(true);
                 LimitBtn.SetActive(false);
-                setBounsTime(10);
+                setBonusTime(10);
 
                 popUpController.CloseStatus();
             }
